@@ -1,0 +1,13 @@
+using UnityEngine;
+using UniRx;
+
+namespace SaveSystem
+{
+    /// <summary>
+    /// Declares no members; it carries no state or behaviour of its own.
+    /// </summary>
+    public class GameTimeRecorder
+    {
+
+    }
+}

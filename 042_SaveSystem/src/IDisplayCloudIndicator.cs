@@ -1,0 +1,12 @@
+using UniRx;
+
+namespace SaveSystem
+{
+    /// <summary>
+    /// Declares no members, so implementing it adds no obligations.
+    /// </summary>
+    public interface IDisplayCloudIndicator
+    {
+
+    }
+}

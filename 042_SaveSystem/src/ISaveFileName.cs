@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace SaveSystem
+{
+    public class ISaveFileName
+    {
+
+    }
+}

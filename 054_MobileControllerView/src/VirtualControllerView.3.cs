@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.Android;
+using UnityEngine.InputSystem;
+
+namespace MobileController.View
+{
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace MVVM.Interfaces
+
+{
+    /// <summary>
+    /// Read by BackgroundMaterialView.
+    /// </summary>
+    public interface IBackgroundMaterial
+    {
+        Material BackgroundMaterial { get; }
+    }
+}

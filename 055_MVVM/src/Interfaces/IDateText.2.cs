@@ -1,0 +1,10 @@
+namespace MVVM.Interfaces
+{
+    /// <summary>
+    /// Read by DateTextView.
+    /// </summary>
+    public interface IDateText
+    {
+        string DateText { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace MVVM.Interfaces
+{
+    /// <summary>
+    /// Read by DisplayIndicatorView.
+    /// </summary>
+    public interface IDisplayIndicator
+    {
+        bool DisplayIndicator { get; }
+    }
+}

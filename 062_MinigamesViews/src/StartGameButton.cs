@@ -1,0 +1,19 @@
+using Ralvizo.UITools;
+using UnityEngine;
+
+namespace Minigames.Views
+{
+    /// <summary>
+    /// Forwards the click to the inspector-assigned events asset and holds no state.
+    /// </summary>
+    internal sealed class StartGameButton : BasicButton
+    {
+        [SerializeField]
+        private MinigameEvents _events;
+
+        protected override void ClickAction()
+        {
+            _events.StartGame();
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using UniRx;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace UITools
+{
+    [RequireComponent(typeof(Button))]
+    sealed class DisableButtonTemporarlyAfterEnable : MonoBehaviour
+    {
+        [SerializeField] float _delaySec = 0.35f;
+
+        Button _button;
+
+        void Awake()
+        {
+            _button = GetComponent<Button>();
+        }
+
+        void OnEnable()
+        {
+            _button.interactable = false;
+            // Each enable blocks taps for _delaySec seconds, and the timer then makes the button
+            // interactable again.
+            Observable.Timer(TimeSpan.FromSeconds(_delaySec)).Subscribe(
+                _ => _button.interactable = true
+            );
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace Achievements
+{
+    /// <summary>
+    /// Display data shared by all achievement kinds.
+    /// </summary>
+    public interface IAchievement
+    {
+        string Key { get; }
+        Sprite Image { get; }
+        Sprite NotUnlockedImage { get; }
+        string Title { get; }
+        string Description { get; }
+        bool IsSecret { get; }
+        int DisplayOrder { get; }
+    }
+}

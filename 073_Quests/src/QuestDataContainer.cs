@@ -1,0 +1,9 @@
+using Tools;
+
+namespace Quests
+{
+    public class QuestDataContainer : ReactivePropertyDataContainer<Quest>
+    {
+
+    }
+}

@@ -1,0 +1,18 @@
+using Japanese;
+using Tools.Interfaces;
+
+namespace MelreRo
+{
+    public record MeaningKanjiNote(string Key, string Text, string Reading, string SecondaryReading) : IKanjiNote, IText, IReading
+    {
+        public bool IsMatching(IKanjiNote other)
+        {
+            // Intruders skip key comparison and can only be dropped on the garbage target.
+            if (this.IsIntruder())
+            {
+                return other is Garbage;
+            }
+            return other.Key == this.Key;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+
+using UnityEngine;
+using UniRx;
+
+using Tools;
+
+namespace Popups.Views
+{
+    public class CancelButtonTextView : TextTools.BasicText
+    {
+        /// <summary>
+        /// Subscribes in Start so the parent container exists; the subscription ends with this
+        /// GameObject.
+        /// </summary>
+        void Start()
+        {
+            GetComponentInParent<PopupModelContainer>().Property
+                .Subscribe(RefreshView)
+                .AddTo(gameObject);
+        }
+
+        private void RefreshView(PopupModel model) 
+        {
+            // A cleared model blanks the label instead of leaving stale text.
+            if (model == null) 
+            {
+                SetText("");
+                return;
+            }
+            SetText(model.CancelButtonText);
+        }
+    }
+}

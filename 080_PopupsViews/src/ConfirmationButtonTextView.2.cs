@@ -1,0 +1,33 @@
+using UITools;
+using UniRx;
+
+using UnityEngine;
+using TextTools;
+
+namespace Popups.Views
+{
+    public class ConfirmationButtonTextView : BasicText
+    {
+        /// <summary>
+        /// Subscribes in Start so the parent container exists; the subscription ends with this
+        /// GameObject.
+        /// </summary>
+        void Start()
+        {
+            GetComponentInParent<PopupModelContainer>().Property
+                .Subscribe(RefreshView)
+                .AddTo(gameObject);
+        }
+
+        private void RefreshView(PopupModel model) 
+        {
+            // A cleared model blanks the label instead of leaving stale text.
+            if (model == null) 
+            {
+                SetText("");
+                return;
+            }
+            SetText(model.ConfirmationButtonText);
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+using UniRx;
+
+namespace Popups.Views
+{
+    public class DescriptionTextView : TextTools.BasicText
+    {
+        /// <summary>
+        /// Subscribes in Start so the parent container exists; the subscription ends with this
+        /// GameObject.
+        /// </summary>
+        void Start()
+        {
+            GetComponentInParent<PopupModelContainer>().Property
+                .Subscribe(RefreshView)
+                .AddTo(gameObject);
+        }
+
+        private void RefreshView(PopupModel model) 
+        {
+            // A cleared model blanks the description instead of leaving stale text.
+            if (model == null) 
+            {
+                SetText("");
+                return;
+            }
+            SetText(model.Description);
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Tools;
+using UITools;
+
+public class StartSelectedLessonButton : BasicButton
+{
+    private LessonListDataContainer _data;
+
+    private void Awake()
+    {
+        _data = GetComponentInParent<LessonListDataContainer>();
+    }
+
+    protected override void ClickAction()
+    {
+        // May be null when the filtered list is empty, since SelectFirstLesson then selects null.
+        var selectedLesson = _data.SelectedLesson.Value;
+        Singleton<LessonManager>.Instance.StartLesson(selectedLesson);
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+
+/// <summary>
+/// One review; FloatMasteryLevel is fixed when the record is made and is 0 without SRS data.
+/// </summary>
+public class WordDailyRecord
+{
+    public readonly DateTime Date;
+    public readonly bool Success;
+    public readonly long ReviewDelaySec;
+    public readonly float FloatMasteryLevel;
+
+    public WordDailyRecord(DateTime date, bool success, long reviewDelaySec, SRSData srs)
+    {
+        Date = date;
+        Success = success;
+        ReviewDelaySec = reviewDelaySec;
+        FloatMasteryLevel = srs == null ? 0 : srs.GetFloatMasteryLevel(reviewDelaySec);
+    }
+}

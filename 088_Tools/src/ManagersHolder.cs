@@ -1,0 +1,7 @@
+namespace Tools
+{
+	public class ManagersHolder : Singleton<ManagersHolder>
+	{
+
+	}
+}

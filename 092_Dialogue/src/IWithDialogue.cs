@@ -1,0 +1,11 @@
+namespace Dialogue
+{
+    /// <summary>
+    /// Exposes a main and a secondary dialogue step.
+    /// </summary>
+    public interface IWithDialogue
+    {
+        DialogueNodeData Dialogue           { get; }
+        DialogueNodeData SecondaryDialogue  { get; }
+    }
+}

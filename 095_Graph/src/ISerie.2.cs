@@ -1,0 +1,9 @@
+namespace Graph
+{
+    /// <summary>
+    /// Marker for plotted value sets. It carries no members.
+    /// </summary>
+    public interface ISerie
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Graph
+{
+    /// <summary>
+    /// Line width used when drawing a serie.
+    /// </summary>
+    public interface IThickness
+    {
+        float Thickness { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Graph
+{
+    public interface IYValues
+    {
+        /// <summary>
+        /// Vertical values. A horizontal reference line supplies exactly one.
+        /// </summary>
+        public double[] YValues { get; }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace SteamworksHelper
+{
+    internal sealed class GamePauserOnSteamOverlayOpened : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace SteamworksHelper
+{
+    internal sealed class SteamAchievementPlatformInitializer : MonoBehaviour
+    {
+        private void Start()
+        {
+        }
+    }
+}
