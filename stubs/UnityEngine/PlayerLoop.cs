@@ -1,0 +1,34 @@
+// Stand-in for Unity's player loop: the one static entry that the start, the tests and runs by hand
+// call to run frames. Time advances by a fixed step, so runs repeat.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class PlayerLoop
+	{
+		public const float FrameDuration = 1f / 30f;
+
+		/// <summary>Raised once a frame after LateUpdate: the UniRx frame streams.</summary>
+		public static event Action FrameStreams;
+
+		/// <summary>Raised once a frame after the frame streams: the tweens.</summary>
+		public static event Action Tweens;
+
+		public static void RunFrames(int count)
+		{
+			for (var i = 0; i < count; i++)
+				RunFrame();
+		}
+
+		public static void RunFrame()
+		{
+			Time.Advance(FrameDuration);
+			Behaviours.RunFrame(() =>
+			{
+				FrameStreams?.Invoke();
+				Tweens?.Invoke();
+			});
+		}
+	}
+}
