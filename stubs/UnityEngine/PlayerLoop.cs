@@ -21,6 +21,9 @@ namespace UnityEngine
 				RunFrame();
 		}
 
+		/// <summary>Sends an engine message (OnApplicationPause, OnApplicationFocus...) to every running component and asset.</summary>
+		public static void Broadcast(string message, params object[] args) => Behaviours.Broadcast(message, args);
+
 		public static void RunFrame()
 		{
 			Time.Advance(FrameDuration);
