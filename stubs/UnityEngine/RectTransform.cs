@@ -1,0 +1,20 @@
+// Stand-in for UnityEngine.RectTransform: a Transform with anchors, pivot and size; rect is computed
+// from sizeDelta and pivot (anchors taken as one point, the layout's usual case).
+namespace UnityEngine
+{
+	public class RectTransform : Transform
+	{
+		[SerializeField] private Vector2 _anchorMin = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMin { get => _anchorMin; set => _anchorMin = value; }
+		[SerializeField] private Vector2 _anchorMax = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMax { get => _anchorMax; set => _anchorMax = value; }
+		[SerializeField] private Vector2 _anchoredPosition;
+		public Vector2 anchoredPosition { get => _anchoredPosition; set => _anchoredPosition = value; }
+		[SerializeField] private Vector2 _sizeDelta = new Vector2(100f, 100f);
+		public Vector2 sizeDelta { get => _sizeDelta; set => _sizeDelta = value; }
+		[SerializeField] private Vector2 _pivot = new Vector2(0.5f, 0.5f);
+		public Vector2 pivot { get => _pivot; set => _pivot = value; }
+
+		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
+	}
+}

@@ -1,0 +1,68 @@
+// Stand-in for UnityEngine.Screen, Resolution, RefreshRate, SleepTimeout and SystemInfo on a desktop
+// player: one 1920x1080 display at 60 Hz whose size and mode SetResolution changes; no battery.
+using System.Linq;
+
+namespace UnityEngine
+{
+	public struct RefreshRate
+	{
+		public uint numerator;
+		public uint denominator;
+
+		public double value => denominator == 0 ? 0d : numerator / (double)denominator;
+	}
+
+	public struct Resolution
+	{
+		public int width { get; set; }
+		public int height { get; set; }
+		public RefreshRate refreshRateRatio { get; set; }
+
+		public override string ToString() => $"{width} x {height} @ {refreshRateRatio.value}Hz";
+	}
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
+	}
+
+	public static class Screen
+	{
+		private static readonly RefreshRate Rate = new RefreshRate { numerator = 60, denominator = 1 };
+		private static readonly (int w, int h)[] Sizes = { (1280, 720), (1600, 900), (1920, 1080) };
+
+		public static int width { get; private set; } = 1920;
+		public static int height { get; private set; } = 1080;
+		public static bool fullScreen { get; set; } = true;
+		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+		public static float dpi => 96f;
+
+		public static Resolution[] resolutions
+			=> Sizes.Select(s => new Resolution { width = s.w, height = s.h, refreshRateRatio = Rate }).ToArray();
+
+		public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRateRatio = Rate };
+
+		public static void SetResolution(int width, int height, bool fullscreen)
+		{
+			Screen.width = width;
+			Screen.height = height;
+			fullScreen = fullscreen;
+		}
+	}
+
+	public enum BatteryStatus
+	{
+		Unknown,
+		Charging,
+		Discharging,
+		NotCharging,
+		Full
+	}
+
+	public static class SystemInfo
+	{
+		public static float batteryLevel => -1f;
+		public static BatteryStatus batteryStatus => BatteryStatus.Unknown;
+	}
+}
