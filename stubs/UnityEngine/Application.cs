@@ -23,7 +23,10 @@ namespace UnityEngine
 		Switch = 32,
 		GameCoreXboxSeries = 36,
 		GameCoreXboxOne = 37,
-		PS5 = 38
+		PS5 = 38,
+		LinuxServer = 43,
+		WindowsServer = 44,
+		OSXServer = 45
 	}
 
 	public static class Application

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Screen, Resolution, RefreshRate, SleepTimeout and SystemInfo on a desktop
-// player: one 1920x1080 display at 60 Hz whose size and mode SetResolution changes; no battery.
+// player: one 1920x1080 display at 60 Hz whose size and mode SetResolution changes; no battery; the
+// device id is a hash of the machine name.
 using System.Linq;
 
 namespace UnityEngine
@@ -64,5 +65,17 @@ namespace UnityEngine
 	{
 		public static float batteryLevel => -1f;
 		public static BatteryStatus batteryStatus => BatteryStatus.Unknown;
+
+		public static string deviceUniqueIdentifier
+		{
+			get
+			{
+				using (var sha = System.Security.Cryptography.SHA1.Create())
+				{
+					var hash = sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes(System.Environment.MachineName));
+					return string.Concat(hash.Select(b => b.ToString("x2")));
+				}
+			}
+		}
 	}
 }
