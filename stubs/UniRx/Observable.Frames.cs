@@ -1,0 +1,49 @@
+// Stand-in for UniRx's frame streams (EveryUpdate, TimerFrame, ThrottleFrame, DelayFrameSubscription):
+// counted in player-loop frames, ticking when PlayerLoop raises FrameStreams.
+using System;
+using Rx = System.Reactive.Linq.Observable;
+
+namespace UniRx
+{
+	public enum FrameCountType
+	{
+		Update,
+		FixedUpdate,
+		EndOfFrame,
+	}
+
+	public static partial class Observable
+	{
+		// Emits 0, 1, 2... once a frame, at the FrameStreams pass.
+		public static IObservable<long> EveryUpdate() =>
+			Rx.Create<long>(observer =>
+			{
+				var count = 0L;
+				return FrameStreams.Add(() => observer.OnNext(count++));
+			});
+
+		// Emits 0 then completes, dueTimeFrameCount frames after the current one (0: at this frame's end).
+		public static IObservable<long> TimerFrame(int dueTimeFrameCount, FrameCountType frameCountType = FrameCountType.Update) =>
+			Rx.Create<long>(observer =>
+			{
+				var frames = 0;
+				IDisposable registration = null;
+				registration = FrameStreams.Add(() =>
+				{
+					if (frames++ < dueTimeFrameCount)
+						return;
+					registration.Dispose();
+					observer.OnNext(0L);
+					observer.OnCompleted();
+				});
+				return registration;
+			});
+
+		// Emits a value once frameCount frames went by with no newer one.
+		public static IObservable<T> ThrottleFrame<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType = FrameCountType.Update) =>
+			Rx.Switch(Rx.Select(source, value => Rx.Select(TimerFrame(frameCount, frameCountType), _ => value)));
+
+		public static IObservable<T> DelayFrameSubscription<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType = FrameCountType.Update) =>
+			Rx.SelectMany(TimerFrame(frameCount, frameCountType), _ => source);
+	}
+}

@@ -1,0 +1,102 @@
+// Stand-in for UniRx.Observable: the factories and operators the game calls, forwarding to
+// System.Reactive.Linq.Observable; time operators run on Scheduler.MainThread (player-loop time).
+using System;
+using System.Collections.Generic;
+using Rx = System.Reactive.Linq.Observable;
+using RxScheduler = System.Reactive.Concurrency.IScheduler;
+
+namespace UniRx
+{
+	public static partial class Observable
+	{
+		private static RxScheduler ToRx(IScheduler scheduler) => (RxScheduler)(scheduler ?? Scheduler.MainThread);
+
+		public static IObservable<T> Return<T>(T value) => Rx.Return(value);
+
+		public static IObservable<T> Throw<T>(Exception error) => Rx.Throw<T>(error);
+
+		public static IObservable<T> Defer<T>(Func<IObservable<T>> observableFactory) => Rx.Defer(observableFactory);
+
+		public static IObservable<T> CreateWithState<T, TState>(TState state, Func<TState, IObserver<T>, IDisposable> subscribe) =>
+			Rx.Create<T>(observer => subscribe(state, observer));
+
+		public static IObservable<T> Merge<T>(params IObservable<T>[] sources) => Rx.Merge(sources);
+
+		public static IObservable<long> Timer(TimeSpan dueTime, IScheduler scheduler = null) => Rx.Timer(dueTime, ToRx(scheduler));
+
+		public static IObservable<long> Interval(TimeSpan period, IScheduler scheduler = null) => Rx.Interval(period, ToRx(scheduler));
+
+		public static IObservable<TResult> Select<T, TResult>(this IObservable<T> source, Func<T, TResult> selector) => Rx.Select(source, selector);
+
+		public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, bool> predicate) => Rx.Where(source, predicate);
+
+		public static IObservable<T> Take<T>(this IObservable<T> source, int count) => Rx.Take(source, count);
+
+		public static IObservable<T> TakeUntil<T, TOther>(this IObservable<T> source, IObservable<TOther> other) => Rx.TakeUntil(source, other);
+
+		public static IObservable<T> Repeat<T>(this IObservable<T> source) => Rx.Repeat(source);
+
+		public static IObservable<T> Merge<T>(this IObservable<T> first, params IObservable<T>[] seconds)
+		{
+			var sources = new IObservable<T>[seconds.Length + 1];
+			sources[0] = first;
+			seconds.CopyTo(sources, 1);
+			return Rx.Merge(sources);
+		}
+
+		public static IObservable<TResult> CombineLatest<TLeft, TRight, TResult>(this IObservable<TLeft> left, IObservable<TRight> right, Func<TLeft, TRight, TResult> selector) =>
+			Rx.CombineLatest(left, right, selector);
+
+		public static IObservable<IList<T>> CombineLatest<T>(this IEnumerable<IObservable<T>> sources) => Rx.CombineLatest(sources);
+
+		// UniRx's ContinueWith: when the source completes, continues with the stream made from its last value.
+		public static IObservable<TResult> ContinueWith<T, TResult>(this IObservable<T> source, Func<T, IObservable<TResult>> selector) =>
+			Rx.SelectMany(Rx.TakeLast(source, 1), selector);
+
+		public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext) => Rx.Do(source, onNext);
+
+		public static IObservable<T> DoOnError<T>(this IObservable<T> source, Action<Exception> onError) => Rx.Do(source, _ => { }, onError);
+
+		// Runs onCancel when the subscription is disposed before the source ended.
+		public static IObservable<T> DoOnCancel<T>(this IObservable<T> source, Action onCancel) =>
+			Rx.Create<T>(observer =>
+			{
+				var ended = false;
+				var subscription = source.Subscribe(observer.OnNext, error =>
+				{
+					ended = true;
+					observer.OnError(error);
+				}, () =>
+				{
+					ended = true;
+					observer.OnCompleted();
+				});
+				return System.Reactive.Disposables.Disposable.Create(() =>
+				{
+					if (!ended)
+						onCancel();
+					subscription.Dispose();
+				});
+			});
+
+		public static IObservable<T> AsObservable<T>(this IObservable<T> source) => Rx.AsObservable(source);
+
+		public static IObservable<Unit> AsUnitObservable<T>(this IObservable<T> source) => Rx.Select(source, _ => Unit.Default);
+	}
+
+	public static class ObservableExtensions
+	{
+		public static IDisposable Subscribe<T>(this IObservable<T> source) => System.ObservableExtensions.Subscribe(source);
+
+		public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext) => System.ObservableExtensions.Subscribe(source, onNext);
+
+		public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError) =>
+			System.ObservableExtensions.Subscribe(source, onNext, onError);
+
+		public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted) =>
+			System.ObservableExtensions.Subscribe(source, onNext, onCompleted);
+
+		public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted) =>
+			System.ObservableExtensions.Subscribe(source, onNext, onError, onCompleted);
+	}
+}
