@@ -75,7 +75,6 @@ namespace UniRx
 		new T this[int index] { get; set; }
 	}
 
-	[Serializable]
 	public class ReactiveCollection<T> : Collection<T>, IReactiveCollection<T>, IDisposable
 	{
 		private readonly System.Reactive.Subjects.Subject<CollectionAddEvent<T>> _add = new System.Reactive.Subjects.Subject<CollectionAddEvent<T>>();

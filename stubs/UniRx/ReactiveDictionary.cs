@@ -72,7 +72,6 @@ namespace UniRx
 		IObservable<Unit> ObserveReset();
 	}
 
-	[Serializable]
 	public class ReactiveDictionary<TKey, TValue> : IReadOnlyReactiveDictionary<TKey, TValue>, IDictionary<TKey, TValue>, IDisposable
 	{
 		private readonly Dictionary<TKey, TValue> _inner = new Dictionary<TKey, TValue>();

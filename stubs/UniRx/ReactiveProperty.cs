@@ -2,6 +2,7 @@
 // that notifies its subscribers when it changes, and gives the current value on subscribe.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 using Rx = System.Reactive.Linq.Observable;
 
 namespace UniRx
@@ -23,6 +24,7 @@ namespace UniRx
 	{
 		private readonly System.Reactive.Subjects.Subject<T> _changes = new System.Reactive.Subjects.Subject<T>();
 		private readonly IDisposable _sourceSubscription;
+		[SerializeField]
 		private T _value;
 		private bool _hasValue;
 		private bool _isDisposed;

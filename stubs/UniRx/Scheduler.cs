@@ -1,6 +1,7 @@
 // Stand-in for UniRx.Scheduler (MainThread, MainThreadIgnoreTimeScale) and the main-thread frame pump:
 // schedulers on the player loop's clock (Time.time / Time.unscaledTime) whose due actions run once a
-// frame, when PlayerLoop raises FrameStreams; no threads, no real waiting.
+// frame, when PlayerLoop raises FrameStreams; no threads, no real waiting. An exception there is logged
+// and the frame goes on, as in Unity.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -87,6 +88,10 @@ namespace UniRx
 				{
 					next.Run();
 				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
 				finally
 				{
 					_runningDueTime = null;
@@ -129,7 +134,16 @@ namespace UniRx
 			MainThreadIgnoreTimeScale.RunDue();
 			foreach (var registration in Registrations.ToArray())
 				if (!registration.Disposed)
-					registration.Tick();
+				{
+					try
+					{
+						registration.Tick();
+					}
+					catch (Exception e)
+					{
+						Debug.LogException(e);
+					}
+				}
 			Registrations.RemoveAll(registration => registration.Disposed);
 		}
 	}
