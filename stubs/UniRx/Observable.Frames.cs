@@ -5,6 +5,7 @@ using Rx = System.Reactive.Linq.Observable;
 
 namespace UniRx
 {
+	// All frame counts tick at the FrameStreams pass, whatever the type.
 	public enum FrameCountType
 	{
 		Update,
