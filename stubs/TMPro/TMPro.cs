@@ -30,6 +30,12 @@ namespace TMPro
 		[SerializeField] private TMP_Text m_TextComponent;
 		[SerializeField] private SubmitEvent m_OnSubmit = new SubmitEvent();
 
+		public TMP_Text textComponent
+		{
+			get => m_TextComponent;
+			set => m_TextComponent = value;
+		}
+
 		public SubmitEvent onSubmit
 		{
 			get => m_OnSubmit;

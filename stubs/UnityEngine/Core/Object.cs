@@ -117,6 +117,8 @@ namespace UnityEngine
 
 		public static T FindFirstObjectByType<T>() where T : Object => FindObjectOfType<T>();
 
+		public static Object FindFirstObjectByType(Type type) => FindObjectsOfType(type).FirstOrDefault();
+
 		public static T FindAnyObjectByType<T>() where T : Object => FindObjectOfType<T>();
 
 		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);

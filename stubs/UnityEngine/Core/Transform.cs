@@ -107,6 +107,14 @@ namespace UnityEngine
 		public void Rotate(Vector3 eulers) => localRotation *= Quaternion.Euler(eulers);
 		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 
+		public void Rotate(Vector3 axis, float angle)
+		{
+			var length = (float)System.Math.Sqrt(axis.x * axis.x + axis.y * axis.y + axis.z * axis.z);
+			var half = angle * (float)System.Math.PI / 360f;
+			var s = length > 0f ? (float)System.Math.Sin(half) / length : 0f;
+			localRotation *= new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)System.Math.Cos(half));
+		}
+
 		public Transform GetChild(int index) => Children[index];
 
 		public Transform Find(string path)
