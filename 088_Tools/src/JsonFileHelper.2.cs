@@ -10,7 +10,7 @@ namespace Tools
 	/// <summary>
 	/// Loads and saves objects as JSON files, optionally stored as Base64 text of the UTF-8 bytes.
 	/// </summary>
-	public static class JsonFileHelper
+	public static partial class JsonFileHelper
 	{
 		[CanBeNull]
 		public static T Load<T>(string filePath, bool isBase64, bool useUnitySerialization)
@@ -26,24 +26,6 @@ namespace Tools
 			return Deserialize<T>(data, useUnitySerialization);
 		}
 
-		[CanBeNull]
-		public static T Deserialize<T>(string json, bool useUnitySerialization)
-		{
-			if (useUnitySerialization)
-				return JsonUtility.FromJson<T>(json);
-
-			return JsonConvert.DeserializeObject<T>(json);
-		}
-
-		[CanBeNull]
-		public static string Serialize(object data, bool useUnitySerialization)
-		{
-			if (useUnitySerialization)
-				return JsonUtility.ToJson(data);
-
-			return JsonConvert.SerializeObject(data);
-		}
-		
 		[CanBeNull]
 		public static string ReadJson(string path, bool isBase64)
 		{

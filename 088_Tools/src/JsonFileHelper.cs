@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 
 namespace Tools
 {
-    public static class JsonFileHelper
+    public static partial class JsonFileHelper
     {
         public static T Deserialize<T>(string json, bool useUnitySerialization)
         {
