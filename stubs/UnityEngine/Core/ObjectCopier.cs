@@ -137,7 +137,8 @@ namespace UnityEngine
 			var type = value.GetType();
 			if (type.IsPrimitive || type.IsEnum || !type.IsSerializable || type.IsValueType && type.Namespace == "UnityEngine")
 				return value;
-			var clone = type.IsValueType ? value : Activator.CreateInstance(type, true);
+			var clone = type.IsValueType ? value : type.GetConstructor(Type.EmptyTypes) != null
+				? Activator.CreateInstance(type, true) : System.Runtime.Serialization.FormatterServices.GetUninitializedObject(type);
 			CopyFields(value, clone, map);
 			return clone;
 		}
