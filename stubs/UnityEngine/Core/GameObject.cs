@@ -81,6 +81,7 @@ namespace UnityEngine
 				return ReplaceTransform(type);
 			var component = (Component)Activator.CreateInstance(type);
 			component.Attach(this);
+			ObjectCopier.FillSerializedDefaults(component);
 			Components.Add(component);
 			foreach (var required in RequireComponent.Of(type))
 				if (GetComponent(required) == null)

@@ -78,6 +78,27 @@ namespace UnityEngine
 			return copy;
 		}
 
+		/// <summary>
+		/// As the engine's serializer does for a new component or asset: a serialized field of a serializable class,
+		/// an array or a list is never null.
+		/// </summary>
+		public static void FillSerializedDefaults(object target)
+		{
+			for (var type = target.GetType(); type != null && !IsEngineBase(type); type = type.BaseType)
+				foreach (var field in type.GetFields(Flags))
+					if (field.GetValue(target) == null && IsSerialized(field) && !field.IsDefined(typeof(SerializeReference)))
+					{
+						var fieldType = field.FieldType;
+						if (fieldType.IsArray)
+							field.SetValue(target, Array.CreateInstance(fieldType.GetElementType(), 0));
+						else if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
+							field.SetValue(target, Activator.CreateInstance(fieldType));
+						else if (fieldType.IsClass && fieldType.IsSerializable && !fieldType.IsAbstract && fieldType != typeof(string)
+							&& !typeof(Object).IsAssignableFrom(fieldType) && fieldType.GetConstructor(Type.EmptyTypes) != null)
+							field.SetValue(target, Activator.CreateInstance(fieldType));
+					}
+		}
+
 		private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
 		{
 			for (var type = from.GetType(); type != null && !IsEngineBase(type); type = type.BaseType)

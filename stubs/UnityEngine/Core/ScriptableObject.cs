@@ -14,7 +14,7 @@ namespace UnityEngine
 		public static ScriptableObject CreateInstance(Type type)
 		{
 			var asset = (ScriptableObject)Activator.CreateInstance(type);
-			asset.name = type.Name;
+			ObjectCopier.FillSerializedDefaults(asset);
 			Live.Add(asset);
 			Messages.Send(asset, "Awake");
 			Messages.Send(asset, "OnEnable");
