@@ -13,6 +13,7 @@ namespace UnityEngine
 		internal readonly List<Component> Components = new List<Component>();
 		private bool _activeSelf = true;
 		private bool _keptOnLoad;
+		private bool _isAsset;
 
 		public GameObject() : this("New Game Object") { }
 
@@ -52,6 +53,15 @@ namespace UnityEngine
 
 		internal void SetActiveSilently(bool value) => _activeSelf = value;
 
+		/// <summary>A prefab asset: never woken, found or unloaded with the scene; Instantiate copies it into the scene.</summary>
+		internal bool IsAsset
+		{
+			get => transform.parent != null ? transform.root.gameObject._isAsset : _isAsset;
+			set => _isAsset = value;
+		}
+
+		internal bool IsLive => !IsDestroyed && !IsAsset && activeInHierarchy;
+
 		public void SendMessage(string methodName) => SendMessage(methodName, null);
 
 		public void SendMessage(string methodName, object value)
@@ -69,7 +79,7 @@ namespace UnityEngine
 				return;
 			var wasActive = activeInHierarchy;
 			_activeSelf = value;
-			if (wasActive != activeInHierarchy)
+			if (wasActive != activeInHierarchy && !IsAsset)
 				Behaviours.OnHierarchyActiveChanged(this, activeInHierarchy);
 		}
 
@@ -86,7 +96,7 @@ namespace UnityEngine
 			foreach (var required in RequireComponent.Of(type))
 				if (GetComponent(required) == null)
 					AddComponent(required);
-			if (activeInHierarchy)
+			if (IsLive)
 				Behaviours.Wake(component);
 			return component;
 		}
@@ -174,14 +184,14 @@ namespace UnityEngine
 		}
 
 		public static GameObject Find(string name)
-			=> All.FirstOrDefault(go => !go.IsDestroyed && go.activeInHierarchy && go.name == name);
+			=> All.FirstOrDefault(go => go.IsLive && go.name == name);
 
 		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 
 		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
-			=> All.Where(go => !go.IsDestroyed && go.activeInHierarchy && go.tag == tag).ToArray();
+			=> All.Where(go => go.IsLive && go.tag == tag).ToArray();
 
 		internal override void DestroyNow()
 		{

@@ -131,7 +131,7 @@ namespace UnityEngine
 			var found = new List<Object>();
 			foreach (var go in GameObject.All.ToArray())
 			{
-				if (IsNull(go) || !includeInactive && !go.activeInHierarchy)
+				if (IsNull(go) || go.IsAsset || !includeInactive && !go.activeInHierarchy)
 					continue;
 				if (type.IsInstanceOfType(go))
 					found.Add(go);

@@ -25,7 +25,7 @@ namespace UnityEngine.SceneManagement
 		public GameObject[] GetRootGameObjects()
 		{
 			var sceneName = name;
-			return GameObject.All.Where(go => go.transform.parent == null && go.scene.name == sceneName).ToArray();
+			return GameObject.All.Where(go => go.transform.parent == null && !go.IsAsset && go.scene.name == sceneName).ToArray();
 		}
 	}
 
@@ -58,7 +58,7 @@ namespace UnityEngine.SceneManagement
 		{
 			if (mode == LoadSceneMode.Single)
 			{
-				foreach (var go in GameObject.All.Where(g => g.transform.parent == null && !g.KeptOnLoad).ToArray())
+				foreach (var go in GameObject.All.Where(g => g.transform.parent == null && !g.KeptOnLoad && !g.IsAsset).ToArray())
 					go.DestroyNow();
 				ActiveSceneName = sceneName;
 			}
