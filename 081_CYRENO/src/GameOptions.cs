@@ -43,7 +43,7 @@ public class GameOptions
     /// Defaults to on for standalone and WebGL, including the editor, and off elsewhere. It is
     /// static because an instance field initializer cannot use another instance member.
     /// </summary>
-    private static readonly bool AutoSelectInputFieldForTestsDefault = (Utils.IsStandalone(useEditor: true) || Utils.IsWebGL(useEditor: true)) ? true : false;
+    private static readonly bool AutoSelectInputFieldForTestsDefault = (Utils.IsStandalone() || Utils.IsWebGL()) ? true : false;
     public readonly BoolOption AutoSelectInputFieldForTests = new BoolOption("autoSelectInputFieldTest", AutoSelectInputFieldForTestsDefault);
 
     public readonly BoolOption DisableDialogueVoiceAutoPlaying = new BoolOption("disableDialogueAutoPlay", false);

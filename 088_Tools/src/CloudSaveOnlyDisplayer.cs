@@ -1,5 +1,4 @@
 namespace Tools {
-using Interfaces.CloudSave;
 using UnityEngine;
 
 internal sealed class CloudSaveOnlyDisplayer : MonoBehaviour

@@ -162,6 +162,12 @@ namespace Tools
 			return text.HasAudio();
 		}
 
+		/// <summary>
+		/// The text (as the implicit string gives it) with the parameter replaced by the value.
+		/// </summary>
+		public string Replace(string parameter, string value)
+			=> ToString().Replace(parameter, value);
+
 		public bool IsKeyExistingInDictionary()
 			=> _dictionary == null || string.IsNullOrEmpty(_key) ? true : _dictionary.Contains(_key);
 	}

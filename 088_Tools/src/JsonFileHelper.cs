@@ -92,7 +92,7 @@ namespace Tools
             return decodedContent;
         }
 
-        public static byte[] ToJsonFileBytes(object data, string debugName, bool isBase64, bool useUnitySerialization, bool enableLog)
+        public static byte[] ToJsonFileBytes(object data, string debugName, bool isBase64, bool useUnitySerialization = false, bool enableLog = false)
         {
             string contentToWrite = EncodeContent(data, debugName, isBase64, useUnitySerialization, enableLog);
             using (var memoryStream = new MemoryStream())

@@ -247,7 +247,7 @@ namespace Tools
 			SetValue(key, new TypedDataSerializable()
 			{
 				V = value.ToString(CultureInfo.InvariantCulture),
-				T = (byte)DataType.INT
+				T = (byte)DataType.Int
 			});
 		}
 
@@ -256,7 +256,7 @@ namespace Tools
 			SetValue(key, new TypedDataSerializable()
 			{
 				V = value.ToString(CultureInfo.InvariantCulture),
-				T = (byte)DataType.BOOLEAN
+				T = (byte)DataType.Boolean
 			});
 		}
 
@@ -265,7 +265,7 @@ namespace Tools
 			SetValue(key, new TypedDataSerializable()
 			{
 				V = value,
-				T = (byte)DataType.STRING
+				T = (byte)DataType.String
 			});
 		}
 
@@ -276,7 +276,7 @@ namespace Tools
 			SetValue(key, new TypedDataSerializable()
 			{
 				V = value.ToString(CultureInfo.InvariantCulture),
-				T = (byte)DataType.FLOAT
+				T = (byte)DataType.Float
 			});
 		}
 

@@ -75,21 +75,39 @@ namespace Tools
         /// <summary>
         /// When runtime is false, this check always returns false.
         /// </summary>
-        public static bool IsWebGL(bool runtime)
+        public static bool IsWebGL(bool runtime = true)
             => runtime && Application.platform == RuntimePlatform.WebGLPlayer;
 
         /// <summary>
         /// When runtime is false, this reports standalone.
         /// </summary>
-        public static bool IsStandalone(bool runtime)
+        public static bool IsStandalone(bool runtime = true)
             => !runtime || IsWindows(runtime) || IsMac(runtime) || IsLinux(runtime);
         
-        public static bool IsMobilePlateform(bool runtime)
+        public static bool IsMobilePlateform(bool runtime = true)
 			=> IsAndroid(runtime) || IsIOS(runtime);
 
         [Obsolete] public static bool IsSteamDeck() => false;
+
+        /// <summary>
+        /// A build flag like the others: this build does not use the platform toolkit (it is the Steam build).
+        /// </summary>
+        public static bool IsUsingPlatformToolkit() => false;
+
+        /// <summary>
+        /// When runtime is false, this check always returns false.
+        /// </summary>
+        public static bool IsSwitch(bool runtime = true)
+            => runtime && Application.platform is RuntimePlatform.Switch;
+
+        /// <summary>
+        /// Switch, PlayStation or Xbox; when runtime is false, this check always returns false.
+        /// </summary>
+        public static bool IsConsole(bool runtime = true)
+            => IsSwitch(runtime) || (runtime && Application.platform is RuntimePlatform.PS4 or RuntimePlatform.PS5
+                or RuntimePlatform.XboxOne or RuntimePlatform.GameCoreXboxOne or RuntimePlatform.GameCoreXboxSeries);
         
-        public static bool IsMac(bool runtime)
+        public static bool IsMac(bool runtime = true)
             => runtime && (Application.platform is RuntimePlatform.OSXPlayer or RuntimePlatform.OSXEditor or RuntimePlatform.OSXServer);
         
         /// <summary>
@@ -129,22 +147,22 @@ namespace Tools
             return "unknown"; // fallback
         }
         
-        public static bool IsLinux(bool runtime)
+        public static bool IsLinux(bool runtime = true)
             => runtime && (Application.platform is RuntimePlatform.LinuxPlayer or RuntimePlatform.LinuxServer or RuntimePlatform.LinuxEditor);
         
         /// <summary>
         /// Unlike the other checks, this one returns true when runtime is false.
         /// </summary>
-        public static bool IsWindows(bool runtime)
+        public static bool IsWindows(bool runtime = true)
             => !runtime || (Application.platform is RuntimePlatform.WindowsPlayer or RuntimePlatform.WindowsEditor or RuntimePlatform.WindowsServer);
         
-        public static bool IsAndroid(bool runtime)
+        public static bool IsAndroid(bool runtime = true)
             => runtime && Application.platform is RuntimePlatform.Android;
         
-        public static bool IsIOS(bool runtime)
+        public static bool IsIOS(bool runtime = true)
             => runtime && Application.platform is RuntimePlatform.IPhonePlayer;
         
-		public static bool IsUnityEditor(bool runtime)
+		public static bool IsUnityEditor(bool runtime = true)
 			=> runtime && (Application.platform is RuntimePlatform.OSXEditor or RuntimePlatform.WindowsEditor or RuntimePlatform.LinuxEditor);
 
         /// <summary>

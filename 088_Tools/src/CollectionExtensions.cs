@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Tools
+{
+	/// <summary>
+	/// Helpers on arrays, lists and sequences: emptiness, random picks and shuffles, searches.
+	/// </summary>
+	public static class CollectionExtensions
+	{
+		#region public methods
+
+		public static bool IsNullOrEmpty<T>(this IEnumerable<T> collection)
+		{
+			if (collection == null)
+				return true;
+			if (collection is ICollection<T> sized)
+				return sized.Count == 0;
+			if (collection is IReadOnlyCollection<T> readOnlySized)
+				return readOnlySized.Count == 0;
+			return !collection.Any();
+		}
+
+		/// <summary>
+		/// One element taken at random; default when the sequence is null or empty.
+		/// </summary>
+		public static T PickOneRandomElement<T>(this IEnumerable<T> collection)
+		{
+			if (collection == null)
+				return default;
+			IList<T> list = collection as IList<T> ?? collection.ToList();
+			if (list.Count == 0)
+				return default;
+			return list[UnityEngine.Random.Range(0, list.Count)];
+		}
+
+		/// <summary>
+		/// Shuffles the list in place (Fisher-Yates): every order is equally likely.
+		/// </summary>
+		public static void Shuffle<T>(this IList<T> list)
+		{
+			if (list == null)
+				return;
+			for (int i = list.Count - 1; i > 0; i--)
+			{
+				int j = UnityEngine.Random.Range(0, i + 1);
+				(list[i], list[j]) = (list[j], list[i]);
+			}
+		}
+
+		/// <summary>
+		/// Shuffles the list in place, except the given element which keeps its index.
+		/// </summary>
+		public static void Shuffle<T>(this IList<T> list, T keepInPlace)
+		{
+			if (list == null)
+				return;
+			int keptIndex = list.IndexOf(keepInPlace);
+			List<int> movableIndexes = Enumerable.Range(0, list.Count).Where(i => i != keptIndex).ToList();
+			for (int i = movableIndexes.Count - 1; i > 0; i--)
+			{
+				int j = UnityEngine.Random.Range(0, i + 1);
+				int a = movableIndexes[i];
+				int b = movableIndexes[j];
+				(list[a], list[b]) = (list[b], list[a]);
+			}
+		}
+
+		/// <summary>
+		/// Index of the first element equal to value, -1 when there is none.
+		/// </summary>
+		public static int GetFirstIndex<T>(this T[] array, T value)
+			=> array == null ? -1 : Array.IndexOf(array, value);
+
+		/// <summary>
+		/// The last n elements, in their order; all of them when there are fewer than n.
+		/// </summary>
+		public static List<T> GetLastNElements<T>(this IEnumerable<T> collection, int n)
+		{
+			if (collection == null)
+				return new List<T>();
+			List<T> list = collection.ToList();
+			return list.Skip(Math.Max(0, list.Count - Math.Max(0, n))).ToList();
+		}
+
+		public static void ForEach<T>(this IEnumerable<T> collection, Action<T> action)
+		{
+			if (collection == null)
+				return;
+			foreach (T element in collection)
+			{
+				action(element);
+			}
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Text;
+
+namespace Tools
+{
+	/// <summary>
+	/// Helpers on strings used across the tools: null checks, rich-text color, URL escaping, placeholder replacement.
+	/// </summary>
+	public static class StringExtensions
+	{
+		#region public methods
+
+		public static bool IsNullOrEmpty(this string str)
+			=> string.IsNullOrEmpty(str);
+
+		/// <summary>
+		/// Returns a new string holding the same characters in a random order.
+		/// </summary>
+		public static string Shuffle(this string str)
+		{
+			if (string.IsNullOrEmpty(str))
+				return str;
+			char[] chars = str.ToCharArray();
+			chars.Shuffle();
+			return new string(chars);
+		}
+
+		/// <summary>
+		/// Wraps the text in a rich-text color tag, e.g. "red" or "#FF0000".
+		/// </summary>
+		public static string ToColor(this string str, string color)
+			=> $"<color={color}>{str}</color>";
+
+		/// <summary>
+		/// Escapes the text for a URL part; spaces become %20, not +, so mail clients read them back as spaces.
+		/// </summary>
+		public static string ToEscapeURL(this string str)
+			=> string.IsNullOrEmpty(str) ? "" : Uri.EscapeDataString(str);
+
+		/// <summary>
+		/// Replaces each search value by its replacement, in the given order. Empty search values are skipped.
+		/// </summary>
+		public static string Replace(this string str, params (string searchValue, string replaceValue)[] values)
+		{
+			if (str == null || values == null)
+				return str;
+			var builder = new StringBuilder(str);
+			foreach ((string searchValue, string replaceValue) in values)
+			{
+				if (string.IsNullOrEmpty(searchValue))
+					continue;
+				builder.Replace(searchValue, replaceValue ?? "");
+			}
+			return builder.ToString();
+		}
+
+		#endregion
+	}
+}
