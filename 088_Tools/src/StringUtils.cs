@@ -73,7 +73,7 @@ namespace Tools
 		/// Reformats plain numbers in the text with the current culture's separators, leaving
 		/// numbers inside &lt;...&gt; tags untouched when asked.
 		/// </summary>
-		public static string FormatNumbersToCurrentCulture(string str, bool dontReplaceInBalises = true)
+		public static string FormatNumbersToCurrentCulture(this string str, bool dontReplaceInBalises = true)
 		{
 			CultureInfo culture = CultureInfo.CurrentCulture;
 			var baliseRanges = new List<(int start, int end)>();
