@@ -19,7 +19,8 @@ namespace Tests.Tools
 			DateTime[] hours = DateTimeUtils.GenerateHourlyDateArray(start, start.AddHours(1));
 
 			Assert.Equal(new DateTime(2026, 3, 4, 0, 0, 0, DateTimeKind.Utc), days[0]);
-			Assert.Equal(3, days.Length);
+			// The series ends at the first step on or after the end: the 4th, 5th, 6th and 7th.
+			Assert.Equal(4, days.Length);
 			Assert.Equal(new DateTime(2026, 3, 4, 17, 0, 0, DateTimeKind.Utc), hours[0]);
 			Assert.Equal(DateTimeKind.Utc, days[0].Kind);
 		}
