@@ -83,7 +83,7 @@ namespace SaveSystem
 		// --------------------------------//
 		// UPLOAD //
 		// --------------------------------//
-		public IObservable<CloudSaveUploadResult> UploadToTheCloud(bool force)
+		public IObservable<CloudSaveUploadResult> UploadToTheCloud(bool force = false)
 		{
 			if (!IsCloudSavedImplemented)
 			{

@@ -20,7 +20,7 @@ namespace SaveSystem
         {
             if (args.IsNullOrEmpty())
             {
-                return ReturnProcessErrorCode.ProcessErrorMissingArgument;
+                return ErrorCodes.MissingArgument;
             }
 
             string day = args[0];
@@ -35,7 +35,7 @@ namespace SaveSystem
             // Fills every day from this date through today that has no entry yet; days already
             // recorded keep their durations.
             _saveData.AppendFromDate(day);
-            return ReturnProcessErrorCode.ProcessSuccessful;
+            return ErrorCodes.OK;
         }
     }
 }

@@ -3,10 +3,10 @@ using UniRx;
 namespace SaveSystem
 {
     /// <summary>
-    /// Declares no members, so implementing it adds no obligations.
+    /// A model telling whether its save is linked to a cloud account.
     /// </summary>
     public interface IDisplayCloudIndicator
     {
-
+        bool DisplayCloudIndicator { get; }
     }
 }

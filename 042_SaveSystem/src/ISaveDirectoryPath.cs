@@ -3,10 +3,10 @@ using UnityEngine;
 namespace SaveSystem
 {
     /// <summary>
-    /// Declares no members, so implementing it adds no obligations.
+    /// A model pointing at one save slot of the current save storage.
     /// </summary>
     public interface ISaveDirectoryPath
     {
-
+        string SaveDirectoryPath { get; }
     }
 }

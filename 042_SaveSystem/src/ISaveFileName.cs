@@ -2,8 +2,8 @@ using UnityEngine;
 
 namespace SaveSystem
 {
-    public class ISaveFileName
+    public interface ISaveFileName
     {
-
+        string SaveFileName { get; }
     }
 }

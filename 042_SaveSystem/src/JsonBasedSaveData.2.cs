@@ -1,6 +1,8 @@
+using System;
 using System.IO;
 using Tools;
 using UnityEngine;
+using ZipTools;
 
 namespace SaveSystem
 {
@@ -40,32 +42,53 @@ namespace SaveSystem
 		/// </summary>
 		public T ReadData(string saveDirectory)
 		{
-			var path = GetFullPath(saveDirectory);
-			if (!File.Exists(path)) 
+			return FromFileBytes(SaveStorage.Current.ReadFile(saveDirectory, FileName));
+		}
+
+		/// <summary>
+		/// Reads this data's file inside a cloud archive of a slot, as ReadData reads it in a slot.
+		/// </summary>
+		public T ReadDataFromArchive(CloudArchive archive)
+		{
+			return FromFileBytes(archive.GetEntryBytes(FileName));
+		}
+
+		public void WriteDataToArchive(CloudArchive archive, T data)
+		{
+			archive.SetEntry(FileName, ToFileBytes(data), DateTime.Now);
+		}
+
+		private T FromFileBytes(byte[] fileBytes)
+		{
+			if (fileBytes == null)
 				return default;
 
-			return JsonFileHelper.Load<T>(path, _isCrypted, UseUnityJsonSerialization);
+			// Text that does not decode is a corrupt file, so it throws like unparsable JSON does.
+			string json = JsonFileHelper.ReadJson(fileBytes, _isCrypted, FileName)
+						  ?? throw new InvalidDataException("Save file cannot be decoded: " + FileName);
+			return string.IsNullOrEmpty(json) ? default : JsonFileHelper.Deserialize<T>(json, UseUnityJsonSerialization);
+		}
+
+		private byte[] ToFileBytes(T data)
+		{
+			return JsonFileHelper.ToJsonFileBytes(data, FileName, _isCrypted, UseUnityJsonSerialization, _enableLog);
 		}
 		
 		public override string ReadSaveFileContent(string saveDirectory)
 		{
-			return JsonFileHelper.ReadJson(GetFullPath(saveDirectory), _isCrypted);
+			return JsonFileHelper.ReadJson(SaveStorage.Current.ReadFile(saveDirectory, FileName), _isCrypted, FileName);
 		}
 
 		public abstract void Load(T data);
 		protected abstract T ToSerializableData();
 		public void WriteData(string saveDirectory, T data)
 		{
-			// Creates the folder on first write so a new save folder needs no setup.
-			if (!Directory.Exists(saveDirectory)) Directory.CreateDirectory(saveDirectory);
-			JsonFileHelper.WriteJson(data, GetFullPath(saveDirectory), _isCrypted, UseUnityJsonSerialization,_enableLog);
+			// The storage creates the slot on first write so a new slot needs no setup.
+			SaveStorage.Current.WriteFile(saveDirectory, FileName, ToFileBytes(data));
 		}
 
-		private string GetFullPath(string saveFolder)
-		{
-			// Built with "/" and no validation; an empty file name gives "folder/.data".
-			return saveFolder + "/" + _saveFileName + Extension;
-		}
+		// No validation; an empty file name gives ".data".
+		private string FileName => _saveFileName + Extension;
 
 		#endregion
 
@@ -108,7 +131,7 @@ namespace SaveSystem
 
 		public override bool SaveFileExists(string saveFolder)
 		{
-			return File.Exists(GetFullPath(saveFolder));
+			return SaveStorage.Current.FileExists(saveFolder, FileName);
 		}
 
 		public override bool CanDisplaySavefeedback() => _displaySaveFeedback;
@@ -116,7 +139,7 @@ namespace SaveSystem
 
 		protected override void BackupSaveWithError(string saveDirectory)
 		{
-			FileUtils.BackupFileWithTimestamp(GetFullPath(saveDirectory));
+			SaveStorage.Current.BackupFile(saveDirectory, FileName);
 		}
 		#endregion
 	}

@@ -28,13 +28,13 @@ namespace SaveSystem
         {
             if (args.IsNullOrEmpty())
             {
-                return ReturnProcessErrorCode.ProcessErrorMissingArgument;
+                return ErrorCodes.MissingArgument;
             }
 
             if (args[0] == ListArgument)
             {
                 ShowSaveSlotList();
-                return ReturnProcessErrorCode.ProcessSuccessful;
+                return ErrorCodes.OK;
             }
 
             string saveSlotOrIndex = args[0];
@@ -58,7 +58,7 @@ namespace SaveSystem
                 LoadSaveSlot(saveSlot);
             }
 
-            return ReturnProcessErrorCode.ProcessSuccessful;
+            return ErrorCodes.OK;
         }
 
         private void LoadSaveSlotFromIndex(int index)

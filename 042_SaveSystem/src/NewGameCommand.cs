@@ -15,7 +15,7 @@ namespace SaveSystem
         public override int Process(string[] args)
         {
             Singleton<SaveManager>.Instance.StartNewGame();
-            return ReturnProcessErrorCode.ProcessSuccessful;
+            return ErrorCodes.OK;
         }
     }
 }

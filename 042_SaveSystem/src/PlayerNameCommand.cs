@@ -15,7 +15,7 @@ namespace SaveSystem
         {
             if (args == null || args.Length == 0)
             {
-                return ReturnProcessErrorCode.ProcessErrorMissingArgument;
+                return ErrorCodes.MissingArgument;
             }
 
             // Only the first argument becomes the name; extra ones are dropped. ChangeName saves
@@ -23,7 +23,7 @@ namespace SaveSystem
             string playerName = args[0];
             _saveData.ChangeName(playerName);
 
-            return ReturnProcessErrorCode.ProcessSuccessful;
+            return ErrorCodes.OK;
         }
     }
 }

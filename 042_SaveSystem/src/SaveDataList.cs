@@ -1,11 +1,14 @@
+using Tools;
 using UnityEngine;
 
 namespace SaveSystem
 {
     /// <summary>
-    /// Declares no members; it carries no state or behaviour of its own.
+    /// The save-data assets of the game: SaveManager loads each of them from a slot, and the
+    /// save views watch them all.
     /// </summary>
-    public class SaveDataList
+    [CreateAssetMenu(menuName = "Scriptables/Save/Save Data List")]
+    public class SaveDataList : StaticDataHolder<BasicSaveData[]>
     {
 
     }
