@@ -23,7 +23,7 @@ namespace SaveSystem
             {
                 // In the editor only, an empty name shows the tag in green rich text; builds
                 // return the stored value, possibly empty.
-                if (Utils.IsUnityEditor(false) && string.IsNullOrEmpty(_characterName))
+                if (Utils.IsUnityEditor(allowOnDevices: false) && string.IsNullOrEmpty(_characterName))
                 {
                     return DefaultEditorName;
                 }
@@ -36,7 +36,7 @@ namespace SaveSystem
         {
             get
             {
-                if (Utils.IsUnityEditor(false))
+                if (Utils.IsUnityEditor(allowOnDevices: false))
                 {
                     return DefaultEditorName;
                 }
