@@ -9,16 +9,19 @@ namespace ErrorSystem
         public string Text { get; init; }
         public bool ShowContactSupport { get; init; }
         public UnityAction RetryAction { get; init; }
+        public bool ShowExitGameButton { get; init; }
+        public bool AllowRetry => RetryAction != null;
         
         /// <summary>
         /// RetryAction may be null; record equality also compares this delegate.
         /// </summary>
-        public BasicError(int Code, string Text, bool ShowContactSupport, UnityAction RetryAction = null)
+        public BasicError(int Code, string Text, bool ShowContactSupport = false, UnityAction RetryAction = null, bool ShowExitGameButton = false)
         {
             this.Code = Code;
             this.Text = Text;
             this.ShowContactSupport = ShowContactSupport;
             this.RetryAction = RetryAction;
+            this.ShowExitGameButton = ShowExitGameButton;
         }
 
         /// <summary>
