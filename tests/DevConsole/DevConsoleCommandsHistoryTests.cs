@@ -42,8 +42,8 @@ namespace Tests.DevConsole
 			{
 				Root = root,
 				InputField = input.AddComponent<TMP_InputField>(),
-				Previous = new InputAction("PreviousCommand", InputActionType.Button, "<Keyboard>/upArrow"),
-				Next = new InputAction("NextCommand", InputActionType.Button, "<Keyboard>/downArrow")
+				Previous = new InputAction("PreviousCommand"),
+				Next = new InputAction("NextCommand")
 			};
 			var handler = root.AddComponent<DevConsoleCommandsHistoryHandler>();
 			SerializedFields.Set(handler, "_previousCommand", console.Previous);
