@@ -91,7 +91,7 @@ namespace Tests.Tools
 			go.SetActive(false);
 			var animator = go.AddComponent<SpriteContinuousAnimator>();
 			SerializedFields.Set(animator, "_sprites", sprites);
-			SerializedFields.Set(animator, "_animationSpeed", 10f);
+			SerializedFields.Set(animator, "_animationSpeed", 12f);
 			go.SetActive(true);
 			var spriteRenderer = go.GetComponent<SpriteRenderer>();
 
@@ -103,7 +103,8 @@ namespace Tests.Tools
 					shown.Add(spriteRenderer.sprite);
 			}
 
-			// 10 sprites a second, in order, wrapping after the last.
+			// 12 sprites a second wait 1/12 s each, more than 2 frames: a new sprite every 3rd frame,
+			// in order, wrapping after the last.
 			Assert.InRange(shown.Count, 10, 11);
 			for (var i = 0; i < shown.Count; i++)
 				Assert.Same(sprites[i % sprites.Length], shown[i]);
