@@ -1,0 +1,6 @@
+// Stand-in for UnityEngine.Camera: a component that exists; nothing is rendered or projected (the UI
+// stand-in takes every canvas as a screen-space overlay, where no camera is used).
+namespace UnityEngine
+{
+	public sealed class Camera : Behaviour { }
+}
