@@ -1,0 +1,150 @@
+// Stand-in for TextMesh Pro's TMP_InputField: keeps what is typed (cut to characterLimit when above 0) and
+// shows it in its text component; setting text raises onValueChanged when it changes (SetTextWithoutNotify
+// does not). ActivateInputField focuses it at once and raises onSelect; DeactivateInputField ends the edit:
+// onEndEdit then onDeselect. SendOnSubmit is what pressing Enter does (whoever plays the engine calls it):
+// onSubmit, as TMP raises it. A field that is not interactable cannot be focused.
+// TODO(uistubs): in TMP, TMP_InputField derives from UnityEngine.UI.Selectable; re-base it there and take
+// `interactable` from Selectable.
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace TMPro
+{
+	public class TMP_InputField : MonoBehaviour
+	{
+		[Serializable]
+		public class SubmitEvent : UnityEvent<string> { }
+
+		[Serializable]
+		public class OnChangeEvent : UnityEvent<string> { }
+
+		[Serializable]
+		public class SelectionEvent : UnityEvent<string> { }
+
+		[SerializeField] private string m_Text = string.Empty;
+		[SerializeField] private TMP_Text m_TextComponent;
+		[SerializeField] private int m_CharacterLimit;
+		[SerializeField] private bool m_ReadOnly;
+		[SerializeField] private bool m_Interactable = true;
+		[SerializeField] private SubmitEvent m_OnSubmit = new SubmitEvent();
+		[SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
+		[SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+		[SerializeField] private SelectionEvent m_OnSelect = new SelectionEvent();
+		[SerializeField] private SelectionEvent m_OnDeselect = new SelectionEvent();
+
+		private int _caretPosition;
+
+		public TMP_Text textComponent
+		{
+			get => m_TextComponent;
+			set => m_TextComponent = value;
+		}
+
+		public SubmitEvent onSubmit
+		{
+			get => m_OnSubmit;
+			set => m_OnSubmit = value;
+		}
+
+		public SubmitEvent onEndEdit
+		{
+			get => m_OnEndEdit;
+			set => m_OnEndEdit = value;
+		}
+
+		public OnChangeEvent onValueChanged
+		{
+			get => m_OnValueChanged;
+			set => m_OnValueChanged = value;
+		}
+
+		public SelectionEvent onSelect
+		{
+			get => m_OnSelect;
+			set => m_OnSelect = value;
+		}
+
+		public SelectionEvent onDeselect
+		{
+			get => m_OnDeselect;
+			set => m_OnDeselect = value;
+		}
+
+		public bool interactable
+		{
+			get => m_Interactable;
+			set => m_Interactable = value;
+		}
+
+		public bool readOnly
+		{
+			get => m_ReadOnly;
+			set => m_ReadOnly = value;
+		}
+
+		public bool isFocused { get; private set; }
+
+		public int characterLimit
+		{
+			get => m_CharacterLimit;
+			set
+			{
+				m_CharacterLimit = Math.Max(0, value);
+				if (m_CharacterLimit > 0 && m_Text.Length > m_CharacterLimit)
+					text = m_Text.Substring(0, m_CharacterLimit);
+			}
+		}
+
+		/// <summary>Index of the caret in text, kept between 0 and text.Length.</summary>
+		public int caretPosition
+		{
+			get => Math.Min(_caretPosition, m_Text.Length);
+			set => _caretPosition = Math.Max(0, Math.Min(value, m_Text.Length));
+		}
+
+		public string text
+		{
+			get => m_Text;
+			set => SetText(value, true);
+		}
+
+		public void SetTextWithoutNotify(string input) => SetText(input, false);
+
+		private void SetText(string value, bool notify)
+		{
+			value ??= string.Empty;
+			if (m_CharacterLimit > 0 && value.Length > m_CharacterLimit)
+				value = value.Substring(0, m_CharacterLimit);
+			if (value == m_Text)
+				return;
+			m_Text = value;
+			caretPosition = _caretPosition;
+			if (m_TextComponent != null)
+				m_TextComponent.text = m_Text;
+			if (notify)
+				m_OnValueChanged.Invoke(m_Text);
+		}
+
+		public void MoveTextEnd(bool shift) => _caretPosition = m_Text.Length;
+
+		public void ActivateInputField()
+		{
+			if (isFocused || !m_Interactable || !isActiveAndEnabled)
+				return;
+			isFocused = true;
+			m_OnSelect.Invoke(m_Text);
+		}
+
+		public void DeactivateInputField(bool clearSelection = false)
+		{
+			if (!isFocused)
+				return;
+			isFocused = false;
+			m_OnEndEdit.Invoke(m_Text);
+			m_OnDeselect.Invoke(m_Text);
+		}
+
+		public void SendOnSubmit() => m_OnSubmit.Invoke(m_Text);
+	}
+}
