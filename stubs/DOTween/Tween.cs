@@ -1,189 +1,136 @@
-// Stand-in for DOTween (DG.Tweening): a tween moves its target's value over player-loop time (scaled
-// deltaTime) with its ease and loops; it captures its start value on its first update, is killed when
-// it completes or its target is destroyed, and can be paused, restarted and killed.
+// Stand-in for DOTween's tweens (DG.Tweening): a tween plays on the player loop's scaled time (Time.deltaTime,
+// DOTween's default update), waits its delay, then moves its value with its ease over its loops. Its position
+// is the time since its delay ended; rendering a position writes the value (a Tweener) or plays the nested
+// tweens and callbacks (a Sequence). It captures its start value when first rendered, fires OnComplete when it
+// reaches its end, then is killed (auto-kill) or stays paused at the end. A tween whose target is a destroyed
+// Unity object is killed, as DOTween's safe mode does. Tweens nested in a sequence play only through it.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
 namespace DG.Tweening
 {
+	public delegate void TweenCallback();
+
 	public enum LoopType
 	{
 		Restart,
-		Yoyo,
-		Incremental
+		Yoyo
 	}
 
 	public abstract class Tween
 	{
+		internal object Target;
 		internal float Duration;
 		internal int Loops = 1;
 		internal LoopType LoopType;
 		internal Ease Ease = Ease.Unset;
-		internal Object Target;
+		internal float Delay;
+		internal bool AutoKill = true;
 		internal bool Playing = true;
 		internal bool Started;
 		internal bool Killed;
-		internal float Elapsed;
+		internal bool Completed;
+		internal bool Nested;
+		internal float DelayElapsed;
+		/// <summary>Time since the delay ended; -1 before the first render (so callbacks at 0 fire once).</summary>
+		internal float Position = -1f;
+		internal TweenCallback OnCompleteCallback;
 
-		internal abstract void Startup();
-		internal abstract void Apply(float progress, int loop);
+		internal float FullDuration => Duration <= 0f ? 0f : Loops < 0 ? float.PositiveInfinity : Duration * Loops;
+
+		internal virtual void Startup() { }
+
+		/// <summary>Renders the tween at position `to`, coming from position `from`.</summary>
+		internal abstract void Render(float from, float to);
+
+		/// <summary>Puts what the tween drives back to its start, for a restart.</summary>
+		internal abstract void RenderStart();
 
 		internal void Update(float deltaTime)
 		{
-			if (!Playing)
+			if (!Playing || Killed)
 				return;
-			if (!ReferenceEquals(Target, null) && !Target)
+			if (Target is Object unityObject && !unityObject)
 			{
 				DOTween.Kill(this);
 				return;
 			}
+			if (DelayElapsed < Delay)
+			{
+				DelayElapsed += deltaTime;
+				if (DelayElapsed < Delay)
+					return;
+				deltaTime = DelayElapsed - Delay;
+				DelayElapsed = Delay;
+			}
+			Goto(Math.Max(Position, 0f) + deltaTime);
+			if (Completed && !Killed)
+			{
+				if (AutoKill)
+					DOTween.Kill(this);
+				else
+					Playing = false;
+			}
+		}
+
+		internal void Goto(float position)
+		{
 			if (!Started)
 			{
-				Startup();
 				Started = true;
+				Startup();
 			}
-			Elapsed += deltaTime;
-			var loop = Duration <= 0f ? int.MaxValue : (int)Math.Floor(Elapsed / Duration);
-			if (Loops >= 0 && loop >= Loops)
+			var to = Math.Min(position, FullDuration);
+			var from = Position;
+			Position = to;
+			Render(from, to);
+			if (!Completed && to >= FullDuration)
 			{
-				var last = Math.Max(Loops, 1) - 1;
-				Apply(Position(1f, last), last);
-				DOTween.Kill(this);
-				return;
+				Completed = true;
+				OnCompleteCallback?.Invoke();
 			}
-			Apply(Position((Elapsed - loop * Duration) / Duration, loop), loop);
 		}
 
-		private float Position(float local, int loop)
-			=> Eases.Evaluate(Ease, LoopType == LoopType.Yoyo && loop % 2 == 1 ? 1f - local : local);
-
-		internal void Rewind()
+		/// <summary>Back to before the first render: what it drives returns to its start; the delay is waited again if asked.</summary>
+		internal void Rewind(bool includeDelay)
 		{
-			Elapsed = 0f;
 			if (Started)
-				Apply(0f, 0);
-		}
-	}
-
-	public class Tweener : Tween
-	{
-		private readonly Func<float> _getter;
-		private readonly Action<float> _setter;
-		private readonly float _endValue;
-		private float _startValue;
-
-		internal Tweener(Object target, Func<float> getter, Action<float> setter, float endValue, float duration)
-		{
-			Target = target;
-			_getter = getter;
-			_setter = setter;
-			_endValue = endValue;
-			Duration = duration;
-			DOTween.Add(this);
+				RenderStart();
+			Position = -1f;
+			Completed = false;
+			if (includeDelay)
+				DelayElapsed = 0f;
 		}
 
-		internal override void Startup() => _startValue = _getter();
-
-		internal override void Apply(float progress, int loop)
+		/// <summary>Loop index and fraction of the loop (0..1) at a position; a yoyo loop runs backwards.</summary>
+		internal void Locate(float position, out int loop, out float fraction)
 		{
-			var change = _endValue - _startValue;
-			var offset = LoopType == LoopType.Incremental ? change * loop : 0f;
-			_setter(_startValue + offset + change * progress);
-		}
-	}
-
-	public static class DOTween
-	{
-		private static readonly List<Tween> Active = new List<Tween>();
-
-		static DOTween() => PlayerLoop.Tweens += () => Update(Time.deltaTime);
-
-		internal static void Add(Tween tween) => Active.Add(tween);
-
-		internal static void Kill(Tween tween)
-		{
-			tween.Killed = true;
-			tween.Playing = false;
-			Active.Remove(tween);
-		}
-
-		private static void Update(float deltaTime)
-		{
-			foreach (var tween in Active.ToArray())
-				if (!tween.Killed)
-					tween.Update(deltaTime);
-		}
-	}
-
-	public static class ShortcutExtensions
-	{
-		public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
-			=> new Tweener(target, () => target.localPosition.x, x => SetLocal(target, 0, x, snapping), endValue, duration);
-
-		public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
-			=> new Tweener(target, () => target.localPosition.y, y => SetLocal(target, 1, y, snapping), endValue, duration);
-
-		private static void SetLocal(Transform target, int axis, float value, bool snapping)
-		{
-			var p = target.localPosition;
-			if (snapping)
-				value = (float)Math.Round(value);
-			target.localPosition = axis == 0 ? new Vector3(value, p.y, p.z) : new Vector3(p.x, value, p.z);
-		}
-	}
-
-	public static class TweenSettingsExtensions
-	{
-		public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
-		{
-			if (t.Started || t.Killed)
-				return t;
-			t.Loops = loops == 0 ? 1 : loops;
-			t.LoopType = loopType;
-			return t;
-		}
-
-		public static T SetEase<T>(this T t, Ease ease) where T : Tween
-		{
-			t.Ease = ease;
-			return t;
-		}
-	}
-
-	public static class TweenExtensions
-	{
-		public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1f)
-		{
-			if (t.Killed)
-				return;
-			t.Rewind();
-			t.Playing = true;
-		}
-
-		public static T Pause<T>(this T t) where T : Tween
-		{
-			if (!t.Killed)
-				t.Playing = false;
-			return t;
-		}
-
-		public static void Kill(this Tween t, bool complete = false)
-		{
-			if (t.Killed)
-				return;
-			if (complete)
+			if (Duration <= 0f || position >= FullDuration)
 			{
-				if (!t.Started)
-				{
-					t.Startup();
-					t.Started = true;
-				}
-				var last = t.Loops < 0 ? 0 : Math.Max(t.Loops, 1) - 1;
-				t.Apply(t.LoopType == LoopType.Yoyo && last % 2 == 1 ? 0f : 1f, last);
+				loop = Math.Max(Loops, 1) - 1;
+				fraction = 1f;
 			}
-			DOTween.Kill(t);
+			else
+			{
+				loop = (int)Math.Floor(Math.Max(position, 0f) / Duration);
+				fraction = (Math.Max(position, 0f) - loop * Duration) / Duration;
+			}
+			if (LoopType == LoopType.Yoyo && loop % 2 == 1)
+				fraction = 1f - fraction;
 		}
+	}
+
+	public abstract class Tweener : Tween
+	{
+		internal abstract void Apply(float progress);
+
+		internal override void Render(float from, float to)
+		{
+			Locate(to, out _, out var fraction);
+			Apply(Eases.Evaluate(Ease, fraction));
+		}
+
+		internal override void RenderStart() => Apply(0f);
 	}
 }
