@@ -19,6 +19,9 @@ namespace TMPro
 		public TMP_MeshInfo[] meshInfo;
 	}
 
+	/// <summary>A glyph or sprite of a font or sprite asset; no assets are loaded here.</summary>
+	public class TMP_TextElement { }
+
 	public struct TMP_CharacterInfo
 	{
 		public char character;
