@@ -47,7 +47,7 @@ namespace UnityEngine
 		{
 			var text = message?.ToString() ?? "Null";
 			var line = type == LogType.Log ? text : $"{type}: {text}";
-			(type == LogType.Log ? Console.Out : Console.Error).WriteLine(line);
+			Console.Out.WriteLine(line);
 			Application.RaiseLogMessage(text, stackTrace ?? string.Empty, type);
 		}
 	}

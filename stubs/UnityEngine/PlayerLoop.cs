@@ -1,7 +1,7 @@
 // Stand-in for Unity's player loop: the one static entry that the start, the tests and runs by hand
 // call to run frames. Time advances by a fixed step, so runs repeat.
 using System;
-using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -23,6 +23,15 @@ namespace UnityEngine
 
 		/// <summary>Sends an engine message (OnApplicationPause, OnApplicationFocus...) to every running component and asset.</summary>
 		public static void Broadcast(string message, params object[] args) => Behaviours.Broadcast(message, args);
+
+		/// <summary>Quits as the player does: OnApplicationQuit, then every object is disabled and destroyed.</summary>
+		public static void Quit()
+		{
+			Application.Quit();
+			foreach (var go in GameObject.All.ToArray())
+				if (go && !go.IsAsset && go.transform.parent == null)
+					go.DestroyNow();
+		}
 
 		public static void RunFrame()
 		{
