@@ -35,6 +35,11 @@ namespace UnityEngine.EventSystems
 		void OnPointerMove(PointerEventData eventData);
 	}
 
+	public interface IDragHandler : IEventSystemHandler
+	{
+		void OnDrag(PointerEventData eventData);
+	}
+
 	public interface ISelectHandler : IEventSystemHandler
 	{
 		void OnSelect(BaseEventData eventData);
