@@ -4,7 +4,8 @@
 // Press sends OnPointerDown up the hierarchy (deselecting the selection when pressing elsewhere,
 // a Selectable then selects itself); Release sends OnPointerUp and, when released over the object
 // that took the press, OnPointerClick (clickCount grows for clicks within 0.3 s). Submit sends
-// OnSubmit to the selected GameObject. Events go through ExecuteEvents, so only active and enabled
+// OnSubmit to the selected GameObject. DragTo moves a held pointer and sends OnDrag to the object
+// under the press that handles it. Events go through ExecuteEvents, so only active and enabled
 // handlers receive them.
 using System.Collections.Generic;
 
@@ -43,7 +44,7 @@ namespace UnityEngine.EventSystems
 				EventSystem.current.RaycastAll(pointer, results);
 			pointer.pointerCurrentRaycast = results.Count > 0 ? results[0] : new RaycastResult();
 			var target = pointer.pointerCurrentRaycast.gameObject;
-			Hover(target);
+			Enter(target);
 			foreach (var hovered in pointer.hovered.ToArray())
 				ExecuteEvents.Execute(hovered, pointer, ExecuteEvents.pointerMoveHandler);
 			return target;
@@ -55,6 +56,13 @@ namespace UnityEngine.EventSystems
 			var pointer = Pointer;
 			if (target != null && target.transform is RectTransform rect)
 				pointer.position = rect.TransformPoint(new Vector3(rect.rect.center.x, rect.rect.center.y, 0f));
+			Enter(target);
+		}
+
+		// Sends exit/enter for the hierarchies left and entered, the pointer staying where it is.
+		private static void Enter(GameObject target)
+		{
+			var pointer = Pointer;
 			if (target != null && pointer.pointerCurrentRaycast.gameObject != target)
 				pointer.pointerCurrentRaycast = new RaycastResult { gameObject = target, screenPosition = pointer.position };
 			if (pointer.pointerEnter == target)
@@ -103,6 +111,16 @@ namespace UnityEngine.EventSystems
 			_lastPress = pressed;
 			pointer.rawPointerPress = over;
 			pointer.pointerClick = click;
+		}
+
+		/// Moves the held pointer to the position and sends OnDrag up the hierarchy of the pressed object.
+		public static void DragTo(Vector2 position)
+		{
+			var pointer = Pointer;
+			pointer.delta = position - pointer.position;
+			pointer.position = position;
+			if (pointer.rawPointerPress != null)
+				ExecuteEvents.ExecuteHierarchy(pointer.rawPointerPress, pointer, ExecuteEvents.dragHandler);
 		}
 
 		public static void Release()
