@@ -9,6 +9,9 @@ namespace UnityEngine
 	{
 		public const float FrameDuration = 1f / 30f;
 
+		/// <summary>Raised at the start of each frame, before Update: the input system's update.</summary>
+		public static event Action InputUpdate;
+
 		/// <summary>Raised once a frame after LateUpdate: the UniRx frame streams.</summary>
 		public static event Action FrameStreams;
 
@@ -36,6 +39,7 @@ namespace UnityEngine
 		public static void RunFrame()
 		{
 			Time.Advance(FrameDuration);
+			InputUpdate?.Invoke();
 			Behaviours.RunFrame(() =>
 			{
 				FrameStreams?.Invoke();
