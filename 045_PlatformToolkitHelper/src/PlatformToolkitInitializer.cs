@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using ErrorSystem;
 using Tools;
+using UniRx;
 using Unity.PlatformToolkit;
 using UnityEngine;
 using UnityEngine.Events;

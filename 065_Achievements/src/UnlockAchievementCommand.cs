@@ -33,25 +33,26 @@ namespace Achievements
         {
             if (args.IsNullOrEmpty())
             {
-                return (int) CommandResult.InvalidArgument;
+                return ErrorCodes.MissingArgument;
             }
 
             // Returns before the key lookup so "-list" is never treated as a key.
             if (args[0] == ListArgument)
             {
-                return (int) CommandResult.Success;
+                Debug.Log(GetAchievementList());
+                return ErrorCodes.OK;
             }
 
             var key = args[0];
             if (_achievements.Value.All(a => a.Key != key))
             {
-                return (int) CommandResult.NotFound;
+                return ErrorCodes.WrongArgument;
             }
 
             // Goes through the normal unlock, so the event, the platform and the save all run.
             _savedData.Unlock(key);
             
-            return (int) CommandResult.Success;
+            return ErrorCodes.OK;
         }
 
         /// <summary>

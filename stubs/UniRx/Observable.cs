@@ -82,6 +82,17 @@ namespace UniRx
 		public static IObservable<T> AsObservable<T>(this IObservable<T> source) => Rx.AsObservable(source);
 
 		public static IObservable<Unit> AsUnitObservable<T>(this IObservable<T> source) => Rx.Select(source, _ => Unit.Default);
+
+		public static IObservable<Unit> ReturnUnit() => Rx.Return(Unit.Default);
+
+		public static IObservable<T> StartWith<T>(this IObservable<T> source, T value) => Rx.StartWith(source, value);
+
+		public static IObservable<T> Skip<T>(this IObservable<T> source, int count) => Rx.Skip(source, count);
+
+		public static IObservable<T> Delay<T>(this IObservable<T> source, TimeSpan dueTime, IScheduler scheduler = null) => Rx.Delay(source, dueTime, ToRx(scheduler));
+
+		// Raises a TimeoutException when no value comes within dueTime.
+		public static IObservable<T> Timeout<T>(this IObservable<T> source, TimeSpan dueTime, IScheduler scheduler = null) => Rx.Timeout(source, dueTime, ToRx(scheduler));
 	}
 
 	public static class ObservableExtensions
