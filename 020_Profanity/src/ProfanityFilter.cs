@@ -10,8 +10,23 @@ namespace Profanity
     /// <summary>
     /// <para>Collection of methods to allow for profanity filtering.</para>
     /// </summary>
-    public static class ProfanityFilter
+    public class ProfanityFilter
     {
+        private readonly ProfanityFilterSources _sources;
+
+        public ProfanityFilter(ProfanityFilterSources sources)
+        {
+            _sources = sources;
+        }
+
+        /// <summary>
+        /// <para>Returns the text with each banned word (words split on spaces) replaced by as many '*'.</para>
+        /// </summary>
+        public string Filter(string text)
+        {
+            return string.Join(" ", text.Split(' ').Select(word => IsBanned(word, _sources) ? new string('*', word.Length) : word));
+        }
+
         public static readonly IList<string> Substitutions = new[] { "@", "#", "$", "%", "^", "&", "!", "*", "-", "+", "?" };
         public static readonly IList<char> Numerals = new[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9' };
 

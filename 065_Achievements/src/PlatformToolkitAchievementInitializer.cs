@@ -7,10 +7,14 @@ namespace Achievements
     internal sealed class PlatformToolkitAchievementInitializer : MonoBehaviour
     {
         /// <summary>
-        /// Start does no work.
+        /// Sets the toolkit as the achievement platform when the build uses it (the first Init wins).
         /// </summary>
         private void Start()
         {
+            if (Utils.IsUsingPlatformToolkit())
+            {
+                AchievementManager.Instance.Init(new PlatformToolkitAchievementPlatform());
+            }
         }
     }
 }
