@@ -25,7 +25,7 @@ namespace InputSystemTools
             // components.
             Observable.TimerFrame(1).Take(1).Subscribe(_ =>
             {
-                InputUtils.EnableNativeMouse();
+                InputUtils.EnableNativeMouse(true);
             }).AddTo(gameObject);
         }
     }

@@ -240,7 +240,7 @@ namespace InputSystemTools
         {
             // Sprites are tried only if the device is a gamepad, the path looks gamepad-related,
             // or a gamepad was used recently (threshold 100f). "" means no sprite.
-            if (!deviceName.IsGamepad() && !IsGamepadRelatedPath(fullCommandPath) && !InputUtils.IsGamepadRecentlyUsed(100f))
+            if (!DeviceNames.IsGamepad(deviceName) && !IsGamepadRelatedPath(fullCommandPath) && !InputUtils.IsGamepadRecentlyUsed(100f))
                 return "";
             return TryGetEmoji(fullCommandPath, GetMostProbableGamepadType());
         }

@@ -65,7 +65,7 @@ namespace InputSystemTools
             }
 
             // The initial text is set before the keyboard is shown.
-            _input.SetValue(input, submit: true, resetInput: false);
+            _input.SetValue(input, true, false);
 
             _input.SetCharLimit(charLimit, showPlaceHolder);
             _background.SetActive(allowBackgroundClickToClose);

@@ -86,7 +86,7 @@ namespace UnityEngine.InputSystem
 		}
 	}
 
-	public class InputActionAsset : ScriptableObject
+	public class InputActionAsset : ScriptableObject, IEnumerable<InputAction>
 	{
 		private readonly List<InputActionMap> _maps = new List<InputActionMap>();
 		private readonly List<InputControlScheme> _schemes = new List<InputControlScheme>();
@@ -131,6 +131,10 @@ namespace UnityEngine.InputSystem
 			return _maps.Select(m => m.FindAction(actionNameOrId)).FirstOrDefault(a => a != null);
 		}
 
+		public IEnumerator<InputAction> GetEnumerator() => AllActions.GetEnumerator();
+
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+
 		public void Enable()
 		{
 			foreach (var map in _maps)
@@ -151,6 +155,8 @@ namespace UnityEngine.InputSystem
 		public InputAction action => _action;
 
 		public void Set(InputAction action) => _action = action;
+
+		public static implicit operator InputAction(InputActionReference reference) => reference?.action;
 
 		public static InputActionReference Create(InputAction action)
 		{

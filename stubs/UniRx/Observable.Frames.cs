@@ -1,4 +1,4 @@
-// Stand-in for UniRx's frame streams (EveryUpdate, TimerFrame, ThrottleFrame, DelayFrameSubscription):
+// Stand-in for UniRx's frame streams (EveryUpdate, TimerFrame, ThrottleFrame, DelayFrame, DelayFrameSubscription):
 // counted in player-loop frames, ticking when PlayerLoop raises FrameStreams.
 using System;
 using Rx = System.Reactive.Linq.Observable;
@@ -43,6 +43,10 @@ namespace UniRx
 		// Emits a value once frameCount frames went by with no newer one.
 		public static IObservable<T> ThrottleFrame<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType = FrameCountType.Update) =>
 			Rx.Switch(Rx.Select(source, value => Rx.Select(TimerFrame(frameCount, frameCountType), _ => value)));
+
+		// Emits each value frameCount frames after it came.
+		public static IObservable<T> DelayFrame<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType = FrameCountType.Update) =>
+			Rx.SelectMany(source, value => Rx.Select(TimerFrame(frameCount, frameCountType), _ => value));
 
 		public static IObservable<T> DelayFrameSubscription<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType = FrameCountType.Update) =>
 			Rx.SelectMany(TimerFrame(frameCount, frameCountType), _ => source);

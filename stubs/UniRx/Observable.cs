@@ -89,6 +89,9 @@ namespace UniRx
 
 		public static IObservable<T> Skip<T>(this IObservable<T> source, int count) => Rx.Skip(source, count);
 
+		// Passes on a value only once no newer one came for dueTime.
+		public static IObservable<T> Throttle<T>(this IObservable<T> source, TimeSpan dueTime, IScheduler scheduler = null) => Rx.Throttle(source, dueTime, ToRx(scheduler));
+
 		public static IObservable<T> Delay<T>(this IObservable<T> source, TimeSpan dueTime, IScheduler scheduler = null) => Rx.Delay(source, dueTime, ToRx(scheduler));
 
 		// Raises a TimeoutException when no value comes within dueTime.

@@ -3,7 +3,7 @@ using System.Linq;
 using Tools;
 using UniRx;
 using UnityEngine;
-using ListExtensions = Tools.ListExtensions;
+using ListExtensions = Tools.CollectionExtensions;
 using StringExtensions = Tools.StringExtensions;
 using Unit = UniRx.Unit;
 

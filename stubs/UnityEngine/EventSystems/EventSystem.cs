@@ -58,6 +58,12 @@ namespace UnityEngine.EventSystems
 			_selecting = false;
 		}
 
+		/// True when the pointer is over an object a raycaster hit. The stand-in has one pointer
+		/// (PointerInput's), which every pointer id stands for.
+		public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
+
+		public bool IsPointerOverGameObject(int pointerId) => this == current && PointerInput.Pointer.pointerEnter != null;
+
 		/// Hits of every enabled raycaster, topmost first: higher sorting order, then greater depth.
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
 		{

@@ -1,0 +1,19 @@
+// Stand-in for the legacy UnityEngine.UI.InputField: a Selectable holding its text; it is focused
+// while it is the event system's selected object.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class InputField : Selectable
+	{
+		[SerializeField] private string m_Text = "";
+
+		public string text
+		{
+			get => m_Text;
+			set => m_Text = value ?? "";
+		}
+
+		public bool isFocused => EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject;
+	}
+}
