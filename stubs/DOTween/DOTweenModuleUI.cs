@@ -1,8 +1,6 @@
 // Stand-in for DOTween's UI module (DOTweenModuleUI): fades of a CanvasGroup's alpha and of a Graphic's color
-// alpha (Image, Text and, once it derives from Graphic, TMP_Text), and an Image's fill amount; the tween's
-// target is the component and it starts from the value the component has when the tween starts.
-// Kept out of the build (stubs/Stubs.csproj) until the UnityEngine.UI stand-in (CanvasGroup, Graphic, Image)
-// is in: then remove the Compile Remove line.
+// alpha (Image, Text, TMP_Text), and an Image's fill amount; the tween's target is the component and it
+// starts from the value the component has when the tween starts.
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;

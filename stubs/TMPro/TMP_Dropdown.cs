@@ -2,15 +2,16 @@
 // to the options, shows the chosen option's text in the caption and raises onValueChanged when it changes
 // (as TMP, nothing happens while there are no options). Setting options (null: none) refreshes the caption.
 // Show opens the list (IsExpanded), Hide closes it; no list items are built.
-// TODO(uistubs): in TMP, TMP_Dropdown derives from UnityEngine.UI.Selectable; re-base it there.
+// TMP_Dropdown is a Selectable, as in TMP.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace TMPro
 {
-	public class TMP_Dropdown : MonoBehaviour
+	public class TMP_Dropdown : Selectable
 	{
 		[Serializable]
 		public class OptionData

@@ -3,15 +3,15 @@
 // does not). ActivateInputField focuses it at once and raises onSelect; DeactivateInputField ends the edit:
 // onEndEdit then onDeselect. SendOnSubmit is what pressing Enter does (whoever plays the engine calls it):
 // onSubmit, as TMP raises it. A field that is not interactable cannot be focused.
-// TODO(uistubs): in TMP, TMP_InputField derives from UnityEngine.UI.Selectable; re-base it there and take
-// `interactable` from Selectable.
+// TMP_InputField is a Selectable, as in TMP, and takes interactable from it.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace TMPro
 {
-	public class TMP_InputField : MonoBehaviour
+	public class TMP_InputField : Selectable
 	{
 		[Serializable]
 		public class SubmitEvent : UnityEvent<string> { }
@@ -26,7 +26,6 @@ namespace TMPro
 		[SerializeField] private TMP_Text m_TextComponent;
 		[SerializeField] private int m_CharacterLimit;
 		[SerializeField] private bool m_ReadOnly;
-		[SerializeField] private bool m_Interactable = true;
 		[SerializeField] private SubmitEvent m_OnSubmit = new SubmitEvent();
 		[SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
 		[SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
@@ -69,12 +68,6 @@ namespace TMPro
 		{
 			get => m_OnDeselect;
 			set => m_OnDeselect = value;
-		}
-
-		public bool interactable
-		{
-			get => m_Interactable;
-			set => m_Interactable = value;
 		}
 
 		public bool readOnly
@@ -130,7 +123,7 @@ namespace TMPro
 
 		public void ActivateInputField()
 		{
-			if (isFocused || !m_Interactable || !isActiveAndEnabled)
+			if (isFocused || !interactable || !isActiveAndEnabled)
 				return;
 			isFocused = true;
 			m_OnSelect.Invoke(m_Text);

@@ -4,15 +4,13 @@
 // FindIntersectingLink: the link that owns a visible character whose quad holds the position, else -1.
 // FindNearestCharacter: the character whose quad holds the position, else the one whose quad centre is
 // nearest; -1 when there is none.
-// TODO(camera): the camera parameter is typed UnityEngine.Object until a Camera stand-in exists; make it Camera.
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 namespace TMPro
 {
 	public static class TMP_TextUtilities
 	{
-		public static int FindIntersectingLink(TMP_Text text, Vector3 position, Object camera)
+		public static int FindIntersectingLink(TMP_Text text, Vector3 position, Camera camera)
 		{
 			var info = text.textInfo;
 			var local = text.transform.InverseTransformPoint(position);
@@ -26,7 +24,7 @@ namespace TMPro
 			return -1;
 		}
 
-		public static int FindNearestCharacter(TMP_Text text, Vector3 position, Object camera, bool visibleOnly)
+		public static int FindNearestCharacter(TMP_Text text, Vector3 position, Camera camera, bool visibleOnly)
 		{
 			var info = text.textInfo;
 			var local = text.transform.InverseTransformPoint(position);

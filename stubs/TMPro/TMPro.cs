@@ -2,9 +2,9 @@
 // textInfo from the string (see TMP_TextLayout for the rules: rich-text tags stripped, <link> tags found,
 // a plain fixed-advance layout into the RectTransform, lines cut into pages). textInfo is regenerated
 // when read after a change (TMP does it before the frame renders) and at ForceMeshUpdate.
-// TODO(uistubs): in TMP, TMP_Text derives from UnityEngine.UI.MaskableGraphic; re-base it there and turn
-// `color` into an override of Graphic.color.
+// TMP_Text is a MaskableGraphic, as in TMP; its color (the font colour) overrides Graphic.color.
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace TMPro
 {
@@ -26,7 +26,7 @@ namespace TMPro
 		Colors32 = 0x10
 	}
 
-	public abstract class TMP_Text : MonoBehaviour
+	public abstract class TMP_Text : MaskableGraphic
 	{
 		[SerializeField] protected string m_text = string.Empty;
 		[SerializeField] protected Color m_fontColor = Color.white;
@@ -49,7 +49,7 @@ namespace TMPro
 			set => Change(ref m_text, value ?? string.Empty);
 		}
 
-		public Color color
+		public override Color color
 		{
 			get => m_fontColor;
 			set => Change(ref m_fontColor, value);
