@@ -66,7 +66,7 @@ namespace TextTools
         public static TMP_CharacterInfo GetClosestVisibleCharacter(
             this TMP_TextInfo textInfo,
             int index,
-            bool after)
+            bool after = true)
         {
             if (after)
             {
