@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace Tools
 {
@@ -53,6 +54,12 @@ namespace Tools
 			}
 			return builder.ToString();
 		}
+
+		/// <summary>
+		/// The text without its rich-text tags (every "<...>"), e.g. "<b>Hi</b>" gives "Hi".
+		/// </summary>
+		public static string WithoutBBCode(this string str)
+			=> string.IsNullOrEmpty(str) ? str : Regex.Replace(str, "<[^<>]*>", "");
 
 		#endregion
 	}

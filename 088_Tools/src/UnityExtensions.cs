@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace Tools
 {
@@ -45,6 +46,19 @@ namespace Tools
 			}
 			return children;
 		}
+
+		/// <summary>
+		/// The same colour with the given alpha.
+		/// </summary>
+		public static Color32 ChangeAlpha(this Color32 color, byte alpha)
+			=> new Color32(color.r, color.g, color.b, alpha);
+
+		/// <summary>
+		/// Sends a submit event to the object's ISubmitHandler components, as the Submit input does to the
+		/// selected object.
+		/// </summary>
+		public static void TriggerSubmit(this GameObject gameObject)
+			=> ExecuteEvents.Execute(gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
 
 		#endregion
 	}

@@ -43,6 +43,12 @@ namespace TextTools
         public IReadOnlyReactiveProperty<bool> IsTypingPaused => _isTypingPaused;
         public bool IsMeshUpdated => _isMeshUpdated;
 
+        /// <summary>
+        /// Switch that callers clear to type a text as given, without translation or formatting.
+        /// Typing has no such step, so the text is always typed as given.
+        /// </summary>
+        public bool UseTextTranslators { get; set; } = true;
+
         private TMPro.TMP_Text _text;
         public TMPro.TMP_Text Text
         {
@@ -121,6 +127,17 @@ namespace TextTools
             _textProperty.Value = "";
             _text.pageToDisplay = 1;
             IsFullyTyped = false;
+        }
+
+        /// <summary>
+        /// Stops the typing routine where it is and leaves the typer idle, without page or
+        /// full-text events.
+        /// </summary>
+        public void StopText()
+        {
+            StopAllCoroutines();
+            _isTypingPaused.Value = false;
+            _isTypingProperty.Value = false;
         }
 
         private void FinishType()

@@ -3,15 +3,17 @@
 // does not). ActivateInputField focuses it at once and raises onSelect; DeactivateInputField ends the edit:
 // onEndEdit then onDeselect. SendOnSubmit is what pressing Enter does (whoever plays the engine calls it):
 // onSubmit, as TMP raises it. A field that is not interactable cannot be focused.
-// TMP_InputField is a Selectable, as in TMP, and takes interactable from it.
+// TMP_InputField is a Selectable, as in TMP, and takes interactable from it. A submit event (ISubmitHandler) on an
+// active, interactable field raises onSubmit and ends the edit.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace TMPro
 {
-	public class TMP_InputField : Selectable
+	public class TMP_InputField : Selectable, ISubmitHandler
 	{
 		[Serializable]
 		public class SubmitEvent : UnityEvent<string> { }
@@ -139,5 +141,13 @@ namespace TMPro
 		}
 
 		public void SendOnSubmit() => m_OnSubmit.Invoke(m_Text);
+
+		public virtual void OnSubmit(BaseEventData eventData)
+		{
+			if (!IsActive() || !IsInteractable())
+				return;
+			SendOnSubmit();
+			DeactivateInputField();
+		}
 	}
 }
