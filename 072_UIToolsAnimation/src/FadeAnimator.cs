@@ -54,7 +54,7 @@ namespace UITools.Animation
         public override Sequence ReverseAnimate(TweenCallback actionAfterAnimation = null, float delay = 0,
             float overrideDuration = -1)
         {
-            Sequence seq = DOTween.Sequence();
+            Sequence seq = DOTween.Sequence().SetTarget(this);
             var canvasGroup = GetLazyCanvasGroup();
 
             // A delay of zero or less adds no interval, so the fade starts right away.
@@ -82,7 +82,7 @@ namespace UITools.Animation
         public override Sequence Animate(TweenCallback actionAfterAnimation = null, float delay = 0,
             float overrideDuration = -1)
         {
-            Sequence seq = DOTween.Sequence();
+            Sequence seq = DOTween.Sequence().SetTarget(this);
             var canvasGroup = GetLazyCanvasGroup();
             // Alpha is forced to 0 at once, before any delay, so the element stays hidden through
             // the delay and always fades from fully transparent, even if it was already visible.

@@ -102,7 +102,7 @@ namespace UITools.Animation
         /// </summary>
         public override Sequence ReverseAnimate(TweenCallback actionAfterAnimation = null, float delay = 0, float overrideDuration = -1f)
         {
-            Sequence result = DOTween.Sequence();
+            Sequence result = DOTween.Sequence().SetTarget(this);
             // IsAnimating turns true straight away, even while the delay interval is still
             // running.
             result.AppendCallback(StartAnimationTrigger);
@@ -124,7 +124,7 @@ namespace UITools.Animation
 
         public override Sequence Animate(TweenCallback actionAfterAnimation = null, float delay = 0, float overrideDuration = -1f)
         {
-            Sequence result = DOTween.Sequence();
+            Sequence result = DOTween.Sequence().SetTarget(this);
             result.AppendCallback(StartAnimationTrigger);
             result.SetAutoKill();
             // Snaps to zero before the delay, so each show starts from nothing even if the target

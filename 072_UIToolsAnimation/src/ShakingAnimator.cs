@@ -34,7 +34,7 @@ namespace UITools.Animation
 
             _previousPosition = target.localPosition;
 
-            Sequence result = DOTween.Sequence();
+            Sequence result = DOTween.Sequence().SetTarget(this);
             // The shake runs on x only; y is never shaken.
             var strengthToUse = Vector2.right * _strength;
 

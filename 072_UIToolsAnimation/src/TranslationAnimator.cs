@@ -80,7 +80,7 @@ namespace UITools.Animation
             transform.anchorMin = GetStartAnchorMin();
             transform.anchorMax = GetStartAnchorMax();
 
-            Sequence result = DOTween.Sequence();
+            Sequence result = DOTween.Sequence().SetTarget(this);
             if (delay > 0 || _delaySec > 0)
             {
                 // A positive delay argument wins over _delaySec; the serialized delay applies only
@@ -109,7 +109,7 @@ namespace UITools.Animation
         {
             RectTransform transform = GetLazyRectTransform();
 
-            Sequence result = DOTween.Sequence();
+            Sequence result = DOTween.Sequence().SetTarget(this);
             if (delay > 0 || _delaySec > 0)
             {
                 result.AppendInterval(delay > 0 ? delay : _delaySec);

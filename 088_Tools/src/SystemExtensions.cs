@@ -1,7 +1,7 @@
 namespace Tools
 {
 	/// <summary>
-	/// Helpers on plain objects.
+	/// Helpers on plain objects and numbers.
 	/// </summary>
 	public static class SystemExtensions
 	{
@@ -19,6 +19,15 @@ namespace Tools
 			}
 			value = default;
 			return false;
+		}
+
+		/// <summary>
+		/// True when the two floats differ by less than 0.0001, so values computed by different float
+		/// operations still compare equal.
+		/// </summary>
+		public static bool IsAlmostEqualTo(this float value, float other)
+		{
+			return System.Math.Abs(value - other) < 0.0001f;
 		}
 
 		#endregion

@@ -1,9 +1,12 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace Tools
 {
 	/// <summary>
-	/// Helpers on engine objects: playing sounds on an AudioSource, listing a transform's children.
+	/// Helpers on engine objects: playing sounds on an AudioSource, listing a transform's children, naming an
+	/// object by its hierarchy, colours with another alpha, vectors, pointer positions inside a rect.
 	/// </summary>
 	public static class UnityExtensions
 	{
@@ -44,6 +47,58 @@ namespace Tools
 				children[i] = transform.GetChild(i);
 			}
 			return children;
+		}
+
+		/// <summary>
+		/// The object's path from its root, "Root/Parent/Child", to find it in a scene.
+		/// </summary>
+		public static string GetHierarchyName(this GameObject gameObject)
+		{
+			var names = new List<string>();
+			for (var current = gameObject.transform; current != null; current = current.parent)
+			{
+				names.Insert(0, current.name);
+			}
+			return string.Join("/", names);
+		}
+
+		/// <summary>
+		/// The same colour with the given alpha.
+		/// </summary>
+		public static Color ChangeAlpha(this Color color, float alpha)
+		{
+			return new Color(color.r, color.g, color.b, alpha);
+		}
+
+		/// <summary>
+		/// A copy of the colour with the given alpha; the colour itself is left as it is.
+		/// </summary>
+		public static Color CopyWithDifferentAlpha(this Color color, float alpha)
+		{
+			return color.ChangeAlpha(alpha);
+		}
+
+		/// <summary>
+		/// x and y; z is dropped.
+		/// </summary>
+		public static Vector2 ToVector2(this Vector3 vector)
+		{
+			return new Vector2(vector.x, vector.y);
+		}
+
+		/// <summary>
+		/// Where the pointer is inside the rect: in the rect's local space (from its pivot), or with relative
+		/// 0..1 on each axis from the bottom-left corner, clamped to the rect.
+		/// </summary>
+		public static Vector2 GetLocalPosition(this RectTransform rectTransform, PointerEventData eventData, bool relative)
+		{
+			RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, eventData.position, eventData.pressEventCamera, out var localPoint);
+			if (!relative)
+			{
+				return localPoint;
+			}
+			var rect = rectTransform.rect;
+			return new Vector2(Mathf.InverseLerp(rect.xMin, rect.xMax, localPoint.x), Mathf.InverseLerp(rect.yMin, rect.yMax, localPoint.y));
 		}
 
 		#endregion

@@ -53,6 +53,10 @@ namespace UnityEngine
 		public int order { get; set; }
 	}
 
+	/// Runs the component's messages in the editor too; the stand-in has no editor, so it marks only.
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ExecuteAlways : Attribute { }
+
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
