@@ -1,4 +1,3 @@
-using Localization;
 using TextTools;
 using Tools;
 using UnityEngine;

@@ -21,6 +21,12 @@ namespace Tools
 			return false;
 		}
 
+		/// <summary>
+		/// The number with the current culture's digit grouping, e.g. 12345 as "12,345" in en-US.
+		/// </summary>
+		public static string ToCultureString(this int value)
+			=> value.ToString("N0", System.Globalization.CultureInfo.CurrentCulture);
+
 		#endregion
 	}
 }
