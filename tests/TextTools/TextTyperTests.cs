@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Tests.Tools;
 using TextTools;
 using TMPro;
 using UniRx;
@@ -23,6 +24,7 @@ namespace Tests.TextTools
 		[Fact]
 		public void TyperTypesPageByPageAndStopsAtPauses()
 		{
+			using var folder = new TempDataFolder();
 			// Slow: one character every two frames, so the typer reaches each character in turn.
 			var (text, typer) = Typer(TextSpeedOptions.Speed.Slow);
 			var pagesTyped = new List<int>();
@@ -71,6 +73,7 @@ namespace Tests.TextTools
 		[Fact]
 		public void TypingCanBeFinishedEarly()
 		{
+			using var folder = new TempDataFolder();
 			var (text, typer) = Typer();
 			int fullTextTyped = 0;
 			typer.OnFullTextTyped.Subscribe(_ => fullTextTyped++);
@@ -93,6 +96,7 @@ namespace Tests.TextTools
 		[Fact]
 		public void StoppedTyperStaysWhereItWasAndTypesAgainLater()
 		{
+			using var folder = new TempDataFolder();
 			var (text, typer) = Typer();
 			int pagesTyped = 0;
 			typer.OnPageTyped.Subscribe(_ => pagesTyped++);
@@ -119,6 +123,7 @@ namespace Tests.TextTools
 		[Fact]
 		public void TyperGoesBackToThePreviousPageWholeAndNotBeforeTheFirst()
 		{
+			using var folder = new TempDataFolder();
 			var (text, typer) = Typer();
 			typer.Type("One two three four five six seven", skipAnimation: true);
 			PlayerLoop.RunFrames(2);
@@ -137,6 +142,7 @@ namespace Tests.TextTools
 		[Fact]
 		public void TextSpeedOptionSetsHowFastTheTyperTypes()
 		{
+			using var folder = new TempDataFolder();
 			int FramesToType(TextSpeedOptions.Speed speed)
 			{
 				var (_, typer) = Typer(speed);
@@ -163,6 +169,7 @@ namespace Tests.TextTools
 		[Fact]
 		public void EmptyTextIsTypedAtOnce()
 		{
+			using var folder = new TempDataFolder();
 			var (text, typer) = Typer();
 			int fullTextTyped = 0;
 			typer.OnFullTextTyped.Subscribe(_ => fullTextTyped++);
