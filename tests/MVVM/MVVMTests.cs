@@ -5,6 +5,7 @@ using TMPro;
 using Tools;
 using Tools.Interfaces;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -25,7 +26,7 @@ namespace Tests.MVVM
 			public Color BackgroundColor { get; set; }
 			public bool DisplayIndicator { get; set; }
 			public float Opacity { get; set; }
-			public Action ClickAction { get; set; }
+			public UnityAction ClickAction { get; set; }
 		}
 
 		/// <summary>What a card prefab holds: a ModelContainer on the root and one view per field below it.</summary>

@@ -148,8 +148,8 @@ namespace Tests.UIFlow
 			PlayerLoop.RunFrames(1);
 
 			menu.Open();
-			toast.Open();
 			shop.Open();
+			toast.Open();
 			PlayerLoop.RunFrames(2);
 
 			Assert.False(menu.IsVisible.Value);
