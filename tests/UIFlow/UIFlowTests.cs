@@ -1,3 +1,5 @@
+using System.Linq;
+using Tests.Analytics;
 using UIFlow;
 using UITools.Animation;
 using UnityEngine;
@@ -270,6 +272,48 @@ namespace Tests.UIFlow
 
 			Assert.False(screen.IsInStack.Value);
 			Assert.True(assets.Stack.IsEmpty());
+		}
+
+		[Fact]
+		public void ScreenOpenerOnEnableOpensOnEachEnableAndClosesOnDisable()
+		{
+			var assets = new Assets();
+			var screen = assets.Screen("Tutorial");
+			var opener = new GameObject("TutorialOpener");
+			opener.SetActive(false);
+			var component = opener.AddComponent<ScreenOpenerOnEnable>();
+			SerializedFields.Set(component, "_screen", screen);
+			SerializedFields.Set(component, "_closeOnDisable", true);
+
+			opener.SetActive(true);
+			Assert.True(screen.IsInStack.Value);
+			opener.SetActive(false);
+			Assert.False(screen.IsInStack.Value);
+			opener.SetActive(true);
+			Assert.True(screen.IsInStack.Value);
+			Clean(opener);
+		}
+
+		[Fact]
+		public void ScreenKeySetterReportsTheTopScreenToAnalytics()
+		{
+			var analytics = RecordingAnalyticsPlatform.Install();
+			var assets = new Assets();
+			var menu = assets.Screen("Menu");
+			var shop = assets.Screen("Shop");
+			var setter = new GameObject("ScreenKey");
+			var component = setter.AddComponent(typeof(UIScreen).Assembly.GetType("UIFlow.ScreenKeySetter"));
+			SerializedFields.Set(component, "_stack", assets.Stack);
+			PlayerLoop.RunFrames(1);
+
+			menu.Open();
+			shop.Open();
+			shop.Close();
+			menu.Close();
+
+			var keys = analytics.Events.Where(e => e.Name == "key:UIScreen").Select(e => e.Value);
+			Assert.Equal(new[] { "Menu", "Shop", "Menu", "none" }, keys);
+			Clean(setter);
 		}
 	}
 }
