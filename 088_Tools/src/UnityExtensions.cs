@@ -6,7 +6,7 @@ namespace Tools
 {
 	/// <summary>
 	/// Helpers on engine objects: playing sounds on an AudioSource, listing a transform's children, naming an
-	/// object by its hierarchy, colours with another alpha, vectors, pointer positions inside a rect.
+	/// object by its hierarchy, colours with another alpha, vectors, pointer positions inside a rect, submit events.
 	/// </summary>
 	public static class UnityExtensions
 	{
@@ -48,6 +48,19 @@ namespace Tools
 			}
 			return children;
 		}
+
+		/// <summary>
+		/// The same colour with the given alpha.
+		/// </summary>
+		public static Color32 ChangeAlpha(this Color32 color, byte alpha)
+			=> new Color32(color.r, color.g, color.b, alpha);
+
+		/// <summary>
+		/// Sends a submit event to the object's ISubmitHandler components, as the Submit input does to the
+		/// selected object.
+		/// </summary>
+		public static void TriggerSubmit(this GameObject gameObject)
+			=> ExecuteEvents.Execute(gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
 
 		/// <summary>
 		/// The object's path from its root, "Root/Parent/Child", to find it in a scene.
