@@ -40,7 +40,7 @@ namespace Tests.Popups
 			var displayer = root.AddComponent<UIScreenDisplayer>();
 			SerializedFields.Set(displayer, "_screen", Screen);
 			SerializedFields.Set(displayer, "_content", content);
-			SerializedFields.Set(displayer, "_animators", new UITools.Animation.BasicReversedAnimator[0]);
+			SerializedFields.Set(displayer, "_animators", new global::UITools.Animation.BasicReversedAnimator[0]);
 
 			Blueprint = ScriptableObject.CreateInstance<PopupBlueprint>();
 			SerializedFields.Set(Blueprint, "_popupPrefab", root);

@@ -230,7 +230,7 @@ namespace Tests.Popups
 		}
 
 		private static GameObject FindShown(PopupPrefab prefab)
-			=> Array.Find(PopupManager.Instance.GetComponentsInChildren<UIFlow.UIScreenDisplayer>(true), d => d.Screen == prefab.Screen).gameObject;
+			=> Array.Find(PopupManager.Instance.GetComponentsInChildren<global::UIFlow.UIScreenDisplayer>(true), d => d.Screen == prefab.Screen).gameObject;
 
 		// Internal components of the game: a scene names them, as here by their type name.
 		private static Type GameType(string name) => typeof(PopupManager).Assembly.GetType(name);
