@@ -372,7 +372,7 @@ namespace InputSystemTools
                     list.ScrollToRow(row);
             }
             else if (_isInsideAScrollView)
-                _scrollView.ScrollToElement(RectTransform);
+                ScrollUtils.ScrollToElement(_scrollView, RectTransform);
 
             // The auto-trigger needs the component enabled and, if present, the Selectable
             // interactable.

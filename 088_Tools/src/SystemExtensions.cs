@@ -36,6 +36,11 @@ namespace Tools
 		public static string ToCultureString(this int value)
 			=> value.ToString("N0", System.Globalization.CultureInfo.CurrentCulture);
 
+		/// <summary>
+		/// The character in lower case, whatever the culture: 'A' gives 'a'.
+		/// </summary>
+		public static char ToLower(this char c) => char.ToLowerInvariant(c);
+
 		#endregion
 	}
 }

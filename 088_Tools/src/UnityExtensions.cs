@@ -114,6 +114,24 @@ namespace Tools
 			return new Vector2(Mathf.InverseLerp(rect.xMin, rect.xMax, localPoint.x), Mathf.InverseLerp(rect.yMin, rect.yMax, localPoint.y));
 		}
 
+		/// <summary>
+		/// True when this rect's top edge is higher on screen than the other's, or at the same height and
+		/// its left edge is further left: the reading order of a screen.
+		/// </summary>
+		public static bool IsMoreTopLeft(this RectTransform rectTransform, RectTransform other)
+		{
+			var corners = new Vector3[4];
+			var otherCorners = new Vector3[4];
+			rectTransform.GetWorldCorners(corners);
+			other.GetWorldCorners(otherCorners);
+			// Corner 1 is the top-left one.
+			if (!corners[1].y.IsAlmostEqualTo(otherCorners[1].y))
+			{
+				return corners[1].y > otherCorners[1].y;
+			}
+			return corners[1].x < otherCorners[1].x;
+		}
+
 		#endregion
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for RecyclingListView (the recycling scroll-list package, outside code no registry serves): a list
 // on a ScrollRect that shows RowCount rows, each an instance of the row prefab ChildObj, filled by ItemCallback.
-// Nothing is drawn, so no row is recycled: there is one row object per row.
+// Nothing is drawn, so no row is recycled: there is one row object per row. ScrollToRow moves the ScrollRect
+// so that the row shows (rows being of one height, row i sits at i / (RowCount - 1) of the scroll range).
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -40,6 +41,14 @@ public class RecyclingListView : MonoBehaviour
 			}
 			Refresh();
 		}
+	}
+
+	/// <summary>Scrolls so that the row shows: the first row at the top (1), the last at the bottom (0).</summary>
+	public void ScrollToRow(int row)
+	{
+		if (!(GetComponent<ScrollRect>() is ScrollRect scroll))
+			return;
+		scroll.verticalNormalizedPosition = _rowCount <= 1 ? 1f : 1f - Mathf.Clamp01((float)row / (_rowCount - 1));
 	}
 
 	/// <summary>Fills every row again through ItemCallback.</summary>

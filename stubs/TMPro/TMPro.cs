@@ -55,6 +55,13 @@ namespace TMPro
 			set => Change(ref m_fontColor, value);
 		}
 
+		/// <summary>The font colour's alpha.</summary>
+		public float alpha
+		{
+			get => m_fontColor.a;
+			set => color = new Color(m_fontColor.r, m_fontColor.g, m_fontColor.b, value);
+		}
+
 		public float fontSize
 		{
 			get => m_fontSize;

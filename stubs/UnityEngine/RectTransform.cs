@@ -16,5 +16,15 @@ namespace UnityEngine
 		public Vector2 pivot { get => _pivot; set => _pivot = value; }
 
 		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
+
+		/// The rect's corners in world space: bottom-left, top-left, top-right, bottom-right.
+		public void GetWorldCorners(Vector3[] fourCornersArray)
+		{
+			var r = rect;
+			fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0f));
+			fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
+			fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
+			fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
+		}
 	}
 }
