@@ -61,6 +61,12 @@ namespace Tools
 		public static string WithoutBBCode(this string str)
 			=> string.IsNullOrEmpty(str) ? str : Regex.Replace(str, "<[^<>]*>", "");
 
+		/// <summary>
+		/// The text without its zero-width spaces (U+200B), which text fields may put in.
+		/// </summary>
+		public static string RemoveZeroWidthSpace(this string str)
+			=> string.IsNullOrEmpty(str) ? str : str.Replace("\u200B", "");
+
 		#endregion
 	}
 }

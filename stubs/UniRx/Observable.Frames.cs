@@ -1,4 +1,5 @@
-// Stand-in for UniRx's frame streams (EveryUpdate, TimerFrame, ThrottleFrame, DelayFrame, DelayFrameSubscription):
+// Stand-in for UniRx's frame streams (EveryUpdate, TimerFrame, ThrottleFrame, DelayFrame, DelayFrameSubscription,
+// ObserveEveryValueChanged):
 // counted in player-loop frames, ticking when PlayerLoop raises FrameStreams.
 using System;
 using Rx = System.Reactive.Linq.Observable;
@@ -47,6 +48,38 @@ namespace UniRx
 		// Emits each value frameCount frames after it came.
 		public static IObservable<T> DelayFrame<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType = FrameCountType.Update) =>
 			Rx.SelectMany(source, value => Rx.Select(TimerFrame(frameCount, frameCountType), _ => value));
+
+		// Emits the selected value at once, then at each frame when it differs from the last one; completes once
+		// the source, a Unity object, is destroyed.
+		public static IObservable<TProperty> ObserveEveryValueChanged<TSource, TProperty>(this TSource source, Func<TSource, TProperty> propertySelector, FrameCountType frameCountType = FrameCountType.Update, bool fastDestroyCheck = false)
+			where TSource : class =>
+			Rx.Create<TProperty>(observer =>
+			{
+				bool IsGone() => source == null || (source is UnityEngine.Object unityObject && unityObject == null);
+				if (IsGone())
+				{
+					observer.OnCompleted();
+					return System.Reactive.Disposables.Disposable.Empty;
+				}
+				var last = propertySelector(source);
+				observer.OnNext(last);
+				IDisposable registration = null;
+				registration = FrameStreams.Add(() =>
+				{
+					if (IsGone())
+					{
+						registration.Dispose();
+						observer.OnCompleted();
+						return;
+					}
+					var current = propertySelector(source);
+					if (System.Collections.Generic.EqualityComparer<TProperty>.Default.Equals(current, last))
+						return;
+					last = current;
+					observer.OnNext(current);
+				});
+				return registration;
+			});
 
 		public static IObservable<T> DelayFrameSubscription<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType = FrameCountType.Update) =>
 			Rx.SelectMany(TimerFrame(frameCount, frameCountType), _ => source);

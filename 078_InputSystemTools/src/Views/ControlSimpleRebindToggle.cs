@@ -77,7 +77,7 @@ namespace InputSystemTools.Views
 
 			Debug.Log($"[Binding] Refresh toggle state {name}: {isEnabled}");
 			// Setting the state from the bindings does not raise a change notification.
-			_boolData.SetValue(isEnabled, isNotify: false);
+			_boolData.SetValue(isEnabled, forceNotify: false);
 		}
 
 		protected override void ClickAction()

@@ -34,7 +34,7 @@ namespace InputSystemTools.VirtualKeyboards
 		{
 			_inputData.CharLimit.Subscribe(OnCharLimitChanged).AddTo(gameObject);
 			// Backspace edits in the data are not pushed back into the field.
-			_inputData.OnValueChanged.Where(t => !t.isBackspace).Select(t => t.value)
+			_inputData.OnValueChanged.Where(t => !t.Item2).Select(t => t.Item1)
 				.Subscribe(OnVirtualKeyboardInputDataChanged).AddTo(gameObject);
 			_inputData.CaretPosition.Subscribe(OnVirtualKeyboardCaretPositionChanged).AddTo(gameObject);
 
@@ -95,7 +95,7 @@ namespace InputSystemTools.VirtualKeyboards
 
 			value = value.WithoutBBCode();
 			value = value.RemoveZeroWidthSpace();
-			_inputData.SetValue(value, setCaretToTheEnd: false, notify: true);
+			_inputData.SetValue(value, false, true);
 		}
 
 		private void OnCaretPositionChanged(int position)
