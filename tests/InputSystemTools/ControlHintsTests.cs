@@ -38,8 +38,9 @@ namespace Tests.InputSystemTools
 			Assert.Equal("Press <sprite name=Xbox_buttonSouth>", library.GetCurrentClickOrPressedLocalizedInputText(jump, input, true));
 
 			InputScene.Push(gamepad.leftStick, Vector2.zero);
-			InputScene.Tap(Keyboard.current[Key.W]);
+			InputScene.Press(Keyboard.current[Key.W]);
 			PlayerLoop.RunFrames(1);
+			InputScene.Release(Keyboard.current[Key.W]);
 
 			Assert.Equal(InputScene.KeyboardMouse, input.GetEffectiveControlScheme());
 			Assert.Equal("Click here or Press [E]", library.GetCurrentClickOrPressedLocalizedInputText(interact, input, true));
@@ -66,8 +67,9 @@ namespace Tests.InputSystemTools
 			var actions = InputScene.NewActions();
 			var (input, _, _) = InputScene.NewPlayerInput(actions);
 			var gamepad = InputScene.PlugGamepad();
-			InputScene.Tap(gamepad.buttonSouth);
+			InputScene.Press(gamepad.startButton);
 			PlayerLoop.RunFrames(1);
+			InputScene.Release(gamepad.startButton);
 			Assert.Equal(InputScene.Gamepad, input.currentControlScheme);
 
 			var mouse = Mouse.current;
@@ -78,6 +80,20 @@ namespace Tests.InputSystemTools
 			PlayerLoop.RunFrames(1);
 			Assert.Equal(InputScene.KeyboardMouse, input.currentControlScheme);
 			InputScene.Push(mouse.delta, Vector2.zero);
+		}
+
+		[Fact]
+		public void HeldBoundGamepadButtonDoesNotTakeControl()
+		{
+			var actions = InputScene.NewActions();
+			var (input, _, _) = InputScene.NewPlayerInput(actions);
+			var gamepad = InputScene.PlugGamepad();
+
+			InputScene.Press(gamepad.buttonSouth);
+			PlayerLoop.RunFrames(2);
+
+			Assert.Equal(InputScene.KeyboardMouse, input.currentControlScheme);
+			InputScene.Release(gamepad.buttonSouth);
 		}
 
 		[Fact]
