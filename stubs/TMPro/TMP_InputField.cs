@@ -2,7 +2,7 @@
 // shows it in its text component; setting text raises onValueChanged when it changes (SetTextWithoutNotify
 // does not). ActivateInputField focuses it at once and raises onSelect; DeactivateInputField ends the edit:
 // onEndEdit then onDeselect. SendOnSubmit is what pressing Enter does (whoever plays the engine calls it):
-// onSubmit, as TMP raises it. A field that is not interactable cannot be focused.
+// onSubmit, as TMP raises it. Selecting the field activates it. A field that is not interactable cannot be focused.
 // TMP_InputField is a Selectable, as in TMP, and takes interactable from it. A submit event (ISubmitHandler) on an
 // active, interactable field raises onSubmit and ends the edit.
 using System;
@@ -129,6 +129,13 @@ namespace TMPro
 				return;
 			isFocused = true;
 			m_OnSelect.Invoke(m_Text);
+		}
+
+		/// Being selected (by the event system) activates the field, as in TMP.
+		public override void OnSelect(BaseEventData eventData)
+		{
+			base.OnSelect(eventData);
+			ActivateInputField();
 		}
 
 		public void DeactivateInputField(bool clearSelection = false)
