@@ -1,7 +1,7 @@
 // Stand-in for TextMesh Pro's TMP_Dropdown: keeps its options and the chosen index; setting value clamps it
 // to the options, shows the chosen option's text in the caption and raises onValueChanged when it changes
 // (as TMP, nothing happens while there are no options). Setting options (null: none) refreshes the caption.
-// Show opens the list (IsExpanded), Hide closes it; no list items are built.
+// Show opens the list (IsExpanded), Hide closes it; no list items are built. A click on it opens the list.
 // TMP_Dropdown is a Selectable, as in TMP.
 using System;
 using System.Collections.Generic;
@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-	public class TMP_Dropdown : Selectable
+	public class TMP_Dropdown : Selectable, UnityEngine.EventSystems.IPointerClickHandler
 	{
 		[Serializable]
 		public class OptionData
@@ -81,5 +81,11 @@ namespace TMPro
 		}
 
 		public void Hide() => IsExpanded = false;
+
+		public virtual void OnPointerClick(UnityEngine.EventSystems.PointerEventData eventData)
+		{
+			if (IsActive() && IsInteractable())
+				Show();
+		}
 	}
 }
