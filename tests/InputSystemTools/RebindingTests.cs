@@ -240,9 +240,10 @@ namespace Tests.InputSystemTools
 			Assert.Equal("E", Text("Interact/Current"));
 			Assert.Equal("J", Text("Jump/Current"));
 
+			var earlier = Object.FindObjectsOfType<ConfirmationActionButton>(true);
 			Click("ResetAll");
 			PlayerLoop.RunFrames(2);
-			var confirm = Object.FindObjectsOfType<ConfirmationActionButton>().Single();
+			var confirm = Object.FindObjectsOfType<ConfirmationActionButton>().Except(earlier).Single();
 			Assert.Equal("Yes", confirm.transform.Find("Label").GetComponent<TMP_Text>().text);
 			confirm.GetComponent<Button>().onClick.Invoke();
 			PlayerLoop.RunFrames(2);
