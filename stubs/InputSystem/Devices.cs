@@ -11,17 +11,12 @@ namespace UnityEngine.InputSystem
 {
 	public abstract class InputDevice : InputControl
 	{
-		private static int _nextId = 1;
-
-		public int deviceId { get; } = _nextId++;
 		public bool native { get; internal set; }
 		public bool enabled { get; internal set; } = true;
-		public bool added { get; internal set; }
+		internal bool added { get; set; }
 
 		/// Input-system time (InputState.currentTime) of the last change of one of its controls.
 		public double lastUpdateTime { get; internal set; }
-
-		public ReadOnlyArray<InputControl> allControls => new ReadOnlyArray<InputControl>(AllControls().ToArray());
 
 		internal override object ValueObject => null;
 		internal override float Magnitude => 0f;
@@ -103,12 +98,9 @@ namespace UnityEngine.InputSystem
 
 		public KeyControl this[Key key] => _keys[key];
 		public KeyControl spaceKey => this[Key.Space];
-		public KeyControl enterKey => this[Key.Enter];
-		public KeyControl escapeKey => this[Key.Escape];
 		public KeyControl backspaceKey => this[Key.Backspace];
 		public KeyControl capsLockKey => this[Key.CapsLock];
 		public KeyControl leftShiftKey => this[Key.LeftShift];
-		public KeyControl rightShiftKey => this[Key.RightShift];
 
 		public Keyboard()
 		{
@@ -127,7 +119,7 @@ namespace UnityEngine.InputSystem
 		/// The character the key types (shifted when shift is held), or '\0'.
 		internal char CharacterOf(Key key)
 		{
-			var shift = leftShiftKey.isPressed || rightShiftKey.isPressed;
+			var shift = leftShiftKey.isPressed || this[Key.RightShift].isPressed;
 			if (key >= Key.A && key <= Key.Z)
 			{
 				var c = (char)('a' + (key - Key.A));

@@ -18,8 +18,6 @@ namespace UnityEngine.InputSystem
 
 	public enum InputActionPhase
 	{
-		Disabled,
-		Waiting,
 		Started,
 		Performed,
 		Canceled
@@ -71,16 +69,12 @@ namespace UnityEngine.InputSystem
 				this.phase = phase;
 			}
 
-			public InputAction action { get; }
-			public InputActionPhase phase { get; }
+			private InputAction action { get; }
+			private InputActionPhase phase { get; }
 			public InputControl control => action?.activeControl;
-			public bool started => phase == InputActionPhase.Started;
 			public bool performed => phase == InputActionPhase.Performed;
-			public bool canceled => phase == InputActionPhase.Canceled;
 
 			public TValue ReadValue<TValue>() where TValue : struct => action.ReadValue<TValue>();
-
-			public bool ReadValueAsButton() => action.IsPressed();
 		}
 
 		static InputAction()
@@ -109,8 +103,6 @@ namespace UnityEngine.InputSystem
 		public bool enabled { get; private set; }
 		public InputActionMap actionMap { get; internal set; }
 		public InputControl activeControl { get; private set; }
-		public InputActionPhase phase => !enabled ? InputActionPhase.Disabled : _actuated ? InputActionPhase.Started : InputActionPhase.Waiting;
-		public bool triggered => WasPerformedThisFrame();
 
 		public ReadOnlyArray<InputBinding> bindings => new ReadOnlyArray<InputBinding>(_bindings.ToArray());
 

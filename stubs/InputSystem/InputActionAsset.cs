@@ -16,7 +16,6 @@ namespace UnityEngine.InputSystem
 		public InputActionMap(string name = null) => this.name = name;
 
 		public string name { get; }
-		public InputActionAsset asset { get; internal set; }
 		public ReadOnlyArray<InputAction> actions => new ReadOnlyArray<InputAction>(_actions.ToArray());
 		public bool enabled => _actions.Count > 0 && _actions.All(a => a.enabled);
 
@@ -48,23 +47,20 @@ namespace UnityEngine.InputSystem
 	public struct InputControlScheme
 	{
 		private readonly List<string> _requiredDevices;
-		private readonly List<string> _optionalDevices;
 
 		internal InputControlScheme(string name)
 		{
 			this.name = name;
 			_requiredDevices = new List<string>();
-			_optionalDevices = new List<string>();
 		}
 
 		public string name { get; }
-		public string bindingGroup => name;
 
 		internal IReadOnlyList<string> RequiredDevices => _requiredDevices;
 
 		/// True when the device fills one of the scheme's device slots ("<Keyboard>").
 		public bool SupportsDevice(InputDevice device) =>
-			_requiredDevices.Concat(_optionalDevices).Any(path => InputControlPath.Matches(path, device));
+			_requiredDevices.Any(path => InputControlPath.Matches(path, device));
 
 		public struct ControlSchemeSyntax
 		{
@@ -75,12 +71,6 @@ namespace UnityEngine.InputSystem
 			public ControlSchemeSyntax WithRequiredDevice(string controlPath)
 			{
 				_scheme._requiredDevices.Add(controlPath);
-				return this;
-			}
-
-			public ControlSchemeSyntax WithOptionalDevice(string controlPath)
-			{
-				_scheme._optionalDevices.Add(controlPath);
 				return this;
 			}
 		}
@@ -99,7 +89,7 @@ namespace UnityEngine.InputSystem
 
 		public InputActionMap AddActionMap(string name)
 		{
-			var map = new InputActionMap(name) { asset = this };
+			var map = new InputActionMap(name);
 			_maps.Add(map);
 			return map;
 		}
@@ -119,7 +109,7 @@ namespace UnityEngine.InputSystem
 			return null;
 		}
 
-		public InputActionMap FindActionMap(string nameOrId) =>
+		private InputActionMap FindActionMap(string nameOrId) =>
 			_maps.FirstOrDefault(m => string.Equals(m.name, nameOrId, StringComparison.OrdinalIgnoreCase));
 
 		/// "Map/Action" or an action name looked up in every map.

@@ -14,9 +14,8 @@ namespace UnityEngine.InputSystem
 		[Flags]
 		public enum DisplayStringOptions
 		{
-			DontUseShortDisplayNames = 1,
-			DontOmitDevice = 2,
-			IgnoreBindingOverrides = 4
+			DontOmitDevice = 1,
+			IgnoreBindingOverrides = 2
 		}
 
 		public static int GetBindingIndex(this InputAction action, string group = null, string path = null)

@@ -13,8 +13,7 @@ namespace UnityEngine.InputSystem
 		public enum HumanReadableStringOptions
 		{
 			None = 0,
-			OmitDevice = 1,
-			UseShortNames = 2
+			OmitDevice = 1
 		}
 
 		private static readonly Dictionary<string, InputDevice> Prototypes = new Dictionary<string, InputDevice>(StringComparer.OrdinalIgnoreCase);

@@ -165,11 +165,8 @@ namespace UnityEngine.InputSystem.LowLevel
 
 		internal InputEventPtr(InputDevice device, IEnumerable<InputControl> changed)
 		{
-			deviceId = device.deviceId;
 			_values = changed.ToDictionary(c => c, c => c.ValueObject);
 		}
-
-		public int deviceId { get; }
 
 		/// Every event here is a state event.
 		public bool IsA<TOtherEvent>() where TOtherEvent : struct => typeof(TOtherEvent) == typeof(StateEvent);

@@ -13,11 +13,7 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		None,
-		Backspace,
-		Tab,
-		Return,
-		Escape,
-		Space
+		Escape
 	}
 
 	public enum TouchPhase
@@ -66,19 +62,10 @@ namespace UnityEngine
 			var keyboard = Native<Keyboard>();
 			if (keyboard == null)
 				return null;
-			switch (key)
-			{
-				case KeyCode.Backspace: return keyboard[Key.Backspace];
-				case KeyCode.Tab: return keyboard[Key.Tab];
-				case KeyCode.Return: return keyboard[Key.Enter];
-				case KeyCode.Escape: return keyboard[Key.Escape];
-				case KeyCode.Space: return keyboard[Key.Space];
-			}
-			return null;
+			return key == KeyCode.Escape ? keyboard[Key.Escape] : null;
 		}
 
 		public static bool GetKeyDown(KeyCode key) => KeyOf(key)?.wasPressedThisFrame ?? false;
-		public static bool GetKey(KeyCode key) => KeyOf(key)?.isPressed ?? false;
 
 		/// A key or a mouse button of the native devices went down this frame.
 		public static bool anyKeyDown =>
@@ -177,9 +164,8 @@ namespace UnityEngine
 
 namespace UnityEngine.Device
 {
-	/// The device-simulator view of Application: the real player's values.
+	/// The device-simulator view of Application (the game only names it in an alias).
 	public static class Application
 	{
-		public static RuntimePlatform platform => UnityEngine.Application.platform;
 	}
 }

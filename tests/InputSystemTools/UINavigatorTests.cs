@@ -101,7 +101,7 @@ namespace Tests.InputSystemTools
 
 			Hit(keyboard[Key.DownArrow]);
 			Assert.Same(_music, Selected());
-			Hit(keyboard.enterKey);
+			Hit(keyboard[Key.Enter]);
 			Assert.True(_music.GetComponent<Toggle>().isOn);
 
 			Hit(keyboard[Key.DownArrow]);
@@ -114,12 +114,12 @@ namespace Tests.InputSystemTools
 			Hit(keyboard[Key.UpArrow]);
 			Hit(keyboard[Key.UpArrow]);
 			Assert.Same(_play, Selected());
-			Hit(keyboard.enterKey);
+			Hit(keyboard[Key.Enter]);
 			Assert.Equal(new[] { "Play" }, _clicks);
 
 			Hit(keyboard[Key.RightArrow]);
 			Assert.Same(_language, Selected());
-			Hit(keyboard.enterKey);
+			Hit(keyboard[Key.Enter]);
 			Assert.True(_language.GetComponent<TMP_Dropdown>().IsExpanded);
 		}
 
