@@ -144,5 +144,38 @@ namespace Tests.InputSystemTools
 			Assert.Equal("ab", scene.PlaceHolderText.text);
 			scene.Destroy();
 		}
+
+		[Fact]
+		public void ManualInputFieldAndTheDataFollowEachOther()
+		{
+			var scene = new VirtualKeyboardScene();
+			var fieldObject = VirtualKeyboardScene.Child(scene.Root, "Field");
+			fieldObject.SetActive(false);
+			var field = fieldObject.AddComponent<TMPro.TMP_InputField>();
+			field.textComponent = VirtualKeyboardScene.Child(fieldObject, "Text").AddComponent<TMPro.TextMeshProUGUI>();
+			var view = fieldObject.AddComponent(typeof(global::InputSystemTools.VirtualKeyboards.VirtualKeyboard).Assembly.GetType("InputSystemTools.VirtualKeyboards.VirtualKeyboardManualInputFieldView"));
+			SerializedFields.Set(view, "_inputData", scene.Data);
+			SerializedFields.Set(view, "_resetOnEnable", false);
+			fieldObject.SetActive(true);
+			PlayerLoop.RunFrames(1);
+
+			VirtualKeyboardScene.Click(scene.Key('c'));
+			Assert.Equal("c", field.text);
+
+			UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(fieldObject);
+			field.text = "cab";
+			PlayerLoop.RunFrames(1);
+			Assert.Equal("cab", scene.Data.Value);
+
+			scene.Data.SetCharLimit(4, false);
+			Assert.Equal(6, field.characterLimit);
+
+			UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
+			field.DeactivateInputField();
+			field.text = "zzz";
+			PlayerLoop.RunFrames(1);
+			Assert.Equal("cab", scene.Data.Value);
+			scene.Destroy();
+		}
 	}
 }
