@@ -43,7 +43,7 @@ namespace UnityEngine.EventSystems
 				EventSystem.current.RaycastAll(pointer, results);
 			pointer.pointerCurrentRaycast = results.Count > 0 ? results[0] : new RaycastResult();
 			var target = pointer.pointerCurrentRaycast.gameObject;
-			Hover(target);
+			Enter(target);
 			foreach (var hovered in pointer.hovered.ToArray())
 				ExecuteEvents.Execute(hovered, pointer, ExecuteEvents.pointerMoveHandler);
 			return target;
@@ -57,6 +57,13 @@ namespace UnityEngine.EventSystems
 				pointer.position = rect.TransformPoint(new Vector3(rect.rect.center.x, rect.rect.center.y, 0f));
 			if (target != null && pointer.pointerCurrentRaycast.gameObject != target)
 				pointer.pointerCurrentRaycast = new RaycastResult { gameObject = target, screenPosition = pointer.position };
+			Enter(target);
+		}
+
+		/// Sends OnPointerExit/OnPointerEnter along the hierarchies left and entered, the pointer staying where it is.
+		private static void Enter(GameObject target)
+		{
+			var pointer = Pointer;
 			if (pointer.pointerEnter == target)
 				return;
 			var entered = new List<GameObject>();
