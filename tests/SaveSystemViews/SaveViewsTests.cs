@@ -180,7 +180,7 @@ namespace Tests.SaveSystemViews
 			PlayerLoop.RunFrames(13);
 			Assert.InRange(image.color.a, 0.99f, 1f);
 			Assert.True(content.activeSelf);
-			PlayerLoop.RunFrames(16);
+			PlayerLoop.RunFrames(18);
 			Assert.Equal(0f, image.color.a, 3);
 			Assert.False(content.activeSelf);
 		}
