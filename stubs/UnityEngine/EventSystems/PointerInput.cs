@@ -65,6 +65,13 @@ namespace UnityEngine.EventSystems
 			var pointer = Pointer;
 			if (target != null && pointer.pointerCurrentRaycast.gameObject != target)
 				pointer.pointerCurrentRaycast = new RaycastResult { gameObject = target, screenPosition = pointer.position };
+			Enter(target);
+		}
+
+		/// Sends OnPointerExit/OnPointerEnter along the hierarchies left and entered, the pointer staying where it is.
+		private static void Enter(GameObject target)
+		{
+			var pointer = Pointer;
 			if (pointer.pointerEnter == target)
 				return;
 			var entered = new List<GameObject>();
