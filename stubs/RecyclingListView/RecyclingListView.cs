@@ -10,7 +10,7 @@ public class RecyclingListView : MonoBehaviour
 	public delegate void ItemDelegate(RecyclingListViewItem item, int rowIndex);
 
 	/// <summary>The row prefab, set in the scene.</summary>
-	[SerializeField] public RecyclingListViewItem ChildObj;
+	public RecyclingListViewItem ChildObj;
 
 	/// <summary>Fills a row with the data of its index.</summary>
 	public ItemDelegate ItemCallback;
