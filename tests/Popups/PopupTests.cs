@@ -229,6 +229,29 @@ namespace Tests.Popups
 			UnityEngine.Object.Destroy(source);
 		}
 
+		[Fact]
+		public void TheInfoButtonOpensItsPopupWithDescriptionTitleAndOk()
+		{
+			var prefab = new PopupPrefab();
+			var buttonObject = new GameObject("Info");
+			var button = buttonObject.AddComponent(GameType("Popups.OpenBasicInfoPopupButton"));
+			SerializedFields.Set(button, "_popup", prefab.Blueprint);
+			SerializedFields.Set(button, "_description", GameText.FromText("Tap a kanji to hear it."));
+			SerializedFields.Set(button, "_title", GameText.FromText("How to play"));
+			SerializedFields.Set(button, "_okButton", GameText.FromText("Got it"));
+			PlayerLoop.RunFrames(1);
+
+			buttonObject.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+			PlayerLoop.RunFrames(2);
+			var popup = FindShown(prefab);
+
+			Assert.True(prefab.Screen.IsInStack.Value);
+			Assert.Equal("How to play", Text(popup, "Title"));
+			Assert.Equal("Tap a kanji to hear it.", Text(popup, "Description"));
+			Assert.Equal("Got it", Label(popup, "Confirm"));
+			UnityEngine.Object.Destroy(buttonObject);
+		}
+
 		private static GameObject FindShown(PopupPrefab prefab)
 			=> Array.Find(PopupManager.Instance.GetComponentsInChildren<global::UIFlow.UIScreenDisplayer>(true), d => d.Screen == prefab.Screen).gameObject;
 
