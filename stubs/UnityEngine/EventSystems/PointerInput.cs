@@ -56,13 +56,6 @@ namespace UnityEngine.EventSystems
 			var pointer = Pointer;
 			if (target != null && target.transform is RectTransform rect)
 				pointer.position = rect.TransformPoint(new Vector3(rect.rect.center.x, rect.rect.center.y, 0f));
-			Enter(target);
-		}
-
-		// Sends exit/enter for the hierarchies left and entered, the pointer staying where it is.
-		private static void Enter(GameObject target)
-		{
-			var pointer = Pointer;
 			if (target != null && pointer.pointerCurrentRaycast.gameObject != target)
 				pointer.pointerCurrentRaycast = new RaycastResult { gameObject = target, screenPosition = pointer.position };
 			Enter(target);
