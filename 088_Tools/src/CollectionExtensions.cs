@@ -84,6 +84,12 @@ namespace Tools
 			return list.Skip(Math.Max(0, list.Count - Math.Max(0, n))).ToList();
 		}
 
+		/// <summary>
+		/// The last element, default when the list is null or empty.
+		/// </summary>
+		public static T GetLastElement<T>(this IList<T> list)
+			=> list == null || list.Count == 0 ? default : list[list.Count - 1];
+
 		public static void ForEach<T>(this IEnumerable<T> collection, Action<T> action)
 		{
 			if (collection == null)

@@ -8,9 +8,9 @@ namespace Localization
     {
         private static LanguageOptions _instance;
 
-        public readonly StringOption Language = new StringOption("GameLanguagePref");
-        public readonly StringOption SecondaryLanguage = new StringOption("SecondaryLanguagePref");
-        public readonly BoolOption UseSecondaryLanguage = new BoolOption("useSecondaryLanguage");
+        public readonly StringOption Language = new StringOption("GameLanguagePref", null);
+        public readonly StringOption SecondaryLanguage = new StringOption("SecondaryLanguagePref", null);
+        public readonly BoolOption UseSecondaryLanguage = new BoolOption("useSecondaryLanguage", false);
 
         /// <summary>
         /// Created lazily on first access, with no locking.

@@ -47,7 +47,31 @@ namespace UnityEngine.AddressableAssets
 		public string AssetGUID => m_AssetGUID;
 		public virtual object RuntimeKey => m_AssetGUID;
 
-		public AsyncOperationHandle<TObject> LoadAssetAsync<TObject>() => Addressables.LoadAssetAsync<TObject>(RuntimeKey);
+		private object _operationResult;
+		private Action _releaseOperation;
+
+		/// <summary>The asset of the last load that succeeded and was not released, else null.</summary>
+		public virtual Object Asset => _operationResult as Object;
+
+		public AsyncOperationHandle<TObject> LoadAssetAsync<TObject>()
+		{
+			var handle = Addressables.LoadAssetAsync<TObject>(RuntimeKey);
+			_operationResult = handle.Status == AsyncOperationStatus.Succeeded ? handle.Result : null;
+			_releaseOperation = () =>
+			{
+				if (handle.IsValid())
+					handle.Release();
+			};
+			return handle;
+		}
+
+		/// <summary>Releases the asset loaded through this reference; Asset is null again.</summary>
+		public void ReleaseAsset()
+		{
+			_releaseOperation?.Invoke();
+			_releaseOperation = null;
+			_operationResult = null;
+		}
 	}
 
 	[Serializable]

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.ResourceManagement.AsyncOperations: a handle to a load that the Addressables
 // stand-in completes at once; Completed callbacks added after completion run at once; a released
-// handle is no longer valid.
+// handle is no longer valid and raises Destroyed.
 using System;
 
 namespace UnityEngine.ResourceManagement.AsyncOperations
@@ -18,6 +18,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 		public AsyncOperationStatus Status;
 		public Exception OperationException;
 		public bool Released;
+		public Action<AsyncOperationHandle<TObject>> Destroyed;
 	}
 
 	public struct AsyncOperationHandle<TObject>
@@ -41,6 +42,16 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 		public AsyncOperationStatus Status => Operation.Status;
 		public Exception OperationException => Operation.OperationException;
 
+		/// <summary>The load, already finished: its result, or the default value when it failed.</summary>
+		public System.Threading.Tasks.Task<TObject> Task => System.Threading.Tasks.Task.FromResult(Operation.Result);
+
+		/// <summary>Raised when the handle is released.</summary>
+		public event Action<AsyncOperationHandle<TObject>> Destroyed
+		{
+			add => Operation.Destroyed += value;
+			remove => Operation.Destroyed -= value;
+		}
+
 		public event Action<AsyncOperationHandle<TObject>> Completed
 		{
 			add
@@ -56,6 +67,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 			if (!IsValid())
 				throw new Exception("Attempting to release an invalid operation handle");
 			_operation.Released = true;
+			_operation.Destroyed?.Invoke(this);
 		}
 	}
 }

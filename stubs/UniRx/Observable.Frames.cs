@@ -1,6 +1,7 @@
-// Stand-in for UniRx's frame streams (EveryUpdate, TimerFrame, ThrottleFrame, DelayFrameSubscription):
+// Stand-in for UniRx's frame streams (EveryUpdate, TimerFrame, ThrottleFrame, BatchFrame, DelayFrameSubscription):
 // counted in player-loop frames, ticking when PlayerLoop raises FrameStreams.
 using System;
+using System.Collections.Generic;
 using Rx = System.Reactive.Linq.Observable;
 
 namespace UniRx
@@ -43,6 +44,33 @@ namespace UniRx
 		// Emits a value once frameCount frames went by with no newer one.
 		public static IObservable<T> ThrottleFrame<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType = FrameCountType.Update) =>
 			Rx.Switch(Rx.Select(source, value => Rx.Select(TimerFrame(frameCount, frameCountType), _ => value)));
+
+		// Gathers the values from the first one on and emits them as one list frameCount frames later (0: at
+		// this frame's end).
+		public static IObservable<IList<T>> BatchFrame<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType) =>
+			Rx.Create<IList<T>>(observer =>
+			{
+				var batch = new List<T>();
+				IDisposable timer = null;
+				var subscription = source.Subscribe(value =>
+				{
+					batch.Add(value);
+					if (timer != null)
+						return;
+					timer = TimerFrame(frameCount, frameCountType).Subscribe(_ =>
+					{
+						var values = batch;
+						batch = new List<T>();
+						timer = null;
+						observer.OnNext(values);
+					});
+				}, observer.OnError, observer.OnCompleted);
+				return System.Reactive.Disposables.Disposable.Create(() =>
+				{
+					subscription.Dispose();
+					timer?.Dispose();
+				});
+			});
 
 		public static IObservable<T> DelayFrameSubscription<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType = FrameCountType.Update) =>
 			Rx.SelectMany(TimerFrame(frameCount, frameCountType), _ => source);

@@ -24,6 +24,9 @@ namespace UniRx
 
 		public static IObservable<long> Timer(TimeSpan dueTime, IScheduler scheduler = null) => Rx.Timer(dueTime, ToRx(scheduler));
 
+		// Emits a value once dueTime went by with no newer one, on the player loop's clock.
+		public static IObservable<T> Throttle<T>(this IObservable<T> source, TimeSpan dueTime, IScheduler scheduler = null) => Rx.Throttle(source, dueTime, ToRx(scheduler));
+
 		public static IObservable<long> Interval(TimeSpan period, IScheduler scheduler = null) => Rx.Interval(period, ToRx(scheduler));
 
 		public static IObservable<TResult> Select<T, TResult>(this IObservable<T> source, Func<T, TResult> selector) => Rx.Select(source, selector);

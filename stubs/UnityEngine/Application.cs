@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -56,6 +57,23 @@ namespace UnityEngine
 		public static string version { get; set; } = "1.0.0";
 		public static bool isEditor => false;
 		public static bool isPlaying => true;
+
+		/// <summary>The language of the process's UI culture ("fr-FR" gives French, "zh-Hans" ChineseSimplified).</summary>
+		public static SystemLanguage systemLanguage
+		{
+			get
+			{
+				var culture = System.Globalization.CultureInfo.CurrentUICulture;
+				if (culture.Name.Length == 0)
+					return SystemLanguage.Unknown;
+				while (!culture.Parent.Equals(System.Globalization.CultureInfo.InvariantCulture) && culture.Name != "zh-Hans" && culture.Name != "zh-Hant")
+					culture = culture.Parent;
+				if (culture.Name == "nb" || culture.Name == "nn" || culture.Name == "no")
+					return SystemLanguage.Norwegian;
+				var name = new string(culture.EnglishName.Where(char.IsLetter).ToArray());
+				return Enum.TryParse(name, out SystemLanguage language) ? language : SystemLanguage.Unknown;
+			}
+		}
 
 		public static void OpenURL(string url) => OpenedUrls.Add(url);
 

@@ -64,6 +64,12 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		public static float batteryLevel => -1f;
+
+		/// <summary>The machine's operating system, e.g. "Unix 6.8.0.0".</summary>
+		public static string operatingSystem => System.Environment.OSVersion.VersionString;
+
+		/// <summary>A desktop player's model: the machine's name, as Unity gives it on desktops.</summary>
+		public static string deviceModel => System.Environment.MachineName;
 		public static BatteryStatus batteryStatus => BatteryStatus.Unknown;
 
 		public static string deviceUniqueIdentifier
