@@ -271,6 +271,14 @@ namespace AudioTools
         }
 
         /// <summary>
+        /// Mutes the music source; the clip and the stack are kept, so UnMute makes it heard again.
+        /// </summary>
+        public void Mute()
+        {
+            AudioSource.mute = true;
+        }
+
+        /// <summary>
         /// Toggle mute state of game music Player.
         /// </summary>
         /// <param name="isMute"></param>
