@@ -45,11 +45,19 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 		/// <summary>The load, already finished: its result, or the default value when it failed.</summary>
 		public System.Threading.Tasks.Task<TObject> Task => System.Threading.Tasks.Task.FromResult(Operation.Result);
 
-		/// <summary>Raised when the handle is released.</summary>
+		/// <summary>Raised when the handle is released; a handle already released raises it no more.</summary>
 		public event Action<AsyncOperationHandle<TObject>> Destroyed
 		{
-			add => Operation.Destroyed += value;
-			remove => Operation.Destroyed -= value;
+			add
+			{
+				if (IsValid())
+					_operation.Destroyed += value;
+			}
+			remove
+			{
+				if (IsValid())
+					_operation.Destroyed -= value;
+			}
 		}
 
 		public event Action<AsyncOperationHandle<TObject>> Completed
