@@ -44,6 +44,9 @@ namespace Fonts
                 yield break;
             }
 
+            // One frame first: a load that ends at once would otherwise report before the other
+            // components of the scene (OSFontLogger) are awake and listening.
+            yield return null;
             Task task = LoadFonts();
             // Waits on the task from a coroutine; a faulted task also completes, so the flag is
             // still set to true.
