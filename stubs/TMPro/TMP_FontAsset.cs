@@ -12,11 +12,7 @@ namespace TMPro
 
 		public Font sourceFontFile => m_SourceFontFile;
 
-		public List<TMP_FontAsset> fallbackFontAssetTable
-		{
-			get => m_FallbackFontAssetTable;
-			set => m_FallbackFontAssetTable = value;
-		}
+		public List<TMP_FontAsset> fallbackFontAssetTable => m_FallbackFontAssetTable;
 
 		public static TMP_FontAsset CreateFontAsset(Font font)
 		{

@@ -12,8 +12,6 @@ namespace UnityEngine
 	{
 		private static readonly string[] FontExtensions = { ".ttf", ".otf", ".ttc" };
 
-		public Font() { }
-
 		public Font(string name)
 		{
 			this.name = Path.GetFileNameWithoutExtension(name);
