@@ -5,6 +5,9 @@ namespace Localization
 {
     public static class TimeExtensions
     {
+        public static string ToLocalizedString(this TimeSpan timeSpan)
+            => timeSpan.ToTimeString(System.Globalization.CultureInfo.CurrentCulture.Name);
+
         public static string ToLocalizedString(this TimeSpan timeSpan, Language language)
         {
             return timeSpan.ToTimeString(language.CultureName);

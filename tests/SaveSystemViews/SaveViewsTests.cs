@@ -116,7 +116,7 @@ namespace Tests.SaveSystemViews
 		}
 
 		[Fact]
-		public void TheSaveTextsShowNameIdAndConsecutiveDays()
+		public void TheSaveTextsShowNameIdPlayTimeAndConsecutiveDays()
 		{
 			using var scene = new SaveScene();
 			var days = new[] { "20240101", "20240102", "20240103", "20240110", "20240111" };
@@ -136,6 +136,9 @@ namespace Tests.SaveSystemViews
 			SerializedFields.Set(daysText, "_playedSessionData", scene.Sessions);
 			SerializedFields.Set(daysText, "_maxLocalization", GameText.FromText("max"));
 			SerializedFields.Set(name, "_characterName", scene.Name);
+			scene.Duration.IncrementGameDuration(3 * 3600 + 25 * 60 + 7);
+			var time = NewText(screen, "Time", GameType("GameTimeView"));
+			SerializedFields.Set(time, "_gameDuration", scene.Duration);
 			// The texts are set when the screen opens.
 			screen.SetActive(false);
 			screen.SetActive(true);
@@ -145,6 +148,7 @@ namespace Tests.SaveSystemViews
 			Assert.Equal("ID: " + scene.PlayerId.Id, id.GetComponent<TMP_Text>().text);
 			// The last run is two days (10th, 11th); the longest is three (1st to 3rd).
 			Assert.Equal("2 (max: 3)", daysText.GetComponent<TMP_Text>().text);
+			Assert.Equal("3:25:07", time.GetComponent<TMP_Text>().text);
 		}
 
 		internal static Component NewText(GameObject parent, string name, Type type)
