@@ -145,6 +145,8 @@ namespace UnityEngine
 	{
 		[SerializeField] private bool _enabled = true;
 		public bool enabled { get => _enabled; set => _enabled = value; }
+		[SerializeField] private Material _material;
+		public Material material { get => _material; set => _material = value; }
 	}
 
 	public class SpriteRenderer : Renderer
