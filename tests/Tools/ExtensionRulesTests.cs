@@ -107,5 +107,23 @@ namespace Tests.Tools
 			Object.Destroy(go);
 			PlayerLoop.RunFrames(1);
 		}
+
+		[Fact]
+		public void ADoubleIsWrittenWithTheCultureDigitGroupingAndUpToTwoDecimals()
+		{
+			var previous = System.Globalization.CultureInfo.CurrentCulture;
+			try
+			{
+				System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+				Assert.Equal("12,345.5", 12345.5.ToCultureString());
+				Assert.Equal("3", 3.0.ToCultureString());
+				System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+				Assert.Equal("0,33", (1.0 / 3.0).ToCultureString());
+			}
+			finally
+			{
+				System.Globalization.CultureInfo.CurrentCulture = previous;
+			}
+		}
 	}
 }
