@@ -121,6 +121,9 @@ namespace Tests.LocalizationViews
 		public void TheSecondaryLanguageToggleUsesItsLanguageAndFallsBackToTheMainOne()
 		{
 			using var scene = new LocalizationScene("en-US");
+			// The options are process-wide: their property may still show another test's value.
+			LanguageOptions.Instance.UseSecondaryLanguage.Value = true;
+			LanguageOptions.Instance.UseSecondaryLanguage.Value = false;
 			scene.Start(withSecondaryLanguage: true);
 			Assert.False(LanguageOptions.Instance.UseSecondaryLanguage.Value);
 			Assert.Same(scene.English, scene.SecondaryLanguage.Value);
