@@ -37,6 +37,13 @@ namespace Tools
 			=> value.ToString("N0", System.Globalization.CultureInfo.CurrentCulture);
 
 		/// <summary>
+		/// The number with the current culture's digit grouping and up to two decimals, e.g. 12345.5 as
+		/// "12,345.5" in en-US.
+		/// </summary>
+		public static string ToCultureString(this double value)
+			=> value.ToString("#,0.##", System.Globalization.CultureInfo.CurrentCulture);
+
+		/// <summary>
 		/// The character in lower case, whatever the culture: 'A' gives 'a'.
 		/// </summary>
 		public static char ToLower(this char c) => char.ToLowerInvariant(c);
