@@ -34,6 +34,7 @@ namespace Tests.InputSystemTools
 				Object.Destroy(_hud);
 			PlayerLoop.RunFrames(1);
 			_folder.Dispose();
+			InputScene.Clear();
 		}
 
 		[Fact]

@@ -9,9 +9,11 @@ namespace Tests.InputSystemTools
 	/// Control hints: the control library shows an action's binding for the current control scheme,
 	/// and the scheme follows the device the player uses (InputSchemeSwitcher on the PlayerInput).
 	/// </summary>
-	public class ControlHintsTests
+	public class ControlHintsTests : System.IDisposable
 	{
 		public ControlHintsTests() => InputScene.Reset();
+
+		public void Dispose() => InputScene.Clear();
 
 		[Fact]
 		public void HintShowsTheKeyOnKeyboardAndTheGlyphOnceTheGamepadIsUsed()

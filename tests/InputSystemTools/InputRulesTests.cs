@@ -38,6 +38,7 @@ namespace Tests.InputSystemTools
 				Object.Destroy(go);
 			PlayerLoop.RunFrames(1);
 			_folder.Dispose();
+			InputScene.Clear();
 		}
 
 		[Fact]

@@ -119,6 +119,20 @@ namespace Tests.InputSystemTools
 
 		public static void Push(Vector2Control stick, Vector2 value) => InputState.Change(stick, value);
 
+		/// What a test leaves when it ends: no event system, canvas or player input for the next tests, and
+		/// the desktop player's devices.
+		public static void Clear()
+		{
+			PlayerLoop.RunFrames(1);
+			foreach (var system in UnityEngine.Object.FindObjectsOfType<UnityEngine.EventSystems.EventSystem>(true))
+				if (system != null)
+					UnityEngine.Object.DestroyImmediate(system.gameObject);
+			foreach (var canvas in UnityEngine.Object.FindObjectsOfType<Canvas>(true))
+				if (canvas != null)
+					UnityEngine.Object.DestroyImmediate(canvas.gameObject);
+			Reset();
+		}
+
 		/// Back to a desktop player's devices, actions of other tests switched off.
 		public static void Reset()
 		{

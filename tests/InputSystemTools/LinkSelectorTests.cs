@@ -35,7 +35,7 @@ namespace Tests.InputSystemTools
 		public void Dispose()
 		{
 			Object.Destroy(_canvas);
-			PlayerLoop.RunFrames(1);
+			InputScene.Clear();
 		}
 
 		[Fact]

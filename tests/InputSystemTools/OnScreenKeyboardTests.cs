@@ -17,9 +17,11 @@ namespace Tests.InputSystemTools
 	/// keyboard in a content shown as a UI screen, the screen closer of 039) opens for a selected text
 	/// field when the option asks for it, types into the field and closes on submit.
 	/// </summary>
-	public class OnScreenKeyboardTests
+	public class OnScreenKeyboardTests : System.IDisposable
 	{
 		public OnScreenKeyboardTests() => InputScene.Reset();
+
+		public void Dispose() => InputScene.Clear();
 
 		private static void RegisterPrefab(InputActionAsset actions)
 		{

@@ -43,6 +43,7 @@ namespace Tests.InputSystemTools
 				Object.Destroy(_saveObject);
 			PlayerLoop.RunFrames(1);
 			_folder.Dispose();
+			InputScene.Clear();
 		}
 
 		/// The game's assets: the action data of Interact and Jump (one group), the keyboard binding

@@ -178,7 +178,7 @@ namespace Tests.InputSystemTools
 		{
 			Object.Destroy(_canvas);
 			Object.Destroy(_navigator.gameObject);
-			PlayerLoop.RunFrames(1);
+			InputScene.Clear();
 		}
 	}
 }

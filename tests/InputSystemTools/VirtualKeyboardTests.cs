@@ -11,9 +11,11 @@ namespace Tests.InputSystemTools
 	/// VirtualKeyboardInputData; delete, space, caps lock and mode keys; validate submits the typed
 	/// answer, which the answer's checker (the game's part) judges right or wrong.
 	/// </summary>
-	public class VirtualKeyboardTests
+	public class VirtualKeyboardTests : System.IDisposable
 	{
 		public VirtualKeyboardTests() => InputScene.Reset();
+
+		public void Dispose() => InputScene.Clear();
 
 		[Fact]
 		public void OnScreenAndPhysicalKeysTypeIntoTheData()

@@ -38,6 +38,7 @@ namespace Tests.InputSystemTools
 				Object.Destroy(_root);
 			PlayerLoop.RunFrames(1);
 			_folder.Dispose();
+			InputScene.Clear();
 		}
 
 		[Fact]

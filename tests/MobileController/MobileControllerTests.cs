@@ -13,8 +13,10 @@ namespace Tests.MobileController
 	/// The on-screen controls as a scene holds them: an overlay canvas with a raycaster, the control's
 	/// touch area (an Image) and the shared direction asset; touches come through the input module.
 	/// </summary>
-	public class MobileControllerTests
+	public class MobileControllerTests : System.IDisposable
 	{
+		public void Dispose() => Tests.InputSystemTools.InputScene.Clear();
+
 		private static (GameObject canvas, Vector2ReactiveVariable direction) NewScene()
 		{
 			foreach (var system in Object.FindObjectsOfType<EventSystem>(true))
