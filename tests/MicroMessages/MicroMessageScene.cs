@@ -16,9 +16,14 @@ namespace Tests.MicroMessages
 		/// </summary>
 		private const int LongestMessageFrames = 3 * 30 + 5;
 
+		private static int _blueprints;
+
+		/// <summary>
+		/// Each blueprint's prefab gets a name of its own, so that its instance is found by name.
+		/// </summary>
 		public static MicroMessageBlueprint NewBlueprint(string name, int layer = 0)
 		{
-			var prefab = Prefabs.Create(name);
+			var prefab = Prefabs.Create(name + " " + ++_blueprints);
 			prefab.layer = layer;
 			prefab.AddComponent<MicroMessageModelDataContainer>();
 			var blueprint = ScriptableObject.CreateInstance<MicroMessageBlueprint>();

@@ -48,7 +48,7 @@ namespace Tests.MicroMessages
 			PlayerLoop.RunFrames(47);
 
 			Assert.Equal("Two", Shown(blueprint).Text);
-			Assert.Single(Manager.GetComponentsInChildren<MicroMessageModelDataContainer>(true), c => c.name == "Reused(Clone)");
+			Assert.Single(Manager.GetComponentsInChildren<MicroMessageModelDataContainer>(true), c => c.name == blueprint.GetPrefab().name + "(Clone)");
 		}
 
 		[Fact]
