@@ -1,5 +1,4 @@
 using System;
-using Config;
 using PlayFab.DataModels;
 using SaveSystem;
 using Tools;

@@ -69,7 +69,7 @@ namespace PlayFabHelper
         {
             get
             {
-                return false;
+                return PlayFabOptions.Instance.PlayFabIsEnabled.Value;
             }
         }
 
@@ -240,7 +240,7 @@ namespace PlayFabHelper
             return LoginIfNeededAndDo(_leaderboard.GetLeaderboardAroundPlayer(key, maxResults));
         }
 
-        public IObservable<GetLeaderboardResult> GetLeaderboard(string key, int maxResults, int startPosition)
+        public IObservable<GetLeaderboardResult> GetLeaderboard(string key, int maxResults, int startPosition = 0)
         {
             return LoginIfNeededAndDo(_leaderboard.GetLeaderboard(key, maxResults, startPosition));
         }

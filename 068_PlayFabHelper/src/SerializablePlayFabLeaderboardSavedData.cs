@@ -26,7 +26,7 @@ namespace PlayFabHelper
         public bool D; //dirty
         public override string ToString()
         {
-            return JsonFileHelper.Serialize(this);
+            return JsonFileHelper.Serialize(this, false);
         }
     }
 }

@@ -3,7 +3,7 @@ using System;
 namespace Tools
 {
 	/// <summary>
-	/// Helpers on dates: rounding down to a unit, and seconds since year 1 (the inverse of DateTimeUtils.CreateFromSeconds).
+	/// Helpers on dates: rounding down to a unit, seconds and days since year 1 (seconds: the inverse of DateTimeUtils.CreateFromSeconds), local time.
 	/// </summary>
 	public static class DateTimeExtensions
 	{
@@ -29,6 +29,18 @@ namespace Tools
 		/// </summary>
 		public static long ToSeconds(this DateTime date)
 			=> date.Ticks / TimeSpan.TicksPerSecond;
+
+		/// <summary>
+		/// Whole days counted from the start of year 1: a day number, so two dates' difference is in days.
+		/// </summary>
+		public static int ToDays(this DateTime date)
+			=> (int)(date.Ticks / TimeSpan.TicksPerDay);
+
+		/// <summary>
+		/// The date in the machine's time zone; a date of unspecified kind is read as UTC (as servers give it).
+		/// </summary>
+		public static DateTime ToLocalTimeZone(this DateTime date)
+			=> date.Kind == DateTimeKind.Local ? date : DateTime.SpecifyKind(date, DateTimeKind.Utc).ToLocalTime();
 
 		#endregion
 		#region private methods

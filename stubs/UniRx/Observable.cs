@@ -56,9 +56,19 @@ namespace UniRx
 		public static IObservable<TResult> ContinueWith<T, TResult>(this IObservable<T> source, Func<T, IObservable<TResult>> selector) =>
 			Rx.SelectMany(Rx.TakeLast(source, 1), selector);
 
+		public static IObservable<TResult> SelectMany<T, TResult>(this IObservable<T> source, Func<T, IObservable<TResult>> selector) => Rx.SelectMany(source, selector);
+
 		public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext) => Rx.Do(source, onNext);
 
 		public static IObservable<T> DoOnError<T>(this IObservable<T> source, Action<Exception> onError) => Rx.Do(source, _ => { }, onError);
+
+		// Runs onSubscribe on each subscription, before the source is subscribed.
+		public static IObservable<T> DoOnSubscribe<T>(this IObservable<T> source, Action onSubscribe) =>
+			Rx.Defer(() =>
+			{
+				onSubscribe();
+				return source;
+			});
 
 		// Runs onCancel when the subscription is disposed before the source ended.
 		public static IObservable<T> DoOnCancel<T>(this IObservable<T> source, Action onCancel) =>

@@ -10,6 +10,8 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup => unscaledTime;
 		public static float fixedDeltaTime { get; set; } = PlayerLoop.FrameDuration;
+		// One fixed step a frame, so the last fixed step's unscaled time is the frame's.
+		public static float fixedUnscaledTime => unscaledTime;
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float step)
