@@ -201,7 +201,7 @@ namespace PlayFabHelper.Views
         /// </summary>
         private string GetAlreadyExistingSaveFolderForId(string customId, string saveParentFolder)
         {
-            foreach (var saveFolder in Directory.GetDirectories(saveParentFolder))
+            foreach (var saveFolder in SaveManager.Instance.GetSaveSlots())
             {
                 var data = _credentialSavedData.ReadData(saveFolder);
                 if (data == null)

@@ -1,5 +1,5 @@
 using UnityEngine;
-using PlayFabHelper.Tools;
+using Tools;
 using UniRx;
 
 namespace PlayFabHelper.Views {

@@ -61,6 +61,18 @@ namespace Tools
 		public static string WithoutBBCode(this string str)
 			=> string.IsNullOrEmpty(str) ? str : Regex.Replace(str, "<[^<>]*>", "");
 
+		/// <summary>
+		/// One "@" between a name and a dotted domain, no spaces, e.g. "ada@mail.com"; null or empty is not one.
+		/// </summary>
+		public static bool IsEmailAddress(this string str)
+			=> !string.IsNullOrEmpty(str) && Regex.IsMatch(str, @"^[^@\s]+@[^@\s]+\.[^@\s.]+$");
+
+		/// <summary>
+		/// True when a character is neither a letter, a digit nor a space, e.g. "!" or "#".
+		/// </summary>
+		public static bool ContainsAtLeastOneSpecialCharacter(this string str)
+			=> !string.IsNullOrEmpty(str) && Regex.IsMatch(str, @"[^\p{L}\p{N}\s]");
+
 		#endregion
 	}
 }

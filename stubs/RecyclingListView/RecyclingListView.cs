@@ -42,6 +42,9 @@ public class RecyclingListView : MonoBehaviour
 		}
 	}
 
+	/// <summary>Removes every row.</summary>
+	public void Clear() => RowCount = 0;
+
 	/// <summary>Fills every row again through ItemCallback.</summary>
 	public void Refresh()
 	{
