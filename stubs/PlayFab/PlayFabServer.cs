@@ -66,7 +66,6 @@ namespace PlayFab
 			_players.Clear();
 			_recoveryMails.Clear();
 			_uploadSlots.Clear();
-			_due.Clear();
 			PlayFabSettings.staticPlayer.ForgetAllCredentials();
 		}
 
