@@ -239,7 +239,7 @@ namespace Tests.PlayFabHelperViews
 		}
 
 		[Fact]
-		public void WithOnlineFeaturesOffRegisteringSaysSo()
+		public void WithOnlineFeaturesOffRegisteringSaysSoAndLoggingInEndsQuietly()
 		{
 			using var scene = new PlayFabScene();
 			scene.Start();
@@ -257,6 +257,16 @@ namespace Tests.PlayFabHelperViews
 			Assert.Equal("Online features are off", errors[0].Text);
 			Assert.True(popup.IsInStack.Value);
 			Assert.False(scene.Credentials.IsEmailLinked());
+
+			string slot = scene.Save.CurrentSlot;
+			var login = LoginScreen(scene);
+			login.SetEmail(Email);
+			login.SetPassword(Password);
+			login.Process();
+			PlayFabScene.RunServerFrames(2);
+			Assert.Single(errors);
+			Assert.Equal(slot, scene.Save.CurrentSlot);
+			Assert.True(login.IsProcessAvailable.Value);
 		}
 
 		[Fact]
@@ -367,6 +377,46 @@ namespace Tests.PlayFabHelperViews
 
 			Assert.Equal(new[] { Email }, PlayFabServer.RecoveryMails);
 			Assert.False(popup.IsInStack.Value);
+		}
+
+		[Fact]
+		public void TheAccountWidgetsFollowTheLoginAndTheLinkedEmail()
+		{
+			using var scene = new PlayFabScene();
+			scene.Start();
+			var panel = scene.Save.NewObject("Account panel", false);
+			var idObject = new GameObject("Player id");
+			idObject.transform.SetParent(panel.transform, false);
+			var idText = idObject.AddComponent<TMPro.TextMeshProUGUI>();
+			var id = idObject.AddComponent(ViewType("PlayFabPlayerIdText"));
+			SerializedFields.Set(id, "_textWithValue", new Optional<GameText>(GameText.FromText("ID: #VALUE")));
+			SerializedFields.Set(id, "_dynamic", true);
+			var emailObject = new GameObject("Email");
+			emailObject.transform.SetParent(panel.transform, false);
+			var emailText = emailObject.AddComponent<TMPro.TextMeshProUGUI>();
+			SerializedFields.Set(emailObject.AddComponent(ViewType("PlayFabLinkedEmailText")), "_credentialSavedData", scene.Credentials);
+			var linked = new GameObject("Linked");
+			var notLinked = new GameObject("Not linked");
+			var switcher = panel.AddComponent(ViewType("ObjectSwitcherAccordingToEmailLinked"));
+			SerializedFields.Set(switcher, "_credentialSavedData", scene.Credentials);
+			SerializedFields.Set(switcher, "_linkedObject", linked);
+			SerializedFields.Set(switcher, "_notLinkedObject", notLinked);
+			panel.SetActive(true);
+			PlayerLoop.RunFrames(1);
+			Assert.False(linked.activeSelf);
+			Assert.True(notLinked.activeSelf);
+
+			// The e-mail text asks the cloud for the account's address on Start: the login shows
+			// the player's id.
+			PlayFabScene.RunServerFrames(3);
+			Assert.Equal("ID: " + PlayFabManager.Instance.PlayerId, idText.text);
+			Assert.Equal("", emailText.text ?? "");
+
+			RegisterAndUpload(scene);
+
+			Assert.Equal(Email, emailText.text);
+			Assert.True(linked.activeSelf);
+			Assert.False(notLinked.activeSelf);
 		}
 
 		[Fact]
