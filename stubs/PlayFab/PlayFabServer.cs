@@ -11,7 +11,8 @@ namespace PlayFab
 {
 	public static class PlayFabServer
 	{
-		public const string FileHost = "playfab-files.invalid";
+		// A reserved name that never resolves: file URLs only reach this in-memory store.
+		private const string FileHost = "playfab-files.invalid";
 
 		internal class Player
 		{
