@@ -51,6 +51,9 @@ public class RecyclingListView : MonoBehaviour
 		scroll.verticalNormalizedPosition = _rowCount <= 1 ? 1f : 1f - Mathf.Clamp01((float)row / (_rowCount - 1));
 	}
 
+	/// <summary>Removes every row.</summary>
+	public void Clear() => RowCount = 0;
+
 	/// <summary>Fills every row again through ItemCallback.</summary>
 	public void Refresh()
 	{
