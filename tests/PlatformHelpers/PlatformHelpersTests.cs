@@ -133,5 +133,22 @@ namespace Tests.PlatformHelpers
 			UnityEngine.Object.Destroy(go);
 			PlayerLoop.RunFrames(1);
 		}
+
+		[Fact]
+		public void TheSwitchLanguageMapKeepsTheEnabledGameLanguagesInOrder()
+		{
+			SwitchHelper.SwitchLanguage NewSwitchLanguage(string key, bool enabled)
+			{
+				var language = ScriptableObject.CreateInstance<global::Localization.Language>();
+				SerializedFields.Set(language, "_isEnabled", enabled);
+				var switchLanguage = ScriptableObject.CreateInstance<SwitchHelper.SwitchLanguage>();
+				SerializedFields.Set(switchLanguage, "_language", language);
+				return SerializedFields.Set(switchLanguage, "_languageKey", key);
+			}
+			var list = ScriptableObject.CreateInstance<SwitchHelper.SwitchLanguageList>();
+			list.SetValue(new[] { NewSwitchLanguage("fr", true), NewSwitchLanguage("ja", false), NewSwitchLanguage("en-US", true) });
+
+			Assert.Equal(new[] { "fr", "en-US" }, list.GetLanguages().Select(l => l.Key));
+		}
 	}
 }
