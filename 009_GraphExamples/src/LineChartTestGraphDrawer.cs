@@ -1,4 +1,4 @@
-using Ralvizo.Graph;
+using Graph;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

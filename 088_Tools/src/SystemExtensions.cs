@@ -36,6 +36,13 @@ namespace Tools
 		public static string ToCultureString(this int value)
 			=> value.ToString("N0", System.Globalization.CultureInfo.CurrentCulture);
 
+		/// <summary>
+		/// The number with the current culture's digit grouping and up to two decimals, e.g. 12345.5 as
+		/// "12,345.5" in en-US.
+		/// </summary>
+		public static string ToCultureString(this double value)
+			=> value.ToString("#,0.##", System.Globalization.CultureInfo.CurrentCulture);
+
 		#endregion
 	}
 }

@@ -114,6 +114,14 @@ namespace Tools
 			return new Vector2(Mathf.InverseLerp(rect.xMin, rect.xMax, localPoint.x), Mathf.InverseLerp(rect.yMin, rect.yMax, localPoint.y));
 		}
 
+		/// <summary>
+		/// True when the screen point falls inside the rect (screen-space overlay canvas: no camera).
+		/// </summary>
+		public static bool IsScreenPointInside(this RectTransform rectTransform, Vector2 screenPoint)
+		{
+			return RectTransformUtility.RectangleContainsScreenPoint(rectTransform, screenPoint, null);
+		}
+
 		#endregion
 	}
 }

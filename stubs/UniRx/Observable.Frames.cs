@@ -72,6 +72,10 @@ namespace UniRx
 				});
 			});
 
+		// UniRx's default: the values of this frame, emitted at its end.
+		public static IObservable<IList<T>> BatchFrame<T>(this IObservable<T> source) =>
+			BatchFrame(source, 0, FrameCountType.EndOfFrame);
+
 		public static IObservable<T> DelayFrameSubscription<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType = FrameCountType.Update) =>
 			Rx.SelectMany(TimerFrame(frameCount, frameCountType), _ => source);
 	}

@@ -40,6 +40,7 @@ namespace UnityEngine
 			{
 				FrameStreams?.Invoke();
 				Tweens?.Invoke();
+				UI.CanvasUpdateRegistry.PerformUpdate();
 			});
 		}
 	}

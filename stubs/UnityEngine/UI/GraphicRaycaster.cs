@@ -28,6 +28,8 @@ namespace UnityEngine.UI
 					continue;
 				if (!GroupsBlockRaycasts(graphic.transform))
 					continue;
+				if (!graphic.Raycast(eventData.position, eventCamera))
+					continue;
 				hits.Add(new RaycastResult
 				{
 					gameObject = graphic.gameObject,

@@ -11,6 +11,9 @@ namespace UnityEngine
 			return true;
 		}
 
+		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) =>
+			RectangleContainsScreenPoint(rect, screenPoint, cam, Vector4.zero);
+
 		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam, Vector4 offset)
 		{
 			ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out var local);
