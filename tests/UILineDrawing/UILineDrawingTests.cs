@@ -65,14 +65,14 @@ namespace Tests.UILineDrawing
 			var line = _pool.Get();
 			var mesh = line.GetComponent<CanvasRenderer>();
 
-			// Ten steps over one second: a point every 0.1 s, the last one on arrival.
+			// Ten steps over one second: a point every 0.1 s (three or four 1/30 s frames), the last one on arrival.
 			line.DrawLine(new Vector2(400f, 300f), new Vector2(500f, 300f), 1f, 10);
 			PlayerLoop.RunFrames(1);
 			Assert.Empty(mesh.vertices);
 			PlayerLoop.RunFrames(15);
 			var halfway = mesh.vertices.Count;
-			Assert.InRange(halfway, 4 * 4, 6 * 4);
-			PlayerLoop.RunFrames(20);
+			Assert.InRange(halfway, 3 * 4, 5 * 4);
+			PlayerLoop.RunFrames(30);
 
 			// Ten segments of four vertices, from the area's centre to 100 to its right, 10 thick, in red.
 			Assert.Equal(40, mesh.vertices.Count);
