@@ -100,6 +100,14 @@ namespace Tools
 		}
 
 		/// <summary>
+		/// True when the screen point falls inside the rect (screen-space overlay canvas: no camera).
+		/// </summary>
+		public static bool IsScreenPointInside(this RectTransform rectTransform, Vector2 screenPoint)
+		{
+			return RectTransformUtility.RectangleContainsScreenPoint(rectTransform, screenPoint, null);
+		}
+
+		/// <summary>
 		/// Where the pointer is inside the rect: in the rect's local space (from its pivot), or with relative
 		/// 0..1 on each axis from the bottom-left corner, clamped to the rect.
 		/// </summary>
@@ -112,14 +120,6 @@ namespace Tools
 			}
 			var rect = rectTransform.rect;
 			return new Vector2(Mathf.InverseLerp(rect.xMin, rect.xMax, localPoint.x), Mathf.InverseLerp(rect.yMin, rect.yMax, localPoint.y));
-		}
-
-		/// <summary>
-		/// True when the screen point falls inside the rect (screen-space overlay canvas: no camera).
-		/// </summary>
-		public static bool IsScreenPointInside(this RectTransform rectTransform, Vector2 screenPoint)
-		{
-			return RectTransformUtility.RectangleContainsScreenPoint(rectTransform, screenPoint, null);
 		}
 
 		#endregion

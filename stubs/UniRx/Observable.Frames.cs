@@ -45,6 +45,10 @@ namespace UniRx
 		public static IObservable<T> ThrottleFrame<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType = FrameCountType.Update) =>
 			Rx.Switch(Rx.Select(source, value => Rx.Select(TimerFrame(frameCount, frameCountType), _ => value)));
 
+		// UniRx's default: the values of this frame, emitted at its end.
+		public static IObservable<IList<T>> BatchFrame<T>(this IObservable<T> source) =>
+			BatchFrame(source, 0, FrameCountType.EndOfFrame);
+
 		// Gathers the values from the first one on and emits them as one list frameCount frames later (0: at
 		// this frame's end).
 		public static IObservable<IList<T>> BatchFrame<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType) =>
@@ -71,10 +75,6 @@ namespace UniRx
 					timer?.Dispose();
 				});
 			});
-
-		// UniRx's default: the values of this frame, emitted at its end.
-		public static IObservable<IList<T>> BatchFrame<T>(this IObservable<T> source) =>
-			BatchFrame(source, 0, FrameCountType.EndOfFrame);
 
 		public static IObservable<T> DelayFrameSubscription<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType = FrameCountType.Update) =>
 			Rx.SelectMany(TimerFrame(frameCount, frameCountType), _ => source);
