@@ -50,8 +50,8 @@ namespace UniRx
 		public static IObservable<TResult> CombineLatest<TLeft, TRight, TResult>(this IObservable<TLeft> left, IObservable<TRight> right, Func<TLeft, TRight, TResult> selector) =>
 			Rx.CombineLatest(left, right, selector);
 
-		public static IObservable<TResult> CombineLatest<T1, T2, T3, TResult>(this IObservable<T1> source1, IObservable<T2> source2, IObservable<T3> source3, Func<T1, T2, T3, TResult> selector) =>
-			Rx.CombineLatest(source1, source2, source3, selector);
+		public static IObservable<TResult> CombineLatest<T1, T2, T3, TResult>(IObservable<T1> first, IObservable<T2> second, IObservable<T3> third, Func<T1, T2, T3, TResult> selector) =>
+			Rx.CombineLatest(first, second, third, selector);
 
 		public static IObservable<IList<T>> CombineLatest<T>(this IEnumerable<IObservable<T>> sources) => Rx.CombineLatest(sources);
 
@@ -59,9 +59,19 @@ namespace UniRx
 		public static IObservable<TResult> ContinueWith<T, TResult>(this IObservable<T> source, Func<T, IObservable<TResult>> selector) =>
 			Rx.SelectMany(Rx.TakeLast(source, 1), selector);
 
+		public static IObservable<TResult> SelectMany<T, TResult>(this IObservable<T> source, Func<T, IObservable<TResult>> selector) => Rx.SelectMany(source, selector);
+
 		public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext) => Rx.Do(source, onNext);
 
 		public static IObservable<T> DoOnError<T>(this IObservable<T> source, Action<Exception> onError) => Rx.Do(source, _ => { }, onError);
+
+		// Runs onSubscribe on each subscription, before the source is subscribed.
+		public static IObservable<T> DoOnSubscribe<T>(this IObservable<T> source, Action onSubscribe) =>
+			Rx.Defer(() =>
+			{
+				onSubscribe();
+				return source;
+			});
 
 		// Runs onCancel when the subscription is disposed before the source ended.
 		public static IObservable<T> DoOnCancel<T>(this IObservable<T> source, Action onCancel) =>
