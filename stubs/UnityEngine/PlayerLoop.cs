@@ -44,6 +44,7 @@ namespace UnityEngine
 			{
 				FrameStreams?.Invoke();
 				Tweens?.Invoke();
+				UI.CanvasUpdateRegistry.PerformUpdate();
 			});
 		}
 	}
