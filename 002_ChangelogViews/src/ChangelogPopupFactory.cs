@@ -36,13 +36,13 @@ internal static class ChangelogPopupFactory
             if (changelog.Hide)
                 continue;
 
-            stringBuilder.AppendLine(changelog.VersionString.Left().Bold().Alpha(1f));
+            stringBuilder.AppendLine(changelog.Key.Left().Bold().Alpha(1f));
 
             // "d" gives the short date pattern of the current culture, so the format follows the
             // player's locale.
             stringBuilder.AppendLine(changelog.GetDate().ToString("d").Left().Size(0.9f).Alpha(0.7f).Italic());
 
-            stringBuilder.AppendLine(changelog.ContentText);
+            stringBuilder.AppendLine(changelog.GetContentText());
             // Two empty lines separate each note from the next.
             stringBuilder.AppendLine("");
             stringBuilder.AppendLine("");

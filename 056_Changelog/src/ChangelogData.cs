@@ -12,8 +12,10 @@ namespace Changelog
         [Header("Date")] [SerializeField] private int _day;
         [SerializeField] private int _month;
         [SerializeField] private int _year;
+        [SerializeField, Tooltip("Left out of the patch notes popup")] private bool _hide;
 
         public string Key => _version;
+        public bool Hide => _hide;
         /// <summary>
         /// Throws if the fields form no valid date, including when they are left at zero.
         /// </summary>
