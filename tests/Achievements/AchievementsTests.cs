@@ -8,6 +8,7 @@ using DevConsole;
 using SaveSystem;
 using Tests.Analytics;
 using Tests.SaveSystem;
+using Tests.Tools;
 using Tools;
 using UniRx;
 using UnityEngine;
@@ -17,22 +18,6 @@ namespace Tests.Achievements
 {
 	public class AchievementsTests
 	{
-		private static List<string> CaptureLogs(Action action)
-		{
-			var logged = new List<string>();
-			Application.LogCallback onLog = (condition, stackTrace, type) => logged.Add(condition);
-			Application.logMessageReceived += onLog;
-			try
-			{
-				action();
-			}
-			finally
-			{
-				Application.logMessageReceived -= onLog;
-			}
-			return logged;
-		}
-
 		private static Type GameType(string name) => typeof(AchievementManager).Assembly.GetType("Achievements." + name);
 
 		private static void RunSeconds(float seconds) => PlayerLoop.RunFrames((int)Math.Ceiling(seconds / PlayerLoop.FrameDuration) + 1);
@@ -91,7 +76,7 @@ namespace Tests.Achievements
 			SerializedFields.Set(command, "_achievements", scene.List);
 			var console = new DeveloperConsole(new ConsoleCommand[] { command });
 
-			var logs = CaptureLogs(() => Assert.Equal(ErrorCodes.OK, console.ProcessCommand("achievement -list")));
+			var logs = Logs.Capture(() => Assert.Equal(ErrorCodes.OK, console.ProcessCommand("achievement -list")));
 			Assert.Contains(logs, log => log.Contains("\t- first_steps") && log.Contains("\t- week_streak"));
 			Assert.Equal(ErrorCodes.WrongArgument, console.ProcessCommand("achievement no_such_key"));
 			Assert.Equal(ErrorCodes.MissingArgument, console.ProcessCommand("achievement"));

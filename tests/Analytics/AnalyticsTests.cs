@@ -1,5 +1,5 @@
-using System.Collections.Generic;
 using Analytics;
+using Tests.Tools;
 using Tools;
 using UnityEngine;
 using Xunit;
@@ -62,19 +62,12 @@ namespace Tests.Analytics
 		public void DummyPlatformTraceStaysSilentWithoutShowLogs()
 		{
 			// The build defines no SHOW_LOGS, so AnalyticsLogger builds its line and prints nothing.
-			var logged = new List<string>();
-			Application.LogCallback onLog = (condition, stackTrace, type) => logged.Add(condition);
-			Application.logMessageReceived += onLog;
-			try
+			var logged = Logs.Capture(() =>
 			{
 				var dummy = new DummyAnalyticsPlatform();
 				dummy.LogEvent(AnalyticsStandardEvents.ButtonClick, "Play");
 				dummy.SetCustomKey("language", "ja");
-			}
-			finally
-			{
-				Application.logMessageReceived -= onLog;
-			}
+			});
 
 			Assert.Empty(logged);
 		}

@@ -1,5 +1,5 @@
-using System.Collections.Generic;
 using DevConsole;
+using Tests.Tools;
 using Tools;
 using UnityEngine;
 using Xunit;
@@ -8,29 +8,13 @@ namespace Tests.DevConsole
 {
 	public class DevConsoleTests
 	{
-		private static List<string> CaptureLogs(System.Action action)
-		{
-			var logged = new List<string>();
-			Application.LogCallback onLog = (condition, stackTrace, type) => logged.Add(condition);
-			Application.logMessageReceived += onLog;
-			try
-			{
-				action();
-			}
-			finally
-			{
-				Application.logMessageReceived -= onLog;
-			}
-			return logged;
-		}
-
 		[Fact]
 		public void TypedCommandLineRunsTheCommandAsset()
 		{
 			var manager = DevConsolePrefab.Load(DevConsolePrefab.NewTeleportCommand("tp"));
 			var hero = DevConsolePrefab.NewTarget(new Vector3(0, 0, 5));
 
-			var logs = CaptureLogs(() => DevConsolePrefab.Type(manager, "tp 3 -2"));
+			var logs = Logs.Capture(() => DevConsolePrefab.Type(manager, "tp 3 -2"));
 			PlayerLoop.RunFrames(1);
 
 			Assert.Equal(new Vector3(3, -2, 5), hero.transform.position);
@@ -67,7 +51,7 @@ namespace Tests.DevConsole
 			var console = new DeveloperConsole(new IConsoleCommand[] { DevConsolePrefab.NewTeleportCommand("tp") });
 			var hero = DevConsolePrefab.NewTarget(new Vector3(2, 2, 0));
 
-			var logs = CaptureLogs(() => Assert.Equal(ErrorCodes.UnknownCommand, console.ProcessCommand("warp 1 1")));
+			var logs = Logs.Capture(() => Assert.Equal(ErrorCodes.UnknownCommand, console.ProcessCommand("warp 1 1")));
 			Assert.Equal(ErrorCodes.MissingArgument, console.ProcessCommand("tp 1"));
 			Assert.Equal(ErrorCodes.WrongArgument, console.ProcessCommand("tp one 1"));
 
@@ -87,7 +71,7 @@ namespace Tests.DevConsole
 			});
 
 			int result = -1;
-			var logs = CaptureLogs(() => result = console.ProcessCommand(" help "));
+			var logs = Logs.Capture(() => result = console.ProcessCommand(" help "));
 
 			Assert.Equal(ErrorCodes.OK, result);
 			var help = Assert.Single(logs);
@@ -103,7 +87,7 @@ namespace Tests.DevConsole
 			var hero = DevConsolePrefab.NewTarget(new Vector3(2, 2, 0));
 
 			int result = -1;
-			var logs = CaptureLogs(() => result = console.ProcessCommand("tp -help"));
+			var logs = Logs.Capture(() => result = console.ProcessCommand("tp -help"));
 
 			Assert.Equal(ErrorCodes.OK, result);
 			Assert.Contains(teleport.Help, logs);

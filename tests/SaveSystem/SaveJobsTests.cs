@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using DevConsole;
 using SaveSystem;
+using Tests.Tools;
 using Tools;
 using UniRx;
 using UnityEngine;
@@ -15,22 +16,6 @@ namespace Tests.SaveSystem
 {
 	public class SaveJobsTests
 	{
-		private static List<string> CaptureLogs(Action action)
-		{
-			var logged = new List<string>();
-			Application.LogCallback onLog = (condition, stackTrace, type) => logged.Add(condition);
-			Application.logMessageReceived += onLog;
-			try
-			{
-				action();
-			}
-			finally
-			{
-				Application.logMessageReceived -= onLog;
-			}
-			return logged;
-		}
-
 		[Fact]
 		public void FirstStartStartsANewGameAndTheNextStartLoadsTheSameSlot()
 		{
@@ -116,7 +101,7 @@ namespace Tests.SaveSystem
 			Assert.Equal(ErrorCodes.OK, console.ProcessCommand("loadslot " + Array.IndexOf(sorted, secondSlot)));
 			Assert.Equal(secondSlot, scene.CurrentSlot);
 
-			var logs = CaptureLogs(() => Assert.Equal(ErrorCodes.OK, console.ProcessCommand("loadslot -list")));
+			var logs = Logs.Capture(() => Assert.Equal(ErrorCodes.OK, console.ProcessCommand("loadslot -list")));
 			Assert.Contains($"{Array.IndexOf(sorted, firstSlot)}: {firstSlot}", logs);
 			Assert.Contains(logs, line => line.Contains("First"));
 
