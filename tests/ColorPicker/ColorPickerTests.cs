@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.UITools.UIScene;
 
 namespace Tests.ColorPicker
 {
@@ -29,8 +30,7 @@ namespace Tests.ColorPicker
 		{
 			_eventSystem = new GameObject("EventSystem");
 			_eventSystem.AddComponent<EventSystem>();
-			_root = NewUIObject("Canvas", null, new Vector2(800f, 600f));
-			_root.AddComponent<Canvas>();
+			_root = NewCanvas();
 			_root.AddComponent<GraphicRaycaster>();
 			_data = _root.AddComponent<HSVColorPickerDataContainer>();
 			_hue = Slider<HueSliderView>("Hue");
@@ -62,15 +62,6 @@ namespace Tests.ColorPicker
 		{
 			UnityEngine.Object.DestroyImmediate(_root);
 			UnityEngine.Object.DestroyImmediate(_eventSystem);
-		}
-
-		private static GameObject NewUIObject(string name, Transform parent, Vector2 size)
-		{
-			var go = new GameObject(name, typeof(RectTransform));
-			if (parent != null)
-				go.transform.SetParent(parent, false);
-			((RectTransform)go.transform).sizeDelta = size;
-			return go;
 		}
 
 		private Slider Slider<TView>(string name) where TView : Component

@@ -8,6 +8,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.UITools.UIScene;
 
 namespace Tests.GraphViews
 {
@@ -28,36 +29,13 @@ namespace Tests.GraphViews
 				UnityEngine.Object.DestroyImmediate(_root);
 		}
 
-		private static GameObject NewUIObject(string name, Transform parent, Vector2 size)
-		{
-			var go = new GameObject(name, typeof(RectTransform));
-			if (parent != null)
-				go.transform.SetParent(parent, false);
-			((RectTransform)go.transform).sizeDelta = size;
-			return go;
-		}
-
 		/// A line chart as the 081 stats screen holds it: the axis data on the chart, the drawer (200 x 100) under it.
 		private (AxisDataContainer axis, LineChartDrawer drawer) LineChart()
 		{
-			_root = NewUIObject("Canvas", null, new Vector2(800f, 600f));
-			_root.AddComponent<Canvas>();
+			_root = NewCanvas();
 			var axis = _root.AddComponent<AxisDataContainer>();
 			var drawer = NewUIObject("Drawer", _root.transform, new Vector2(200f, 100f)).AddComponent<LineChartDrawer>();
 			return (axis, drawer);
-		}
-
-		/// The centre line of a thick segment: its vertices come in pairs across the line (1a, 2a, 1b, 2b).
-		private static Vector2 Middle(CanvasRenderer mesh, int first)
-		{
-			var a = mesh.vertices[first].position;
-			var b = mesh.vertices[first + 1].position;
-			return new Vector2((a.x + b.x) / 2f, (a.y + b.y) / 2f);
-		}
-
-		private static void AssertNear(Vector2 expected, Vector2 actual)
-		{
-			Assert.True(Vector2.Distance(expected, actual) < 0.01f, $"expected {expected}, got {actual}");
 		}
 
 		[Fact]

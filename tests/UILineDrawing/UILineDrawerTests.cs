@@ -6,6 +6,7 @@ using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.LowLevel;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.UITools.UIScene;
 
 namespace Tests.UILineDrawing
 {
@@ -25,8 +26,7 @@ namespace Tests.UILineDrawing
 			SerializedFields.Set(line, "_color", Color.red);
 			((RectTransform)prefab.transform).sizeDelta = new Vector2(400f, 300f);
 
-			_root = NewUIObject("Canvas", null, new Vector2(800f, 600f));
-			_root.AddComponent<Canvas>();
+			_root = NewCanvas();
 			_area = (RectTransform)NewUIObject("Area", _root.transform, new Vector2(400f, 300f)).transform;
 			_area.localPosition = new Vector3(400f, 300f, 0f);
 			var drawerGo = NewUIObject("Drawer", _root.transform, new Vector2(400f, 300f));
@@ -43,15 +43,6 @@ namespace Tests.UILineDrawing
 		{
 			UnityEngine.Object.DestroyImmediate(_root);
 			InputSystem.ResetDevices();
-		}
-
-		private static GameObject NewUIObject(string name, Transform parent, Vector2 size)
-		{
-			var go = new GameObject(name, typeof(RectTransform));
-			if (parent != null)
-				go.transform.SetParent(parent, false);
-			((RectTransform)go.transform).sizeDelta = size;
-			return go;
 		}
 
 		private static void MoveTo(float x, float y)
@@ -74,19 +65,6 @@ namespace Tests.UILineDrawing
 		}
 
 		private UILineRenderer[] Lines() => _area.GetComponentsInChildren<UILineRenderer>();
-
-		/// The centre line of a thick segment: its vertices come in pairs across the line (1a, 2a, 1b, 2b).
-		private static Vector2 Middle(CanvasRenderer mesh, int first)
-		{
-			var a = mesh.vertices[first].position;
-			var b = mesh.vertices[first + 1].position;
-			return new Vector2((a.x + b.x) / 2f, (a.y + b.y) / 2f);
-		}
-
-		private static void AssertNear(Vector2 expected, Vector2 actual)
-		{
-			Assert.True(Vector2.Distance(expected, actual) < 0.01f, $"expected {expected}, got {actual}");
-		}
 
 		[Fact]
 		public void APressAndDragInsideTheAreaDrawsALineFromThePool()
