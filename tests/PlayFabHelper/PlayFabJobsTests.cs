@@ -21,14 +21,8 @@ namespace Tests.PlayFabHelper
 
 		private static T Await<T>(IObservable<T> observable, int seconds = 3)
 		{
-			T result = default;
-			Exception error = null;
-			bool done = false;
-			observable.Take(1).Subscribe(value => { result = value; done = true; }, e => { error = e; done = true; });
-			PlayFabScene.RunServerFrames(seconds);
-			if (error != null)
-				throw error;
-			Assert.True(done, "no answer");
+			T result = PlayFabScene.Await(observable, seconds, out bool answered);
+			Assert.True(answered, "no answer");
 			return result;
 		}
 

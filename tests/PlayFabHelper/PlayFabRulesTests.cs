@@ -8,6 +8,7 @@ using Tools;
 using UniRx;
 using UnityEngine;
 using Xunit;
+using static Tests.PlayFabHelper.PlayFabScene;
 
 namespace Tests.PlayFabHelper
 {
@@ -16,17 +17,6 @@ namespace Tests.PlayFabHelper
 	/// </summary>
 	public class PlayFabRulesTests
 	{
-		private static T Await<T>(IObservable<T> observable, int seconds = 3)
-		{
-			T result = default;
-			Exception error = null;
-			observable.Take(1).Subscribe(value => result = value, e => error = e);
-			PlayFabScene.RunServerFrames(seconds);
-			if (error != null)
-				throw error;
-			return result;
-		}
-
 		[Fact]
 		public void CredentialsAreStoredEncryptedWithTheAssetsKeyAndRead()
 		{

@@ -5,6 +5,7 @@ using PlayFabHelper;
 using Profanity;
 using SaveSystem;
 using Tests.SaveSystem;
+using UniRx;
 using UnityEngine;
 
 namespace Tests.PlayFabHelper
@@ -46,6 +47,22 @@ namespace Tests.PlayFabHelper
 
 		/// <summary>Frames enough for a login, the second's wait after it and the call that follows.</summary>
 		public static void RunServerFrames(int seconds = 3) => PlayerLoop.RunFrames((int)(seconds / PlayerLoop.FrameDuration));
+
+		/// <summary>The first answer of a call after the server frames (a failure is thrown), and whether it came.</summary>
+		public static T Await<T>(IObservable<T> observable, int seconds, out bool answered)
+		{
+			T result = default;
+			Exception error = null;
+			bool done = false;
+			observable.Take(1).Subscribe(value => { result = value; done = true; }, e => { error = e; done = true; });
+			RunServerFrames(seconds);
+			if (error != null)
+				throw error;
+			answered = done;
+			return result;
+		}
+
+		public static T Await<T>(IObservable<T> observable, int seconds = 3) => Await(observable, seconds, out _);
 
 		public static LeaderboardData NewLeaderboard(string key, bool higherIsBetter = true)
 		{

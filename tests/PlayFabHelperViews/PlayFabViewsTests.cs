@@ -17,6 +17,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.MicroMessages.MicroMessageScene;
+using static Tests.PlayFabHelper.PlayFabScene;
 
 namespace Tests.PlayFabHelperViews
 {
@@ -28,17 +29,6 @@ namespace Tests.PlayFabHelperViews
 	{
 		private const string Email = "ada@example.com";
 		private const string Password = "analytic@l1";
-
-		private static T Await<T>(IObservable<T> observable, int seconds = 3)
-		{
-			T result = default;
-			Exception error = null;
-			observable.Take(1).Subscribe(value => result = value, e => error = e);
-			PlayFabScene.RunServerFrames(seconds);
-			if (error != null)
-				throw error;
-			return result;
-		}
 
 		/// <summary>
 		/// Runs frames one at a time until the condition holds, at most the given seconds.
