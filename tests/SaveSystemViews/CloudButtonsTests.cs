@@ -35,13 +35,7 @@ namespace Tests.SaveSystemViews
 		private static (SaveScene scene, T cloud) CloudScene<T>() where T : SlowCloudSaveData
 		{
 			NoMessageOnScreen();
-			var scene = new SaveScene();
-			var versioning = ScriptableObject.CreateInstance<RecordingVersioning>();
-			var cloud = SaveScene.NewSaveData<T>("cloud", 0, new CloudSaveDataSerializable());
-			SerializedFields.Set(cloud, "_versioning", versioning);
-			scene.List.SetValue(scene.List.Value.Append(cloud).ToArray());
-			scene.Start(versioning);
-			return (scene, cloud);
+			return CloudViewsTests.CloudScene<T>();
 		}
 
 		private static ErrorData NewError(int code, string text)

@@ -42,11 +42,11 @@ namespace Tests.SaveSystemViews
 	/// </summary>
 	public class CloudViewsTests
 	{
-		private static (SaveScene scene, SlowCloudSaveData cloud) CloudScene()
+		internal static (SaveScene scene, T cloud) CloudScene<T>() where T : SlowCloudSaveData
 		{
 			var scene = new SaveScene();
 			var versioning = ScriptableObject.CreateInstance<RecordingVersioning>();
-			var cloud = SaveScene.NewSaveData<SlowCloudSaveData>("cloud", 0, new CloudSaveDataSerializable());
+			var cloud = SaveScene.NewSaveData<T>("cloud", 0, new CloudSaveDataSerializable());
 			SerializedFields.Set(cloud, "_versioning", versioning);
 			scene.List.SetValue(scene.List.Value.Append(cloud).ToArray());
 			scene.Start(versioning);
@@ -81,7 +81,7 @@ namespace Tests.SaveSystemViews
 		[Fact]
 		public void TheConflictScreenOpensOnAConflictShowsTheCloudDateAndClosesWhenSolved()
 		{
-			var (scene, cloud) = CloudScene();
+			var (scene, cloud) = CloudScene<SlowCloudSaveData>();
 			using var _ = scene;
 			Upload(cloud);
 			var conflictScreen = NewScreen();
@@ -122,7 +122,7 @@ namespace Tests.SaveSystemViews
 		[Fact]
 		public void TheIgnoreButtonDropsTheConflictAndWaitsForTransfers()
 		{
-			var (scene, cloud) = CloudScene();
+			var (scene, cloud) = CloudScene<SlowCloudSaveData>();
 			using var _ = scene;
 			Upload(cloud);
 			UploadFromAnotherDevice(cloud);
@@ -153,7 +153,7 @@ namespace Tests.SaveSystemViews
 		[Fact]
 		public void TheCloudIndicatorShowsTheUploadSpriteWhileUploading()
 		{
-			var (scene, cloud) = CloudScene();
+			var (scene, cloud) = CloudScene<SlowCloudSaveData>();
 			using var _ = scene;
 			var indicator = scene.NewObject("CloudIndicator");
 			var content = new GameObject("Content");
@@ -183,7 +183,7 @@ namespace Tests.SaveSystemViews
 		[Fact]
 		public void TheCloudErrorIndicatorFadesInAndOutOnAFailedUpload()
 		{
-			var (scene, cloud) = CloudScene();
+			var (scene, cloud) = CloudScene<SlowCloudSaveData>();
 			using var _ = scene;
 			var indicator = scene.NewObject("CloudErrorIndicator");
 			var content = new GameObject("Content");
@@ -216,7 +216,7 @@ namespace Tests.SaveSystemViews
 			{
 				// The cloud save was made by version 9.9.9 of the game.
 				Application.version = "9.9.9";
-				var (scene, cloud) = CloudScene();
+				var (scene, cloud) = CloudScene<SlowCloudSaveData>();
 				using var _ = scene;
 				Upload(cloud);
 				Application.version = "1.0.0";
