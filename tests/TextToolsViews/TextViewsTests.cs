@@ -31,36 +31,22 @@ namespace Tests.TextToolsViews
 			return (text, view);
 		}
 
-		private static TestTextTable Table(params string[] rows)
-		{
-			var table = ScriptableObject.CreateInstance<TestTextTable>();
-			var keys = new string[rows.Length];
-			for (int i = 0; i < rows.Length; i++)
-				keys[i] = rows[i].Split(';')[0];
-			SerializedFields.Set(table, "_header", new[] { "key", "en" });
-			SerializedFields.Set(table, "_keys", keys);
-			SerializedFields.Set(table, "_content", rows);
-			SerializedFields.Set(table, "_keyHeader", "key");
-			SerializedFields.Set(table, "_headers", new[] { new CSVDictionaryData.DictionaryHeader { Key = "Text", Value = "en" } });
-			return table;
-		}
-
 		[Fact]
 		public void GameTextApplierShowsItsTextAndFollowsALanguageChange()
 		{
 			var dictionary = ScriptableObject.CreateInstance<GameTextDictionaryVariable>();
-			SerializedFields.Set(dictionary, "_source", Table("PLAY;Play"));
+			SerializedFields.Set(dictionary, "_source", TestTextTable.Of("PLAY;Play"));
 			var (text, _) = View("GameTextApplier", null, ("_gameText", new GameText("PLAY", dictionary)), ("_dynamic", true));
 
 			Assert.Equal("Play", text.text);
 
-			SerializedFields.Set(dictionary, "_source", Table("PLAY;Jouer"));
+			SerializedFields.Set(dictionary, "_source", TestTextTable.Of("PLAY;Jouer"));
 			dictionary.MarkAsDirty();
 
 			Assert.Equal("Jouer", text.text);
 
 			text.gameObject.SetActive(false);
-			SerializedFields.Set(dictionary, "_source", Table("PLAY;Spielen"));
+			SerializedFields.Set(dictionary, "_source", TestTextTable.Of("PLAY;Spielen"));
 			dictionary.MarkAsDirty();
 			Assert.Equal("Jouer", text.text);
 			text.gameObject.SetActive(true);

@@ -7,21 +7,6 @@ namespace Tests.Tools
 {
 	public class GameTextTests
 	{
-		// What the imported CSV asset holds: the header row, the keys and the rows, already split.
-		private static TestTextTable Table(params string[] rows)
-		{
-			var table = ScriptableObject.CreateInstance<TestTextTable>();
-			var keys = new string[rows.Length];
-			for (int i = 0; i < rows.Length; i++)
-				keys[i] = rows[i].Split(';')[0];
-			SerializedFields.Set(table, "_header", new[] { "key", "en" });
-			SerializedFields.Set(table, "_keys", keys);
-			SerializedFields.Set(table, "_content", rows);
-			SerializedFields.Set(table, "_keyHeader", "key");
-			SerializedFields.Set(table, "_headers", new[] { new CSVDictionaryData.DictionaryHeader { Key = "Text", Value = "en" } });
-			return table;
-		}
-
 		private static GameTextDictionaryVariable Dictionary(CSVDictionaryData table)
 		{
 			var dictionary = ScriptableObject.CreateInstance<GameTextDictionaryVariable>();
@@ -32,7 +17,7 @@ namespace Tests.Tools
 		[Fact]
 		public void GameTextReadsItsTextFromTheCsvDictionary()
 		{
-			var dictionary = Dictionary(Table("HELLO;Hello #NAME!", "BYE;Goodbye"));
+			var dictionary = Dictionary(TestTextTable.Of("HELLO;Hello #NAME!", "BYE;Goodbye"));
 			var text = new GameText("BYE", dictionary);
 
 			Assert.Equal("Goodbye", (string)text);
@@ -44,7 +29,7 @@ namespace Tests.Tools
 		[Fact]
 		public void ParametersAreReplacedInTheDictionaryText()
 		{
-			var text = new GameText("HELLO", Dictionary(Table("HELLO;Hello #NAME!")));
+			var text = new GameText("HELLO", Dictionary(TestTextTable.Of("HELLO;Hello #NAME!")));
 
 			Assert.Equal("Hello Aiko!", text.Replace("#NAME", "Aiko"));
 			Assert.Equal("Hello Aiko!", text.GetIGameText().WithParameters(("#NAME", "Aiko")));
@@ -53,7 +38,7 @@ namespace Tests.Tools
 		[Fact]
 		public void MissingKeyFallsBackToTheKeyItself()
 		{
-			var text = new GameText("UNKNOWN_KEY", Dictionary(Table("HELLO;Hello")));
+			var text = new GameText("UNKNOWN_KEY", Dictionary(TestTextTable.Of("HELLO;Hello")));
 
 			Assert.False(text.IsKeyExistingInDictionary());
 			Assert.Equal("UNKNOWN_KEY", (string)text);
@@ -62,7 +47,7 @@ namespace Tests.Tools
 		[Fact]
 		public void DirtyDictionaryIsRebuiltFromItsSource()
 		{
-			var table = Table("HELLO;Hello");
+			var table = TestTextTable.Of("HELLO;Hello");
 			var dictionary = Dictionary(table);
 			var text = new GameText("HELLO", dictionary);
 			Assert.Equal("Hello", (string)text);
@@ -79,7 +64,7 @@ namespace Tests.Tools
 		public void OuterFormattersRunOnTheFinalText()
 		{
 			var upperCase = ScriptableObject.CreateInstance(typeof(TextFormatter).Assembly.GetType("Tools.UpperCaseTextFormatter"));
-			var text = new GameText("BYE", Dictionary(Table("BYE;Goodbye")));
+			var text = new GameText("BYE", Dictionary(TestTextTable.Of("BYE;Goodbye")));
 			SerializedFields.Set(text, "_formatters", new[] { (TextFormatter)upperCase });
 
 			Assert.Equal("GOODBYE", text.ToString());
