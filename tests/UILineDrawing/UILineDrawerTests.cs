@@ -21,19 +21,7 @@ namespace Tests.UILineDrawing
 		public UILineDrawerTests()
 		{
 			InputSystem.ResetDevices();
-			var prefab = Prefabs.Create("Line");
-			var line = prefab.AddComponent<UILineRenderer>();
-			SerializedFields.Set(line, "_color", Color.red);
-			((RectTransform)prefab.transform).sizeDelta = new Vector2(400f, 300f);
-
-			_root = NewCanvas();
-			_area = (RectTransform)NewUIObject("Area", _root.transform, new Vector2(400f, 300f)).transform;
-			_area.localPosition = new Vector3(400f, 300f, 0f);
-			var drawerGo = NewUIObject("Drawer", _root.transform, new Vector2(400f, 300f));
-			drawerGo.SetActive(false);
-			var pool = drawerGo.AddComponent<UILineRendererPoolHandler>();
-			SerializedFields.Set(pool, "_prefab", line);
-			SerializedFields.Set(pool, "_container", _area.gameObject);
+			(_root, _area, var drawerGo) = UILineDrawingTests.DrawingArea();
 			_drawer = drawerGo.AddComponent<UILineDrawer>();
 			drawerGo.SetActive(true);
 			PlayerLoop.RunFrames(1);

@@ -13,22 +13,29 @@ namespace Tests.UILineDrawing
 		private readonly UILineRendererPoolHandler _pool;
 
 		/// The drawing area of the 081 calligraphy and matching screens: a 400 x 300 area centred at 400, 300 on
-		/// screen that holds the lines, and the pool of lines (a prefab: red, 10 thick) filling it.
-		public UILineDrawingTests()
+		/// screen that holds the lines, and the inactive "Drawer" with the pool of lines (a prefab: red, 10 thick) filling it.
+		internal static (GameObject root, RectTransform area, GameObject drawer) DrawingArea()
 		{
 			var prefab = Prefabs.Create("Line");
 			var line = prefab.AddComponent<UILineRenderer>();
 			SerializedFields.Set(line, "_color", Color.red);
 			((RectTransform)prefab.transform).sizeDelta = new Vector2(400f, 300f);
 
-			_root = NewCanvas();
-			_area = (RectTransform)NewUIObject("Area", _root.transform, new Vector2(400f, 300f)).transform;
-			_area.localPosition = new Vector3(400f, 300f, 0f);
-			var poolGo = NewUIObject("Drawer", _root.transform, new Vector2(400f, 300f));
-			poolGo.SetActive(false);
-			_pool = poolGo.AddComponent<UILineRendererPoolHandler>();
-			SerializedFields.Set(_pool, "_prefab", line);
-			SerializedFields.Set(_pool, "_container", _area.gameObject);
+			var root = NewCanvas();
+			var area = (RectTransform)NewUIObject("Area", root.transform, new Vector2(400f, 300f)).transform;
+			area.localPosition = new Vector3(400f, 300f, 0f);
+			var drawer = NewUIObject("Drawer", root.transform, new Vector2(400f, 300f));
+			drawer.SetActive(false);
+			var pool = drawer.AddComponent<UILineRendererPoolHandler>();
+			SerializedFields.Set(pool, "_prefab", line);
+			SerializedFields.Set(pool, "_container", area.gameObject);
+			return (root, area, drawer);
+		}
+
+		public UILineDrawingTests()
+		{
+			(_root, _area, var poolGo) = DrawingArea();
+			_pool = poolGo.GetComponent<UILineRendererPoolHandler>();
 			poolGo.SetActive(true);
 		}
 
