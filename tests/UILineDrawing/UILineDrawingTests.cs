@@ -2,6 +2,7 @@ using System;
 using UILineDrawing;
 using UnityEngine;
 using Xunit;
+using static Tests.UITools.UIScene;
 
 namespace Tests.UILineDrawing
 {
@@ -12,51 +13,35 @@ namespace Tests.UILineDrawing
 		private readonly UILineRendererPoolHandler _pool;
 
 		/// The drawing area of the 081 calligraphy and matching screens: a 400 x 300 area centred at 400, 300 on
-		/// screen that holds the lines, and the pool of lines (a prefab: red, 10 thick) filling it.
-		public UILineDrawingTests()
+		/// screen that holds the lines, and the inactive "Drawer" with the pool of lines (a prefab: red, 10 thick) filling it.
+		internal static (GameObject root, RectTransform area, GameObject drawer) DrawingArea()
 		{
 			var prefab = Prefabs.Create("Line");
 			var line = prefab.AddComponent<UILineRenderer>();
 			SerializedFields.Set(line, "_color", Color.red);
 			((RectTransform)prefab.transform).sizeDelta = new Vector2(400f, 300f);
 
-			_root = NewUIObject("Canvas", null, new Vector2(800f, 600f));
-			_root.AddComponent<Canvas>();
-			_area = (RectTransform)NewUIObject("Area", _root.transform, new Vector2(400f, 300f)).transform;
-			_area.localPosition = new Vector3(400f, 300f, 0f);
-			var poolGo = NewUIObject("Drawer", _root.transform, new Vector2(400f, 300f));
-			poolGo.SetActive(false);
-			_pool = poolGo.AddComponent<UILineRendererPoolHandler>();
-			SerializedFields.Set(_pool, "_prefab", line);
-			SerializedFields.Set(_pool, "_container", _area.gameObject);
+			var root = NewCanvas();
+			var area = (RectTransform)NewUIObject("Area", root.transform, new Vector2(400f, 300f)).transform;
+			area.localPosition = new Vector3(400f, 300f, 0f);
+			var drawer = NewUIObject("Drawer", root.transform, new Vector2(400f, 300f));
+			drawer.SetActive(false);
+			var pool = drawer.AddComponent<UILineRendererPoolHandler>();
+			SerializedFields.Set(pool, "_prefab", line);
+			SerializedFields.Set(pool, "_container", area.gameObject);
+			return (root, area, drawer);
+		}
+
+		public UILineDrawingTests()
+		{
+			(_root, _area, var poolGo) = DrawingArea();
+			_pool = poolGo.GetComponent<UILineRendererPoolHandler>();
 			poolGo.SetActive(true);
 		}
 
 		public void Dispose()
 		{
 			UnityEngine.Object.DestroyImmediate(_root);
-		}
-
-		private static GameObject NewUIObject(string name, Transform parent, Vector2 size)
-		{
-			var go = new GameObject(name, typeof(RectTransform));
-			if (parent != null)
-				go.transform.SetParent(parent, false);
-			((RectTransform)go.transform).sizeDelta = size;
-			return go;
-		}
-
-		/// The centre line of a thick segment: its vertices come in pairs across the line (1a, 2a, 1b, 2b).
-		private static Vector2 Middle(CanvasRenderer mesh, int first)
-		{
-			var a = mesh.vertices[first].position;
-			var b = mesh.vertices[first + 1].position;
-			return new Vector2((a.x + b.x) / 2f, (a.y + b.y) / 2f);
-		}
-
-		private static void AssertNear(Vector2 expected, Vector2 actual)
-		{
-			Assert.True(Vector2.Distance(expected, actual) < 0.01f, $"expected {expected}, got {actual}");
 		}
 
 		[Fact]
