@@ -13,7 +13,7 @@ namespace Quests
         {
             // Logs one analytics event per completed objective for as long as this GameObject
             // exists.
-            _questSavedData.OnObjectiveCompleted.Subscribe(tuple => LogObjectiveCompleted(tuple.quest, tuple.objective)).AddTo(gameObject);
+            _questSavedData.OnObjectiveCompleted.Subscribe(tuple => LogObjectiveCompleted(tuple.Quest, tuple.Objective)).AddTo(gameObject);
         }
 
         private void LogObjectiveCompleted(Quest quest, QuestObjective questObjective)

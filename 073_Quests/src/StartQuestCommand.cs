@@ -3,7 +3,6 @@ using UnityEngine;
 using DevConsole;
 using System.Text;
 using System.Collections.Generic;
-using SceneTools;
 using Ralvizo.Debug;
 using SaveSystem;
 
