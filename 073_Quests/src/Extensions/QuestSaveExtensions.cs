@@ -24,7 +24,7 @@ namespace Quests.Extensions
                 saveData = new SerializableQuestSaveData();
             }
 
-            List<string> completedQuests = new List<string>(saveData.C);
+            List<string> completedQuests = new List<string>(saveData.C ?? new string[0]);
             // Keeps completion order by placing the quest right after previousQuest. For example,
             // C = [a, b, c] with previous a gives [a, q, b, c]. A null or absent previous appends
             // it.
@@ -112,7 +112,7 @@ namespace Quests.Extensions
                 return;
 
             List<SerializableRunningQuestData> runningQuests
-                = new List<SerializableRunningQuestData>(saveData.R);
+                = new List<SerializableRunningQuestData>(saveData.R ?? new SerializableRunningQuestData[0]);
             runningQuests.Add(new SerializableRunningQuestData
             {
                 K = quest.Key,
@@ -172,7 +172,7 @@ namespace Quests.Extensions
                 return;
 
             List<SerializableRunningQuestData> runningQuests
-                = new List<SerializableRunningQuestData>(data.R);
+                = new List<SerializableRunningQuestData>(data.R ?? new SerializableRunningQuestData[0]);
             if (runningQuests.Any(q => q.K == newQuest.Key))
                 return;
 
