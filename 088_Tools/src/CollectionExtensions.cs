@@ -100,6 +100,16 @@ namespace Tools
 			}
 		}
 
+		/// <summary>
+		/// Takes the element at oldIndex out and puts it back at newIndex; the others keep their order.
+		/// </summary>
+		public static void Move<T>(this List<T> list, int oldIndex, int newIndex)
+		{
+			T element = list[oldIndex];
+			list.RemoveAt(oldIndex);
+			list.Insert(newIndex, element);
+		}
+
 		#endregion
 	}
 }

@@ -11,7 +11,8 @@ namespace TMPro
 	public enum FontStyles
 	{
 		Normal = 0x0,
-		Bold = 0x1
+		Bold = 0x1,
+		Strikethrough = 0x40
 	}
 
 	public enum TextOverflowModes
