@@ -325,6 +325,32 @@ namespace Tests.Quests
 		}
 
 		[Fact]
+		public void DetailsButtonOpensATooltipWithSmallerObjectiveLines()
+		{
+			using var scene = new QuestScene();
+			scene.Save.Start();
+			var prefab = new Tests.Tooltips.TooltipPrefab("QuestTooltip");
+			var card = new GameObject("Card");
+			card.AddComponent<QuestDataContainer>().SetValue(scene.Herbs);
+			var button = Child(card, "Details");
+			button.AddComponent<Button>();
+			SerializedFields.Set(button.AddComponent<QuestDescriptionTooltipOpener>(), "_tooltip", prefab.Blueprint);
+			PlayerLoop.RunFrames(1);
+
+			button.GetComponent<Button>().onClick.Invoke();
+			PlayerLoop.RunFrames(4);
+
+			var tooltip = global::Tooltips.TooltipManager.Instance.GetComponentsInChildren<Transform>(true)
+				.Last(t => t.name == "QuestTooltip(Clone)").gameObject;
+			Assert.True(prefab.Screen.IsInStack.Value);
+			Assert.Equal("Quest herbs", Tests.Tooltips.TooltipPrefab.Text(tooltip, "Title"));
+			string nl = System.Environment.NewLine;
+			Assert.Equal("About herbs" + nl + "<size=80%>  - Pick herbs</size>" + nl, Tests.Tooltips.TooltipPrefab.Text(tooltip, "Text"));
+			Object.Destroy(card);
+			PlayerLoop.RunFrames(1);
+		}
+
+		[Fact]
 		public void StartedAndCompletedQuestsShowAMicroMessage()
 		{
 			MicroMessageScene.NoMessageOnScreen();
