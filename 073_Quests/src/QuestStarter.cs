@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ralvizo.Debug;
 using UniRx;
 
 namespace Quests {

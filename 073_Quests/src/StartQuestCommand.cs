@@ -3,8 +3,6 @@ using UnityEngine;
 using DevConsole;
 using System.Text;
 using System.Collections.Generic;
-using SceneTools;
-using Ralvizo.Debug;
 using SaveSystem;
 
 namespace Quests {
@@ -33,14 +31,14 @@ namespace Quests {
         {
             // Null or empty arguments fail before anything is started.
             if (args.IsNullOrEmpty()) {
-                return (int) ReturnCode.TooFewArguments;
+                return ErrorCodes.MissingArgument;
             }
 
             string key = args[0];
 
             // The reserved words are checked before any key lookup, so a quest keyed "all" or
             // "-list" cannot be started on its own.
-            if (args[0] == ListArg) return (int) ReturnCode.Success;
+            if (args[0] == ListArg) return ErrorCodes.OK;
             if (args[0] == All) return StartAll();
 
             return StartQuest(key);
@@ -54,7 +52,7 @@ namespace Quests {
                 _savedQuest.StartQuest(g, true);
             }
 
-            return (int) ReturnCode.Success;
+            return ErrorCodes.OK;
         }
 
         int StartQuest(string key) {
@@ -62,11 +60,11 @@ namespace Quests {
 
             // An unknown key starts nothing and reports an invalid value.
             if (questToStart == null) {
-                return (int) ReturnCode.ValueInvalid;
+                return ErrorCodes.WrongArgument;
             }
                 
             _savedQuest.StartQuest(questToStart, true);
-            return (int) ReturnCode.Success;
+            return ErrorCodes.OK;
         }
 
         string GetQuestList() {
