@@ -107,6 +107,31 @@ namespace UniRx
 
 		public static IObservable<T> Delay<T>(this IObservable<T> source, TimeSpan dueTime, IScheduler scheduler = null) => Rx.Delay(source, dueTime, ToRx(scheduler));
 
+		// From the second value on, emits each value with the one before it.
+		public static IObservable<Pair<T>> Pairwise<T>(this IObservable<T> source) =>
+			Rx.Create<Pair<T>>(observer =>
+			{
+				var hasPrevious = false;
+				var previous = default(T);
+				return source.Subscribe(value =>
+				{
+					if (hasPrevious)
+						observer.OnNext(new Pair<T>(previous, value));
+					previous = value;
+					hasPrevious = true;
+				}, observer.OnError, observer.OnCompleted);
+			});
+
+		public static IObservable<TAccumulate> Scan<T, TAccumulate>(this IObservable<T> source, TAccumulate seed, Func<TAccumulate, T, TAccumulate> accumulator) =>
+			Rx.Scan(source, seed, accumulator);
+
+		// Follows whichever source emits first and drops the others.
+		public static IObservable<T> Amb<T>(params IObservable<T>[] sources) => Rx.Amb(sources);
+
+		// One Unit when the source completes, whatever it emitted.
+		public static IObservable<Unit> AsSingleUnitObservable<T>(this IObservable<T> source) =>
+			Rx.Select(Rx.LastOrDefaultAsync(source), _ => Unit.Default);
+
 		// Raises a TimeoutException when no value comes within dueTime.
 		public static IObservable<T> Timeout<T>(this IObservable<T> source, TimeSpan dueTime, IScheduler scheduler = null) => Rx.Timeout(source, dueTime, ToRx(scheduler));
 	}
