@@ -5,7 +5,6 @@ using Tools.Interfaces;
 using UIFlow;
 using UniRx;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace Dialogue
 {

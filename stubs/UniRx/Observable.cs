@@ -132,6 +132,12 @@ namespace UniRx
 		public static IObservable<Unit> AsSingleUnitObservable<T>(this IObservable<T> source) =>
 			Rx.Select(Rx.LastOrDefaultAsync(source), _ => Unit.Default);
 
+		public static IObservable<T> Empty<T>() => Rx.Empty<T>();
+
+		// Runs onTerminate when the source completes or fails, before passing the end on.
+		public static IObservable<T> DoOnTerminate<T>(this IObservable<T> source, Action onTerminate) =>
+			Rx.Do(source, _ => { }, _ => onTerminate(), onTerminate);
+
 		// Raises a TimeoutException when no value comes within dueTime.
 		public static IObservable<T> Timeout<T>(this IObservable<T> source, TimeSpan dueTime, IScheduler scheduler = null) => Rx.Timeout(source, dueTime, ToRx(scheduler));
 	}
