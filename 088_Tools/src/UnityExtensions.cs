@@ -108,6 +108,14 @@ namespace Tools
 		}
 
 		/// <summary>
+		/// The screen point of the rect's pivot (screen-space overlay canvas: world space is screen space).
+		/// </summary>
+		public static Vector2 GetScreenPosition(this RectTransform rectTransform)
+		{
+			return rectTransform.position;
+		}
+
+		/// <summary>
 		/// Where the pointer is inside the rect: in the rect's local space (from its pivot), or with relative
 		/// 0..1 on each axis from the bottom-left corner, clamped to the rect.
 		/// </summary>
