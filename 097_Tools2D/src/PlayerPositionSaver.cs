@@ -3,7 +3,6 @@ using UnityEngine;
 using Tools;
 using UniRx;
 using SceneTools;
-using Tools.Logger;
 
 namespace Tools2D
 {

@@ -3,7 +3,6 @@ using SceneTools;
 using System.Linq;
 using Tools;
 using Tools.Interfaces;
-using Tools.Logger;
 using UnityEngine;
 
 namespace Tools2D

@@ -16,6 +16,7 @@ namespace UnityEngine
 	{
 		[SerializeField] private Vector2 _velocity;
 		public Vector2 velocity { get => _velocity; set => _velocity = value; }
+		public Vector2 linearVelocity { get => _velocity; set => _velocity = value; }
 		[SerializeField] private float _angularVelocity;
 		public float angularVelocity { get => _angularVelocity; set => _angularVelocity = value; }
 		[SerializeField] private float _gravityScale = 1f;
@@ -85,6 +86,26 @@ namespace UnityEngine
 				return (Math.Abs(size.x * s.x) / 2f, Math.Abs(size.y * s.y) / 2f);
 			}
 		}
+	}
+
+	public struct ContactPoint2D
+	{
+		public ContactPoint2D(Vector2 point) => this.point = point;
+		public Vector2 point { get; }
+	}
+
+	/// <summary>What OnCollisionEnter2D gets: the other collider and the contact points, given by whoever sends it.</summary>
+	public class Collision2D
+	{
+		public Collision2D(Collider2D collider, params ContactPoint2D[] contacts)
+		{
+			this.collider = collider;
+			this.contacts = contacts;
+		}
+
+		public Collider2D collider { get; }
+		public GameObject gameObject => collider == null ? null : collider.gameObject;
+		public ContactPoint2D[] contacts { get; }
 	}
 
 	public class CircleCollider2D : Collider2D

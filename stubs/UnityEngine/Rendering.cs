@@ -155,6 +155,10 @@ namespace UnityEngine
 		public Sprite sprite { get => _sprite; set => _sprite = value; }
 		[SerializeField] private Color _color = new Color(1f, 1f, 1f, 1f);
 		public Color color { get => _color; set => _color = value; }
+		[SerializeField] private bool _flipX;
+		public bool flipX { get => _flipX; set => _flipX = value; }
+		[SerializeField] private bool _flipY;
+		public bool flipY { get => _flipY; set => _flipY = value; }
 	}
 
 	public class Mesh : Object

@@ -18,6 +18,8 @@ namespace UnityEngine.SceneManagement
 	{
 		public Scene(string name) => this.name = name;
 		public string name { get; }
+		/// <summary>The scene asset's path, as Unity gives it for a scene saved under Assets/Scenes.</summary>
+		public string path => name == null ? null : "Assets/Scenes/" + name + ".unity";
 		public int buildIndex => SceneManager.BuildIndexOf(name);
 		public bool isLoaded => name != null;
 		public bool IsValid() => name != null;
