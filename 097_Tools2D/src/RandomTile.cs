@@ -47,7 +47,7 @@ public class RandomTile : Tile
         foreach (var x in sprites)
         {
             weightRand -= x.weight;
-            if (weightRand <= 0)
+            if (weightRand < 0)
             {
                 tileData.sprite = x.sprite;
                 break;
