@@ -31,6 +31,14 @@ namespace Tools
 		}
 
 		/// <summary>
+		/// True when the float is within 0.0001 of zero, the same margin as IsAlmostEqualTo.
+		/// </summary>
+		public static bool IsAlmostZero(this float value)
+		{
+			return value.IsAlmostEqualTo(0f);
+		}
+
+		/// <summary>
 		/// The number with the current culture's digit grouping, e.g. 12345 as "12,345" in en-US.
 		/// </summary>
 		public static string ToCultureString(this int value)

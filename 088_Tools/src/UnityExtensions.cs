@@ -100,6 +100,31 @@ namespace Tools
 		}
 
 		/// <summary>
+		/// The width of what an orthographic camera sees, in world units.
+		/// </summary>
+		public static float GetWidth(this Camera camera)
+		{
+			return camera.GetHeight() * camera.aspect;
+		}
+
+		/// <summary>
+		/// The height of what an orthographic camera sees, in world units: twice its size.
+		/// </summary>
+		public static float GetHeight(this Camera camera)
+		{
+			return camera.orthographicSize * 2f;
+		}
+
+		/// <summary>
+		/// True when the world point is within the camera's view on x and y, edges included.
+		/// </summary>
+		public static bool IsInViewPort(this Camera camera, Vector3 worldPosition)
+		{
+			var point = camera.WorldToViewportPoint(worldPosition);
+			return point.x >= 0f && point.x <= 1f && point.y >= 0f && point.y <= 1f;
+		}
+
+		/// <summary>
 		/// True when the screen point falls inside the rect (screen-space overlay canvas: no camera).
 		/// </summary>
 		public static bool IsScreenPointInside(this RectTransform rectTransform, Vector2 screenPoint)

@@ -46,6 +46,32 @@ namespace UnityEngine
 		internal virtual (float x, float y) HalfExtents => (0f, 0f);
 		internal virtual float Radius => -1f;
 
+		/// <summary>The box around the shape, where the transform puts it (z: the transform's).</summary>
+		public Bounds bounds
+		{
+			get
+			{
+				var c = Center;
+				var h = Radius >= 0f ? (Radius, Radius) : HalfExtents;
+				return new Bounds(new Vector3(c.x, c.y, transform.position.z), new Vector3(h.Item1 * 2f, h.Item2 * 2f, 0f));
+			}
+		}
+
+		/// <summary>The point of the shape nearest to position; position itself when it lies inside.</summary>
+		public Vector2 ClosestPoint(Vector2 position)
+		{
+			var c = Center;
+			if (Radius >= 0f)
+			{
+				var d = Distance(position.x - c.x, position.y - c.y);
+				if (d <= Radius)
+					return position;
+				return new Vector2(c.x + (position.x - c.x) * Radius / d, c.y + (position.y - c.y) * Radius / d);
+			}
+			var h = HalfExtents;
+			return new Vector2(Math.Max(c.x - h.x, Math.Min(position.x, c.x + h.x)), Math.Max(c.y - h.y, Math.Min(position.y, c.y + h.y)));
+		}
+
 		public bool IsTouching(Collider2D collider)
 		{
 			if (collider == null || !isActiveAndEnabled || !collider.isActiveAndEnabled)
