@@ -57,6 +57,8 @@ namespace UnityEngine
 		public static string version { get; set; } = "1.0.0";
 		public static bool isEditor => false;
 		public static bool isPlaying => true;
+		/// <summary>A desktop player on a local network; set it to play a device gone offline.</summary>
+		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		/// <summary>The language of the process's UI culture ("fr-FR" gives French, "zh-Hans" ChineseSimplified).</summary>
 		public static SystemLanguage systemLanguage
