@@ -12,9 +12,9 @@ namespace Tutorial
         // ------ Nested Types -----
         public enum Position
         {
-            Top,
-            Bottom,
-            Middle
+            Upper,
+            Lower,
+            Center
         }
 
         public enum HorizontalPosition

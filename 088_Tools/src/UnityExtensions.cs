@@ -123,6 +123,26 @@ namespace Tools
 		}
 
 		/// <summary>
+		/// The rect's centre in world space, whatever its pivot: the middle of its world corners.
+		/// </summary>
+		public static Vector2 GetRealCenterWorldPosition(this RectTransform rectTransform)
+		{
+			var corners = new Vector3[4];
+			rectTransform.GetWorldCorners(corners);
+			return (corners[0] + corners[2]) / 2f;
+		}
+
+		/// <summary>
+		/// The rect's width and height in world space (its scale applied).
+		/// </summary>
+		public static (float width, float height) GetWidthAndHeightInWorldUnits(this RectTransform rectTransform)
+		{
+			var corners = new Vector3[4];
+			rectTransform.GetWorldCorners(corners);
+			return (Vector3.Distance(corners[1], corners[2]), Vector3.Distance(corners[0], corners[1]));
+		}
+
+		/// <summary>
 		/// True when this rect's top edge is higher on screen than the other's, or at the same height and
 		/// its left edge is further left: the reading order of a screen.
 		/// </summary>

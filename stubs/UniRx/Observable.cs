@@ -33,6 +33,8 @@ namespace UniRx
 
 		public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, bool> predicate) => Rx.Where(source, predicate);
 
+		public static IObservable<T> DistinctUntilChanged<T>(this IObservable<T> source) => Rx.DistinctUntilChanged(source);
+
 		public static IObservable<T> Take<T>(this IObservable<T> source, int count) => Rx.Take(source, count);
 
 		public static IObservable<T> TakeUntil<T, TOther>(this IObservable<T> source, IObservable<TOther> other) => Rx.TakeUntil(source, other);

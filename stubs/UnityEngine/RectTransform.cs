@@ -15,6 +15,18 @@ namespace UnityEngine
 		[SerializeField] private Vector2 _pivot = new Vector2(0.5f, 0.5f);
 		public Vector2 pivot { get => _pivot; set => _pivot = value; }
 
+		public enum Axis
+		{
+			Horizontal,
+			Vertical
+		}
+
+		/// Anchors being one point, the size along the axis is the sizeDelta's.
+		public void SetSizeWithCurrentAnchors(Axis axis, float size)
+		{
+			sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
+		}
+
 		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 
 		/// The rect's corners in world space: bottom-left, top-left, top-right, bottom-right.

@@ -73,6 +73,12 @@ namespace UnityEngine
 			set => localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
 		}
 
+		public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
+		{
+			this.position = position;
+			this.rotation = rotation;
+		}
+
 		public Vector3 eulerAngles
 		{
 			get => rotation.eulerAngles;
