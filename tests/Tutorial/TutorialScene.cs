@@ -77,6 +77,8 @@ namespace Tests.Tutorial
 			return gameObject;
 		}
 
+		public void Track(GameObject gameObject) => _objects.Add(gameObject);
+
 		public static Component AddPartComponent(GameObject gameObject, string typeName) =>
 			gameObject.AddComponent(typeof(TutorialManager).Assembly.GetType(typeName, true));
 
