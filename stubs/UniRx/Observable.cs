@@ -109,6 +109,9 @@ namespace UniRx
 
 		public static IObservable<T> Delay<T>(this IObservable<T> source, TimeSpan dueTime, IScheduler scheduler = null) => Rx.Delay(source, dueTime, ToRx(scheduler));
 
+		// The player loop runs every stream on the one main thread: notifications pass on as they come.
+		public static IObservable<T> ObserveOnMainThread<T>(this IObservable<T> source) => source;
+
 		// Raises a TimeoutException when no value comes within dueTime.
 		public static IObservable<T> Timeout<T>(this IObservable<T> source, TimeSpan dueTime, IScheduler scheduler = null) => Rx.Timeout(source, dueTime, ToRx(scheduler));
 	}
