@@ -89,7 +89,9 @@ namespace Tests.Tutorial
 			foreach (var gameObject in _objects)
 				UnityEngine.Object.Destroy(gameObject);
 			PlayerLoop.RunFrames(1);
+			// The options are process-wide: back to their defaults before the folder goes.
 			TutorialOptions.Instance.Enable.Value = true;
+			global::TextTools.TextSpeedOptions.Instance.TextSpeed.Value = (int)global::TextTools.TextSpeedOptions.Speed.Medium;
 			SaveStorage.ResetToDefault();
 			Folder.Dispose();
 		}
