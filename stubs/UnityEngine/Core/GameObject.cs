@@ -94,7 +94,7 @@ namespace UnityEngine
 			ObjectCopier.FillSerializedDefaults(component);
 			Components.Add(component);
 			foreach (var required in RequireComponent.Of(type))
-				if (GetComponent(required) == null)
+				if (!required.IsAbstract && GetComponent(required) == null)
 					AddComponent(required);
 			if (IsLive)
 				Behaviours.Wake(component);
