@@ -33,6 +33,8 @@ namespace UniRx
 
 		public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, bool> predicate) => Rx.Where(source, predicate);
 
+		public static IObservable<T> DistinctUntilChanged<T>(this IObservable<T> source) => Rx.DistinctUntilChanged(source);
+
 		public static IObservable<T> Take<T>(this IObservable<T> source, int count) => Rx.Take(source, count);
 
 		public static IObservable<T> TakeUntil<T, TOther>(this IObservable<T> source, IObservable<TOther> other) => Rx.TakeUntil(source, other);
@@ -106,6 +108,9 @@ namespace UniRx
 		public static IObservable<T> Skip<T>(this IObservable<T> source, int count) => Rx.Skip(source, count);
 
 		public static IObservable<T> Delay<T>(this IObservable<T> source, TimeSpan dueTime, IScheduler scheduler = null) => Rx.Delay(source, dueTime, ToRx(scheduler));
+
+		// The player loop runs every stream on the one main thread: notifications pass on as they come.
+		public static IObservable<T> ObserveOnMainThread<T>(this IObservable<T> source) => source;
 
 		// From the second value on, emits each value with the one before it.
 		public static IObservable<Pair<T>> Pairwise<T>(this IObservable<T> source) =>
