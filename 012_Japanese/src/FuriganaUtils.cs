@@ -90,7 +90,7 @@ namespace Japanese
         /// Yields pairs in bracket order as (text before bracket, bracket contents). Kana runs with
         /// no bracket become (kana, kana) and '/' becomes its own pair. Spaces are removed first.
         /// </summary>
-        public static List<(string kanji, string reading)> SplitIntoReadings(string furiganaStr)
+        public static List<(string kanji, string reading)> SplitIntoReadings(this string furiganaStr)
         {
             var readings = new List<(string kanji, string reading)>();
             furiganaStr = furiganaStr.Replace(" ", "");
@@ -157,7 +157,7 @@ namespace Japanese
         /// Every match index refers to the original string while replacements are applied to the
         /// copy, so kanji counting always reads str.
         /// </summary>
-        public static string FormatAllFurigana(string str, bool show)
+        public static string FormatAllFurigana(string str, bool show = true)
         {
             if (!show) return HideFurigana(str);
             

@@ -36,6 +36,36 @@ namespace Tools
 		}
 
 		/// <summary>
+		/// n distinct elements taken at random, in random order; all of them when there are fewer than n.
+		/// </summary>
+		public static List<T> PickNRandomElements<T>(this IEnumerable<T> collection, int n)
+		{
+			if (collection == null)
+				return new List<T>();
+			List<T> list = collection.ToList();
+			list.Shuffle();
+			return list.Take(Math.Max(0, n)).ToList();
+		}
+
+		/// <summary>
+		/// Every order of the list in which the elements matching keepInPlace stay at their index, the list's own order first.
+		/// Equal elements give repeated orders.
+		/// </summary>
+		public static IEnumerable<List<T>> GetPermutations<T>(this List<T> list, Func<T, bool> keepInPlace)
+		{
+			List<int> movableIndexes = Enumerable.Range(0, list.Count).Where(i => !keepInPlace(list[i])).ToList();
+			return Permute(movableIndexes.Select(i => list[i]).ToList()).Select(order =>
+			{
+				List<T> permutation = new List<T>(list);
+				for (int i = 0; i < movableIndexes.Count; i++)
+				{
+					permutation[movableIndexes[i]] = order[i];
+				}
+				return permutation;
+			});
+		}
+
+		/// <summary>
 		/// Shuffles the list in place (Fisher-Yates): every order is equally likely.
 		/// </summary>
 		public static void Shuffle<T>(this IList<T> list)
@@ -108,6 +138,25 @@ namespace Tools
 			T element = list[oldIndex];
 			list.RemoveAt(oldIndex);
 			list.Insert(newIndex, element);
+		}
+
+		private static IEnumerable<List<T>> Permute<T>(List<T> elements)
+		{
+			if (elements.Count <= 1)
+			{
+				yield return new List<T>(elements);
+				yield break;
+			}
+			for (int i = 0; i < elements.Count; i++)
+			{
+				List<T> rest = new List<T>(elements);
+				rest.RemoveAt(i);
+				foreach (List<T> tail in Permute(rest))
+				{
+					tail.Insert(0, elements[i]);
+					yield return tail;
+				}
+			}
 		}
 
 		#endregion

@@ -40,7 +40,7 @@ namespace Tools
 			GenerateCombinationsFromRemovingCharacters(input, index + 1, current, combinations, excludeInput);
 		}
 
-		public static List<string> GetUniquePermutations(string input, bool excludeInput = false)
+		public static List<string> GetUniquePermutations(this string input, bool excludeInput = false)
 		{
 			List<string> permutations = new List<string>();
 			Permute(input.ToCharArray(), 0, permutations);

@@ -1,0 +1,9 @@
+namespace Japanese
+{
+    public class Kanji : JapaneseCharacter
+    {
+        public Kanji(char value) : base(value.ToString())
+        {
+        }
+    }
+}
