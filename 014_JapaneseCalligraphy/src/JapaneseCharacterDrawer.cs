@@ -20,8 +20,8 @@ namespace JapaneseCalligraphy
 		private readonly Dictionary<Texture, GraphicCharacterDataContainer> _dataDict = new Dictionary<Texture, GraphicCharacterDataContainer>();
 		
 
-		private readonly Subject<(int, float)> _animate = new Subject<(int, float)>();
-		public IObservable<(int, float)> AnimateObservable => _animate;
+		private readonly Subject<(int index, float speedMultiplier)> _animate = new Subject<(int index, float speedMultiplier)>();
+		public IObservable<(int index, float speedMultiplier)> AnimateObservable => _animate;
 			
 		private readonly Subject<Unit> _hide = new Subject<Unit>();
 		public IObservable<Unit> HideObservable => _hide;

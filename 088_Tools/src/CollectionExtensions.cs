@@ -120,6 +120,19 @@ namespace Tools
 		public static T GetLastElement<T>(this IList<T> list)
 			=> list == null || list.Count == 0 ? default : list[list.Count - 1];
 
+		/// <summary>
+		/// Adds the items one by one, in order; a null sequence adds nothing.
+		/// </summary>
+		public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+		{
+			if (items == null)
+				return;
+			foreach (T item in items)
+			{
+				collection.Add(item);
+			}
+		}
+
 		public static void ForEach<T>(this IEnumerable<T> collection, Action<T> action)
 		{
 			if (collection == null)

@@ -2,5 +2,9 @@
 // stand-in takes every canvas as a screen-space overlay, where no camera is used).
 namespace UnityEngine
 {
-	public sealed class Camera : Behaviour { }
+	public sealed class Camera : Behaviour
+	{
+		/// <summary>The texture the camera would render into; null renders to the screen.</summary>
+		public RenderTexture targetTexture { get; set; }
+	}
 }
