@@ -50,6 +50,12 @@ namespace Tools
 		}
 
 		/// <summary>
+		/// The direct children of the object's transform, in sibling order.
+		/// </summary>
+		public static Transform[] GetChildren(this GameObject gameObject)
+			=> gameObject.transform.GetChildren();
+
+		/// <summary>
 		/// The same colour with the given alpha.
 		/// </summary>
 		public static Color32 ChangeAlpha(this Color32 color, byte alpha)

@@ -165,6 +165,16 @@ namespace UnityEngine
 		public int[] triangles { get; set; } = new int[0];
 	}
 
+	public class MeshFilter : Component
+	{
+		[SerializeField] private Mesh _mesh;
+		public Mesh mesh { get => _mesh; set => _mesh = value; }
+	}
+
+	public class MeshRenderer : Renderer
+	{
+	}
+
 	public struct GradientColorKey
 	{
 		public Color color;
