@@ -5,6 +5,7 @@ namespace UnityEngine
 	public sealed class Camera : Behaviour
 	{
 		/// <summary>The texture the camera would render into; null renders to the screen.</summary>
-		public RenderTexture targetTexture { get; set; }
+		public RenderTexture targetTexture { get => _targetTexture; set => _targetTexture = value; }
+		[SerializeField] private RenderTexture _targetTexture;
 	}
 }
