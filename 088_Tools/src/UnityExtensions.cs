@@ -50,6 +50,12 @@ namespace Tools
 		}
 
 		/// <summary>
+		/// The direct children of the object's transform, in sibling order.
+		/// </summary>
+		public static Transform[] GetChildren(this GameObject gameObject)
+			=> gameObject.transform.GetChildren();
+
+		/// <summary>
 		/// The same colour with the given alpha.
 		/// </summary>
 		public static Color32 ChangeAlpha(this Color32 color, byte alpha)
@@ -153,6 +159,26 @@ namespace Tools
 			}
 			var rect = rectTransform.rect;
 			return new Vector2(Mathf.InverseLerp(rect.xMin, rect.xMax, localPoint.x), Mathf.InverseLerp(rect.yMin, rect.yMax, localPoint.y));
+		}
+
+		/// <summary>
+		/// The rect's centre in world space, whatever its pivot: the middle of its world corners.
+		/// </summary>
+		public static Vector2 GetRealCenterWorldPosition(this RectTransform rectTransform)
+		{
+			var corners = new Vector3[4];
+			rectTransform.GetWorldCorners(corners);
+			return (corners[0] + corners[2]) / 2f;
+		}
+
+		/// <summary>
+		/// The rect's width and height in world space (its scale applied).
+		/// </summary>
+		public static (float width, float height) GetWidthAndHeightInWorldUnits(this RectTransform rectTransform)
+		{
+			var corners = new Vector3[4];
+			rectTransform.GetWorldCorners(corners);
+			return (Vector3.Distance(corners[1], corners[2]), Vector3.Distance(corners[0], corners[1]));
 		}
 
 		/// <summary>

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Camera: nothing is rendered (the UI stand-in takes every canvas as a
 // screen-space overlay, where no camera is used). An orthographic camera keeps its size and aspect
-// and projects world points to its viewport from where its transform puts it.
+// and projects world points to its viewport from where its transform puts it; the render target is kept.
 namespace UnityEngine
 {
 	public sealed class Camera : Behaviour
@@ -23,5 +23,9 @@ namespace UnityEngine
 				(position.y - center.y) / (2f * halfHeight) + 0.5f,
 				position.z - center.z);
 		}
+
+		/// <summary>The texture the camera would render into; null renders to the screen.</summary>
+		public RenderTexture targetTexture { get => _targetTexture; set => _targetTexture = value; }
+		[SerializeField] private RenderTexture _targetTexture;
 	}
 }
