@@ -13,5 +13,7 @@ namespace DevConsole
         public abstract int Process(string[] args);
 
         public string CommandWord => _command;
+
+        protected void Log(string message) => Debug.Log(message);
     }
 }

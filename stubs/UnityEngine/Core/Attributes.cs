@@ -15,6 +15,9 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
 
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class NonReorderable : Attribute { }
+
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class DisallowMultipleComponent : Attribute { }
 
