@@ -19,6 +19,7 @@ namespace Inventory
         readonly Subject<InventoryItem> _onItemAdded = new Subject<InventoryItem>();
 
         public int NItems => _items.Count;
+        public InventoryItem[] Items => _items.ToArray();
 
         /// <summary>
         /// The item held after each add, with its new count.
@@ -40,6 +41,20 @@ namespace Inventory
             item.Count += count;
             _onItemAdded.OnNext(item);
             if (save) Save();
+        }
+
+        /// <summary>
+        /// Takes count of the item away; an item that reaches zero leaves the inventory. Saves.
+        /// </summary>
+        public void RemoveItem(ItemData itemData, int count)
+        {
+            var item = _items.FirstOrDefault(i => i.ItemData == itemData);
+            if (item == null) return;
+
+            item.Count -= count;
+            if (item.Count <= 0) _items.Remove(item);
+
+            Save();
         }
 
         /// <summary>

@@ -13,6 +13,7 @@ namespace Inventory
         [SerializeField] GameText _name = default;
         [SerializeField] Sprite _sprite = default;
         [SerializeField] bool _stackable = default;
+        [SerializeField] bool _keepInInventoryAfterGiving = default;
 
         public string Key => _key;
         public GameText Name => _name;
@@ -21,5 +22,6 @@ namespace Inventory
         /// A stackable item shows how many are held.
         /// </summary>
         public bool Stackable => _stackable;
+        public bool KeepInInventoryAfterGiving => _keepInInventoryAfterGiving;
     }
 }
