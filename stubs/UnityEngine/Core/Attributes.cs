@@ -16,7 +16,7 @@ namespace UnityEngine
 	public sealed class HideInInspector : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class NonReorderableAttribute : PropertyAttribute { }
+	public sealed class NonReorderable : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class DisallowMultipleComponent : Attribute { }
