@@ -294,7 +294,7 @@ namespace Tests.NPCGift
 			var command = (ConsoleCommand)ScriptableObject.CreateInstance(NPCGiftScene.GameType("NPCGift.NPCGiftCommand"));
 			SerializedFields.Set(command, "_command", "npcGift");
 			SerializedFields.Set(command, "_gameItems", scene.Catalog);
-			var npcs = NPCGiftScene.NewAsset<Tools2D.NPC.NPCDataList>();
+			var npcs = NPCGiftScene.NewAsset<global::Tools2D.NPC.NPCDataList>();
 			npcs.SetValue(new[] { scene.Npc });
 			SerializedFields.Set(command, "_npcs", npcs);
 			SerializedFields.Set(command, "_saveData", scene.Gifts);
