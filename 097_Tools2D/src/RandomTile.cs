@@ -43,7 +43,7 @@ public class RandomTile : Tile
         // The integer overload excludes weightSum. With all weights zero the roll is 0.
         var weightRand = UnityEngine.Random.Range(0, weightSum);
 
-        // Picks the first entry whose running weight total reaches the roll.
+        // Picks the first entry whose running weight total passes the roll.
         foreach (var x in sprites)
         {
             weightRand -= x.weight;
