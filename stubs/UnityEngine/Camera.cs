@@ -24,6 +24,33 @@ namespace UnityEngine
 				position.z - center.z);
 		}
 
+		/// <summary>The first enabled camera tagged "MainCamera"; null when there is none.</summary>
+		public static Camera main
+		{
+			get
+			{
+				foreach (var go in GameObject.FindGameObjectsWithTag("MainCamera"))
+				{
+					var camera = go.GetComponent<Camera>();
+					if (camera != null && camera.isActiveAndEnabled)
+						return camera;
+				}
+				return null;
+			}
+		}
+
+		/// <summary>Screen pixels (z: distance in front) to the world point the orthographic view shows there.</summary>
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			var center = transform.position;
+			var halfHeight = orthographicSize;
+			var halfWidth = orthographicSize * aspect;
+			return new Vector3(
+				center.x + (position.x / Screen.width - 0.5f) * 2f * halfWidth,
+				center.y + (position.y / Screen.height - 0.5f) * 2f * halfHeight,
+				center.z + position.z);
+		}
+
 		/// <summary>The texture the camera would render into; null renders to the screen.</summary>
 		public RenderTexture targetTexture { get => _targetTexture; set => _targetTexture = value; }
 		[SerializeField] private RenderTexture _targetTexture;

@@ -23,6 +23,14 @@ namespace UnityEngine
 		public float gravityScale { get => _gravityScale; set => _gravityScale = value; }
 		[SerializeField] private RigidbodyType2D _bodyType;
 		public RigidbodyType2D bodyType { get => _bodyType; set => _bodyType = value; }
+		public Vector2 position
+		{
+			get => transform.position;
+			set => transform.position = new Vector3(value.x, value.y, transform.position.z);
+		}
+
+		/// <summary>No physics step here: the body is put at the position at once.</summary>
+		public void MovePosition(Vector2 position) => this.position = position;
 	}
 
 	public class Collider2D : Behaviour
