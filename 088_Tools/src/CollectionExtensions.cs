@@ -48,6 +48,11 @@ namespace Tools
 		}
 
 		/// <summary>
+		/// The array form: n distinct elements taken at random, in random order.
+		/// </summary>
+		public static T[] PickNRandomElements<T>(this T[] array, int n) => ((IEnumerable<T>)array).PickNRandomElements(n).ToArray();
+
+		/// <summary>
 		/// Every order of the list in which the elements matching keepInPlace stay at their index, the list's own order first.
 		/// Equal elements give repeated orders.
 		/// </summary>
