@@ -231,10 +231,10 @@ namespace Tools2D.Walk
             Vector2 directionWithSign = Vector2.zero;
             switch (direction)
             {
-                case Direction2D.Back:
+                case Direction2D.Up:
                     directionWithSign = Vector2.up;
                     break;
-                case Direction2D.Front:
+                case Direction2D.Down:
                     directionWithSign = Vector2.down;
                     break;
                 case Direction2D.Right:

@@ -1,3 +1,4 @@
+using System;
 using Tools;
 using Tools2D.Direction;
 using UniRx;

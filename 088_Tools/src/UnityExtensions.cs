@@ -105,6 +105,13 @@ namespace Tools
 			return new Vector2(vector.x, vector.y);
 		}
 
+		public static float DistanceTo(this Vector2 from, Vector2 to) => Vector2.Distance(from, to);
+
+		/// <summary>
+		/// The vector turned a quarter left: (x, y) gives (-y, x).
+		/// </summary>
+		public static Vector2 GetOrthogonal(this Vector2 vector) => new Vector2(-vector.y, vector.x);
+
 		/// <summary>
 		/// The width of what an orthographic camera sees, in world units.
 		/// </summary>

@@ -43,6 +43,23 @@ namespace UnityEngine
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = AllLayers)
 			=> Colliders(layerMask).Where(c => Vector2.Distance(c.ClosestPoint(point), point) <= radius).ToArray();
 
+		/// <summary>The colliders overlapping the box (angle 0 only: the box is axis-aligned).</summary>
+		public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = AllLayers)
+		{
+			var half = new Vector2(Math.Abs(size.x) / 2f, Math.Abs(size.y) / 2f);
+			return Colliders(layerMask).Where(c =>
+			{
+				var center = c.Center;
+				if (c.Radius >= 0f)
+				{
+					var nearest = new Vector2(Math.Max(point.x - half.x, Math.Min(center.x, point.x + half.x)), Math.Max(point.y - half.y, Math.Min(center.y, point.y + half.y)));
+					return Vector2.Distance(nearest, new Vector2(center.x, center.y)) <= c.Radius;
+				}
+				var h = c.HalfExtents;
+				return Math.Abs(center.x - point.x) < h.x + half.x && Math.Abs(center.y - point.y) < h.y + half.y;
+			}).ToArray();
+		}
+
 		private static IEnumerable<Collider2D> Colliders(int layerMask)
 			=> Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0);
 
