@@ -1,0 +1,7 @@
+namespace Tools
+{
+	public static class Constants
+	{
+		public const string ScriptableAssetMenuPath = "Scriptables/";
+	}
+}
