@@ -1,6 +1,6 @@
 using System;
-using Ralvizo.Localization;
-using Ralvizo.TextTools;
+using Localization;
+using TextTools;
 using UniRx;
 using UnityEngine;
 

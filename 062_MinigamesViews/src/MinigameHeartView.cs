@@ -1,4 +1,4 @@
-using Ralvizo.UITools.Animation;
+using UITools.Animation;
 using UniRx;
 using UnityEngine;
 
@@ -58,7 +58,7 @@ namespace Minigames.Views
 
         private void OnGameStateChanged(GameState state)
         {
-            if (state == GameState.Start)
+            if (state == GameState.Init)
             {
                 ShowAnimation(true);
                 return;
@@ -82,7 +82,7 @@ namespace Minigames.Views
         {
             // Life changes outside Running are ignored, since the Start and GameOver states drive
             // visibility then.
-            if (_events.CurrentState != GameState.Running)
+            if (_events.CurrentState != GameState.Started)
             {
                 return;
             }

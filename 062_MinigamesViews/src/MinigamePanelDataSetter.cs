@@ -1,4 +1,4 @@
-using Ralvizo.Minigames.Data;
+using Minigames;
 using UnityEngine;
 
 namespace Minigames.Views

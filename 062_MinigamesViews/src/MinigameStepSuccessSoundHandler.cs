@@ -1,4 +1,4 @@
-using Ralvizo.Tools;
+using Tools;
 using UniRx;
 using UnityEngine;
 

@@ -15,11 +15,11 @@ namespace Tools
 		/// <summary>
 		/// Plays the game sound on the source (loading it first if needed). A null sound plays nothing.
 		/// </summary>
-		public static void PlayGameSound(this AudioSource audioSource, GameSound gameSound, bool stopCurrent = true)
+		public static void PlayGameSound(this AudioSource audioSource, GameSound gameSound, bool clearQueue = true)
 		{
 			if (gameSound == null)
 				return;
-			gameSound.PlayAudio(audioSource, stopCurrent);
+			gameSound.PlayAudio(audioSource, clearQueue);
 		}
 
 		/// <summary>
