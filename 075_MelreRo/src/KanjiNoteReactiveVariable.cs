@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UniRx;
-using Ralvizo.Tools;
+using Tools;
 
 namespace MelreRo
 {

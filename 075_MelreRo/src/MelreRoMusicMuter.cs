@@ -1,5 +1,5 @@
-using Ralvizo.Minigames;
-using Ralvizo.Tools;
+using Minigames;
+using Tools;
 using UniRx;
 
 namespace MelreRo

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UniRx;
-using Ralvizo.Tools;
+using Tools;
 
 namespace MelreRo
 {

@@ -54,6 +54,7 @@ namespace UnityEngine.EventSystems
 		public GameObject pointerPress { get; set; }
 		public GameObject rawPointerPress { get; set; }
 		public GameObject pointerClick { get; set; }
+		public GameObject pointerDrag { get; set; }
 		public RaycastResult pointerCurrentRaycast { get; set; }
 		public RaycastResult pointerPressRaycast { get; set; }
 		public List<GameObject> hovered { get; } = new List<GameObject>();

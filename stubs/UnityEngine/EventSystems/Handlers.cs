@@ -35,9 +35,24 @@ namespace UnityEngine.EventSystems
 		void OnPointerMove(PointerEventData eventData);
 	}
 
+	public interface IBeginDragHandler : IEventSystemHandler
+	{
+		void OnBeginDrag(PointerEventData eventData);
+	}
+
 	public interface IDragHandler : IEventSystemHandler
 	{
 		void OnDrag(PointerEventData eventData);
+	}
+
+	public interface IEndDragHandler : IEventSystemHandler
+	{
+		void OnEndDrag(PointerEventData eventData);
+	}
+
+	public interface IDropHandler : IEventSystemHandler
+	{
+		void OnDrop(PointerEventData eventData);
 	}
 
 	public interface ISelectHandler : IEventSystemHandler

@@ -1,0 +1,9 @@
+namespace MelreRo
+{
+    public interface IKanjiNote
+    {
+        string Key { get; }
+
+        bool IsMatching(IKanjiNote other);
+    }
+}
