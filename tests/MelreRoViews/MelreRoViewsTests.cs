@@ -2,6 +2,7 @@ using MelreRo;
 using Minigames;
 using Tools;
 using TMPro;
+using UITools.Animation;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.EventSystems;
@@ -352,6 +353,104 @@ namespace Tests.MelreRoViews
 			var toggle = go.AddComponent<Toggle>();
 			go.AddComponent(MelreRoBoard.GameType(view));
 			return toggle;
+		}
+	}
+}
+namespace Tests.MelreRoViews
+{
+	public class MelreRoFeedbackTests
+	{
+		[Fact]
+		public void AScoreIncreasePopsAFadingPlusAtTheSuccessPosition()
+		{
+			using var board = new MelreRoBoard();
+			var score = ScriptableObject.CreateInstance<GameScoreVariable>();
+			var prefab = Prefabs.Create("ScorePop");
+			prefab.AddComponent<RectTransform>();
+			prefab.AddComponent<FadeAnimator>();
+			MelreRoBoard.Child(prefab, "Text").AddComponent<TextMeshProUGUI>();
+			var displayerObject = MelreRoBoard.Child(board.Root, "Scores");
+			displayerObject.SetActive(false);
+			var pool = displayerObject.AddComponent<PrefabBasedPoolHandler>();
+			var container = MelreRoBoard.Child(displayerObject, "Pops");
+			SerializedFields.Set(pool, "_prefab", prefab);
+			SerializedFields.Set(pool, "_container", container);
+			SerializedFields.Set(displayerObject.AddComponent<global::MelreRo.Views.MelreRoScoreIncreaseDisplayer>(), "_score", score);
+			displayerObject.SetActive(true);
+
+			MelreRoEvents.Instance.NotifySuccess(new ReadingKanjiNote("sun", "hi"), new Vector2(10, 20));
+			score.Increment(50);
+			PlayerLoop.RunFrames(2);
+
+			var pop = container.GetComponentInChildren<FadeAnimator>().gameObject;
+			Assert.Equal("+50", pop.GetComponentInChildren<TMP_Text>().text);
+			Assert.Equal(new Vector3(10, 20, 0), pop.transform.position);
+			PlayerLoop.RunFrames(30);
+			Assert.False(pop.activeSelf);
+		}
+
+		[Fact]
+		public void ANoteDroppedOnTheCharacterShowsAReactionThatFadesAway()
+		{
+			using var board = new MelreRoBoard();
+			var reactions = ScriptableObject.CreateInstance<StringArrayDataHolder>();
+			reactions.SetValue(new[] { "Not for me!" });
+			var npc = MelreRoBoard.Child(board.Root, "Npc");
+			npc.SetActive(false);
+			var bubble = MelreRoBoard.Child(npc, "Bubble");
+			var group = bubble.AddComponent<CanvasGroup>();
+			var text = bubble.AddComponent<TextMeshProUGUI>();
+			var displayer = npc.AddComponent<global::MelreRo.Views.NPCNoteDropReactionDisplayer>();
+			SerializedFields.Set(displayer, "_possibleReactions", reactions);
+			SerializedFields.Set(displayer, "_draggedNote", board.Dragged);
+			SerializedFields.Set(displayer, "_canvasGroup", group);
+			SerializedFields.Set(displayer, "_text", text);
+			npc.SetActive(true);
+			var note = board.Slot(new ReadingKanjiNote("sun", "hi"));
+
+			MelreRoBoard.DragAndDrop(note, npc);
+			PlayerLoop.RunFrames(2);
+			Assert.Equal("Not for me!", text.text);
+			Assert.Equal(1f, group.alpha);
+			PlayerLoop.RunFrames(100);
+			Assert.Equal(0f, group.alpha);
+		}
+
+		[Fact]
+		public void TakingAndDroppingANotePlayTheirSounds()
+		{
+			using var board = new MelreRoBoard();
+			var take = AudioClip.Create("take", 4410, 1, 44100, false);
+			var drop = AudioClip.Create("drop", 4410, 1, 44100, false);
+			var sounds = MelreRoBoard.Child(board.Root, "Sounds");
+			sounds.SetActive(false);
+			var both = MelreRoBoard.Child(sounds, "TakeDrop");
+			var bothSource = both.AddComponent<AudioSource>();
+			var takeDrop = both.AddComponent<global::MelreRo.Views.TakeDropNoteSoundHandler>();
+			SerializedFields.Set(takeDrop, "_draggedNote", board.Dragged);
+			SerializedFields.Set(takeDrop, "_takeSound", Sound("melrero094-take", take));
+			SerializedFields.Set(takeDrop, "_dropSound", Sound("melrero094-drop2", drop));
+			var takeOnly = MelreRoBoard.Child(sounds, "Take");
+			var takeSource = takeOnly.AddComponent<AudioSource>();
+			var takeHandler = takeOnly.AddComponent(MelreRoBoard.GameType("TakeNoteSoundHandler"));
+			SerializedFields.Set(takeHandler, "_draggedNote", board.Dragged);
+			SerializedFields.Set(takeHandler, "_takeSound", Sound("melrero094-take2", take));
+			sounds.SetActive(true);
+			var note = board.Slot(new ReadingKanjiNote("sun", "hi"));
+
+			MelreRoBoard.DragAndDrop(note, board.Root);
+			PlayerLoop.RunFrames(2);
+
+			Assert.Equal(new[] { take, drop }, bothSource.OneShots);
+			Assert.Equal(new[] { take }, takeSource.OneShots);
+		}
+
+		private static GameSound Sound(string key, AudioClip clip)
+		{
+			Addressables.Register(key, clip);
+			var sound = ScriptableObject.CreateInstance<GameSound>();
+			sound.SetValue(new AssetReferenceAudio(key));
+			return sound;
 		}
 	}
 }
