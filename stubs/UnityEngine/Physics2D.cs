@@ -16,6 +16,7 @@ namespace UnityEngine
 	{
 		[SerializeField] private Vector2 _velocity;
 		public Vector2 velocity { get => _velocity; set => _velocity = value; }
+		public Vector2 linearVelocity { get => _velocity; set => _velocity = value; }
 		[SerializeField] private float _angularVelocity;
 		public float angularVelocity { get => _angularVelocity; set => _angularVelocity = value; }
 		[SerializeField] private float _gravityScale = 1f;
@@ -44,6 +45,32 @@ namespace UnityEngine
 
 		internal virtual (float x, float y) HalfExtents => (0f, 0f);
 		internal virtual float Radius => -1f;
+
+		/// <summary>The box around the shape, where the transform puts it (z: the transform's).</summary>
+		public Bounds bounds
+		{
+			get
+			{
+				var c = Center;
+				var h = Radius >= 0f ? (Radius, Radius) : HalfExtents;
+				return new Bounds(new Vector3(c.x, c.y, transform.position.z), new Vector3(h.Item1 * 2f, h.Item2 * 2f, 0f));
+			}
+		}
+
+		/// <summary>The point of the shape nearest to position; position itself when it lies inside.</summary>
+		public Vector2 ClosestPoint(Vector2 position)
+		{
+			var c = Center;
+			if (Radius >= 0f)
+			{
+				var d = Distance(position.x - c.x, position.y - c.y);
+				if (d <= Radius)
+					return position;
+				return new Vector2(c.x + (position.x - c.x) * Radius / d, c.y + (position.y - c.y) * Radius / d);
+			}
+			var h = HalfExtents;
+			return new Vector2(Math.Max(c.x - h.x, Math.Min(position.x, c.x + h.x)), Math.Max(c.y - h.y, Math.Min(position.y, c.y + h.y)));
+		}
 
 		public bool IsTouching(Collider2D collider)
 		{
@@ -85,6 +112,26 @@ namespace UnityEngine
 				return (Math.Abs(size.x * s.x) / 2f, Math.Abs(size.y * s.y) / 2f);
 			}
 		}
+	}
+
+	public struct ContactPoint2D
+	{
+		public ContactPoint2D(Vector2 point) => this.point = point;
+		public Vector2 point { get; }
+	}
+
+	/// <summary>What OnCollisionEnter2D gets: the other collider and the contact points, given by whoever sends it.</summary>
+	public class Collision2D
+	{
+		public Collision2D(Collider2D collider, params ContactPoint2D[] contacts)
+		{
+			this.collider = collider;
+			this.contacts = contacts;
+		}
+
+		public Collider2D collider { get; }
+		public GameObject gameObject => collider == null ? null : collider.gameObject;
+		public ContactPoint2D[] contacts { get; }
 	}
 
 	public class CircleCollider2D : Collider2D
