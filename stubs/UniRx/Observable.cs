@@ -67,6 +67,8 @@ namespace UniRx
 
 		public static IObservable<T> DoOnError<T>(this IObservable<T> source, Action<Exception> onError) => Rx.Do(source, _ => { }, onError);
 
+		public static IObservable<T> DoOnCompleted<T>(this IObservable<T> source, Action onCompleted) => Rx.Do(source, _ => { }, onCompleted);
+
 		// Runs onSubscribe on each subscription, before the source is subscribed.
 		public static IObservable<T> DoOnSubscribe<T>(this IObservable<T> source, Action onSubscribe) =>
 			Rx.Defer(() =>

@@ -23,6 +23,11 @@ namespace UnityEngine
 		public float gravityScale { get => _gravityScale; set => _gravityScale = value; }
 		[SerializeField] private RigidbodyType2D _bodyType;
 		public RigidbodyType2D bodyType { get => _bodyType; set => _bodyType = value; }
+		[SerializeField] private bool _simulated = true;
+		public bool simulated { get => _simulated; set => _simulated = value; }
+		// The body sits where its transform is; with no simulation step a move lands at once.
+		public Vector2 position { get => transform.position; set => transform.position = value; }
+		public void MovePosition(Vector2 position) => this.position = position;
 	}
 
 	public class Collider2D : Behaviour

@@ -147,6 +147,8 @@ namespace UnityEngine
 		public bool enabled { get => _enabled; set => _enabled = value; }
 		[SerializeField] private Material _material;
 		public Material material { get => _material; set => _material = value; }
+		[SerializeField] private int _sortingLayerID;
+		public int sortingLayerID { get => _sortingLayerID; set => _sortingLayerID = value; }
 	}
 
 	public class SpriteRenderer : Renderer
