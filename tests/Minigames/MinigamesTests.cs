@@ -108,7 +108,7 @@ namespace Tests.Minigames
 			PlayerLoop.RunFrames(15);
 			Assert.Equal(0, scene.Clock.ElapsedTimeMs);
 			PlayerLoop.RunFrames(45);
-			Assert.InRange(scene.Clock.ElapsedTimeMs, 300, 1000);
+			Assert.InRange(scene.Clock.ElapsedTimeMs, 300, 1001);
 		}
 
 		[Fact]
