@@ -65,9 +65,9 @@ namespace UniRx
 
 		public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext) => Rx.Do(source, onNext);
 
-		public static IObservable<T> DoOnCompleted<T>(this IObservable<T> source, Action onCompleted) => Rx.Do(source, _ => { }, onCompleted);
-
 		public static IObservable<T> DoOnError<T>(this IObservable<T> source, Action<Exception> onError) => Rx.Do(source, _ => { }, onError);
+
+		public static IObservable<T> DoOnCompleted<T>(this IObservable<T> source, Action onCompleted) => Rx.Do(source, _ => { }, onCompleted);
 
 		// Runs onSubscribe on each subscription, before the source is subscribed.
 		public static IObservable<T> DoOnSubscribe<T>(this IObservable<T> source, Action onSubscribe) =>

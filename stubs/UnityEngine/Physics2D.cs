@@ -23,13 +23,10 @@ namespace UnityEngine
 		public float gravityScale { get => _gravityScale; set => _gravityScale = value; }
 		[SerializeField] private RigidbodyType2D _bodyType;
 		public RigidbodyType2D bodyType { get => _bodyType; set => _bodyType = value; }
-		public Vector2 position
-		{
-			get => transform.position;
-			set => transform.position = new Vector3(value.x, value.y, transform.position.z);
-		}
-
-		/// <summary>No physics step here: the body is put at the position at once.</summary>
+		[SerializeField] private bool _simulated = true;
+		public bool simulated { get => _simulated; set => _simulated = value; }
+		// The body sits where its transform is; with no simulation step a move lands at once.
+		public Vector2 position { get => transform.position; set => transform.position = value; }
 		public void MovePosition(Vector2 position) => this.position = position;
 	}
 
