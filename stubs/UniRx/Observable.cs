@@ -41,6 +41,9 @@ namespace UniRx
 
 		public static IObservable<T> Repeat<T>(this IObservable<T> source) => Rx.Repeat(source);
 
+		// Follows the latest inner stream, dropping the one before.
+		public static IObservable<T> Switch<T>(this IObservable<IObservable<T>> sources) => Rx.Switch(sources);
+
 		public static IObservable<T> Merge<T>(this IObservable<T> first, params IObservable<T>[] seconds)
 		{
 			var sources = new IObservable<T>[seconds.Length + 1];

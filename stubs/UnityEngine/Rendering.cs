@@ -147,6 +147,8 @@ namespace UnityEngine
 		public bool enabled { get => _enabled; set => _enabled = value; }
 		[SerializeField] private Material _material;
 		public Material material { get => _material; set => _material = value; }
+		[SerializeField] private int _sortingOrder;
+		public int sortingOrder { get => _sortingOrder; set => _sortingOrder = value; }
 	}
 
 	public class SpriteRenderer : Renderer
