@@ -42,6 +42,7 @@ namespace Tools2D.Skin
             var key = args[0];
             if(args[0] == ListArg)
             {
+                Log(GetList());
                 return 0;
             }
 
