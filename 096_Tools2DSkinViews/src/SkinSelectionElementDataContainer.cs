@@ -47,7 +47,7 @@ namespace Tools2D.Skin.Views
 
         public void ChangeSkin(SkinElementData skinElementData)
         {
-            _skinSavedData.ChangeSkin(Category, skinElementData);
+            _skinSavedData.ChangeSkin(Category, skinElementData, false);
         }
 
         public void ChangeSkinElementColor(Color color)
