@@ -174,5 +174,34 @@ namespace Tests.Tools2DSkinViews
 			Assert.Same(_scene.Assets.HatTop.GetPreviewSprite(), shown.Image);
 			Assert.Equal(1.5f, shown.DurationSec);
 		}
+
+		[Fact]
+		public void RowBadgeShowsWhileOneOfItsSkinsIsNew()
+		{
+			var badge = ScriptableObject.CreateInstance<SkinBadgesData>();
+			SerializedFields.Set(badge, "_badgesSaveData", _scene.Assets.Badges);
+			SerializedFields.Set(badge, "_hasVisibilityOption", false);
+			var badgeObject = _scene.Assets.NewObject("Badge", HairRow.gameObject);
+			var content = _scene.Assets.NewObject("Dot", badgeObject);
+			var view = badgeObject.AddComponent<SkinCategoryBadgeView>();
+			SerializedFields.Set(view, "_content", content);
+			SerializedFields.Set(view, "_skinBadge", badge);
+			SerializedFields.Set(view, "_badgesSaveData", _scene.Assets.Badges);
+			SerializedFields.Set(view, "_availableSkinData", _scene.Assets.Available);
+			var arrowObject = _scene.Assets.NewObject("NextArrow", _scene.Rows[0].gameObject);
+			var arrow = arrowObject.AddComponent<Button>();
+			arrowObject.AddComponent<Image>();
+			arrowObject.AddComponent<SkinSelectionChoicesRelatedButtonEnabler>();
+			_scene.Open();
+			Assert.False(content.activeSelf);
+			// The body row has one choice: its arrows are off.
+			Assert.False(arrow.interactable);
+
+			_scene.Assets.Unlocked.UnlockSkinElement(_scene.Assets.HairGold);
+			Assert.True(content.activeSelf);
+
+			_scene.Assets.PlayerSkin.ChangeSkin(HairRow.Category, _scene.Assets.HairGold, false);
+			Assert.False(content.activeSelf);
+		}
 	}
 }
