@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.SceneManagement: LoadScene destroys the scene's objects but those kept by
 // DontDestroyOnLoad, builds what the scene holds with the code registered for its name, if any, and
-// raises sceneLoaded.
+// raises sceneLoaded; LoadSceneAsync does so at the next frame, held back while allowSceneActivation is false.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -67,10 +67,28 @@ namespace UnityEngine.SceneManagement
 			sceneLoaded?.Invoke(new Scene(sceneName), mode);
 		}
 
+		/// <summary>
+		/// Loads the scene at the next frame, or, with allowSceneActivation set to false meanwhile, once it is set back to true.
+		/// </summary>
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
-			LoadScene(sceneName);
-			return new AsyncOperation();
+			var operation = new AsyncOperation { isDone = false };
+			Action nextFrame = null;
+			operation.Activate = () =>
+			{
+				if (operation.isDone)
+					return;
+				operation.isDone = true;
+				PlayerLoop.InputUpdate -= nextFrame;
+				LoadScene(sceneName);
+			};
+			nextFrame = () =>
+			{
+				if (operation.allowSceneActivation)
+					operation.Activate();
+			};
+			PlayerLoop.InputUpdate += nextFrame;
+			return operation;
 		}
 	}
 }
