@@ -20,7 +20,7 @@ namespace SceneTools
         private string _preloadedScenePath;
 
         /// <summary>
-        /// The path of each scene loaded, raised the frame after it loads, once its objects have started.
+        /// The path of each scene loaded, raised once its objects have started.
         /// </summary>
         public IObservable<string> OnSceneLoaded => _onSceneLoaded;
 
@@ -51,7 +51,7 @@ namespace SceneTools
             }
             else
             {
-                SceneManager.LoadScene(path);
+                SceneManager.LoadSceneAsync(path);
             }
 
             Observable.TimerFrame(1).Subscribe(_ => _onSceneLoaded.OnNext(path)).AddTo(gameObject);

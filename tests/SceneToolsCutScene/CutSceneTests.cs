@@ -19,10 +19,11 @@ namespace Tests.SceneToolsCutScene
 			scene.OnIntroLoaded(() => container = scene.NewCutSceneRoot());
 
 			scene.Loader.LoadScene(scene.Intro.ScenePath);
-			Assert.Equal(scene.Intro.ScenePath, SceneManager.GetActiveScene().name);
 			Assert.Equal("intro", scene.SceneTag.SceneTag);
+			PlayerLoop.RunFrames(1);
+			Assert.Equal(scene.Intro.ScenePath, SceneManager.GetActiveScene().name);
 			Assert.Null(container.CutScene.Value);
-			PlayerLoop.RunFrames(2);
+			PlayerLoop.RunFrames(1);
 
 			Assert.Same(scene.Intro, container.CutScene.Value);
 			Assert.Equal("Long ago, in a small town...", scene.Intro.Text);
@@ -65,10 +66,11 @@ namespace Tests.SceneToolsCutScene
 			var loaded = new List<string>();
 			scene.Loader.OnSceneLoaded.Subscribe(loaded.Add);
 			scene.Loader.LoadScene(scene.Town.ScenePath);
+			PlayerLoop.RunFrames(1);
 			Assert.Equal(scene.Town.ScenePath, SceneManager.GetActiveScene().name);
 			Assert.Equal(1, scene.BuiltCount(scene.Town.ScenePath));
 			Assert.Equal("town", scene.SceneTag.SceneTag);
-			PlayerLoop.RunFrames(2);
+			PlayerLoop.RunFrames(1);
 			Assert.Equal(new[] { scene.Town.ScenePath }, loaded);
 			Assert.Equal(1, scene.BuiltCount(scene.Town.ScenePath));
 		}
@@ -113,6 +115,7 @@ namespace Tests.SceneToolsCutScene
 			Assert.True(scene.Intro.SkipAndGoDirectlyToNextScene);
 
 			scene.Loader.LoadScene(scene.Intro.ScenePath);
+			PlayerLoop.RunFrames(1);
 
 			Assert.Equal(0, scene.BuiltCount(scene.Intro.ScenePath));
 			Assert.Equal(scene.Town.ScenePath, SceneManager.GetActiveScene().name);
@@ -129,6 +132,7 @@ namespace Tests.SceneToolsCutScene
 
 			Assert.False(scene.Intro.SkipAndGoDirectlyToNextScene);
 			scene.Loader.LoadScene(scene.Intro.ScenePath);
+			PlayerLoop.RunFrames(1);
 			Assert.Equal(1, scene.BuiltCount(scene.Intro.ScenePath));
 		}
 	}

@@ -68,24 +68,19 @@ namespace UnityEngine.SceneManagement
 		}
 
 		/// <summary>
-		/// Loads the scene at the next frame, or, with allowSceneActivation set to false meanwhile, once it is set back to true.
+		/// Loads the scene at the next frame, or, with allowSceneActivation set to false meanwhile, at the first frame after it is set back to true.
 		/// </summary>
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
 			var operation = new AsyncOperation { isDone = false };
 			Action nextFrame = null;
-			operation.Activate = () =>
+			nextFrame = () =>
 			{
-				if (operation.isDone)
+				if (!operation.allowSceneActivation)
 					return;
 				operation.isDone = true;
 				PlayerLoop.InputUpdate -= nextFrame;
 				LoadScene(sceneName);
-			};
-			nextFrame = () =>
-			{
-				if (operation.allowSceneActivation)
-					operation.Activate();
 			};
 			PlayerLoop.InputUpdate += nextFrame;
 			return operation;
