@@ -35,7 +35,7 @@ namespace Tests.MicroMessagesViews
 
 		private static MicroMessageBlueprint NewToastBlueprint(bool withAnimator = true)
 		{
-			var root = Prefabs.Create("Toast " + ++_prefabs);
+			var root = Prefabs.Create("MicroMessageView " + ++_prefabs);
 			root.AddComponent<RectTransform>();
 			((RectTransform)root.transform).sizeDelta = new Vector2(960f, 540f);
 			root.AddComponent<CanvasScaler>();
