@@ -13,7 +13,7 @@ namespace Tests.SceneToolsCutScene
 	/// <summary>
 	/// The save scene of 042 with the scene assets a game holds: a town, a cut scene "intro" leading to the town's
 	/// spawn point 2, and a forest; the scene-tag and seen-cut-scene save data in the save list; the scene loader
-	/// in the first scene. Each scene asset's path is a scene name of its own, built by the code registered for it.
+	/// in the first scene. Each scene asset's path names a scene of its own, built by the code registered for its name.
 	/// </summary>
 	internal sealed class CutSceneScene : IDisposable
 	{
@@ -26,7 +26,7 @@ namespace Tests.SceneToolsCutScene
 		public readonly CutSceneSavedDataHolder Seen;
 		public readonly SceneLoader Loader;
 
-		/// <summary>How many times each scene was built, by scene path.</summary>
+		/// <summary>How many times each scene was built, by scene name.</summary>
 		public readonly Dictionary<string, int> Built = new Dictionary<string, int>();
 
 		private static int _scenes;
@@ -60,8 +60,9 @@ namespace Tests.SceneToolsCutScene
 		private T NewScene<T>(string tag, string path) where T : SceneReferenceHolder
 		{
 			var scene = ScriptableObject.CreateInstance<T>();
+			scene.name = path;
 			SerializedFields.Set(scene, "_tag", tag);
-			SerializedFields.Set(scene, "_scenePath", path);
+			SerializedFields.Set(scene, "_path", "Assets/Scenes/" + path + ".unity");
 			SceneManager.RegisterScene(path, () => Built[path] = BuiltCount(path) + 1);
 			return scene;
 		}
@@ -90,9 +91,9 @@ namespace Tests.SceneToolsCutScene
 		/// <summary>The cut-scene scene's objects are built by the given code when it loads.</summary>
 		public void OnIntroLoaded(Action build)
 		{
-			SceneManager.RegisterScene(Intro.ScenePath, () =>
+			SceneManager.RegisterScene(Intro.name, () =>
 			{
-				Built[Intro.ScenePath] = BuiltCount(Intro.ScenePath) + 1;
+				Built[Intro.name] = BuiltCount(Intro.name) + 1;
 				build();
 			});
 		}

@@ -21,7 +21,7 @@ namespace Tests.SceneToolsCutScene
 			scene.Loader.LoadScene(scene.Intro.ScenePath);
 			Assert.Equal("intro", scene.SceneTag.SceneTag);
 			PlayerLoop.RunFrames(1);
-			Assert.Equal(scene.Intro.ScenePath, SceneManager.GetActiveScene().name);
+			Assert.Equal(scene.Intro.ScenePath, SceneManager.GetActiveScene().path);
 			Assert.Null(container.CutScene.Value);
 			PlayerLoop.RunFrames(1);
 
@@ -60,19 +60,19 @@ namespace Tests.SceneToolsCutScene
 			PlayerLoop.RunFrames(10);
 
 			// The town is loading in the background, not shown.
-			Assert.Equal(scene.Intro.ScenePath, SceneManager.GetActiveScene().name);
-			Assert.Equal(0, scene.BuiltCount(scene.Town.ScenePath));
+			Assert.Equal(scene.Intro.ScenePath, SceneManager.GetActiveScene().path);
+			Assert.Equal(0, scene.BuiltCount(scene.Town.name));
 
 			var loaded = new List<string>();
 			scene.Loader.OnSceneLoaded.Subscribe(loaded.Add);
 			scene.Loader.LoadScene(scene.Town.ScenePath);
 			PlayerLoop.RunFrames(1);
-			Assert.Equal(scene.Town.ScenePath, SceneManager.GetActiveScene().name);
-			Assert.Equal(1, scene.BuiltCount(scene.Town.ScenePath));
+			Assert.Equal(scene.Town.ScenePath, SceneManager.GetActiveScene().path);
+			Assert.Equal(1, scene.BuiltCount(scene.Town.name));
 			Assert.Equal("town", scene.SceneTag.SceneTag);
 			PlayerLoop.RunFrames(1);
 			Assert.Equal(new[] { scene.Town.ScenePath }, loaded);
-			Assert.Equal(1, scene.BuiltCount(scene.Town.ScenePath));
+			Assert.Equal(1, scene.BuiltCount(scene.Town.name));
 		}
 
 		[Fact]
@@ -117,8 +117,8 @@ namespace Tests.SceneToolsCutScene
 			scene.Loader.LoadScene(scene.Intro.ScenePath);
 			PlayerLoop.RunFrames(1);
 
-			Assert.Equal(0, scene.BuiltCount(scene.Intro.ScenePath));
-			Assert.Equal(scene.Town.ScenePath, SceneManager.GetActiveScene().name);
+			Assert.Equal(0, scene.BuiltCount(scene.Intro.name));
+			Assert.Equal(scene.Town.ScenePath, SceneManager.GetActiveScene().path);
 			Assert.Equal("town", scene.SceneTag.SceneTag);
 		}
 
@@ -133,7 +133,7 @@ namespace Tests.SceneToolsCutScene
 			Assert.False(scene.Intro.SkipAndGoDirectlyToNextScene);
 			scene.Loader.LoadScene(scene.Intro.ScenePath);
 			PlayerLoop.RunFrames(1);
-			Assert.Equal(1, scene.BuiltCount(scene.Intro.ScenePath));
+			Assert.Equal(1, scene.BuiltCount(scene.Intro.name));
 		}
 	}
 }

@@ -85,14 +85,14 @@ namespace Tests.SceneToolsCutSceneViews
 
 			Assert.True(scene.Seen.HasBeenSeen(scene.Intro));
 			Assert.Contains("\"S\":[\"intro\"]", scene.SeenJson);
-			Assert.Equal(scene.Town.ScenePath, SceneManager.GetActiveScene().name);
+			Assert.Equal(scene.Town.ScenePath, SceneManager.GetActiveScene().path);
 			Assert.Equal("town", scene.SceneTag.SceneTag);
 
 			// Seen once, the cut scene is passed over the next time the player goes through it.
 			scene.Loader.LoadScene(scene.Intro.ScenePath);
 			PlayerLoop.RunFrames(1);
-			Assert.Equal(1, scene.BuiltCount(scene.Intro.ScenePath));
-			Assert.Equal(2, scene.BuiltCount(scene.Town.ScenePath));
+			Assert.Equal(1, scene.BuiltCount(scene.Intro.name));
+			Assert.Equal(2, scene.BuiltCount(scene.Town.name));
 		}
 
 		[Fact]

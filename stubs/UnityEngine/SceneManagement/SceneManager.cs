@@ -18,6 +18,8 @@ namespace UnityEngine.SceneManagement
 	{
 		public Scene(string name) => this.name = name;
 		public string name { get; }
+		/// <summary>The scene asset's path, as Unity gives it for a scene saved under Assets/Scenes.</summary>
+		public string path => name == null ? null : "Assets/Scenes/" + name + ".unity";
 		public int buildIndex => SceneManager.BuildIndexOf(name);
 		public bool isLoaded => name != null;
 		public bool IsValid() => name != null;
@@ -54,8 +56,11 @@ namespace UnityEngine.SceneManagement
 
 		public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 
+		/// <summary>Takes a scene's name or its path (Assets/Scenes/Name.unity), as Unity does.</summary>
 		public static void LoadScene(string sceneName, LoadSceneMode mode)
 		{
+			if (sceneName.EndsWith(".unity"))
+				sceneName = System.IO.Path.GetFileNameWithoutExtension(sceneName);
 			if (mode == LoadSceneMode.Single)
 			{
 				foreach (var go in GameObject.All.Where(g => g.transform.parent == null && !g.KeptOnLoad && !g.IsAsset).ToArray())
