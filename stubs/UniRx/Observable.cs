@@ -41,6 +41,9 @@ namespace UniRx
 
 		public static IObservable<T> Repeat<T>(this IObservable<T> source) => Rx.Repeat(source);
 
+		// Follows the latest inner stream, dropping the one before.
+		public static IObservable<T> Switch<T>(this IObservable<IObservable<T>> sources) => Rx.Switch(sources);
+
 		public static IObservable<T> Merge<T>(this IObservable<T> first, params IObservable<T>[] seconds)
 		{
 			var sources = new IObservable<T>[seconds.Length + 1];
@@ -66,6 +69,8 @@ namespace UniRx
 		public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext) => Rx.Do(source, onNext);
 
 		public static IObservable<T> DoOnError<T>(this IObservable<T> source, Action<Exception> onError) => Rx.Do(source, _ => { }, onError);
+
+		public static IObservable<T> DoOnCompleted<T>(this IObservable<T> source, Action onCompleted) => Rx.Do(source, _ => { }, onCompleted);
 
 		// Runs onSubscribe on each subscription, before the source is subscribed.
 		public static IObservable<T> DoOnSubscribe<T>(this IObservable<T> source, Action onSubscribe) =>

@@ -7,7 +7,7 @@ namespace SceneTools
     /// <summary>
     /// The tag of the scene the player is in, saved so that the game continues there.
     /// </summary>
-    [CreateAssetMenu(menuName = "Scriptables/Scene/Scene Tag Save")]
+    [CreateAssetMenu(menuName = "Scriptables/Save/Scene Tag")]
     public class SceneTagSaveData : JsonBasedSaveData<SerializableSceneTagSaveData>
     {
         private string _sceneTag;
