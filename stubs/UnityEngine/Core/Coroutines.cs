@@ -69,21 +69,7 @@ namespace UnityEngine
 	{
 		public virtual bool isDone { get; internal set; } = true;
 		public virtual float progress => isDone ? 1f : 0f;
-		private bool _allowSceneActivation = true;
-
-		/// <summary>A scene load held back by allowSceneActivation = false goes on when it is set back to true.</summary>
-		public bool allowSceneActivation
-		{
-			get => _allowSceneActivation;
-			set
-			{
-				_allowSceneActivation = value;
-				if (value)
-					Activate?.Invoke();
-			}
-		}
-
-		internal System.Action Activate;
+		public bool allowSceneActivation { get; set; } = true;
 		public event System.Action<AsyncOperation> completed
 		{
 			add => value(this);
