@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 
@@ -10,19 +9,17 @@ namespace SceneTools
     [CreateAssetMenu(menuName = "Scriptables/Scenes/Game Scene List")]
     public class GameSceneList : ScriptableObject
     {
-        [Serializable]
-        public class GameScene
-        {
-            public string Path;
-            public string Tag;
-        }
-
         [SerializeField]
-        private GameScene[] _scenes = new GameScene[0];
+        private SceneReferenceHolder[] _scenes = new SceneReferenceHolder[0];
 
         /// <summary>
         /// Null for a scene that is not in the list.
         /// </summary>
         public string GetTag(string scenePath) => _scenes.FirstOrDefault(s => s.Path == scenePath)?.Tag;
+
+        /// <summary>
+        /// Null for a tag that no scene has.
+        /// </summary>
+        public SceneReferenceHolder GetScene(string tag) => _scenes.FirstOrDefault(s => s.Tag == tag);
     }
 }

@@ -32,10 +32,18 @@ namespace Tests.Tools2D
 			Scenes = ScriptableObject.CreateInstance<GameSceneList>();
 			SerializedFields.Set(Scenes, "_scenes", new[]
 			{
-				new GameSceneList.GameScene { Path = "Assets/Scenes/Other.unity", Tag = "forest" },
-				new GameSceneList.GameScene { Path = SceneManager.GetActiveScene().path, Tag = SceneTag },
+				NewSceneAsset("Assets/Scenes/Other.unity", "forest"),
+				NewSceneAsset(SceneManager.GetActiveScene().path, SceneTag),
 			});
 			SpawnPoint = ScriptableObject.CreateInstance<SpawnPointVariable>();
+		}
+
+		private static SceneReferenceHolder NewSceneAsset(string path, string tag)
+		{
+			var scene = ScriptableObject.CreateInstance<SceneReferenceHolder>();
+			SerializedFields.Set(scene, "_path", path);
+			SerializedFields.Set(scene, "_tag", tag);
+			return scene;
 		}
 
 		/// <summary>The player object, inactive, with its position saver; activate it to wake it.</summary>

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.SceneManagement: LoadScene destroys the scene's objects but those kept by
 // DontDestroyOnLoad, builds what the scene holds with the code registered for its name, if any, and
-// raises sceneLoaded.
+// raises sceneLoaded; LoadSceneAsync does so at the next frame, held back while allowSceneActivation is false.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,8 +56,11 @@ namespace UnityEngine.SceneManagement
 
 		public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 
+		/// <summary>Takes a scene's name or its path (Assets/Scenes/Name.unity), as Unity does.</summary>
 		public static void LoadScene(string sceneName, LoadSceneMode mode)
 		{
+			if (sceneName.EndsWith(".unity"))
+				sceneName = System.IO.Path.GetFileNameWithoutExtension(sceneName);
 			if (mode == LoadSceneMode.Single)
 			{
 				foreach (var go in GameObject.All.Where(g => g.transform.parent == null && !g.KeptOnLoad && !g.IsAsset).ToArray())
@@ -69,10 +72,23 @@ namespace UnityEngine.SceneManagement
 			sceneLoaded?.Invoke(new Scene(sceneName), mode);
 		}
 
+		/// <summary>
+		/// Loads the scene at the next frame, or, with allowSceneActivation set to false meanwhile, at the first frame after it is set back to true.
+		/// </summary>
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
-			LoadScene(sceneName);
-			return new AsyncOperation();
+			var operation = new AsyncOperation { isDone = false };
+			Action nextFrame = null;
+			nextFrame = () =>
+			{
+				if (!operation.allowSceneActivation)
+					return;
+				operation.isDone = true;
+				PlayerLoop.InputUpdate -= nextFrame;
+				LoadScene(sceneName);
+			};
+			PlayerLoop.InputUpdate += nextFrame;
+			return operation;
 		}
 	}
 }
