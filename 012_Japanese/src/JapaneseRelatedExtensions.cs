@@ -1,9 +1,18 @@
 using System.Collections.Generic;
+using HiraKana;
 
 namespace Japanese
 {
     public static class JapaneseRelatedExtensions
     {
+        private static readonly KanaTools KanaTools = new KanaTools();
+
+        public static bool IsKana(this string str) => KanaTools.IsKana(str);
+
+        public static string ToHiragana(this string str) => KanaTools.ToHiragana(str);
+
+        public static string ToKatakana(this string str) => KanaTools.ToKatakana(str);
+
         public static bool IsHiragana(this char c) => JapaneseConstants.HiranaganaList.Contains(c);
 
         public static bool IsKatakana(this char c) => JapaneseConstants.KatakanaList.Contains(c);

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using InputSystemTools;
-using IUpdatable = UITools.IUpdatable;
 
 namespace Japanese.VirtualKeyboards
 {

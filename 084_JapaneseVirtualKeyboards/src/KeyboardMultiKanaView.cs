@@ -3,7 +3,6 @@ using UITools;
 using UniRx;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using IUpdatable = UITools.IUpdatable;
 
 namespace Japanese.VirtualKeyboards
 {
