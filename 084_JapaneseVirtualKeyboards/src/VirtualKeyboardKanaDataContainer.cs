@@ -74,6 +74,7 @@ namespace Japanese.VirtualKeyboards
 
         private void CancelMultiKanaInput()
         {
+            _cancelableAction = null;
             FinishMultiKanaInput();
         }
         
