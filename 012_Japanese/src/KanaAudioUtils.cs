@@ -22,6 +22,15 @@ namespace Japanese
             source.PlayIfPossible(GetClip(romanji));
         }
 
+        /// <summary>
+        /// Plays the clip of the romaji; nothing for an empty romaji or one with no clip.
+        /// </summary>
+        public static void PlayRomanjiSound(string romanji, AudioSource source)
+        {
+            if (string.IsNullOrEmpty(romanji)) return;
+            source.PlayIfPossible(GetClip(romanji));
+        }
+
         public static void ClearCache()
         {
             _cache.Clear();

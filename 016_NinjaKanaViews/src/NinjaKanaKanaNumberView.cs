@@ -1,5 +1,5 @@
-using Ralvizo.NinjaKana.Runtime;
-using Ralvizo.TextTools;
+using NinjaKana;
+using TextTools;
 using UnityEngine;
 using UniRx;
 using Localization;

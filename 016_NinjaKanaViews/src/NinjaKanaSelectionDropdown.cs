@@ -1,6 +1,6 @@
-using Ralvizo.NinjaKana.Runtime;
-using Ralvizo.Tools;
-using Ralvizo.TextTools;
+using NinjaKana;
+using Tools;
+using TextTools;
 using UniRx;
 
 namespace NinjaKana.Views
@@ -15,7 +15,7 @@ namespace NinjaKana.Views
             NinjaKanaOptions.Instance.KanaSelectionOption.Property.Select(str =>
                 {
                     var index = 0;
-                    if (!Ralvizo.Tools.Utils.IsDemo())
+                    if (!Tools.Utils.IsDemo())
                     {
                         foreach (var opt in _options)
                         {
@@ -33,7 +33,7 @@ namespace NinjaKana.Views
 
         private void OnEnable()
         {
-            if (Ralvizo.Tools.Utils.IsDemo())
+            if (Tools.Utils.IsDemo())
             {
                 _dropdown.value = 0;
             }
@@ -43,7 +43,7 @@ namespace NinjaKana.Views
         {
             // Out-of-range indexes and any demo pick are forced to 0, and the widget is reset so
             // it cannot show a choice that was not saved.
-            if (value < 0 || value >= _options.Length || Ralvizo.Tools.Utils.IsDemo())
+            if (value < 0 || value >= _options.Length || Tools.Utils.IsDemo())
             {
                 value = 0;
                 if (_dropdown.value != 0)

@@ -1,4 +1,4 @@
-using Ralvizo.NinjaKana.Runtime;
+using NinjaKana;
 using UnityEngine;
 using UniRx;
 

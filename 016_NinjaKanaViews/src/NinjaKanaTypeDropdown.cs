@@ -1,6 +1,6 @@
-using Ralvizo.NinjaKana.Runtime;
-using Ralvizo.Tools;
-using Ralvizo.TextTools;
+using NinjaKana;
+using Tools;
+using TextTools;
 using UniRx;
 
 namespace NinjaKana.Views

@@ -1,5 +1,5 @@
-using Ralvizo.NinjaKana.Runtime;
-using Ralvizo.UITools;
+using NinjaKana;
+using UITools;
 using UniRx;
 
 namespace NinjaKana.Views

@@ -39,7 +39,7 @@ namespace UniRx
 			_hasValue = true;
 		}
 
-		public ReactiveProperty(IObservable<T> source)
+		internal ReactiveProperty(IObservable<T> source)
 		{
 			_sourceSubscription = source.Subscribe(value => Value = value, _changes.OnError);
 		}
