@@ -29,6 +29,8 @@ namespace Tests.JapaneseVirtualKeyboards
 		{
 			CancelableActionStack.Instance.Clear();
 			InputScene.Clear();
+			// The option is one shared object: left on, it would be seen by the next test.
+			JapaneseOptions.Instance.AllowFlickKeyboardMultiTaping.Value = false;
 			_folder.Dispose();
 		}
 
