@@ -15,11 +15,11 @@ namespace Tools
 		/// <summary>
 		/// Plays the game sound on the source (loading it first if needed). A null sound plays nothing.
 		/// </summary>
-		public static void PlayGameSound(this AudioSource audioSource, GameSound gameSound, bool stopCurrent = true)
+		public static void PlayGameSound(this AudioSource audioSource, GameSound gameSound, bool clearQueue = true)
 		{
 			if (gameSound == null)
 				return;
-			gameSound.PlayAudio(audioSource, stopCurrent);
+			gameSound.PlayAudio(audioSource, clearQueue);
 		}
 
 		/// <summary>
@@ -103,6 +103,31 @@ namespace Tools
 		public static Vector2 ToVector2(this Vector3 vector)
 		{
 			return new Vector2(vector.x, vector.y);
+		}
+
+		/// <summary>
+		/// The width of what an orthographic camera sees, in world units.
+		/// </summary>
+		public static float GetWidth(this Camera camera)
+		{
+			return camera.GetHeight() * camera.aspect;
+		}
+
+		/// <summary>
+		/// The height of what an orthographic camera sees, in world units: twice its size.
+		/// </summary>
+		public static float GetHeight(this Camera camera)
+		{
+			return camera.orthographicSize * 2f;
+		}
+
+		/// <summary>
+		/// True when the world point is within the camera's view on x and y, edges included.
+		/// </summary>
+		public static bool IsInViewPort(this Camera camera, Vector3 worldPosition)
+		{
+			var point = camera.WorldToViewportPoint(worldPosition);
+			return point.x >= 0f && point.x <= 1f && point.y >= 0f && point.y <= 1f;
 		}
 
 		/// <summary>
