@@ -21,6 +21,15 @@ namespace Japanese
         }
 
         /// <summary>
+        /// The other accepted spelling of the romaji ("si" for し); null when it has none.
+        /// </summary>
+        public string GetSecondaryRomanji()
+        {
+            var romanji = GetRomanji();
+            return romanji != null && JapaneseConstants.AlternativeRomanjiDictionary.TryGetValue(romanji, out var secondary) ? secondary : null;
+        }
+
+        /// <summary>
         /// The romaji shown under the kana; empty when it has none.
         /// </summary>
         public string GetRomanjiText()

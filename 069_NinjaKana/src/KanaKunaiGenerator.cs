@@ -22,7 +22,7 @@ namespace NinjaKana
         private void OnGameStateChanged(GameState gameState)
         {
             // Returning to the menu or no state clears every kunai still in flight.
-            if (gameState == GameState.MenuGame || gameState == GameState.None)
+            if (gameState == GameState.NotStarted)
             {
                 ReleaseActiveElements();
             }

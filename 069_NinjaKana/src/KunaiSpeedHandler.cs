@@ -42,11 +42,11 @@ namespace NinjaKana
 
         private void OnGameStateChanged(GameState state, long time)
         {
-            if (state == GameState.Defeat || state == GameState.Pause)
+            if (state == GameState.GameOver || state == GameState.Paused)
             {
                 Stop();
             }
-            else if (state == GameState.Event)
+            else if (state == GameState.Started)
             {
                 InitSpeed(time);
             }

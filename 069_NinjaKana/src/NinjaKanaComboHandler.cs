@@ -18,7 +18,7 @@ namespace NinjaKana
         private void Start()
         {
             _events.GameStateProperty
-                .Where(state => state == GameState.MenuGame)
+                .Where(state => state == GameState.NotStarted)
                 .Subscribe(_ => Init())
                 .AddTo(gameObject);
             

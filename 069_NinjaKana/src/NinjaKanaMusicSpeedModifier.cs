@@ -34,7 +34,7 @@ namespace NinjaKana
 
         private void OnDataChanged(GameState state, float pitch)
         {
-            if (state == GameState.Playing)
+            if (state == GameState.Started)
             {
                 GameMusicPlayer.Instance.SetPitch(pitch);
             }

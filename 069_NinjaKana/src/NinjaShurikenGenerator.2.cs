@@ -18,7 +18,7 @@ namespace NinjaKana {
 		/// menu.
 		/// </summary>
 		private void OnGameStateChanged(GameState gameState) {
-			if (gameState == GameState.GameOver || gameState == GameState.MainMenu) {
+			if (gameState == GameState.GameOver || gameState == GameState.NotStarted) {
 				ReleaseActiveElements();
 			}
 		}

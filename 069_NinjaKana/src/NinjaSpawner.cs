@@ -36,7 +36,7 @@ namespace NinjaKana
 
         private void OnGameStatusUpdated(GameState state, double clock)
         {
-            if (state == GameState.Event)
+            if (state == GameState.Started)
             {
                 // Index 0 spawns at once. Indexes above 2 get long.MaxValue and never spawn.
                 if (!Spawned && clock >= _config.GetNinjaSpawnTime(_index))
@@ -44,7 +44,7 @@ namespace NinjaKana
                     SpawnNinja();
                 }
             }
-            else if (state == GameState.None || state == GameState.MenuGame)
+            else if (state == GameState.NotStarted)
             {
                 HideNinja();
             }

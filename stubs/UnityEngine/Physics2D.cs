@@ -23,6 +23,9 @@ namespace UnityEngine
 		public float gravityScale { get => _gravityScale; set => _gravityScale = value; }
 		[SerializeField] private RigidbodyType2D _bodyType;
 		public RigidbodyType2D bodyType { get => _bodyType; set => _bodyType = value; }
+
+		/// <summary>Moves the body to the position: with no simulation, the transform is put there at once (z kept).</summary>
+		public void MovePosition(Vector2 position) => transform.position = new Vector3(position.x, position.y, transform.position.z);
 	}
 
 	public class Collider2D : Behaviour
