@@ -1,0 +1,250 @@
+using System.Linq;
+using InputSystemTools.VirtualKeyboards;
+using Minigames;
+using NinjaKana;
+using Tools;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.NinjaKana
+{
+	/// <summary>
+	/// The Ninja Kana game as its scene holds it: kunai carrying kana come from their pool into the
+	/// shared kunai list; a typed answer throws a shuriken at the nearest kunai whose romaji matches
+	/// (a wrong one at a decoy); a hit destroys the kunai and scores; a kunai reaching the limit
+	/// ends the game; the bomb clears every kunai. Physics messages are sent as the engine would.
+	/// </summary>
+	public class NinjaKanaGameTests
+	{
+		private sealed class GameScene
+		{
+			public readonly MinigameEvents Events = ScriptableObject.CreateInstance<MinigameEvents>();
+			public readonly KunaiCollectionReactiveDataHolder Kunai = ScriptableObject.CreateInstance<KunaiCollectionReactiveDataHolder>();
+			public readonly NinjaKanaConfig Config = ScriptableObject.CreateInstance<NinjaKanaConfig>();
+			public readonly NinjaKanaPool Pool = ScriptableObject.CreateInstance<NinjaKanaPool>();
+			public readonly GameScoreVariable Score = ScriptableObject.CreateInstance<GameScoreVariable>();
+			public readonly GameComboVariable Combo = ScriptableObject.CreateInstance<GameComboVariable>();
+			public readonly ZenModeReactiveVariable Zen = ScriptableObject.CreateInstance<ZenModeReactiveVariable>();
+			public readonly GameObject Root = new GameObject("NinjaKana");
+			public readonly GameObject KunaiContainer;
+			public readonly GameObject ShurikenContainer;
+			public readonly GameObject Decoy;
+			public readonly KanaKunaiGenerator KunaiGenerator;
+
+			public GameScene()
+			{
+				SerializedFields.Set(Config, "_baseKanaScore", 10f);
+				SerializedFields.Set(Config, "_consecutiveAnswerForComboIncrease", 2);
+				SerializedFields.Set(Combo, "_maxValue", 5);
+				Pool.Set(new[] { "か", "し", "つ" }, 3);
+
+				var kunaiPrefab = Prefabs.Create("Kunai");
+				kunaiPrefab.tag = "Kana";
+				kunaiPrefab.AddComponent<global::Japanese.KanaDataContainer>();
+				var kunai = kunaiPrefab.AddComponent<KunaiHandler>();
+				SerializedFields.Set(kunai, "_events", Events);
+				var shurikenPrefab = Prefabs.Create("Shuriken");
+				var shuriken = shurikenPrefab.AddComponent<ShurikenTargetDestroyer>();
+				SerializedFields.Set(shuriken, "_config", Config);
+				SerializedFields.Set(shuriken, "_kunaiTag", "Kana");
+				SerializedFields.Set(shuriken, "_events", Events);
+
+				Root.SetActive(false);
+				KunaiContainer = Child(Root, "Kunai");
+				KunaiGenerator = Add<KanaKunaiGenerator>(Child(Root, "KunaiGenerator"), ("_prefab", kunai), ("_container", KunaiContainer), ("_currentKanaList", Kunai), ("_events", Events));
+				ShurikenContainer = Child(Root, "Shuriken");
+				var ninja = Child(Root, "Ninja");
+				Add<NinjaShurikenGenerator>(ninja, ("_prefab", shuriken), ("_container", ShurikenContainer), ("_events", Events));
+				Decoy = Child(Root, "Decoy");
+				Add<NinjaShurikenThrower>(Child(ninja, "Hand"), ("_currentKana", Kunai), ("_randomTargets", new[] { Decoy }));
+				Add<NinjaKanaScoreComputer>(Child(Root, "Score"), ("_score", Score), ("_config", Config), ("_kanaPool", Pool), ("_events", Events), ("_combo", Combo), ("_zenMode", Zen));
+				Add<NinjaKanaComboHandler>(Child(Root, "Combo"), ("_combo", Combo), ("_events", Events), ("_config", Config));
+				Root.SetActive(true);
+				PlayerLoop.RunFrames(1);
+				Events.StartGame();
+				PlayerLoop.RunFrames(2);
+			}
+
+			private static GameObject Child(GameObject parent, string name)
+			{
+				var child = new GameObject(name);
+				child.transform.SetParent(parent.transform, false);
+				return child;
+			}
+
+			private static T Add<T>(GameObject go, params (string Field, object Value)[] fields) where T : Component
+			{
+				var component = go.AddComponent<T>();
+				foreach (var (field, value) in fields)
+					SerializedFields.Set(component, field, value);
+				return component;
+			}
+
+			public KunaiHandler Spawn(string kana, float x) => KunaiGenerator.InstantiateKana(kana, new Vector3(x, 0f, 0f), 0);
+
+			public ShurikenTargetDestroyer[] Shurikens => ShurikenContainer.GetComponentsInChildren<ShurikenTargetDestroyer>();
+
+			/// The shuriken reaches what it was thrown at.
+			public static void Hit(ShurikenTargetDestroyer shuriken, GameObject target)
+			{
+				target.AddComponent<BoxCollider2D>();
+				shuriken.gameObject.SendMessage("OnTriggerEnter2D", target.GetComponent<Collider2D>());
+			}
+
+			public void Destroy()
+			{
+				Object.Destroy(Root);
+				PlayerLoop.RunFrames(1);
+			}
+		}
+
+		[Fact]
+		public void AnAnswerThrowsAtTheNearestMatchingKunaiAndTheHitScores()
+		{
+			var scene = new GameScene();
+			var far = scene.Spawn("し", 5f);
+			var near = scene.Spawn("し", 2f);
+			scene.Spawn("か", 1f);
+			Assert.Equal(3, scene.Kunai.Count);
+
+			// "si" is the other accepted spelling of し.
+			NinjaKanaEvents.Instance.InputSucceded("si", "si");
+
+			Assert.True(near.IsTargeted);
+			Assert.False(far.IsTargeted);
+			var shuriken = Assert.Single(scene.Shurikens);
+			GameScene.Hit(shuriken, near.gameObject);
+
+			Assert.False(near.gameObject.activeSelf);
+			Assert.Equal(2, scene.Kunai.Count);
+			Assert.DoesNotContain(near, scene.Kunai.Value);
+			Assert.Empty(scene.Shurikens);
+			// Base 10 × 3 kana (the whole pool of 3) and no combo yet.
+			Assert.Equal(30, scene.Score.Value);
+
+			NinjaKanaEvents.Instance.InputSucceded("shi", "shi");
+			Assert.True(far.IsTargeted);
+			scene.Destroy();
+		}
+
+		[Fact]
+		public void AWrongAnswerThrowsAtADecoyAndScoresNothing()
+		{
+			var scene = new GameScene();
+			var kunai = scene.Spawn("か", 2f);
+
+			NinjaKanaEvents.Instance.InputFailed();
+			var shuriken = Assert.Single(scene.Shurikens);
+			Assert.False(kunai.IsTargeted);
+			GameScene.Hit(shuriken, scene.Decoy);
+
+			Assert.Empty(scene.Shurikens);
+			Assert.True(kunai.gameObject.activeSelf);
+			Assert.Equal(0, scene.Score.Value);
+			scene.Destroy();
+		}
+
+		[Fact]
+		public void AnAnswerWithNoMatchingKunaiThrowsNothing()
+		{
+			var scene = new GameScene();
+			scene.Spawn("か", 2f);
+			var targeted = scene.Spawn("つ", 3f);
+			NinjaKanaEvents.Instance.InputSucceded("tsu", "tsu");
+
+			NinjaKanaEvents.Instance.InputSucceded("tsu", "tsu");
+			NinjaKanaEvents.Instance.InputSucceded("su", "su");
+
+			Assert.Single(scene.Shurikens);
+			Assert.True(targeted.IsTargeted);
+			scene.Destroy();
+		}
+
+		[Fact]
+		public void TheComboGrowsEveryTwoSuccessesMultipliesTheScoreAndAFailResetsIt()
+		{
+			var scene = new GameScene();
+			for (int i = 0; i < 3; i++)
+				scene.Events.NotifySuccess();
+			Assert.Equal(1, scene.Combo.Value);
+			Assert.Equal(90, scene.Score.Value);
+
+			scene.Events.NotifySuccess();
+			Assert.Equal(2, scene.Combo.Value);
+			scene.Events.NotifyFail();
+			Assert.Equal(0, scene.Combo.Value);
+			scene.Destroy();
+		}
+
+		[Fact]
+		public void ZenModeScoresNothing()
+		{
+			var scene = new GameScene();
+			scene.Zen.SetValue(true);
+			scene.Events.NotifySuccess();
+			Assert.Equal(0, scene.Score.Value);
+			scene.Destroy();
+		}
+
+		[Fact]
+		public void AKunaiReachingTheLimitEndsTheGame()
+		{
+			var scene = new GameScene();
+			var limit = new GameObject("Limit");
+			var area = limit.AddComponent<NinjaKanaLimitArea>();
+			SerializedFields.Set(area, "_kanaTag", "Kana");
+			SerializedFields.Set(area, "_events", scene.Events);
+			var other = new GameObject("Ninja").AddComponent<BoxCollider2D>();
+			limit.SendMessage("OnTriggerEnter2D", other);
+			Assert.Equal(GameState.Started, scene.Events.CurrentState);
+
+			var kunai = scene.Spawn("か", 2f).gameObject.AddComponent<BoxCollider2D>();
+			limit.SendMessage("OnTriggerEnter2D", kunai);
+
+			Assert.Equal(GameState.GameOver, scene.Events.CurrentState);
+			Object.Destroy(limit);
+			Object.Destroy(other.gameObject);
+			scene.Destroy();
+		}
+
+		[Fact]
+		public void TheBombThrowsAtEveryUntargetedKunaiAndClearsTheTypedAnswer()
+		{
+			var scene = new GameScene();
+			scene.Spawn("か", 2f);
+			scene.Spawn("し", 3f);
+			scene.Spawn("つ", 4f);
+			NinjaKanaEvents.Instance.InputSucceded("ka", "ka");
+			var keyboard = new GameObject("Keyboard");
+			var input = keyboard.AddComponent<VirtualKeyboardInputData>();
+			input.SetValue("ts");
+			var clearer = keyboard.AddComponent<NinjaKanaClearer>();
+			SerializedFields.Set(clearer, "_currentKunai", scene.Kunai);
+			SerializedFields.Set(clearer, "_inputData", input);
+
+			clearer.Trigger(keyboard);
+
+			Assert.Equal(3, scene.Shurikens.Length);
+			Assert.All(scene.Kunai.Value, k => Assert.True(k.IsTargeted));
+			Assert.True(string.IsNullOrEmpty(input.Value));
+			Object.Destroy(keyboard);
+			scene.Destroy();
+		}
+
+		[Fact]
+		public void BackToTheMenuReleasesEveryKunaiAndShuriken()
+		{
+			var scene = new GameScene();
+			scene.Spawn("か", 2f);
+			scene.Spawn("し", 3f);
+			NinjaKanaEvents.Instance.InputSucceded("ka", "ka");
+
+			scene.Events.SetState(GameState.NotStarted);
+
+			Assert.Equal(0, scene.Kunai.Count);
+			Assert.Empty(scene.Shurikens);
+			Assert.Empty(scene.KunaiContainer.GetComponentsInChildren<KunaiHandler>());
+			scene.Destroy();
+		}
+	}
+}
