@@ -80,6 +80,16 @@ namespace Tests.NinjaKana
 				return component;
 			}
 
+			/// The kana generator under the kunai pool, with the game's clock; enabled last, as its scene would.
+			public KanaGenerator AddGenerator(GameClock clock)
+			{
+				var go = Child(KunaiGenerator.gameObject, "KanaGenerator");
+				go.SetActive(false);
+				var generator = Add<KanaGenerator>(go, ("_config", Config), ("_clock", clock), ("_possibleKana", Pool), ("_zenMode", Zen));
+				go.SetActive(true);
+				return generator;
+			}
+
 			public KunaiHandler Spawn(string kana, float x) => KunaiGenerator.InstantiateKana(kana, new Vector3(x, 0f, 0f), 0);
 
 			public ShurikenTargetDestroyer[] Shurikens => ShurikenContainer.GetComponentsInChildren<ShurikenTargetDestroyer>();
@@ -96,6 +106,70 @@ namespace Tests.NinjaKana
 				Object.Destroy(Root);
 				PlayerLoop.RunFrames(1);
 			}
+		}
+
+		[Fact]
+		public void KunaiComeFromThePoolOnTheClocksSchedule()
+		{
+			var scene = new GameScene();
+			var clock = ScriptableObject.CreateInstance<GameClock>();
+			scene.AddGenerator(clock);
+
+			clock.IncrementInMs(900);
+			Assert.Equal(0, scene.Kunai.Count);
+			clock.IncrementInMs(100);
+			var first = Assert.Single(scene.Kunai.Value);
+			Assert.Contains(first.Kana, new[] { "か", "し", "つ" });
+			Assert.NotNull(first.Romanji);
+
+			// Then one every 3.7 s (the config's delay).
+			clock.IncrementInMs(3600);
+			Assert.Equal(1, scene.Kunai.Count);
+			clock.IncrementInMs(100);
+			Assert.Equal(2, scene.Kunai.Count);
+			scene.Destroy();
+		}
+
+		[Fact]
+		public void InZenModeTheNextKunaiComesOnlyOnceTheLastIsDestroyed()
+		{
+			var scene = new GameScene();
+			scene.Zen.SetValue(true);
+			scene.AddGenerator(ScriptableObject.CreateInstance<GameClock>());
+			Assert.Equal(0, scene.Kunai.Count);
+
+			// One second (the config's zen delay) at 30 frames a second.
+			PlayerLoop.RunFrames(32);
+			var first = Assert.Single(scene.Kunai.Value);
+			PlayerLoop.RunFrames(90);
+			Assert.Equal(1, scene.Kunai.Count);
+
+			first.DestroySelf();
+			Assert.Equal(0, scene.Kunai.Count);
+			PlayerLoop.RunFrames(32);
+			Assert.Equal(1, scene.Kunai.Count);
+			scene.Destroy();
+		}
+
+		[Fact]
+		public void TheZenOptionSetsTheMinigamesZenMode()
+		{
+			using var folder = new Tests.Tools.TempDataFolder();
+			NinjaKanaOptions.Instance.ZenMode.Value = false;
+			var zen = ScriptableObject.CreateInstance<ZenModeReactiveVariable>();
+			var go = new GameObject("ZenSetter");
+			go.SetActive(false);
+			var setter = go.AddComponent(typeof(NinjaKanaOptions).Assembly.GetType("NinjaKana.NinjaKanaZenModeSetter"));
+			SerializedFields.Set(setter, "_zenModeVariable", zen);
+			go.SetActive(true);
+			PlayerLoop.RunFrames(1);
+			Assert.False(zen.Value);
+
+			NinjaKanaOptions.Instance.ZenMode.Value = true;
+			Assert.True(zen.Value);
+			NinjaKanaOptions.Instance.ZenMode.Value = false;
+			Object.Destroy(go);
+			PlayerLoop.RunFrames(1);
 		}
 
 		[Fact]
