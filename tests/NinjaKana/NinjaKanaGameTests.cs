@@ -152,6 +152,60 @@ namespace Tests.NinjaKana
 		}
 
 		[Fact]
+		public void KunaiSpawnedLaterFlyFasterAndStopOnPauseAndGameOver()
+		{
+			var scene = new GameScene();
+			var go = new GameObject("Kunai");
+			go.SetActive(false);
+			go.AddComponent<global::Japanese.KanaDataContainer>();
+			var kunai = go.AddComponent<KunaiHandler>();
+			var body = go.AddComponent<Rigidbody2D>();
+			var speed = go.AddComponent<KunaiSpeedHandler>();
+			SerializedFields.Set(speed, "_config", scene.Config);
+			SerializedFields.Set(speed, "_events", scene.Events);
+			go.SetActive(true);
+			Assert.Equal(-0.6f, body.linearVelocity.x, 4);
+
+			// Spawned 10 s into the game: 0.6 + 10 × 0.01 to the left.
+			kunai.Init("か", scene.KunaiGenerator, 10000);
+			Assert.Equal(-0.7f, body.linearVelocity.x, 4);
+			scene.Events.PauseGame();
+			Assert.Equal(Vector2.zero, body.linearVelocity);
+			scene.Events.ResumeGame();
+			Assert.Equal(-0.7f, body.linearVelocity.x, 4);
+			scene.Events.GameOver();
+			Assert.Equal(Vector2.zero, body.linearVelocity);
+
+			Object.Destroy(go);
+			scene.Destroy();
+		}
+
+		[Fact]
+		public void TheSecretFiresOnceWhenTheScoreReachesItsThreshold()
+		{
+			var scene = new GameScene();
+			SerializedFields.Set(scene.Config, "_secretUnlockThreshold", 50L);
+			var go = new GameObject("Secret");
+			go.SetActive(false);
+			var counter = go.AddComponent<Tests.TimeTools.TriggerCounter>();
+			var secret = go.AddComponent<NinjaKanaSecretTrigger>();
+			SerializedFields.Set(secret, "_config", scene.Config);
+			SerializedFields.Set(secret, "_score", scene.Score);
+			go.SetActive(true);
+			PlayerLoop.RunFrames(1);
+
+			scene.Score.Increment(40);
+			Assert.Equal(0, counter.Count);
+			scene.Score.Increment(20);
+			Assert.Equal(1, counter.Count);
+			scene.Score.Increment(20);
+			Assert.Equal(1, counter.Count);
+
+			Object.Destroy(go);
+			scene.Destroy();
+		}
+
+		[Fact]
 		public void TheZenOptionSetsTheMinigamesZenMode()
 		{
 			using var folder = new Tests.Tools.TempDataFolder();
