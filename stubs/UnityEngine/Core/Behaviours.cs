@@ -1,5 +1,6 @@
 // Stand-in for the engine's component life cycle: Awake/OnEnable on activation, pending Start calls,
-// Update and LateUpdate each frame, OnDisable/OnDestroy on destruction at the end of the frame.
+// FixedUpdate (one fixed step a frame), Update and LateUpdate each frame, OnDisable/OnDestroy on
+// destruction at the end of the frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -96,6 +97,7 @@ namespace UnityEngine
 					component.Started = true;
 					Messages.Send(component, "Start");
 				}
+			RunMessage("FixedUpdate");
 			RunMessage("Update");
 			Coroutines.Tick(false);
 			foreach (var due in DelayedDestroys.Where(d => d.time <= Time.time).ToArray())
