@@ -1,5 +1,6 @@
 // Stand-in for the engine's component life cycle: Awake/OnEnable on activation, pending Start calls,
-// FixedUpdate (one fixed step a frame), Update and LateUpdate each frame, OnDisable/OnDestroy on destruction at the end of the frame.
+// FixedUpdate (one fixed step a frame), Update and LateUpdate each frame, OnDisable/OnDestroy on
+// destruction at the end of the frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
