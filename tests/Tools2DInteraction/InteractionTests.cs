@@ -203,6 +203,7 @@ namespace Tests.Tools2DInteraction
 		public void ATapOnACandidateInteractsWithItAndATapOnAFarObjectDoesNot()
 		{
 			InputSystem.ResetDevices();
+			global::Tests.Tools2DWalk.WalkScene.ClearLeftoverInput();
 			var action = new InputAction("Interact");
 			using var scene = new InteractionScene(addToPlayer: player =>
 				SerializedFields.Set(player.AddComponent<InteractionController>(), "_interactionActionRef", InputActionReference.Create(action)));
@@ -218,8 +219,6 @@ namespace Tests.Tools2DInteraction
 			Tap(960f - 4f * 108f, 540f + 2f * 108f);
 			Assert.Empty(far.Calls);
 			Tap(960f + 108f, 540f);
-			// What the tap went through, shown if it did not reach the interactor.
-			Assert.True(near.Calls.Count > 0, $"camera {Camera.main?.name}, screen {Screen.width}x{Screen.height}, pointer {(global::InputSystemTools.InputUtils.GetMouseUIPosition())}, over UI {(global::InputSystemTools.InputUtils.IsPointerOverUIGameObject())}");
 			Assert.Equal(new[] { "pre", "action" }, near.Calls);
 			InputSystem.ResetDevices();
 		}

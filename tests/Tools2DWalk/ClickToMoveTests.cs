@@ -25,6 +25,7 @@ namespace Tests.Tools2DWalk
 		public ClickToMoveTests()
 		{
 			InputSystem.ResetDevices();
+			WalkScene.ClearLeftoverInput();
 			WalkOptions.Instance.ClickToMoveEnabled.Value = true;
 			var camera = _scene.New("Camera", Vector2.zero);
 			camera.tag = "MainCamera";

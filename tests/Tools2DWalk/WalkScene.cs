@@ -46,6 +46,18 @@ namespace Tests.Tools2DWalk
 			return collider;
 		}
 
+		/// <summary>
+		/// What other tests may leave in the shared engine state: a camera tagged MainCamera or an event system
+		/// with a pointer over its UI would take the taps of a world scene.
+		/// </summary>
+		public static void ClearLeftoverInput()
+		{
+			foreach (var camera in Object.FindObjectsOfType<Camera>(true))
+				camera.tag = "Untagged";
+			foreach (var eventSystem in Object.FindObjectsOfType<UnityEngine.EventSystems.EventSystem>(true))
+				Object.DestroyImmediate(eventSystem);
+		}
+
 		public static Type GameType(string name) => typeof(WalkManager).Assembly.GetType(name, true);
 
 		public void Dispose()
