@@ -32,6 +32,8 @@ namespace ActionSequence
         public bool AllowSkip => _allowSkip;
         public bool LastSequenceWasSkipped { get; private set; }
 
+        public void OverrideAllowSkip(bool allowSkip) => _allowSkip = allowSkip;
+
         /// <summary>
         /// A sequence already running is not started again.
         /// </summary>

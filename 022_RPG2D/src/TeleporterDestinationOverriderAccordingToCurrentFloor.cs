@@ -1,5 +1,6 @@
 using System.Linq;
 using Tools;
+using Tools2D.Direction;
 using UniRx;
 using UnityEngine;
 

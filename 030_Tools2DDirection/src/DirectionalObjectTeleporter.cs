@@ -47,6 +47,8 @@ namespace Tools2D.Direction
                 _directionData.SetDirection(_newDirection);
         }
 
+        public void OverrideDestination(Transform destination) => _newPosition = destination;
+
         public void Trigger(GameObject source)
         {
             _disposable.Disposable = Observable.Timer(TimeSpan.FromSeconds(_triggerDelaySec)).Subscribe(_ => Teleport());

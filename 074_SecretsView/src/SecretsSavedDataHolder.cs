@@ -22,6 +22,8 @@ namespace Secrets
 		/// </summary>
 		public IObservable<string> OnSecretDiscovered => _onSecretDiscovered;
 
+		public bool IsSecretFound(SecretData secret) => _found.Contains(secret.Key);
+
 		/// <summary>
 		/// A secret already found is left as is: no event, no save.
 		/// </summary>
