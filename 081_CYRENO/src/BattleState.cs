@@ -1,0 +1,8 @@
+public enum BattleState
+{
+    NotStarted,
+    Started,
+    Introduction,
+    Test,
+    EndDialogue
+}

@@ -1,0 +1,6 @@
+using UniRx;
+
+public interface IActiveFilter
+{
+    IReadOnlyReactiveProperty<bool> HasAnyFilterActive { get; }
+}

@@ -1,0 +1,4 @@
+public interface IConjugationFormData
+{
+    ConjugationFormData ConjugationFormData { get; }
+}

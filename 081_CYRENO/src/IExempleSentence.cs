@@ -1,0 +1,4 @@
+public interface IExempleSentence
+{
+    ExempleSentence ExempleSentence { get; }
+}

@@ -1,0 +1,6 @@
+public interface IFailableTest
+{
+    int GetRemainingAttemptNumber();
+    int GetTotalAttemptNumber();
+    bool IsFailed();
+}

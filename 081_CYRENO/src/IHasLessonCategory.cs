@@ -1,0 +1,4 @@
+public interface IHasLessonCategory
+{
+    bool HasCategory(LessonCategory category);
+}

@@ -1,0 +1,6 @@
+public interface IJapaneseTestConfig
+{
+    TestQuestionType[] AllowedQuestions { get; }
+    int MaxParasiteBlockInSentence { get; }
+    int RetryPerQuestion { get; }
+}

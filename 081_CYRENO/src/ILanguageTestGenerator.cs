@@ -1,0 +1,4 @@
+public interface ILanguageTestGenerator
+{
+    LanguageTest GenerateTest();
+}

@@ -1,0 +1,4 @@
+public interface ILearningStatus
+{
+    LearningStatus LearningStatus { get; }
+}

@@ -1,0 +1,4 @@
+public interface ILessonCategory
+{
+    LessonCategory Category { get; }
+}

@@ -1,0 +1,4 @@
+public interface IPrefecture
+{
+    int Prefecture { get; }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The statement of a test question.
+/// </summary>
+public interface IQuestion
+{
+}

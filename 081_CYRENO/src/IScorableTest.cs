@@ -1,0 +1,5 @@
+public interface IScorableTest
+{
+    int GetScore();
+    int GetStars();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// An answer that is a whole sentence.
+/// </summary>
+public interface ISentenceAnswer
+{
+}

@@ -1,0 +1,4 @@
+public interface ITestGoToNextQuestionAutoSkipper
+{
+    bool ShouldGoToNextQuestionAuto(bool isCorrectAnswer);
+}

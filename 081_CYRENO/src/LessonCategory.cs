@@ -1,0 +1,7 @@
+public enum LessonCategory
+{
+    Vocabulary,
+    Grammar,
+    Conjugation,
+    Other
+}
