@@ -14,6 +14,7 @@ namespace UnityEngine
 		private bool _activeSelf = true;
 		private bool _keptOnLoad;
 		private bool _isAsset;
+		private readonly string _sceneName = SceneManagement.SceneManager.OpeningSceneName;
 
 		public GameObject() : this("New Game Object") { }
 
@@ -41,7 +42,7 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 		public bool activeSelf => _activeSelf;
 		public bool activeInHierarchy => _activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-		public SceneManagement.Scene scene => new SceneManagement.Scene(KeptOnLoad ? "DontDestroyOnLoad" : SceneManagement.SceneManager.ActiveSceneName);
+		public SceneManagement.Scene scene => new SceneManagement.Scene(KeptOnLoad ? "DontDestroyOnLoad" : transform.root.gameObject._sceneName);
 
 		internal bool KeptOnLoad
 		{

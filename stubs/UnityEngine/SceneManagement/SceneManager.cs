@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.SceneManagement: LoadScene destroys the scene's objects but those kept by
 // DontDestroyOnLoad, builds what the scene holds with the code registered for its name, if any, and
 // raises sceneLoaded; LoadSceneAsync does so at the next frame, held back while allowSceneActivation is false.
+// An additive load keeps the scenes already open; UnloadSceneAsync destroys one scene's objects at the next frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,6 +41,11 @@ namespace UnityEngine.SceneManagement
 
 		internal static string ActiveSceneName { get; private set; } = "Main";
 
+		/// <summary>The scene a new object belongs to: the scene being built, else the active scene.</summary>
+		internal static string OpeningSceneName => _buildingScene ?? ActiveSceneName;
+
+		private static string _buildingScene;
+
 		/// <summary>Registers what the scene holds: the code run to build it when it loads.</summary>
 		public static void RegisterScene(string name, Action build)
 		{
@@ -59,23 +65,26 @@ namespace UnityEngine.SceneManagement
 		/// <summary>Takes a scene's name or its path (Assets/Scenes/Name.unity), as Unity does.</summary>
 		public static void LoadScene(string sceneName, LoadSceneMode mode)
 		{
-			if (sceneName.EndsWith(".unity"))
-				sceneName = System.IO.Path.GetFileNameWithoutExtension(sceneName);
+			sceneName = NameOf(sceneName);
 			if (mode == LoadSceneMode.Single)
 			{
 				foreach (var go in GameObject.All.Where(g => g.transform.parent == null && !g.KeptOnLoad && !g.IsAsset).ToArray())
 					go.DestroyNow();
 				ActiveSceneName = sceneName;
 			}
+			_buildingScene = sceneName;
 			if (Builders.TryGetValue(sceneName, out var build))
 				build();
+			_buildingScene = null;
 			sceneLoaded?.Invoke(new Scene(sceneName), mode);
 		}
 
 		/// <summary>
 		/// Loads the scene at the next frame, or, with allowSceneActivation set to false meanwhile, at the first frame after it is set back to true.
 		/// </summary>
-		public static AsyncOperation LoadSceneAsync(string sceneName)
+		public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
+
+		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
 			var operation = new AsyncOperation { isDone = false };
 			Action nextFrame = null;
@@ -85,10 +94,30 @@ namespace UnityEngine.SceneManagement
 					return;
 				operation.isDone = true;
 				PlayerLoop.InputUpdate -= nextFrame;
-				LoadScene(sceneName);
+				LoadScene(sceneName, mode);
 			};
 			PlayerLoop.InputUpdate += nextFrame;
 			return operation;
 		}
+
+		/// <summary>Destroys the objects of the scene (named or by path) at the next frame.</summary>
+		public static AsyncOperation UnloadSceneAsync(string sceneName)
+		{
+			sceneName = NameOf(sceneName);
+			var operation = new AsyncOperation { isDone = false };
+			Action nextFrame = null;
+			nextFrame = () =>
+			{
+				PlayerLoop.InputUpdate -= nextFrame;
+				foreach (var go in GameObject.All.Where(g => g.transform.parent == null && !g.IsAsset && g.scene.name == sceneName).ToArray())
+					go.DestroyNow();
+				operation.isDone = true;
+			};
+			PlayerLoop.InputUpdate += nextFrame;
+			return operation;
+		}
+
+		private static string NameOf(string sceneName) =>
+			sceneName.EndsWith(".unity") ? System.IO.Path.GetFileNameWithoutExtension(sceneName) : sceneName;
 	}
 }
