@@ -34,9 +34,10 @@ namespace Minigames
 
             string name = args[0];
 
-            // The list argument returns success without loading anything.
+            // The list argument prints the minigames and returns success without loading anything.
             if (args[0] == ListArg)
             {
+                Log(GetMinigames());
                 return 0;
             }
 

@@ -5,7 +5,9 @@ using Minigames;
 using SaveSystem;
 using SceneTools;
 using Tools;
+using UITools.Animation;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Tests.Minigames
 {
@@ -59,6 +61,41 @@ namespace Tests.Minigames
 			return save;
 		}
 
+		/// <summary>
+		/// The minigame's own scene, registered under a name of its own: when it loads (over the world), its root
+		/// holds the unloader that closes it once the game is left.
+		/// </summary>
+		public MinigameData NewMinigameWithScene(string key)
+		{
+			string name = key + "093-" + Guid.NewGuid().ToString("N");
+			SceneManager.RegisterScene(name, () => MinigameRoot = Add<MinigameSceneUnloader>(new GameObject(name), ("_events", Events)).gameObject);
+			return NewMinigame(key, scenePath: "Assets/Scenes/" + name + ".unity");
+		}
+
+		/// <summary>The root of the minigame scene last loaded.</summary>
+		public GameObject MinigameRoot { get; private set; }
+
+		/// <summary>
+		/// The Resources prefabs the scene loader covers the screen with, as the game ships them:
+		/// "Singletons/ScreenFader" (0.5 s each way) and "Singletons/LoadingScreen".
+		/// </summary>
+		public static void RegisterCurtains()
+		{
+			var fader = Prefabs.Create("ScreenFader");
+			fader.AddComponent<RectTransform>();
+			var animator = fader.AddComponent<FadeAnimator>();
+			SerializedFields.Set(animator, "_showDuration", 0.5f);
+			SerializedFields.Set(animator, "_hideDuration", 0.5f);
+			SerializedFields.Set(fader.AddComponent<ScreenFader>(), "_fadeAnimator", animator);
+			Resources.Register("Singletons/ScreenFader", fader);
+			var loading = Prefabs.Create("LoadingScreen");
+			var content = new GameObject("Content");
+			content.transform.SetParent(loading.transform, false);
+			content.SetActive(false);
+			SerializedFields.Set(loading.AddComponent<LoadingScreen>(), "_content", content);
+			Resources.Register("Singletons/LoadingScreen", loading);
+		}
+
 		public GameObject NewObject(string name)
 		{
 			var gameObject = new GameObject(name);
@@ -92,6 +129,7 @@ namespace Tests.Minigames
 			{
 				UnityEngine.Object.Destroy(gameObject);
 			}
+			UnityEngine.Object.Destroy(MinigameRoot);
 			PlayerLoop.RunFrames(1);
 			SaveStorage.ResetToDefault();
 			try

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using Minigames;
 using Tests.Analytics;
+using Tests.DevConsole;
+using Tests.Tools;
 using Tools;
 using UniRx;
 using UnityEngine;
@@ -402,6 +404,30 @@ namespace Tests.Minigames
 			scene.Events.GameOver();
 
 			Assert.Contains(("game_maze", "2"), platform.Events);
+		}
+
+		[Fact]
+		public void TheStartMinigameCommandListsTheMinigamesAndOpensOneByItsKey()
+		{
+			using var scene = new MinigameScene();
+			MinigameScene.RegisterCurtains();
+			var ninja = scene.NewMinigameWithScene("ninja");
+			var list = ScriptableObject.CreateInstance<MinigameDataList>();
+			list.SetValue(new[] { ninja, MinigameScene.NewMinigame("maze") });
+			var command = ScriptableObject.CreateInstance<StartMinigameCommand>();
+			SerializedFields.Set(command, "_command", "startMinigame");
+			SerializedFields.Set(command, "_minigames", list);
+			var console = DevConsolePrefab.Load(command);
+
+			var logs = Logs.Capture(() => DevConsolePrefab.Type(console, "startMinigame -list"));
+			Assert.Contains(logs, line => line.Contains("\t- ninja") && line.Contains("\t- maze"));
+			// Keys are matched exactly.
+			logs = Logs.Capture(() => DevConsolePrefab.Type(console, "startMinigame Ninja"));
+			Assert.Contains("Command startMinigame processed with result 1", logs);
+
+			DevConsolePrefab.Type(console, "startMinigame ninja");
+			PlayerLoop.RunFrames(40);
+			Assert.Equal(ninja.ScenePath, scene.MinigameRoot.scene.path);
 		}
 	}
 }

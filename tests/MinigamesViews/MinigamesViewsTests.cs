@@ -6,6 +6,7 @@ using TMPro;
 using Tools;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -207,6 +208,37 @@ namespace Tests.MinigamesViews
 			button.onClick.Invoke();
 
 			Assert.Contains(("ButtonClick", "MgButton_maze"), platform.Events);
+		}
+
+		[Fact]
+		public void TheMinigameButtonOpensItsSceneOverTheWorldAndLeavingTheGameClosesIt()
+		{
+			using var scene = new MinigameScene();
+			MinigameScene.RegisterCurtains();
+			var world = scene.NewObject("Hero");
+			var ninja = scene.NewMinigameWithScene("ninja");
+			var save = scene.LoadSave();
+			var slot = NewSlot(scene, scene.NewObject("Panel"), out var container);
+			container.SetValue(ninja);
+			var button = slot.AddComponent<Button>();
+			slot.SetActive(false);
+			SerializedFields.Set(slot.AddComponent(typeof(MinigameEvents).Assembly.GetType("Minigames.StartMinigameButton", true)), "_saveData", save);
+			slot.SetActive(true);
+			PlayerLoop.RunFrames(1);
+
+			button.onClick.Invoke();
+			Assert.True(save.HasPlayedGame("ninja"));
+			// The curtains close (0.5 s), the scene loads under them, then they open.
+			PlayerLoop.RunFrames(10);
+			Assert.Null(scene.MinigameRoot);
+			PlayerLoop.RunFrames(30);
+			Assert.Equal(ninja.ScenePath, scene.MinigameRoot.scene.path);
+			Assert.Equal(world.scene.name, SceneManager.GetActiveScene().name);
+
+			scene.Events.LeaveGame();
+			PlayerLoop.RunFrames(40);
+			Assert.False(scene.MinigameRoot);
+			Assert.True(world);
 		}
 
 		[Fact]

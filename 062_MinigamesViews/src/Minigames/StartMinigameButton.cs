@@ -1,8 +1,8 @@
 using System;
-using Ralvizo.Minigames.Data;
-using Ralvizo.SceneTools;
-using Ralvizo.Tools;
-using Ralvizo.UITools;
+using Minigames;
+using SceneTools;
+using Tools;
+using UITools;
 using UniRx;
 using UnityEngine;
 
