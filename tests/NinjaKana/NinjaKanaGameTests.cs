@@ -360,6 +360,39 @@ namespace Tests.NinjaKana
 		}
 
 		[Fact]
+		public void TypingAKunaisRomajiThrowsAtItAndASubmittedMissThrowsAtADecoy()
+		{
+			var scene = new GameScene();
+			var ka = scene.Spawn("か", 2f);
+			var shi = scene.Spawn("し", 3f);
+			var keyboard = new GameObject("Keyboard");
+			var input = keyboard.AddComponent<VirtualKeyboardInputData>();
+			SerializedFields.Set(keyboard.AddComponent<NinjaKanaInputChecker>(), "_currentKunai", scene.Kunai);
+			PlayerLoop.RunFrames(1);
+
+			input.ProcessCharInput('k', false);
+			Assert.Empty(scene.Shurikens);
+			input.ProcessCharInput('a', false);
+			Assert.True(ka.IsTargeted);
+			Assert.Single(scene.Shurikens);
+			Assert.Equal("", input.Value);
+			// "si", the other spelling of し.
+			input.SetValue("si");
+			Assert.True(shi.IsTargeted);
+
+			// か is already aimed at: "ka" matches nothing now, and submitted it misses.
+			input.SetValue("ka");
+			Assert.Equal(2, scene.Shurikens.Length);
+			input.ValidateInput();
+			Assert.Equal(3, scene.Shurikens.Length);
+			Assert.Equal("", input.Value);
+			GameScene.Hit(scene.Shurikens.Last(), scene.Decoy);
+			Assert.Equal(2, scene.Shurikens.Length);
+			Object.Destroy(keyboard);
+			scene.Destroy();
+		}
+
+		[Fact]
 		public void BackToTheMenuReleasesEveryKunaiAndShuriken()
 		{
 			var scene = new GameScene();
