@@ -1,9 +1,12 @@
 using Tools;
 using Tooltips;
+using Tooltips.Views;
+using UniRx;
 using UIFlow;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.LowLevel;
+using UnityEngine.UI;
 using Xunit;
 using static Tests.Tooltips.TooltipPrefab;
 
@@ -32,6 +35,30 @@ namespace Tests.Tooltips
 			PlayerLoop.RunFrames(2);
 
 			Assert.False(prefab.Screen.IsInStack.Value);
+		}
+
+		[Fact]
+		public void TheTextTooltipButtonOpensItsTextOneButtonHeightFromThePointer()
+		{
+			var prefab = new TooltipPrefab();
+			var go = new GameObject("Help", typeof(RectTransform));
+			((RectTransform)go.transform).sizeDelta = new Vector2(120f, 40f);
+			var button = go.AddComponent<Button>();
+			var opener = go.AddComponent<GameTextTooltipOpenerButton>();
+			SerializedFields.Set(opener, "_tooltip", prefab.Blueprint);
+			SerializedFields.Set(opener, "_text", GameText.FromText("Press A to jump."));
+			TooltipModel opened = null;
+			using var subscription = TooltipManager.Instance.TooltipOpenedObservable.Subscribe(model => opened = model);
+			PlayerLoop.RunFrames(1);
+
+			button.onClick.Invoke();
+			PlayerLoop.RunFrames(3);
+
+			Assert.True(prefab.Screen.IsInStack.Value);
+			Assert.Equal(("Press A to jump.", "TextTooltipButton", 40f), (opened.Text, opened.Tag, opened.VerticalOffset));
+			prefab.Screen.Close();
+			Object.Destroy(go);
+			PlayerLoop.RunFrames(1);
 		}
 	}
 }
