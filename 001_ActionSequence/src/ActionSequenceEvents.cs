@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UniRx;
 
 namespace ActionSequence
@@ -24,6 +25,14 @@ namespace ActionSequence
         public IObservable<(ActionSequenceStarter, bool)> OnActionSequenceFinished => _onActionSequenceFinished;
 
         public IReadOnlyReactiveCollection<ActionSequenceStarter> CurrentActionSequences => _currentActionSequences;
+
+        public bool IsActionSequenceRelatedToPlayerRunning => _currentActionSequences.Any(s => s.IsRelatedToPlayer);
+
+        public bool ShouldPreventPlayerMovementInput => _currentActionSequences.Any(s => s.PreventPlayerMovement);
+
+        public bool ShouldHideUI => _currentActionSequences.Any(s => s.HideUI);
+
+        public bool IsThereAnyUnskippableActionSequenceRelatedToPlayer() => _currentActionSequences.Any(s => s.IsRelatedToPlayer && !s.AllowSkip);
 
         internal void Register(ActionSequenceStarter starter)
         {

@@ -16,6 +16,8 @@ namespace ActionSequence
         [SerializeField] string _tag;
         [SerializeField] bool _isRelatedToPlayer;
         [SerializeField] bool _allowSkip = true;
+        [SerializeField] bool _preventPlayerMovement;
+        [SerializeField] bool _hideUI;
         [SerializeReference] BaseAction[] _actions;
 
         readonly CompositeDisposable _runningActions = new CompositeDisposable();
@@ -30,6 +32,8 @@ namespace ActionSequence
         public string Tag => _tag;
         public bool IsRelatedToPlayer => _isRelatedToPlayer;
         public bool AllowSkip => _allowSkip;
+        public bool PreventPlayerMovement => _preventPlayerMovement;
+        public bool HideUI => _hideUI;
         public bool LastSequenceWasSkipped { get; private set; }
 
         public void OverrideAllowSkip(bool allowSkip) => _allowSkip = allowSkip;

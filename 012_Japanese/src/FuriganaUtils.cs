@@ -157,7 +157,7 @@ namespace Japanese
         /// Every match index refers to the original string while replacements are applied to the
         /// copy, so kanji counting always reads str.
         /// </summary>
-        public static string FormatAllFurigana(string str, bool show = true)
+        public static string FormatAllFurigana(this string str, bool show = true)
         {
             if (!show) return HideFurigana(str);
             
@@ -202,7 +202,7 @@ namespace Japanese
             return foundKanji;
         }
 
-        public static string HideFurigana(string str)
+        public static string HideFurigana(this string str)
         {
             return Regex.Replace(str, FuriganaRegexp, "").Replace(" ", "");
         }

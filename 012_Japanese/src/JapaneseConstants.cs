@@ -943,7 +943,7 @@ namespace Japanese {
 		/// call uses the default true, so it recurses at most once. Unknown characters give null,
 		/// never an empty array. The returned array is the shared table entry, not a copy.
 		/// </summary>
-		public static char[] GetRelatedDakutenArray(char kana, bool onlyForBaseKana = true) {
+		public static char[] GetRelatedDakutenArray(this char kana, bool onlyForBaseKana = true) {
 			char[] results;
 
 			if (HiraganaDakutenDictionary.TryGetValue(kana, out results))

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Text;
 using HiraKana;
 
 namespace Japanese
@@ -24,6 +26,61 @@ namespace Japanese
         public static bool IsNotJapaneseCharacter(this char c) => JapaneseConstants.NotJapaneseCharacters.Contains(c);
 
         public static bool IsJapanesePunctuation(this string str) => JapaneseConstants.Punctuation.Contains(str);
+
+        /// <summary>
+        /// The CJK ideographs, and the repeat mark 々.
+        /// </summary>
+        public static bool IsKanji(this char c) => (c >= '\u4e00' && c <= '\u9fff') || c == '々';
+
+        public static bool IsFullKatakana(this string str) => !string.IsNullOrEmpty(str) && str.All(c => c.IsKatakana());
+
+        /// <summary>
+        /// Each katakana becomes its hiragana; every other character is kept.
+        /// </summary>
+        public static string ConvertKatakanaToHiragana(this string str) =>
+            new string(str.Select(c => JapaneseConstants.KatakanaToHiraganaDict.TryGetValue(c, out var h) ? h : c).ToArray());
+
+        /// <summary>
+        /// Each kana once, in order of first appearance.
+        /// </summary>
+        public static List<string> GetUniqueKanaInsideString(this string str) =>
+            str.Where(c => c.IsKana()).Distinct().Select(c => c.ToString()).ToList();
+
+        public static IEnumerable<char> GetUniqueKanjiInsideString(this string str) => str.Where(c => c.IsKanji()).Distinct();
+
+        public static string WithJapaneseBrakets(this string str) => "「" + str + "」";
+
+        /// <summary>
+        /// The romaji of a kana text from the romaji tables: a small っ doubles the consonant that
+        /// follows, a long-vowel mark repeats the vowel before it, and what is not kana is kept.
+        /// </summary>
+        public static string GetRomanji(this string str)
+        {
+            var result = new StringBuilder();
+            var doubleNext = false;
+            foreach (var character in str.GetJapaneseCharacters())
+            {
+                var value = character.Value;
+                if (value == "っ" || value == "ッ")
+                {
+                    doubleNext = true;
+                    continue;
+                }
+
+                if (value == "ー" && result.Length > 0)
+                {
+                    result.Append(result[result.Length - 1]);
+                    continue;
+                }
+
+                var romanji = character is Kana kana ? kana.GetRomanji() ?? value : value;
+                if (doubleNext && romanji.Length > 0) result.Append(romanji[0]);
+                doubleNext = false;
+                result.Append(romanji);
+            }
+
+            return result.ToString();
+        }
 
         /// <summary>
         /// Kana become Kana, a kana followed by a small kana that forms a digraph of the romaji table

@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace Japanese
 {
     /// <summary>
@@ -9,7 +11,29 @@ namespace Japanese
         {
         }
 
+        public static Kana FromString(string value) => new Kana(value);
+
+        public static Kana FromString(char value) => new Kana(value.ToString());
+
         public bool IsHiragana => !IsEmpty() && Value[0].IsHiragana();
+
+        /// <summary>
+        /// A digraph such as "きゃ", written with two kana.
+        /// </summary>
+        public bool IsComposedKana => Value != null && Value.Length > 1;
+
+        public bool HasFirstDakuten => !IsEmpty() && JapaneseConstants.FirstDakutenDictionary.ContainsKey(Value[0]);
+
+        public bool HasSecondDakuten => !IsEmpty() && JapaneseConstants.SecondDakutenDictionary.ContainsKey(Value[0]);
+
+        /// <summary>
+        /// The strokes of each kana it is written with.
+        /// </summary>
+        public int GetStrokes()
+        {
+            var strokes = JapaneseConstants.KanaStrokeDict(IsHiragana);
+            return IsEmpty() ? 0 : Value.Sum(c => strokes.TryGetValue(c.ToString(), out var n) ? n : 0);
+        }
 
         /// <summary>
         /// Null when the kana is not in the romaji table of its script.

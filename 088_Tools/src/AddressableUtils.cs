@@ -6,7 +6,7 @@ namespace Tools
 {
     public static class AddressableUtils
     {
-        public static string GetShortKeyFromPath(string assetPath)
+        public static string GetShortKeyFromPath(this string assetPath)
         {
             // Backslashes become forward slashes first, so Windows paths also match "Assets/".
             // Every "Assets/" occurrence is removed, not only the leading one.

@@ -178,5 +178,17 @@ namespace Tools
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The first element of each key, in order.
+		/// </summary>
+		public static IEnumerable<T> DistinctBy<T, TKey>(this IEnumerable<T> collection, Func<T, TKey> keySelector)
+		{
+			var keys = new HashSet<TKey>();
+			return collection.Where(element => keys.Add(keySelector(element)));
+		}
+
+		public static T[] GetRow<T>(this T[,] array, int row) =>
+			Enumerable.Range(0, array.GetLength(1)).Select(column => array[row, column]).ToArray();
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Tools
 {
@@ -49,5 +50,10 @@ namespace Tools
 			=> new DateTime(date.Ticks - date.Ticks % ticksPerUnit, date.Kind);
 
 		#endregion
+
+		/// <summary>
+		/// The date alone, the same whatever the player's culture ("12/31/2026").
+		/// </summary>
+		public static string ToInvariantShortString(this DateTime date) => date.ToString("d", CultureInfo.InvariantCulture);
 	}
 }

@@ -10,7 +10,7 @@ namespace Tools
 		/// </summary>
 		public static Vector2 GetLocalPositionInsideImage
 		(
-			Vector2 positionOnImage,
+			this Vector2 positionOnImage,
 			Vector2 originalImageSize,
 			RectTransform imageRectTransform)
 		{
@@ -50,7 +50,7 @@ namespace Tools
 		/// </summary>
 		public static Vector2 GetLocalSizeInsideImage
 		(
-			Vector2 originalSize,
+			this Vector2 originalSize,
 			Vector2 originalImageSize,
 			RectTransform imageRectTransform)
 		{

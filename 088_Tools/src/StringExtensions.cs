@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -80,5 +81,23 @@ namespace Tools
 			=> !string.IsNullOrEmpty(str) && Regex.IsMatch(str, @"[^\p{L}\p{N}\s]");
 
 		#endregion
+
+		public static string RemoveAllWhiteSpace(this string str) => new string(str.Where(c => !char.IsWhiteSpace(c)).ToArray());
+
+		/// <summary>
+		/// Marks a part of a text with a tag, as "[note]...[/note]".
+		/// </summary>
+		public static string BetweenBrakets(this string str, string tag) => $"[{tag}]{str}[/{tag}]";
+
+		/// <summary>
+		/// Drops the tag's marks and keeps what they held.
+		/// </summary>
+		public static string WithoutBrakets(this string str, string tag) => str.Replace($"[{tag}]", "").Replace($"[/{tag}]", "");
+
+		/// <summary>
+		/// Drops the tag's marks with what they held.
+		/// </summary>
+		public static string WithoutTextInBrakets(this string str, string tag) =>
+			Regex.Replace(str, $@"\[{Regex.Escape(tag)}\].*?\[/{Regex.Escape(tag)}\]", "", RegexOptions.Singleline);
 	}
 }

@@ -90,7 +90,7 @@ namespace Tools
 
 		#region With exclusion
 
-		public static List<string> PermutationsWithout(string inputString, Func<char, bool> excludePredicate)
+		public static List<string> PermutationsWithout(this string inputString, Func<char, bool> excludePredicate)
 		{
 			List<string> result = new List<string>();
 			bool[] used = new bool[inputString.Length];

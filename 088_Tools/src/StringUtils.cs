@@ -13,7 +13,7 @@ namespace Tools
 		/// Returns the Levenshtein edit distance, for example 3 for "kitten" and "sitting", not an
 		/// index.
 		/// </summary>
-		public static int GetStringDifferenceIndex([NotNull] string a, [NotNull] string b)
+		public static int GetStringDifferenceIndex([NotNull] this string a, [NotNull] string b)
 		{
 			// If either string is empty, the distance is the length of the other one.
 			if (string.IsNullOrEmpty(a))

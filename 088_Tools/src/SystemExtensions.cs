@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+
 namespace Tools
 {
 	/// <summary>
@@ -57,5 +60,15 @@ namespace Tools
 		public static char ToLower(this char c) => char.ToLowerInvariant(c);
 
 		#endregion
+
+		/// <summary>
+		/// Hands the value to the function, so a call can sit at the end of a chain.
+		/// </summary>
+		public static TResult Pipe<T, TResult>(this T value, Func<T, TResult> function) => function(value);
+
+		/// <summary>
+		/// The disk-full error of Windows (ERROR_HANDLE_DISK_FULL, ERROR_DISK_FULL) or of the others (ENOSPC).
+		/// </summary>
+		public static bool IsDiskFullException(this IOException exception) => (exception.HResult & 0xFFFF) is 0x27 or 0x70 or 28;
 	}
 }

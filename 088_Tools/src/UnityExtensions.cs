@@ -207,5 +207,24 @@ namespace Tools
 		}
 
 		#endregion
+
+		public static void DestroyAllChildren(this GameObject gameObject)
+		{
+			foreach (var child in gameObject.transform.GetChildren())
+				Object.Destroy(child.gameObject);
+		}
+
+		public static Vector2 Center(this Rect rect) => rect.center;
+
+		public static Vector2 PickRandomPoint(this Rect rect) =>
+			new Vector2(Random.Range(rect.xMin, rect.xMax), Random.Range(rect.yMin, rect.yMax));
+
+		public static Vector2 GetRandomLocalPositionInside(this RectTransform rectTransform) => rectTransform.rect.PickRandomPoint();
+
+		/// <summary>
+		/// Moves the left edge to the given distance from the anchors, the right edge staying.
+		/// </summary>
+		public static void SetLeft(this RectTransform rectTransform, float left) =>
+			rectTransform.offsetMin = new Vector2(left, rectTransform.offsetMin.y);
 	}
 }

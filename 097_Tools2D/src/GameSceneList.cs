@@ -21,5 +21,7 @@ namespace SceneTools
         /// Null for a tag that no scene has.
         /// </summary>
         public SceneReferenceHolder GetScene(string tag) => _scenes.FirstOrDefault(s => s.Tag == tag);
+
+        public bool Exists(string tag) => _scenes.Any(s => s.Tag == tag);
     }
 }

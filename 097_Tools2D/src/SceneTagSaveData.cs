@@ -1,5 +1,6 @@
 using System;
 using SaveSystem;
+using UniRx;
 using UnityEngine;
 
 namespace SceneTools
@@ -10,13 +11,15 @@ namespace SceneTools
     [CreateAssetMenu(menuName = "Scriptables/Save/Scene Tag")]
     public class SceneTagSaveData : JsonBasedSaveData<SerializableSceneTagSaveData>
     {
-        private string _sceneTag;
+        private readonly ReactiveProperty<string> _sceneTag = new ReactiveProperty<string>();
 
-        public string SceneTag => _sceneTag;
+        public string SceneTag => _sceneTag.Value;
+
+        public IReadOnlyReactiveProperty<string> SceneTagProperty => _sceneTag;
 
         public void UpdateSceneTag(string tag, bool save = false)
         {
-            _sceneTag = tag;
+            _sceneTag.Value = tag;
             if (save)
             {
                 Save();
@@ -25,20 +28,20 @@ namespace SceneTools
 
         public override void Load(SerializableSceneTagSaveData data)
         {
-            _sceneTag = data?.Scene;
+            _sceneTag.Value = data?.Scene;
         }
 
         protected override SerializableSceneTagSaveData ToSerializableData()
         {
             return new SerializableSceneTagSaveData
             {
-                Scene = _sceneTag
+                Scene = _sceneTag.Value
             };
         }
 
         protected override void ClearContent()
         {
-            _sceneTag = null;
+            _sceneTag.Value = null;
         }
     }
 

@@ -35,7 +35,7 @@ namespace DG.Tweening
 		internal float DelayElapsed;
 		/// <summary>Time since the delay ended; -1 before the first render (so callbacks at 0 fire once).</summary>
 		internal float Position = -1f;
-		internal TweenCallback OnCompleteCallback;
+		public TweenCallback onComplete;
 
 		internal float FullDuration => Duration <= 0f ? 0f : Loops < 0 ? float.PositiveInfinity : Duration * Loops;
 
@@ -88,7 +88,7 @@ namespace DG.Tweening
 			if (!Completed && to >= FullDuration)
 			{
 				Completed = true;
-				OnCompleteCallback?.Invoke();
+				onComplete?.Invoke();
 			}
 		}
 

@@ -58,7 +58,7 @@ namespace DG.Tweening
 
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
 		{
-			t.OnCompleteCallback = action;
+			t.onComplete = action;
 			return t;
 		}
 

@@ -56,6 +56,15 @@ namespace UnityEngine.InputSystem
 
 		public string name { get; }
 
+		// Schemes are told apart by name.
+		public static bool operator ==(InputControlScheme left, InputControlScheme right) => left.name == right.name;
+
+		public static bool operator !=(InputControlScheme left, InputControlScheme right) => !(left == right);
+
+		public override bool Equals(object obj) => obj is InputControlScheme other && this == other;
+
+		public override int GetHashCode() => name?.GetHashCode() ?? 0;
+
 		internal IReadOnlyList<string> RequiredDevices => _requiredDevices;
 
 		/// True when the device fills one of the scheme's device slots ("<Keyboard>").

@@ -212,8 +212,15 @@ namespace UnityEngine.InputSystem.Users
 	/// The user PlayerInput pairs its devices to; valid once paired.
 	public struct InputUser
 	{
-		internal InputUser(bool paired) => valid = paired;
+		internal InputUser(bool paired, InputControlScheme? scheme = null)
+		{
+			valid = paired;
+			controlScheme = scheme;
+		}
 
 		public bool valid { get; }
+
+		// The scheme the user's devices are paired under; null when none is.
+		public InputControlScheme? controlScheme { get; }
 	}
 }

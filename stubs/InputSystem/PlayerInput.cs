@@ -93,7 +93,7 @@ namespace UnityEngine.InputSystem
 			currentControlScheme = scheme;
 			_devices.Clear();
 			_devices.AddRange(pairedDevices.Where(d => d != null));
-			user = new InputUser(true);
+			user = new InputUser(true, m_Actions.FindControlScheme(scheme));
 			if (notify && changed)
 				onControlsChanged?.Invoke(this);
 		}

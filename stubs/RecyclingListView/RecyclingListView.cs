@@ -51,6 +51,9 @@ public class RecyclingListView : MonoBehaviour
 		scroll.verticalNormalizedPosition = _rowCount <= 1 ? 1f : 1f - Mathf.Clamp01((float)row / (_rowCount - 1));
 	}
 
+	/// <summary>The row object that shows the row; null past the last row.</summary>
+	public Transform GetRowItem(int row) => row >= 0 && row < _rows.Count ? _rows[row].transform : null;
+
 	/// <summary>Removes every row.</summary>
 	public void Clear() => RowCount = 0;
 

@@ -25,6 +25,9 @@ namespace UniRx
 				return FrameStreams.Add(() => observer.OnNext(count++));
 			});
 
+		// The frame streams tick at the frame's end: once a frame, as EveryUpdate.
+		public static IObservable<Unit> EveryEndOfFrame() => Rx.Select(EveryUpdate(), _ => Unit.Default);
+
 		// Emits 0 then completes, dueTimeFrameCount frames after the current one (0: at this frame's end).
 		public static IObservable<long> TimerFrame(int dueTimeFrameCount, FrameCountType frameCountType = FrameCountType.Update) =>
 			Rx.Create<long>(observer =>

@@ -41,6 +41,16 @@ namespace UniRx
 
 		public static IObservable<T> Repeat<T>(this IObservable<T> source) => Rx.Repeat(source);
 
+		public static IObservable<T> Concat<T>(this IObservable<T> first, params IObservable<T>[] seconds)
+		{
+			var sources = new IObservable<T>[seconds.Length + 1];
+			sources[0] = first;
+			seconds.CopyTo(sources, 1);
+			return Rx.Concat(sources);
+		}
+
+		public static IObservable<T> SkipUntil<T, TOther>(this IObservable<T> source, IObservable<TOther> other) => Rx.SkipUntil(source, other);
+
 		// Follows the latest inner stream, dropping the one before.
 		public static IObservable<T> Switch<T>(this IObservable<IObservable<T>> sources) => Rx.Switch(sources);
 

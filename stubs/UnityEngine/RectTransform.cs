@@ -27,6 +27,19 @@ namespace UnityEngine
 			sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
 		}
 
+		// The lower-left corner's offset from the anchor, as Unity computes it; setting it moves that
+		// corner alone.
+		public Vector2 offsetMin
+		{
+			get => anchoredPosition - sizeDelta * pivot;
+			set
+			{
+				var offset = value - offsetMin;
+				sizeDelta -= offset;
+				anchoredPosition += offset * (Vector2.one - pivot);
+			}
+		}
+
 		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 
 		/// The rect's corners in world space: bottom-left, top-left, top-right, bottom-right.

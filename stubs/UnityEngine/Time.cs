@@ -5,6 +5,7 @@ namespace UnityEngine
 	{
 		public static float timeScale { get; set; } = 1f;
 		public static float time { get; private set; }
+		public static double timeAsDouble => time;
 		public static float unscaledTime { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }

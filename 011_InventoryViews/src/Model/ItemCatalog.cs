@@ -1,3 +1,4 @@
+using System.Linq;
 using Tools;
 using UnityEngine;
 
@@ -9,5 +10,6 @@ namespace Inventory
     [CreateAssetMenu(menuName = "Scriptables/Inventory/Catalog")]
     public class ItemCatalog : StaticDataHolder<ItemData[]>
     {
+        public bool Exist(string key) => Value.Any(item => item.Key == key);
     }
 }
