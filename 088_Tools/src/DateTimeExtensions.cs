@@ -55,5 +55,11 @@ namespace Tools
 		/// The date alone, the same whatever the player's culture ("12/31/2026").
 		/// </summary>
 		public static string ToInvariantShortString(this DateTime date) => date.ToString("d", CultureInfo.InvariantCulture);
+
+		/// <summary>
+		/// Whether the date falls today, a UTC date against today in UTC.
+		/// </summary>
+		public static bool IsToday(this DateTime date) =>
+			date.Date == (date.Kind == DateTimeKind.Utc ? DateTime.UtcNow.Date : DateTime.Today);
 	}
 }

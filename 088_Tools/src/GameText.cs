@@ -103,7 +103,7 @@ namespace Tools
 
 		public GameText() { }
 
-		public GameText(string key, GameTextDictionaryVariable dictionary)
+		public GameText(string key, GameTextDictionaryVariable dictionary = null)
 		{
 			_key = key;
 			_dictionary = dictionary;

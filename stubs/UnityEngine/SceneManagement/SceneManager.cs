@@ -41,6 +41,13 @@ namespace UnityEngine.SceneManagement
 
 		internal static string ActiveSceneName { get; private set; } = "Main";
 
+		/// <summary>The scenes open, the active one first.</summary>
+		private static readonly List<string> OpenScenes = new List<string> { "Main" };
+
+		public static int sceneCount => OpenScenes.Count;
+
+		public static Scene GetSceneAt(int index) => new Scene(OpenScenes[index]);
+
 		/// <summary>The scene a new object belongs to: the scene being built, else the active scene.</summary>
 		internal static string OpeningSceneName => _buildingScene ?? ActiveSceneName;
 
@@ -71,7 +78,10 @@ namespace UnityEngine.SceneManagement
 				foreach (var go in GameObject.All.Where(g => g.transform.parent == null && !g.KeptOnLoad && !g.IsAsset).ToArray())
 					go.DestroyNow();
 				ActiveSceneName = sceneName;
+				OpenScenes.Clear();
 			}
+			if (!OpenScenes.Contains(sceneName))
+				OpenScenes.Add(sceneName);
 			_buildingScene = sceneName;
 			if (Builders.TryGetValue(sceneName, out var build))
 				build();
@@ -111,6 +121,7 @@ namespace UnityEngine.SceneManagement
 				PlayerLoop.InputUpdate -= nextFrame;
 				foreach (var go in GameObject.All.Where(g => g.transform.parent == null && !g.IsAsset && g.scene.name == sceneName).ToArray())
 					go.DestroyNow();
+				OpenScenes.Remove(sceneName);
 				operation.isDone = true;
 			};
 			PlayerLoop.InputUpdate += nextFrame;

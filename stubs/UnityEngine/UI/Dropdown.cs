@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI.Dropdown (the legacy dropdown): its options and value, raising
-// onValueChanged when the value changes; the caption shows the chosen option's text.
+// onValueChanged when the value changes.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -27,7 +27,6 @@ namespace UnityEngine.UI
 		[Serializable]
 		public class DropdownEvent : UnityEvent<int> { }
 
-		[SerializeField] private Text m_CaptionText;
 		[SerializeField] private int m_Value;
 		[SerializeField] private List<OptionData> m_Options = new List<OptionData>();
 		[SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
@@ -44,7 +43,6 @@ namespace UnityEngine.UI
 			set
 			{
 				m_Options = value ?? new List<OptionData>();
-				RefreshShownValue();
 			}
 		}
 
@@ -56,15 +54,8 @@ namespace UnityEngine.UI
 				if (value == m_Value || m_Options.Count == 0)
 					return;
 				m_Value = Math.Max(0, Math.Min(value, m_Options.Count - 1));
-				RefreshShownValue();
 				m_OnValueChanged.Invoke(m_Value);
 			}
-		}
-
-		public void RefreshShownValue()
-		{
-			if (m_CaptionText != null)
-				m_CaptionText.text = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value].text ?? string.Empty : string.Empty;
 		}
 	}
 }
