@@ -393,6 +393,12 @@ public class MovedBlockInfo
 
     public bool IsFromPending { get; }
 
+    public int ResultIndex => NewPositionInResult;
+
+    public int PendingIndex => OldPositionInPending;
+
+    public bool HasOriginAndDestination => ResultIndex >= 0 && PendingIndex >= 0;
+
     public MovedBlockInfo(int newPositionInResult, int oldPositionInPending, int blockIndex, bool isFromPending)
     {
          NewPositionInResult = newPositionInResult;
