@@ -1,4 +1,3 @@
-using LessonReview;
 using Tools.Interfaces;
 using UnityEngine;
 

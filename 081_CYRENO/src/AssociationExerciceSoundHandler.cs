@@ -23,6 +23,6 @@ public class AssociationExerciceSoundHandler : MonoBehaviour
     {
         var sound = response.IsCorrect ? _correctSound : _wrongSound;
 
-        _source.PlayIfPossible(sound, overrideContext: true);
+        _source.PlayIfPossible(sound, stopCurrent: true);
     }
 }

@@ -79,7 +79,7 @@ public class BackActionHandler : MonoBehaviour, IControlMapper
         {
             return true;
         }
-        return _stack.CloseLast(push: false, collapse: true);
+        return _stack.CloseLast(isReplace: false, isBack: true);
     }
 
     private void ShowExitGamePopup()

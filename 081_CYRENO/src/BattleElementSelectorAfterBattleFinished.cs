@@ -22,9 +22,9 @@ internal sealed class BattleElementSelectorAfterBattleFinished : MonoBehaviour
 	{
 		// Two frames after a battle finishes, select its element. Assigning to the
 		// SerialDisposable drops the previous subscription, so re-enabling never stacks handlers.
-		_disposable.Disposable = BattleEvents.Instance.OnBattleFinished.DelayFrame(2).Subscribe(delegate((BattleData, bool) t)
+		_disposable.Disposable = BattleEvents.Instance.OnBattleFinished.DelayFrame(2).Subscribe(delegate(bool _)
 		{
-			OnBattleFinished(t.Item1);
+			OnBattleFinished(BattleEvents.Instance.LastBattle.Value.Battle);
 		});
 	}
 

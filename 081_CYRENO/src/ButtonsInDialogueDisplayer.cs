@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Dialogue;
 using Tools;
-using Tools.Reactive.Extensions;
 using Tools2D.NPC;
 using UITools;
 using UniRx;
