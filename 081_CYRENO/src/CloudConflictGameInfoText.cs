@@ -1,10 +1,10 @@
 using System;
-using Ralvizo.Localization;
-using Ralvizo.SaveSystem;
-using Ralvizo.SceneTools;
-using Ralvizo.TextTools;
-using Ralvizo.Tools;
-using Ralvizo.ZipTools;
+using Localization;
+using SaveSystem;
+using SceneTools;
+using TextTools;
+using Tools;
+using ZipTools;
 
 /// <summary>
 /// Shows one side of the current cloud conflict as "location, played-time label (time)".

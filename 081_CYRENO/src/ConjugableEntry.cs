@@ -1,5 +1,5 @@
-using Ralvizo.Japanese;
-using Ralvizo.Tools;
+using Japanese;
+using Tools;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -46,7 +46,7 @@ public sealed class ConjugatedEntriesDictionaryVariable : ScriptableObject
     private Dictionary<string, ConjugatedEntry> GenerateFromSource()
     {
         var dictionary = new Dictionary<string, ConjugatedEntry>();
-        foreach (var entry in _japaneseWordDictionary.GetValues<DictionaryEntry>())
+        foreach (var entry in _japaneseWordDictionary.GetValues())
         {
             // Skips words with no conjugation, words already in a conjugated form, and words that
             // belong to another conjugable dictionary.

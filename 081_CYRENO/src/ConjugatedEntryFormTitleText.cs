@@ -1,5 +1,4 @@
 using System;
-using DictionaryDatabase.ModelView;
 using TextTools;
 using UniRx;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using DictionaryDatabase.ModelView;
 using Tools;
 using Tooltips;
 using UITools;

@@ -33,9 +33,12 @@ public class ConjugationUnlockCommand : ConsoleCommand
             return 5;
 
         var key = args[0];
-        // "-list" returns 0 without unlocking anything.
+        // "-list" prints the forms and returns 0 without unlocking anything.
         if (key == ListArg)
+        {
+            Log(GetListHelp());
             return 0;
+        }
 
         if (key == All)
         {

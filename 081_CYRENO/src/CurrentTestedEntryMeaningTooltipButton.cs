@@ -1,4 +1,3 @@
-using JapaneseDictionaryCore;
 using Tooltips;
 using UITools;
 using UnityEngine;

@@ -39,7 +39,7 @@ public class DialogueAnswerByBlockResultChecker : MonoBehaviour
         // Drops any pending wait from an earlier confirmation so one answer cannot advance the
         // dialogue twice.
         _completedDisposable.Disposable?.Dispose();
-        var answerStatus = isCorrect ? DialogueAnswerStatus.Positive : DialogueAnswerStatus.Negative;
+        var answerStatus = isCorrect ? DialogueAnswerStatus.Correct : DialogueAnswerStatus.Wrong;
         // The last argument is false here, while the money answer passes true.
         _dialogueData.AnswerDialogue(Answer, answerStatus, false);
         

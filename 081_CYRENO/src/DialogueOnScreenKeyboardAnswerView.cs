@@ -161,7 +161,7 @@ internal sealed class DialogueOnScreenKeyboardAnswerView : MonoBehaviour
             // the secondary dialogue.
             _onScreenKeyboardDisposable?.Dispose();
             _onScreenKeyboardDisposable = null;
-            _dialogueData.SetDialogue(answer.GetNextDialogue(DialogueAnswerStatus.Neutral));
+            _dialogueData.SetDialogue(answer.GetNextDialogue(DialogueAnswerStatus.Default));
             SingletonFromAsset<OnScreenVirtualKeyboard>.Instance.AskToClose();
         }
         else

@@ -9,7 +9,6 @@ using TextTools;
 using Localization;
 using UnityEngine;
 using Random = UnityEngine.Random;
-using Tools.Audio;
 using FeatureUnlock;
 
 public record DictionaryEntry(string Key,
@@ -79,7 +78,7 @@ public record DictionaryEntry(string Key,
             {
                 // The unlock state is read on every access, so Word, Reading, the audio file name
                 // and IsMeaningSameAsWord can change once the feature unlocks.
-                var form = ShouldDisplayVerbDictionaryForm() ? ConjugatedFormTagConstants.GetDictionaryFormTag() : ConjugatedFormTagConstants.GetPresentPoliteAffirmativeTag();
+                var form = ShouldDisplayVerbDictionaryForm() ? ConjugatedFormTagConstants.GetDictionaryFormTag() : ConjugatedFormTagConstants.GetPresentPoliteAffirmativeTag(true);
                 return ConjugableEntry.GetConjugatedWord(form);
             }
             return DictionaryFormWord;
@@ -131,7 +130,7 @@ public record DictionaryEntry(string Key,
             // This key always uses the present polite negative audio, whatever the unlock state.
             if (Key == "K00002")
             {
-                return ConjugationKey + ConjugatedFormTagConstants.PresentPoliteNegativeAudioTag();
+                return ConjugationKey + ConjugatedFormTagConstants.PresentPoliteNegativeAudioTag(true);
             }
 
             var audioType = ShouldDisplayVerbDictionaryForm() ? ConjugatedFormTagConstants.GetDictionaryFormAudioTag() : ConjugatedFormTagConstants.GetPresentPoliteAffirmativeAudioTag(true, Key == "K00001");

@@ -1,4 +1,4 @@
-using Ralvizo.Tools;
+using Tools;
 
 /// <summary>
 /// Category strings compared by exact, case-sensitive equality; the three proper-noun categories

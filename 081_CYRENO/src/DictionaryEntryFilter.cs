@@ -1,12 +1,11 @@
-using Ralvizo.Tools; using Ralvizo.UITools.Animation; using Ralvizo.UITools.Animation.Data; using System.Collections; using System.Collections.Generic; using System; using System.Linq; using UnityEngine; using UnityEngine.UI; using Ralvizo.UIFlow.Internals; using Ralvizo.TextTools.MarkdownParser; using UnityEngine.EventSystems; using Ralvizo.Tools.Runtime; using System.Collections.ObjectModel;
+using Tools; using UITools.Animation; using System.Collections; using System.Collections.Generic; using System; using System.Linq; using UnityEngine; using UnityEngine.UI; using UnityEngine.EventSystems; using System.Collections.ObjectModel;
 
-using CYRENO.Models;
 using Japanese;
 using Dialogue;
 using UnityEngine;
 using UnityEngine.Rendering;
 using System.Collections;
-using Ralvizo.Tools.Enums;
+using Tools.Enums;
 using System.Text.RegularExpressions;
 
 /// <summary>
@@ -39,7 +38,7 @@ public class DictionaryEntryFilter
     /// Sorting choices persist through these options and are restored by the constructor.
     /// </summary>
     private readonly IntOption _sortingTypeOption = new("dictionary_sorting_type", (int)Sorting.Discovered);
-    private readonly IntOption _sortingOrderOption = new("dictionary_sorting_order", (int)SortingOrder.Descending);
+    private readonly IntOption _sortingOrderOption = new("dictionary_sorting_order", (int)SortingOrder.Desc);
 
     private readonly LearningWordsSaveDataHolder _wordSavedData;
     private readonly bool _dontShowProperNouns;
@@ -210,7 +209,7 @@ public class DictionaryEntryFilter
 
     private IEnumerable<DictionaryEntry> SortFilter(IEnumerable<DictionaryEntry> entries, string search, string searchHiragana, string searchKatakana)
     {
-        bool isOrderAscending = SortingOrder == SortingOrder.Ascending;
+        bool isOrderAscending = SortingOrder == SortingOrder.Asc;
 
         // ReviewDueDate deliberately inverts the sort direction relative to the other sortings.
         // Discovered keeps source order, reversed for descending.

@@ -13,8 +13,8 @@ public class DictionaryEntrySetterFromDirection : MonoBehaviour
     /// </summary>
     private static readonly Dictionary<Direction2D, string> _directionKeys = new()
     {
-        { Direction2D.Top, "K00101" },
-        { Direction2D.Bottom, "K00102" },
+        { Direction2D.Up, "K00101" },
+        { Direction2D.Down, "K00102" },
         { Direction2D.Left, "K00098" },
         { Direction2D.Right, "K00099" },
     };
@@ -24,8 +24,8 @@ public class DictionaryEntrySetterFromDirection : MonoBehaviour
     /// </summary>
     private static readonly Dictionary<Direction2D, string> _cardinalKeys = new()
     {
-        { Direction2D.Top, "K00121" },
-        { Direction2D.Bottom, "K00120" },
+        { Direction2D.Up, "K00121" },
+        { Direction2D.Down, "K00120" },
         { Direction2D.Left, "K00123" },
         { Direction2D.Right, "K00122" },
     };

@@ -1,3 +1,4 @@
+using Tooltips;
 using UITools;
 using UnityEngine;
 

@@ -3,6 +3,7 @@ using TextTools;
 using Tools;
 using UITools;
 using UnityEngine;
+using SpriteUtils = TextTools.SpriteUtils;
 
 
 [Serializable]
