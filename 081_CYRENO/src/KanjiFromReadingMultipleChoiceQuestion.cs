@@ -19,7 +19,7 @@ public class KanjiFromReadingMultipleChoiceQuestion : TestQuestion, IJapaneseWor
         ExempleSentence exempleSentence,
         Dictionary<char, KanjiEntry> kanjiPool, JapaneseWordsDictionaries dictionaries) : base(
         new TextQuestionStatement(
-            entry.ReplaceWordWithItsReadingInSentence(exempleSentence.Sentence, dictionaries),
+            WordQuestionUtils.ReplaceWordWithItsReadingInSentence(entry, exempleSentence.Sentence, dictionaries),
             "Test/Description/SelectWord"), new MultipleChoiceAnswer(GetChoices(nAnswers,
             exempleSentence.ExtractWordFromSentence(entry, dictionaries), kanjiPool), exempleSentence
             .ExtractWordFromSentence(entry, dictionaries).Word), entry)
@@ -38,7 +38,7 @@ public class KanjiFromReadingMultipleChoiceQuestion : TestQuestion, IJapaneseWor
     private static string[] GetChoices(int nAnswers, IJapaneseWordWithMeaning entry,
         Dictionary<char, KanjiEntry> kanjiPool)
     {
-        var readings = entry.Furigana.SplitIntoReadings();
+        List<(string jap, string read)> readings = entry.Furigana.SplitIntoReadings();
         List<StringBuilder> words = new(){new StringBuilder()};
         foreach (var reading in readings)
         {

@@ -8,6 +8,7 @@ public interface IReactiveKanjiList
     IReadOnlyReactiveProperty<KanjiModel[]> List { get; }
     IReadOnlyReactiveProperty<KanjiModel> SelectedElement { get; }
     IObservable<KanjiModel[]> OnInitDone { get; }
+    void Select(KanjiModel kanji);
 }
 
 /// <summary>

@@ -1,4 +1,3 @@
-using CYRENO.Scripts.Model.KanjiData;
 using Tools;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Collections.Generic;
 using Tools;
 using Tools.Enums;
-using CYRENO.Scripts.Model.KanjiData;
 
 /// <summary>
 /// Holds the kanjidex filter and sort state; only the sort type and order survive between sessions,
@@ -22,8 +21,8 @@ public class KanjiModelFitler
   /// </summary>
   public bool IsActive => SchoolGrades.Count > 0 || Frequencies.Count > 0 || StrokeCounts.Count > 0 || HideNotUnlocked;
 
-  private readonly IntOption _sortingTypeOption = new("kanjidex_sorting_type");
-  private readonly IntOption _sortingOrderOption = new("kanjidex_sorting_order");
+  private readonly IntOption _sortingTypeOption = new("kanjidex_sorting_type", 0);
+  private readonly IntOption _sortingOrderOption = new("kanjidex_sorting_order", 0);
 
   /// <summary>
   /// An empty list means no constraint for that field; a kanji passes when its value is any of the
@@ -100,7 +99,7 @@ public class KanjiModelFitler
 
   private IEnumerable<KanjiModel> SortFilter(IEnumerable<KanjiModel> kanji)
   {
-    bool isAsc = SortingOrder == SortingOrder.Ascending ? true : false;
+    bool isAsc = SortingOrder == SortingOrder.Asc ? true : false;
 
     IEnumerable<KanjiModel> sorted;
 

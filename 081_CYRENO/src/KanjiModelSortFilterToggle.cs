@@ -12,7 +12,7 @@ public class KanjiModelSortFilterToggle : BasicToggle, IPointerClickHandler
   /// Each toggle stands for one sort type and direction pair, e.g. Stroke with Descending.
   /// </summary>
   [SerializeField] private KanjiModelFitler.Sorting _sorting = KanjiModelFitler.Sorting.Index;
-  [SerializeField] private SortingOrder _sortingOrder = SortingOrder.Ascending;
+  [SerializeField] private SortingOrder _sortingOrder = SortingOrder.Asc;
 
   private KanjiFilterDataContainer _filterData;
 

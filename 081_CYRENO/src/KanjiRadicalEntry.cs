@@ -13,6 +13,7 @@ public class KanjiRadicalEntry
 	}
 
 	public string Key { get; private set; }
+	public string Radical => Key;
 	public int Stroke { get; private set; }
 	public string Meaning { get; private set; }
 	public string Japanese { get; private set; }

@@ -18,8 +18,8 @@ public class KanjiRadicalModelFitler
     /// </summary>
     public bool IsActive => StrokeCounts.Count > 0;
 
-    readonly IntOption _sortingTypeOption = new IntOption("kanjidex_radical_sorting_type");
-    readonly IntOption _sortingOrderOption = new IntOption("kanjidex_radical_sorting_order");
+    readonly IntOption _sortingTypeOption = new IntOption("kanjidex_radical_sorting_type", 0);
+    readonly IntOption _sortingOrderOption = new IntOption("kanjidex_radical_sorting_order", 0);
 
     readonly Func<KanjiRadicalModel, List<int>, bool> StrokeCountFilter =
         (KanjiRadicalModel kanji, List<int> strokeCounts) =>
@@ -92,7 +92,7 @@ public class KanjiRadicalModelFitler
 
     IEnumerable<KanjiRadicalModel> SortFilter(IEnumerable<KanjiRadicalModel> radical)
     {
-        bool isAscending = SortingOrder == SortingOrder.Ascending;
+        bool isAscending = SortingOrder == SortingOrder.Asc;
         switch (SortingType)
         {
             case Sorting.Stroke:

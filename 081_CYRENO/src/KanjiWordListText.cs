@@ -41,7 +41,7 @@ public class KanjiWordListText : BasicText
     {
         // Every occurrence of the kanji character in the display string is coloured, including
         // repeats.
-        return entry.ToDisplayString()
+        return entry.ToDisplayString(false, false)
                 .ReplaceLinkId(entry.Key)
                 .Replace(
                     kanji.ToString(),

@@ -91,7 +91,7 @@ public class LessonExercicesGenerator : MonoBehaviour
         List<DictionaryEntry> assosButtonMakingGroupOf = new List<DictionaryEntry>();
         int assoMakingGroupSize = GetWordsNumberForNextExercice(nWords);
 
-        var allWordsUnlocked = _savedWordData.GetWords();
+        var allWordsUnlocked = _savedWordData.GetWords(false);
         var kanjiDictionary = _savedWordData.GetUnlockedKanjisDictionary();
         foreach (DictionaryEntry word in wordsFromLesson)
         {
@@ -232,7 +232,7 @@ public class LessonExercicesGenerator : MonoBehaviour
     DictionaryEntry[] PickUpRandomEntriesFromUnlockedWordForConjugationExercice(ConjugationLessonData lesson, ConjugationLessonExerciceData exerciceData)
     {
         // Forced and excluded keys are filtered out here, so a forced entry is never picked twice.
-        DictionaryEntry[] entries = _savedWordData.GetWords()
+        DictionaryEntry[] entries = _savedWordData.GetWords(false)
             .Select(w => w.Key)
             .Where(k => lesson.EntryKeysToForceInExercices.IsNullOrEmpty() || !lesson.EntryKeysToForceInExercices.Contains(k))
             .Where(k => lesson.EntryKeysToExcludeInExercices.IsNullOrEmpty() || !lesson.EntryKeysToExcludeInExercices.Contains(k))
@@ -264,7 +264,7 @@ public class LessonExercicesGenerator : MonoBehaviour
         if(!lesson.IsGrammar || lesson.ExempleSentences.IsNullOrEmpty())
             return new ExerciceSequence(null);
 
-        DictionaryEntry[] unlockedWords = _savedWordData.GetWords();
+        DictionaryEntry[] unlockedWords = _savedWordData.GetWords(false);
         Dictionary<char, KanjiEntry> kanjiDic = _savedWordData.GetUnlockedKanjisDictionary();
         
         List<Exercice> exercices = new List<Exercice>();

@@ -159,7 +159,7 @@ public class LessonFilter
         {
             IEnumerable<LessonData> lessonsSorted;
             // Every sort type except Favorite honours this order setting.
-            var isOrderASC = SortingOrder == SortingOrder.Ascending;
+            var isOrderASC = SortingOrder == SortingOrder.Asc;
             switch (SortingType)
             {
                 case Sorting.Discovered:

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Japanese;
 using Tools;
-using Tools.Bindings;
 using UITools;
 using UniRx;
 using UnityEngine;

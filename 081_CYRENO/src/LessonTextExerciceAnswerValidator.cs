@@ -42,9 +42,8 @@ public class LessonTextExerciceAnswerValidator : MonoBehaviour
         // Input is cleaned and cut to the keyboard's character limit before it is judged, so the
         // stored answer matches what is shown.
         input = TestInputValidationUtils.InputSafePostProcess(input, _virtualKeyboard.CharLimit.Value);
-        // invokeEvents is false so that writing the cleaned text back does not fire a second
-        // submit.
-        _virtualKeyboard.SetValue(input, forceValidatedState: false, invokeEvents: false);
+        // Writing the cleaned text back does not submit again.
+        _virtualKeyboard.SetValue(input, false, false);
 
         // This cast assumes the current exercise takes text answers; any other exercise type
         // throws here.

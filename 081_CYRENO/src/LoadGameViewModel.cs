@@ -8,6 +8,7 @@ using Tools.Interfaces;
 using Tools2D.Skin;
 using UnityEngine;
 using IName = Tools.Interfaces.IName;
+using SpriteUtils = TextTools.SpriteUtils;
 
 /// <summary>
 /// Row data for one save slot in the load list.

@@ -8,7 +8,6 @@ using TextTools;
 using Tools;
 using Tools.Interfaces;
 using Tutorial;
-using UIFlow.Runtime.UIFeatures.Routes;
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "Scriptables/Geography/Location")]
@@ -115,12 +114,12 @@ public class LocationData : ScriptableObject, ISpawnPoint
             if (_isTown && _wordSaveData.IsDiscovered("K00076"))
             {
                 var entry = _dictionary.Get("K00076");
-                name += entry.ToDisplayString(_furiganaSaveData.ShouldHaveFurigana(entry));
+                name += entry.ToDisplayString(_furiganaSaveData.ShouldHaveFurigana(entry), false);
             }
             else if (_isDistrict && _wordSaveData.IsDiscovered("K01051"))
             {
                 var entry = _dictionary.Get("K01051");
-                name += entry.ToDisplayString(_furiganaSaveData.ShouldHaveFurigana(entry));
+                name += entry.ToDisplayString(_furiganaSaveData.ShouldHaveFurigana(entry), false);
             }
         }
         return name;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SaveSystem;
+using Tools;
 using UniRx;
 using UnityEngine;
 
