@@ -52,7 +52,7 @@ public class MoneyToPayInDialogueDataContainer : MonoBehaviour
 
 	public void ValidateAnswer()
 	{
-		_dialogueData.AnswerDialogue(_currentAnswer, IsAmountCorrect() ? DialogueAnswerStatus.Positive : DialogueAnswerStatus.Negative, true);
+		_dialogueData.AnswerDialogue(_currentAnswer, IsAmountCorrect() ? DialogueAnswerStatus.Correct : DialogueAnswerStatus.Wrong, true);
 	}
 
 	private bool IsAmountCorrect()

@@ -92,7 +92,7 @@ public class PrefectureListView : MonoBehaviour
 
         return new PrefectureMapListElementViewModel
         (
-            isLocked ? $"{prefecture.Index} - " + SpriteUtils.GetSprite("lock", Color.black) : prefecture.GetPrefectureNameText(true, true, true),
+            isLocked ? $"{prefecture.Index} - " + TextTools.SpriteUtils.GetSprite("lock", Color.black) : prefecture.GetPrefectureNameText(true, true, true),
             clickAction,
             _selectedPrefecture.Value == prefecture,
             _currentPrefecture.Value == prefecture,

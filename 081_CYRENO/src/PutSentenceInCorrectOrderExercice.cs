@@ -1,8 +1,6 @@
 using TextTools;
 using Tools;
 using Tools.Interfaces;
-using Tools.Review;
-using Japanese.Writings;
 using Japanese;
 using System.Collections.Generic;
 

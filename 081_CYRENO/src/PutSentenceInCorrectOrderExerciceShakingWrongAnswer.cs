@@ -23,7 +23,7 @@ internal sealed class PutSentenceInCorrectOrderExerciceShakingWrongAnswer : Mono
         // no shake.
         if (_animator != null)
         {
-            _answerByBlockData.OnAnswerConfirmed.Subscribe(t=>OnAllBlocksMoved(t.IsCorrect)).AddTo(gameObject);
+            _answerByBlockData.OnAnswerConfirmed.Subscribe(t=>OnAllBlocksMoved(t.isCorrect)).AddTo(gameObject);
         }
     }
 

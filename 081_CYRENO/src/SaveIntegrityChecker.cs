@@ -3,14 +3,11 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using Tools;
-using Tools.Attributes;
 using SaveSystem;
 using SceneTools;
 using PlayFabHelper;
 using ActionSequence;
-using SocialMinigames;
 using FeatureUnlock;
-using Achievements.Badges;
 using Minigames;
 using Tools2D;
 using Tools2D.Extensions;
@@ -19,7 +16,7 @@ using Tools2D.PassengerCarrier;
 using Inventory;
 using Quests;
 using Quests.Extensions;
-using Quests.Elements;
+using Ralvizo;
 
 [CreateAssetMenu(menuName = "Scriptables/Save/Save Integrity")]
 public class SaveIntegrityChecker : BaseSaveIntegrityChecker

@@ -39,7 +39,7 @@ internal sealed class SelectedPrefectureBattlesView: BasicText
         var text = $"{currentStars} / {maxStars} {GetSprite("Star")}";
         // The highlight also applies when a prefecture has no battles, since 0 / 0 counts as
         // complete.
-        if (maxStars == currentStars) text = Bold(StringExtensions.Color(text, ColorConstants.Instance.CorrectColor));
+        if (maxStars == currentStars) text = StringExtensions.Bold(StringExtensions.Color(text, ColorConstants.Instance.CorrectColor));
         return text;
     }
 }
