@@ -6,7 +6,7 @@ namespace SceneTools
 	/// <summary>
 	/// Sends the player to a scene through the scene loader.
 	/// </summary>
-	public class SceneTeleporter : MonoBehaviour
+	public class SceneTeleporter : MonoBehaviour, ISceneLoader
 	{
 		private IScene _scene;
 		private int _spawnPoint = -1;

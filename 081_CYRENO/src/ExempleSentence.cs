@@ -74,7 +74,7 @@ public record ExempleSentence
     /// <summary>
     /// Folder plus Key: Key "s1" gives "Assets/Audio/Sentences/s1" before shortening.
     /// </summary>
-    public string AudioFileAddress => (AudioFolder + "/" + AudioFileName).GetShortKeyFromPath();
+    public string AudioFileAddress => AddressableUtils.GetShortKeyFromPath(AudioFolder + "/" + AudioFileName);
     public bool HasAudio() => true;
     public void PlayAudio(AudioSource audioSource) => AudioService.PlayAudio(audioSource);
     public void Dispose()

@@ -51,6 +51,6 @@ public class ExempleSentenceTextView : BasicText
             SetText("");
             return;
         }
-        SetText(sentence.Sentence.ToDisplayString(_dictionaries, _furiganaSaveData, relatedWord: entry, bolden: true));
+        SetText(sentence.Sentence.ToDisplayString(_dictionaries, _furiganaSaveData, highlightedWord: entry));
     }
 }

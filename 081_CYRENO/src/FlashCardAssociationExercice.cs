@@ -1,5 +1,4 @@
 using System.Linq;
-using Japanese.Conjugation;
 using Tools;
 
 /// <summary>

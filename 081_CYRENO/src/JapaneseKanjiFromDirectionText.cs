@@ -10,17 +10,17 @@ public class JapaneseKanjiFromDirectionText : BasicText
 {
     private static readonly Dictionary<Direction2D, char> _cardinalKeys = new Dictionary<Direction2D, char>()
     {
-        { Direction2D.LEFT, '西' },
-        { Direction2D.RIGHT, '東' },
-        { Direction2D.UP, '北' },
-        { Direction2D.DOWN, '南' },
+        { Direction2D.Left, '西' },
+        { Direction2D.Right, '東' },
+        { Direction2D.Up, '北' },
+        { Direction2D.Down, '南' },
     };
     private static readonly Dictionary<Direction2D, char> _directionKeys = new Dictionary<Direction2D, char>()
     {
-        { Direction2D.LEFT, '左' },
-        { Direction2D.RIGHT, '右' },
-        { Direction2D.UP, '上' },
-        { Direction2D.DOWN, '下' },
+        { Direction2D.Left, '左' },
+        { Direction2D.Right, '右' },
+        { Direction2D.Up, '上' },
+        { Direction2D.Down, '下' },
     };
 
 

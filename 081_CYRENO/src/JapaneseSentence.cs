@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using Japanese;
-using Japanese.JMDict;
 using UnityEngine;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Japanese;
-using Japanese.JMDict;
 using TextTools;
 using Tools;
 using UnityEngine;
@@ -101,8 +100,7 @@ public class JapaneseSentenceBlock
 
     private string ToWordString()
     {
-        return RemoveIndicators(_originalStr)
-            .HideFurigana()
+        return FuriganaUtils.HideFurigana(RemoveIndicators(_originalStr))
             .WithoutBBCode();    
     }
 
@@ -154,11 +152,11 @@ public class JapaneseSentenceBlock
             str = RemoveIndicators(_originalStr);
             if (withFurigana)
             {
-                str = str.FormatAllFurigana(true);
+                str = FuriganaUtils.FormatAllFurigana(str, true);
             }
             else
             {
-                str = str.HideFurigana();
+                str = FuriganaUtils.HideFurigana(str);
             }
 
             if (!IsPunctuation())

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Japanese;
-using Japanese.JMDict;
 
 public static class JapaneseSentenceBlockUtils
 {

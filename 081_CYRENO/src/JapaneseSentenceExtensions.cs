@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Japanese;
-using Japanese.JMDict;
 using Tools;
 
 public static class JapaneseSentenceExtensions

@@ -25,7 +25,7 @@ public static class JapaneseTextMappingUtils
 
         // Dictionary words are sorted by key and kept only if already conjugated, not conjugable,
         // or based on an equivalent word.
-        japaneseTexts.AddRange(dictionary.GenerateDictionary()
+        japaneseTexts.AddRange(dictionary.GenerateDictionary<DictionaryEntry>()
                                          .Values.OrderBy(w => w.Key)
                                          .Where(e => e.IsAlreadyConjugated ||
                                                      !e.HasConjugation() ||

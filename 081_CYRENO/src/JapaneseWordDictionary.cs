@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Ralvizo;
-using Ralvizo.Tools;
+using Tools;
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "Scriptables/Dictionary/Word Dictionary Variable")]

@@ -175,11 +175,11 @@ namespace Ralvizo
 
         private void FuriganaOptionChange(string saveDirectory)
         {
-            // Reads the old boolean "furigana" option. true maps to AlwaysVisible and false to
-            // AlwaysHidden. Nothing here maps to any other FuriganaMode value.
+            // Reads the old boolean "furigana" option. true maps to Always and false to
+            // Never. Nothing here maps to any other furigana option.
             var furiOld = new BoolOption("furigana", true, false);
             var furiNew = _furiganaSaveData.ReadData(saveDirectory);
-            var value = furiOld.Value ? (int)FuriganaMode.AlwaysVisible : (int)FuriganaMode.AlwaysHidden;
+            var value = furiOld.Value ? FuriganaSaveDataHolder.Option.Always : FuriganaSaveDataHolder.Option.Never;
             // With no furigana save yet, one is created. An existing one has its mode overwritten,
             // because saves older than 1000600 can only hold the old option.
             if (furiNew == null)
