@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.UI layout components and UnityEngine.TextAnchor: a layout group keeps its
 // child alignment, a layout element its sizes, a RectMask2D its padding; no layout is computed and
-// nothing is clipped. The flow layout group of the UI Extensions package is one of them.
+// nothing is clipped.
 namespace UnityEngine
 {
 	public enum TextAnchor
@@ -34,15 +34,6 @@ namespace UnityEngine.UI
 	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup { }
 
 	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-
-	/// The UI Extensions package's group that lays its children in rows; the layout passes do nothing here.
-	public class FlowLayoutGroup : LayoutGroup
-	{
-		public void CalculateLayoutInputHorizontal() { }
-		public void CalculateLayoutInputVertical() { }
-		public void SetLayoutHorizontal() { }
-		public void SetLayoutVertical() { }
-	}
 
 	[RequireComponent(typeof(RectTransform))]
 	public class LayoutElement : EventSystems.UIBehaviour
