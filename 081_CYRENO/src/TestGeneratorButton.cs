@@ -1,4 +1,3 @@
-using Kana;
 using UITools;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using TMPro;
-using UI;
 using UniRx;
 using UnityEngine;
 using UnityEngine.EventSystems;

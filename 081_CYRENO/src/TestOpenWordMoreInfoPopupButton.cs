@@ -1,4 +1,3 @@
-using JapaneseDictionaryCore;
 using UIFlow;
 using UITools;
 using UnityEngine;

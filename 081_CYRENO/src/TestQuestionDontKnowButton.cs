@@ -1,4 +1,3 @@
-using LessonReview;
 using UITools;
 using UnityEngine;
 

@@ -1,12 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using Ralvizo.Japanese;
-using Ralvizo.RPG2D.Dialogue.Model;
-using Ralvizo.RPG2D.LanguageLearning.Model;
-using Ralvizo.Tools;
-using Ralvizo.Tools.OpenAI;
-using Ralvizo.UIFlow.Model;
-using Scripts.DI;
+using Japanese;
+using Tools;
 using TextTools;
 using UnityEngine;
 using UnityEngine.Assertions;
@@ -275,6 +270,26 @@ public class WordFromMeaningWithoutExempleMultipleChoiceQuestion : TestQuestion,
     /// The word to learn.
     /// </summary>
     public IJapaneseWordWithMeaning JapaneseWord { get; }
+
+
+    /// <summary>
+    /// Create a question asking the player to find the word corresponding to a meaning, with no
+    /// sentence: the word and its choices are shown in dictionary form.
+    /// </summary>
+    /// <param name="nAnswers">The number of answers possibles. (0 &lt; nAnswers)</param>
+    /// <param name="entry">The word to learn. Necessary to generate the candidate words.</param>
+    /// <param name="all">All the word entries to generate candidate words for the answers.</param>
+    public WordFromMeaningWithoutExempleMultipleChoiceQuestion(int nAnswers, DictionaryEntry entry,
+        DictionaryEntry[] all, Dictionary<char, KanjiEntry> unlockedKanji, JapaneseWordsDictionaries dictionaries)
+        : base(
+            new TextQuestionStatement(entry.Meaning.WithStyle(TextStyle.TestElementHighlight), "Test/Description/SelectWord"),
+            new MultipleChoiceAnswerWithJapaneseWords(
+                WordSimilarityFinderUtils.GetClosestRelatedWords(entry, all, nAnswers, false, true, unlockedKanji).ToArray(),
+                entry.Word.Word, w => w.Word), entry)
+    {
+        _entry = entry;
+        JapaneseWord = entry;
+    }
 }
 
 
@@ -701,7 +716,7 @@ public class WordReadingFromMeaningWithoutExempleOpenQuestion : TestQuestion, IJ
     ) : base(
         new TextQuestionStatement(entry.Meaning.WithStyle(TextStyle.TestElementHighlight), 
             TestDescriptions.GetWriteWordReadingKey(!entry.Word.IsKatakanaWord)),
-        new OpenQuestionAnswer(entry), entry)
+        new OpenQuestionAnswer((IReading)entry), entry)
     {
         // The whole entry is the expected answer here, not a form extracted from a sentence.
         _entry = entry;

@@ -1,4 +1,3 @@
-using MVVM.WordListDisplay;
 using UniRx;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using MVVM.WordListDisplay;
 using UniRx;
 using UnityEngine;
 

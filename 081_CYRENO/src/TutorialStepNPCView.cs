@@ -1,6 +1,5 @@
 using System;
 using Tools;
-using Tools.Attributes;
 using Tools2D.Skin;
 using UnityEngine;
 using Tutorial;

@@ -11,6 +11,11 @@ public class WordDailyRecord
     public readonly long ReviewDelaySec;
     public readonly float FloatMasteryLevel;
 
+    /// <summary>
+    /// When the next review is due: the review date plus its delay.
+    /// </summary>
+    public DateTime DueDate => Date.AddSeconds(ReviewDelaySec);
+
     public WordDailyRecord(DateTime date, bool success, long reviewDelaySec, SRSData srs)
     {
         Date = date;

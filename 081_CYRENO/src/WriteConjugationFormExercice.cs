@@ -1,5 +1,4 @@
 using Japanese;
-using Japanese.Conjugation;
 using Tools;
 using TextTools;
 

@@ -1,25 +1,22 @@
 using System.Collections.Generic;
 using System.Linq;
-using Ralvizo.Achievements;
-using Ralvizo.Achievements.Extensions;
-using Ralvizo.Badges;
-using Ralvizo.Changelog;
-using Ralvizo.Changelog.Extensions;
-using Ralvizo.FeatureUnlock;
-using Ralvizo.FeatureUnlock.Extensions;
-using Ralvizo.Inventory;
-using Ralvizo.Minigames;
-using Ralvizo.Minigames.Extensions;
-using Ralvizo.Quests;
-using Ralvizo.Quests.Extensions;
-using Ralvizo.SaveSystem;
-using Ralvizo.SceneTools;
-using Ralvizo.SceneTools.Extensions;
-using Ralvizo.Secrets;
-using Ralvizo.Secrets.Extensions;
-using Ralvizo.Tools;
-using Ralvizo.Tools2D;
-using Ralvizo.Tools2D.Extensions;
+using Achievements;
+using Achievements.Extensions;
+using Badges;
+using Changelog;
+using Changelog.Extensions;
+using FeatureUnlock;
+using Inventory;
+using Minigames;
+using Quests;
+using Quests.Extensions;
+using SaveSystem;
+using SceneTools;
+using SceneTools.Extensions;
+using Secrets;
+using Tools;
+using Tools2D;
+using Tools2D.Extensions;
 using UnityEngine;
 
 namespace Ralvizo
@@ -175,11 +172,11 @@ namespace Ralvizo
 
         private void FuriganaOptionChange(string saveDirectory)
         {
-            // Reads the old boolean "furigana" option. true maps to AlwaysVisible and false to
-            // AlwaysHidden. Nothing here maps to any other FuriganaMode value.
+            // Reads the old boolean "furigana" option. true maps to Always and false to Never.
+            // Nothing here maps to any other furigana option value.
             var furiOld = new BoolOption("furigana", true, false);
             var furiNew = _furiganaSaveData.ReadData(saveDirectory);
-            var value = furiOld.Value ? (int)FuriganaMode.AlwaysVisible : (int)FuriganaMode.AlwaysHidden;
+            var value = furiOld.Value ? FuriganaSaveDataHolder.Option.Always : FuriganaSaveDataHolder.Option.Never;
             // With no furigana save yet, one is created. An existing one has its mode overwritten,
             // because saves older than 1000600 can only hold the old option.
             if (furiNew == null)
@@ -874,7 +871,7 @@ namespace Ralvizo
 
             var battleData = _battleSavedData.ReadData(saveDirectory);
             // Only a score that converts to exactly 3 stars on the first rival battle counts.
-            if (battleData != null && battleData.B != null&& battleData.B.Any(b => b.K == _firstRivalBattle.Key && b.S.GetStarsNumberFromScore() == 3))
+            if (battleData != null && battleData.B != null&& battleData.B.Any(b => b.K == _firstRivalBattle.Key && BattleScoreUtils.GetStarsNumberFromScore(b.S) == 3))
             {
                 unlockedAchievements.Add("rival3Stars");
                 hasChanged = true;
