@@ -57,7 +57,7 @@ public class WordsSavedDataHolder : BasicSaveData
 	}
 
 	// -------------------------------------------------------------------------
-	public DictionaryEntry[] GetWords(bool includeBonus)
+	public DictionaryEntry[] GetWords(bool includeBonus = false)
 	{
 		return _wordKeys
 		       .Where(k => includeBonus || !DictionaryEntry.IsBonus(k))
