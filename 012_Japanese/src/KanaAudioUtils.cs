@@ -23,6 +23,15 @@ namespace Japanese
         }
 
         /// <summary>
+        /// A small kana typed after another plays the digraph they form ("き" then "ゃ" plays "kya").
+        /// </summary>
+        public static void PlayKanaSound(char kana, char previousKana, AudioSource source)
+        {
+            var digraph = new Kana(previousKana.ToString() + kana);
+            PlayKanaSound(kana.IsSmallKana() && digraph.GetRomanji() != null ? digraph : new Kana(kana.ToString()), source);
+        }
+
+        /// <summary>
         /// Plays the clip of the romaji; nothing for an empty romaji or one with no clip.
         /// </summary>
         public static void PlayRomanjiSound(string romanji, AudioSource source)

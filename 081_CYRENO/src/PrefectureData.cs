@@ -1,3 +1,4 @@
+using TextTools;
 using Tools;
 using UnityEngine;
 
@@ -38,7 +39,7 @@ public class PrefectureData : ScriptableObject
         if (!_isFakePrefecture && _wordSaveData.IsDiscovered("K00082"))
         {
             DictionaryEntry kanji = _dictionary.Get("K00082");
-            name += kanji.ToDisplayString(_furiganaSaveData.ShouldHaveFurigana(kanji));
+            name += kanji.ToDisplayString(_furiganaSaveData.ShouldHaveFurigana(kanji), false);
         }
 
         if (withIndex && !_isFakePrefecture)

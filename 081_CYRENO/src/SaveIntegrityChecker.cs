@@ -405,7 +405,7 @@ public class SaveIntegrityChecker : BaseSaveIntegrityChecker
             if (keys.Length != data.W.Length)
             {
                 data.W = keys;
-                _wordsDueDateSaved.WriteData(dataPair.Key, data);
+                _wordsDueDateSaved.WriteData(directory, dataPair.Key, data);
             }
         }
     }

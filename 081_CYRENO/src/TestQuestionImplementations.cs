@@ -555,7 +555,7 @@ public class ConjugationOpenQuestion : TestQuestion, IJapaneseWordRelated, IConj
                 entry.ConjugableEntry.GetConjugatedWord(originForm.Form).Word +
                 " --> " + WordQuestionUtils.GetPlaceHolder(),
                 "Exercice/Conjugation/Description"),
-            new OpenQuestionAnswer(entry.ConjugableEntry.GetConjugatedWord(destinationForm.Form)), entry)
+            new OpenQuestionAnswer((IReading)entry.ConjugableEntry.GetConjugatedWord(destinationForm.Form)), entry)
     {
         // The hint shows the word in the origin form, then an arrow and a placeholder. The answer
         // and JapaneseWord are the destination form, so ConjugationFormData describes the form to

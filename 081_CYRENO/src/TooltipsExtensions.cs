@@ -48,7 +48,7 @@ public static class TooltipsExtensions
 
     private static string GetWordTooltipTitle(IJapaneseWordWithMeaning word, TextFormatter titleFormatter = null)
     {
-        string title = word.ToDisplayString(furigana: true).NonBreaking();
+        string title = word.ToDisplayString(withFurigana: true).NonBreaking();
         if (titleFormatter != null) title = titleFormatter.Format(title); 
         // Existing links are stripped before the kanji links are added, so no link ends up nested
         // inside another.

@@ -175,7 +175,7 @@ public class UnlockUntilCommand : ConsoleCommand
 		_spawnPointVariable.Set(locationData.SpawnPointValue);
 
 		// We doesn't display loading screens, as it get called by the dev console
-		SceneLoader.Instance.LoadScene(sceneRef.Path, displayFadingCurtains: false);
+		SceneLoader.Instance.LoadScene(sceneRef.Path);
 	}
 
 	/// <summary>

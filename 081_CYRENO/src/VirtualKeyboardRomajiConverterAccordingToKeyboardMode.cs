@@ -43,10 +43,10 @@ public class VirtualKeyboardRomajiConverterAccordingToKeyboardMode : MonoBehavio
         // Only the kana layout converts romaji; any other keyboard mode leaves input as romaji.
         if (mode == _kanaLayout)
         {
-            return isKatakana ? InputFieldRomajiToKanaConverter.Mode.KatakanaMix : InputFieldRomajiToKanaConverter.Mode.HiraganaMix;
+            return isKatakana ? InputFieldRomajiToKanaConverter.Mode.Katakana : InputFieldRomajiToKanaConverter.Mode.Hiragana;
         }
 
-        return InputFieldRomajiToKanaConverter.Mode.Romaji;
+        return InputFieldRomajiToKanaConverter.Mode.None;
     }
 
     private void OnDisable()

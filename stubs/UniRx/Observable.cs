@@ -40,6 +40,8 @@ namespace UniRx
 
 		public static IObservable<T> Take<T>(this IObservable<T> source, int count) => Rx.Take(source, count);
 
+		public static IObservable<T> TakeWhile<T>(this IObservable<T> source, Func<T, bool> predicate) => Rx.TakeWhile(source, predicate);
+
 		public static IObservable<T> TakeUntil<T, TOther>(this IObservable<T> source, IObservable<TOther> other) => Rx.TakeUntil(source, other);
 
 		public static IObservable<T> Repeat<T>(this IObservable<T> source) => Rx.Repeat(source);

@@ -111,7 +111,7 @@ namespace Japanese
             var character = _dropdown.options[value].text;
             // The kanji toggle alone decides the type; hiragana and katakana are both built as
             // Kana.
-            var data = _kanjiToggle.isOn ? new Kanji(character) as JapaneseCharacter : new Kana(character) as JapaneseCharacter;
+            var data = _kanjiToggle.isOn ? new Kanji(character[0]) as JapaneseCharacter : new Kana(character) as JapaneseCharacter;
 
             _characterData.SetValue(data);
             // Saving after each pick keeps the persisted index in step with the dropdown.

@@ -75,5 +75,8 @@ namespace UnityEngine
 		public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
 
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
+
+		public string ToString(string format, IFormatProvider formatProvider) =>
+			"(" + x.ToString(format, formatProvider) + ", " + y.ToString(format, formatProvider) + ")";
 	}
 }
