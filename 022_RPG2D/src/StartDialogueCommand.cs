@@ -59,6 +59,7 @@ namespace RPG2D
             else if (args[0] == ListArgument)
             {
                 // The list argument returns 0 without starting a dialogue.
+                Log(GetDialogueList());
                 return 0;
             }
             else

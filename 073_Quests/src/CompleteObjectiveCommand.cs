@@ -33,6 +33,7 @@ namespace Quests
             // "-list" returns success without completing anything.
             if (args[0] == ListArgument)
             {
+                Log(GetObjectiveList());
                 return 0;
             }
             // When there is no current objective, the literal word "current" stays as the key and

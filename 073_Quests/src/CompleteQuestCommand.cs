@@ -34,6 +34,7 @@ namespace Quests
             // "-list" returns success without completing anything.
             if (args[0] == ListArg)
             {
+                Log(GetQuestList());
                 return 0;
             }
             // "all" passes every quest in the game list to the save holder, including ones already

@@ -38,7 +38,7 @@ namespace Quests {
 
             // The reserved words are checked before any key lookup, so a quest keyed "all" or
             // "-list" cannot be started on its own.
-            if (args[0] == ListArg) return ErrorCodes.OK;
+            if (args[0] == ListArg) { Log(GetQuestList()); return ErrorCodes.OK; }
             if (args[0] == All) return StartAll();
 
             return StartQuest(key);

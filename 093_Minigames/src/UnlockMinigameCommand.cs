@@ -34,6 +34,7 @@ namespace Minigames
             // The list argument returns success without unlocking anything.
             if (args[0] == ListArg)
             {
+                Log(GetMinigames());
                 return 0;
             }
 
