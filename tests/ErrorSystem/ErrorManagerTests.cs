@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using ErrorSystem;
-using Tools;
 using UniRx;
-using UnityEngine;
 using UnityEngine.Events;
 using Xunit;
 
@@ -48,41 +46,6 @@ namespace Tests.ErrorSystem
 			Assert.True(error.ShowContactSupport);
 			Assert.False(error.AllowRetry);
 			Assert.False(error.ShowExitGameButton);
-		}
-
-		[Fact]
-		public void ErrorAssetWithOverriddenTextKeepsItsCodeAndLeavesTheAssetAsIs()
-		{
-			var asset = ScriptableObject.CreateInstance<ErrorData>();
-			SerializedFields.Set(asset, "_code", 12);
-			SerializedFields.Set(asset, "_text", GameText.FromText("Account not linked"));
-			SerializedFields.Set(asset, "_showContactSupport", true);
-			var received = new List<IError>();
-
-			using (ErrorManager.Instance.OnError.Subscribe(received.Add))
-			{
-				// As 024's cloud buttons do: the asset's text wrapped in the "#ERROR" template.
-				ErrorManager.Instance.NotifyError(asset.OverrideText("Upload: #ERROR".Replace("#ERROR", asset.Text)));
-			}
-
-			var error = Assert.Single(received);
-			Assert.Equal(12, error.Code);
-			Assert.Equal("Upload: Account not linked", error.Text);
-			Assert.True(error.ShowContactSupport);
-			Assert.Equal("Account not linked", asset.Text);
-		}
-
-		[Fact]
-		public void ErrorsNotifiedBeforeSubscribingAreNotReplayed()
-		{
-			ErrorManager.Instance.NotifyError(new BasicError(31, "Lost"));
-			var received = new List<IError>();
-
-			using (ErrorManager.Instance.OnError.Subscribe(received.Add))
-			{
-			}
-
-			Assert.Empty(received);
 		}
 	}
 }

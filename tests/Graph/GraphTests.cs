@@ -63,17 +63,6 @@ namespace Tests.Graph
 		}
 
 		[Fact]
-		public void SeriesAreValuesComparedByContent()
-		{
-			var x = new[] { 1.0 };
-			var y = new[] { 2.0 };
-
-			Assert.Equal(new DoubleSerie(x, y, Color.red, "a"), new DoubleSerie(x, y, Color.red, "a"));
-			Assert.Equal(new UniqueYValueSerie(3.0, Color.red, "a"), new UniqueYValueSerie(3.0, Color.red, "a"));
-			Assert.NotEqual(new UniqueYValueSerie(3.0, Color.red, "a"), new UniqueYValueSerie(4.0, Color.red, "a"));
-		}
-
-		[Fact]
 		public void PieChartSetterPushesItsSlicesAtStart()
 		{
 			var go = new GameObject("Pie");

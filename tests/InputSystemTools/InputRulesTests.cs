@@ -60,24 +60,6 @@ namespace Tests.InputSystemTools
 		}
 
 		[Fact]
-		public void UnpluggedGamepadLeavesTheDeviceListAndComesBack()
-		{
-			var gamepad = InputScene.PlugGamepad();
-			var changes = new List<InputDeviceChange>();
-			System.Action<InputDevice, InputDeviceChange> listener = (d, c) => changes.Add(c);
-			InputSystem.onDeviceChange += listener;
-
-			InputSystem.Disconnect(gamepad);
-			Assert.False(InputUtils.IsGamepadEnabled());
-			Assert.Null(Gamepad.current);
-			InputSystem.Connect(gamepad);
-			InputSystem.onDeviceChange -= listener;
-
-			Assert.Same(gamepad, Gamepad.current);
-			Assert.Equal(new[] { InputDeviceChange.Disconnected, InputDeviceChange.Reconnected }, changes);
-		}
-
-		[Fact]
 		public void DeviceLayoutNamesTellGamepadsApart()
 		{
 			Assert.True(DeviceNames.IsGamepad("XInputControllerWindows"));

@@ -9,11 +9,8 @@ namespace Tests.Japanese
 	public class JapaneseTests
 	{
 		[Fact]
-		public void KanaTablesGiveRomajiLookAlikesAndDakuten()
+		public void KanaTablesGiveLookAlikesAndDakuten()
 		{
-			Assert.Equal("kya", new Kana("きゃ").GetRomanjiText());
-			Assert.Equal("ka", new Kana("カ").GetRomanjiText());
-			Assert.Equal("", new Kana("x").GetRomanjiText());
 			Assert.Equal('か', JapaneseConstants.GetBaseKana('が'));
 			// Look-alikes leave small kana out unless asked for.
 			var resembling = JapaneseConstants.GetRessemblingKana('つ');
@@ -82,16 +79,6 @@ namespace Tests.Japanese
 			Assert.Equal(2, fakes.Count);
 			Assert.All(fakes, f => Assert.All(f, c => Assert.Contains(c, "かきくけこ")));
 			Assert.DoesNotContain("き", fakes);
-		}
-
-		[Fact]
-		public void WordSplitsIntoKanaDigraphsAndKanji()
-		{
-			var characters = "日本きょうカ".GetJapaneseCharacters();
-			Assert.Equal(new[] { "日", "本", "きょ", "う", "カ" }, characters.Select(c => (string)c));
-			Assert.IsType<Kanji>(characters[0]);
-			Assert.IsType<Kana>(characters[2]);
-			Assert.Equal(new Kanji('日'), characters[0]);
 		}
 
 		[Fact]

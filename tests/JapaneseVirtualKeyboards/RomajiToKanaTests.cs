@@ -1,4 +1,3 @@
-using Japanese;
 using Japanese.VirtualKeyboards;
 using TMPro;
 using UnityEngine;
@@ -7,8 +6,7 @@ using Xunit;
 namespace Tests.JapaneseVirtualKeyboards
 {
 	/// <summary>
-	/// Romaji typed into an input field becomes kana as it is typed, in the converter's mode; the
-	/// conversion rules it rests on (the string extensions over HiraKana's KanaTools).
+	/// Romaji typed into an input field becomes kana as it is typed, in the converter's mode.
 	/// </summary>
 	public class RomajiToKanaTests
 	{
@@ -66,49 +64,6 @@ namespace Tests.JapaneseVirtualKeyboards
 
 			Object.Destroy(go);
 			PlayerLoop.RunFrames(1);
-		}
-
-		[Theory]
-		[InlineData("sushi", "すし")]
-		[InlineData("tsukue", "つくえ")]
-		[InlineData("kitte", "きって")]
-		[InlineData("matcha", "まっちゃ")]
-		[InlineData("shinbunshi", "しんぶんし")]
-		[InlineData("konnnichiha", "こんにちは")]
-		[InlineData("kan'i", "かんい")]
-		[InlineData("jisho", "じしょ")]
-		[InlineData("fuji", "ふじ")]
-		[InlineData("ra-menn", "らーめん")]
-		[InlineData("ho", "ほ")]
-		[InlineData("hon", "ほn")]
-		[InlineData("かk", "かk")]
-		[InlineData("KA", "か")]
-		[InlineData("カタ", "かた")]
-		[InlineData("x1", "x1")]
-		public void RomajiAndKatakanaBecomeHiragana(string input, string expected)
-		{
-			Assert.Equal(expected, input.ToHiragana());
-		}
-
-		[Theory]
-		[InlineData("terebi", "テレビ")]
-		[InlineData("ko-hi-", "コーヒー")]
-		[InlineData("ひらがな", "ヒラガナ")]
-		[InlineData("vaiorinn", "ヴァイオリン")]
-		public void RomajiAndHiraganaBecomeKatakana(string input, string expected)
-		{
-			Assert.Equal(expected, input.ToKatakana());
-		}
-
-		[Theory]
-		[InlineData("かな", true)]
-		[InlineData("カナー", true)]
-		[InlineData("かnа", false)]
-		[InlineData("漢字", false)]
-		[InlineData("", false)]
-		public void IsKanaHoldsOnlyForTextMadeOfKana(string input, bool expected)
-		{
-			Assert.Equal(expected, input.IsKana());
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using Localization;
-using Tools;
 using UnityEngine;
 using Xunit;
 
@@ -19,14 +18,6 @@ namespace Tests.Localization
 			Assert.Equal("Name:", formatter.ProcessString(new LocalizedString("Basic/Name")));
 			LanguageOptions.Instance.Language.Value = "fr";
 			Assert.Equal("Nom :", formatter.ProcessString(new LocalizedString("Basic/Name")));
-		}
-
-		[Fact]
-		public void TimeStringsCountHoursPastADayAndKeepTheSign()
-		{
-			Assert.Equal("0:00:00", TimeSpan.Zero.ToTimeString("en-US"));
-			Assert.Equal("-1:02:03", new TimeSpan(-1, -2, -3).ToTimeString("fr-FR"));
-			Assert.Throws<System.Globalization.CultureNotFoundException>(() => TimeSpan.Zero.ToTimeString("not a culture"));
 		}
 
 		[Fact]

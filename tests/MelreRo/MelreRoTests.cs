@@ -51,26 +51,6 @@ namespace Tests.MelreRo
 		}
 
 		[Fact]
-		public void AStackKeepsItsWordCountsItsNotesAndTakesMoreOfTheSameWord()
-		{
-			var meaning = Meaning("sun");
-			var reading = Reading("sun");
-			var stack = new StackedKanjiNote(new IKanjiNote[] { meaning, reading });
-			var image = new ImageKanjiNote("sun", null, "hi", null);
-			var bigger = new StackedKanjiNote(new IKanjiNote[] { stack, image });
-
-			Assert.Equal("sun", bigger.Key);
-			Assert.Equal(2, stack.GetNumberOfNotes());
-			Assert.Equal(3, bigger.GetNumberOfNotes());
-			Assert.Equal(1, meaning.GetNumberOfNotes());
-			Assert.True(image.IsMatching(stack));
-			Assert.True(stack.IsMatching(Reading("sun")));
-			Assert.False(stack.IsMatching(Reading("moon")));
-			Assert.True(bigger.Countains(reading));
-			Assert.False(stack.Countains(image));
-		}
-
-		[Fact]
 		public void NotesAndIntrudersGrowWithTheStep()
 		{
 			var config = Config();

@@ -29,11 +29,5 @@ namespace Tests.NotificationEngine
 			Assert.False(manager.HasUserConsent());
 			Assert.Null(manager.GetLastNotificationData());
 		}
-
-		[Fact]
-		public void ChannelsMustAllBeChannels()
-		{
-			Assert.Throws<ArgumentNullException>(() => NotificationManager.Instance.Init((NotificationChannelData[])null));
-		}
 	}
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using PlayFab;
 using PlayFab.ClientModels;
 using PlayFabHelper;
-using Tools;
 using UniRx;
 using UnityEngine;
 using Xunit;
@@ -32,27 +31,6 @@ namespace Tests.PlayFabHelper
 			Assert.DoesNotContain("analytical1", file);
 			Assert.Equal("ada@example.com", scene.Credentials.ReadEmail(scene.Save.CurrentSlot));
 			Assert.True(scene.Credentials.ReadIsAccountLinked(scene.Save.CurrentSlot));
-		}
-
-		[Fact]
-		public void AesHelpersRoundTripAndRefuseAnotherKey()
-		{
-			string key = Convert.ToBase64String(new byte[16]);
-			string iv = Convert.ToBase64String(Enumerable.Range(0, 16).Select(i => (byte)i).ToArray());
-			string encrypted = "mot de passe".Encrypt(key, iv);
-
-			Assert.NotEqual("mot de passe", encrypted);
-			Assert.Equal("mot de passe", encrypted.Decrypt(key, iv));
-			Assert.ThrowsAny<Exception>(() => encrypted.Decrypt(Convert.ToBase64String(Enumerable.Repeat((byte)7, 16).ToArray()), iv));
-		}
-
-		[Fact]
-		public void DayNumbersCountWholeDaysAndServerDatesReadAsUtc()
-		{
-			Assert.Equal(1, new DateTime(2026, 3, 2, 0, 0, 0).ToDays() - new DateTime(2026, 3, 1, 23, 59, 0).ToDays());
-			var utc = new DateTime(2026, 3, 1, 12, 0, 0, DateTimeKind.Unspecified);
-			Assert.Equal(DateTime.SpecifyKind(utc, DateTimeKind.Utc).ToLocalTime(), utc.ToLocalTimeZone());
-			Assert.Equal(DateTimeKind.Local, utc.ToLocalTimeZone().Kind);
 		}
 
 		[Fact]

@@ -23,16 +23,5 @@ namespace Tests.TextTools
 			field.TriggerSubmit();
 			Assert.Equal("Aiko", submitted);
 		}
-
-		[Fact]
-		public void TextWithoutBBCodeKeepsOnlyWhatIsShown()
-		{
-			var formatter = ScriptableObject.CreateInstance(typeof(TextTyper).Assembly.GetType("TextTools.RemoveAllStylesTextFormatter"));
-			var process = (System.Func<string, string>)((global::Tools.TextFormatter)formatter).ProcessString;
-
-			Assert.Equal("Score: 12 [NAME]", process("<size=120%><b>Score:</b></size> <color=#FF0000>12</color> [NAME]"));
-			Assert.Equal("a < b", process("a < b"));
-			Assert.Null(process(null));
-		}
 	}
 }

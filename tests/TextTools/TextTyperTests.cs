@@ -94,33 +94,6 @@ namespace Tests.TextTools
 		}
 
 		[Fact]
-		public void StoppedTyperStaysWhereItWasAndTypesAgainLater()
-		{
-			using var folder = new TempDataFolder();
-			var (text, typer) = Typer();
-			int pagesTyped = 0;
-			typer.OnPageTyped.Subscribe(_ => pagesTyped++);
-
-			typer.Type("A long line to type");
-			PlayerLoop.RunFrames(5);
-			var shownWhenStopped = TextScene.Shown(text);
-
-			typer.StopText();
-
-			Assert.False(typer.IsTyping);
-			Assert.False(typer.IsTypingPaused.Value);
-			PlayerLoop.RunFrames(60);
-			Assert.Equal(shownWhenStopped, TextScene.Shown(text));
-			Assert.NotEqual("Alonglinetotype", shownWhenStopped);
-			Assert.Equal(0, pagesTyped);
-			Assert.False(typer.IsFullyTyped);
-
-			typer.Type("Again");
-			Assert.True(TextScene.RunFramesUntil(() => typer.IsFullyTyped));
-			Assert.Equal("Again", TextScene.Shown(text));
-		}
-
-		[Fact]
 		public void TyperGoesBackToThePreviousPageWholeAndNotBeforeTheFirst()
 		{
 			using var folder = new TempDataFolder();

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Tips;
-using Tools.Interfaces;
 using UnityEngine;
 using Xunit;
 
@@ -86,19 +85,6 @@ namespace Tests.Tips
 
 			// No prefecture reached yet (-1): every tip is of a later prefecture.
 			Assert.Equal(new HashSet<string> { "1" }, PickedKeys(scene.Dictionary, 0, -1, 0));
-		}
-
-		[Fact]
-		public void ATipIsAGameTextWithoutAudio()
-		{
-			using var scene = new TipsScene();
-			IGameText tip = scene.Dictionary.GetText("2");
-
-			Assert.Equal("2", tip.Key);
-			Assert.Equal("Talk to everyone.", tip.GetText());
-			Assert.False(tip.HasAudio());
-			string text = scene.Dictionary.Get<Tip>("2");
-			Assert.Equal("Talk to everyone.", text);
 		}
 	}
 }

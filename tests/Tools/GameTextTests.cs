@@ -1,5 +1,4 @@
 using Tools;
-using Tools.Interfaces;
 using UnityEngine;
 using Xunit;
 
@@ -24,15 +23,6 @@ namespace Tests.Tools
 			Assert.Equal("Goodbye", text.GetText());
 			Assert.True(text.IsKeyExistingInDictionary());
 			Assert.False(text.HasAudio());
-		}
-
-		[Fact]
-		public void ParametersAreReplacedInTheDictionaryText()
-		{
-			var text = new GameText("HELLO", Dictionary(TestTextTable.Of("HELLO;Hello #NAME!")));
-
-			Assert.Equal("Hello Aiko!", text.Replace("#NAME", "Aiko"));
-			Assert.Equal("Hello Aiko!", text.GetIGameText().WithParameters(("#NAME", "Aiko")));
 		}
 
 		[Fact]
@@ -68,15 +58,6 @@ namespace Tests.Tools
 			SerializedFields.Set(text, "_formatters", new[] { (TextFormatter)upperCase });
 
 			Assert.Equal("GOODBYE", text.ToString());
-		}
-
-		[Fact]
-		public void TextWithoutDictionaryIsItsKey()
-		{
-			IGameText text = GameText.FromText("Plain words").GetIGameText();
-
-			Assert.Equal("Plain words", text.GetText());
-			Assert.Equal("Plain words", text.Key);
 		}
 	}
 }

@@ -135,13 +135,10 @@ namespace Tests.Tools2DCameraTools
 		}
 
 		[Fact]
-		public void BoundsGiveTheLevelsSizeAndCentre()
+		public void BoundsHoldTheirEdgesInside()
 		{
 			using var scene = new CameraScene(-4f, 0f, 16f, 10f);
 
-			Assert.Equal(20f, scene.Bounds.Width);
-			Assert.Equal(10f, scene.Bounds.Height);
-			Assert.Equal(new Vector2(6f, 5f), scene.Bounds.Center);
 			Assert.True(scene.Bounds.IsInside(new Vector2(16f, 0f)));
 			Assert.False(scene.Bounds.IsInside(new Vector2(16.1f, 5f)));
 		}

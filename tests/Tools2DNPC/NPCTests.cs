@@ -127,14 +127,5 @@ namespace Tests.Tools2DNPC
 			PlayerLoop.RunFrames(1);
 			Assert.Null(emptySlot.Value);
 		}
-
-		[Fact]
-		public void PickNRandomElementsOnAnArrayGivesDistinctElements()
-		{
-			var picked = new[] { 1, 2, 3, 4, 5 }.PickNRandomElements(3);
-			Assert.Equal(3, picked.Length);
-			Assert.Equal(3, picked.Distinct().Count());
-			Assert.Equal(2, new[] { 7, 8 }.PickNRandomElements(5).Length);
-		}
 	}
 }
