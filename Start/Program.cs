@@ -92,10 +92,36 @@ internal static class Program
 
 	private static void MinigameAssets()
 	{
-		var minigames = List<MinigameDataList, MinigameData>(Keyed<MinigameData>("maze"), Keyed<MinigameData>("quiz"));
+		var minigames = List<MinigameDataList, MinigameData>(Minigame("maze"), Minigame("quiz"));
 		var saved = Save<MinigameSavedDataHolder>("minigames", 0, new SerializableMinigameSavedData());
 		Previews.Add(saved);
 		Command(typeof(UnlockMinigameCommand), "unlockMinigame", ("_minigames", minigames), ("_savedMinigameData", saved));
+		Command(typeof(StartMinigameCommand), "startMinigame", ("_minigames", minigames));
+		SceneCurtains();
+	}
+
+	/// <summary>
+	/// A minigame and its scene, loaded over the world when it starts.
+	/// </summary>
+	private static MinigameData Minigame(string key) =>
+		Keyed<MinigameData>(key, ("_scene", Asset<SceneReferenceHolder>(key, ("_path", "Assets/Scenes/" + key + ".unity"), ("_tag", key))));
+
+	/// <summary>
+	/// The Resources prefabs the scene loaders cover the screen with: the fading curtain and the loading screen.
+	/// </summary>
+	private static void SceneCurtains()
+	{
+		var fader = Prefabs.Create("ScreenFader");
+		fader.AddComponent<RectTransform>();
+		var animator = fader.AddComponent<UITools.Animation.FadeAnimator>();
+		SerializedFields.Set(fader.AddComponent<UITools.Animation.ScreenFader>(), "_fadeAnimator", animator);
+		Resources.Register("Singletons/ScreenFader", fader);
+		var loading = Prefabs.Create("LoadingScreen");
+		var content = new GameObject("Content");
+		content.transform.SetParent(loading.transform, false);
+		content.SetActive(false);
+		SerializedFields.Set(loading.AddComponent<LoadingScreen>(), "_content", content);
+		Resources.Register("Singletons/LoadingScreen", loading);
 	}
 
 	private static void TutorialAssets()
