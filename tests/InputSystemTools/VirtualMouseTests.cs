@@ -108,7 +108,7 @@ namespace Tests.InputSystemTools
 			cursor.AddComponent<CanvasGroup>();
 			var view = cursor.AddComponent(typeof(global::InputSystemTools.Views.ControlHintDisplayer).Assembly.GetType("InputSystemTools.Views.VirtualMouseCursorView"));
 			SerializedFields.Set(view, "_cursorSprite", Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero));
-			var enabler = _root.AddComponent<VirtualMouseEnabler>();
+			var enabler = _root.AddComponent<global::InputSystemTools.VirtualMouseEnabler>();
 			SerializedFields.Set(enabler, "_moveVirtualMouseAction", InputScene.Ref(actions, "UI/VirtualMouseMove"));
 			SerializedFields.Set(enabler, "_virtualMouseClickAction", InputScene.Ref(actions, "UI/Click"));
 			SerializedFields.Set(enabler, "_virtualMouseActions", actions);

@@ -87,7 +87,7 @@ namespace Tests.Localization
 			Assert.Equal("Annuler", cancel.GetText());
 			Assert.Equal("3 résultats", result.WithParameters(("#VALUE", "3")));
 			Assert.Equal("Nom", gameText.ToString());
-			Assert.Equal("Nom", ToolsExtensions.WithParameters(scene.Manager.GetText("Basic/Name")));
+			Assert.Equal("Nom", global::Tools.ToolsExtensions.WithParameters(scene.Manager.GetText("Basic/Name")));
 
 			LanguageOptions.Instance.Language.Value = "en";
 
