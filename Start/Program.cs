@@ -5,12 +5,17 @@
 // the dev console and submitted, with frames run between lines.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
 using Achievements;
 using Analytics;
 using DevConsole;
 using Dialogue;
 using ErrorSystem;
 using Inventory;
+using Localization;
+using Main;
 using Minigames;
 using NPCGift;
 using Quests;
@@ -49,6 +54,7 @@ internal static class Program
 		QuestAssets();
 		Save<SecretsSavedDataHolder>("secrets", 0, new SerializableSecretsSavedData());
 		Save<SceneTagSaveData>("sceneTag", 0, new SerializableSceneTagSaveData());
+		GameDataTables();
 		FirstScene(duration, sessions);
 		DevConsolePrefab();
 		_ = ErrorManager.Instance;
@@ -244,6 +250,100 @@ internal static class Program
 		{
 			Command(type, word, ("_gameQuestList", quests), ("_savedQuest", saved));
 		}
+	}
+
+	/// <summary>
+	/// The game's data tables (081_CYRENO/Data, next to the program), each in its asset as the editor
+	/// import fills it, and the first scene's WordsDataInitializer with the dictionaries it loads; the
+	/// dictionaries' singleton container beside it. The English meanings are read, French when chosen.
+	/// </summary>
+	private static void GameDataTables()
+	{
+		Language Lang(string key, string name) => Asset<Language>(name, ("_key", key), ("_displayName", name));
+		var (english, french) = (Lang("en", "English"), Lang("fr", "French"));
+		var languages = Asset<LanguageList>("languages", ("_languages", new[] { english, french }), ("_defaultLanguage", english));
+		var language = ScriptableObject.CreateInstance<LanguageVariable>();
+		language.SetValue(english);
+		T Table<T>(string file, string localizedKey, params (string Field, object Value)[] fields) where T : CSVDictionaryData
+		{
+			string path = Path.Combine(AppContext.BaseDirectory, "081_CYRENO", "Data", file);
+			var columns = File.ReadLines(path).First().Split('\t').Skip(1).ToArray();
+			var (header, keys, rows) = CSVReaderUtils.LoadKeyContentDataCSV(path, '\t', "Key", columns);
+			var table = Asset<T>(file, fields.Concat(new (string, object)[] { ("_header", header.Split('\t')), ("_keys", keys), ("_content", rows),
+				("_keyHeader", "Key"), ("_headers", columns.Select(c => new CSVDictionaryData.DictionaryHeader { Key = c, Value = c })) }).ToArray());
+			if (localizedKey != null)
+				SerializedFields.Set(SerializedFields.Set(SerializedFields.Set(table, "_languages", languages), "_currentLanguage", language), "_localizedHeaders",
+					new[] { new CSVLocalizedDictionaryData.LocalizedHeader { Key = localizedKey, Values = new[] { (english, "English"), (french, "French") }
+						.Select(l => new CSVLocalizedDictionaryData.LocalizedValue { Language = l.Item1, Value = l.Item2 }).ToArray() } });
+			return table;
+		}
+		var lessons = List<LessonDataList, LessonData>(new[] { (1, 1), (1, 2), (2, 1), (2, 2) }
+			.Select(l => Asset<WordLessonData>($"p{l.Item1}g{l.Item2}", ("_prefecture", l.Item1), ("_group", l.Item2))).ToArray());
+		var words = Asset<JapaneseWordDictionary>("words", ("_gameLessons", lessons));
+		var furigana = Asset<FuriganaSaveDataHolder>("furigana", ("_wordLearnSaveData", Asset<LearningWordsSaveDataHolder>("learningWords", ("_wordDictionary", words))));
+		var verbs = Asset<ConjugableDictionaryVariable>("verbs", ("_dictionaryTag", 'v'), ("_audioResourcesFolder", "Assets/Audio/Verbs"));
+		var adjectives = Asset<ConjugableDictionaryVariable>("adjectives", ("_dictionaryTag", 'a'), ("_audioResourcesFolder", "Assets/Audio/Adjectives"));
+		var tag = Asset<WordTagData>("Informal", ("_key", "Informal"));
+		var wordTable = Table<DictionaryData>("words.tsv", "Meaning", ("_informalTag", tag), ("_images", Asset<DictionaryEntryImagesData>("images")),
+			("_tags", List<WordTagDataList, WordTagData>(tag)), ("_gameLessons", lessons), ("_adjectives", adjectives), ("_verbs", verbs), ("_furiganaSaveData", furigana));
+		SerializedFields.Set(words, "_source", wordTable);
+		// Each form the verb and adjective tables name, on a conjugation form whose tag is the letter of its
+		// name and "v" or "a" ("bv" the polite verb, "kv" its te form), "z" the dictionary form of both.
+		var formData = new Dictionary<string, ConjugationFormData>();
+		string letters = "dictionary:z nonpastplainpositive:a nonpastpolitepositive:b nonpastpolitenegative:c nonpastplainnegative:d "
+			+ "nonpastpolitenegativecasual:e stem:f volitionalpolitepositive:g pastpolitepositive:h pastplainpositive:i te:k noun:n "
+			+ "nonpastplainnegativecol:dc nonpastpolitenegativecol:cc nonpastpolitenegativeformalcol:ec nonpastpolitenegativecasualcol:ec";
+		var letter = letters.Split(' ').Select(p => p.Split(':')).ToDictionary(p => p[0], p => p[1]);
+		T Conjugable<T>(string file, char dictionaryTag, params (string Field, object Value)[] types) where T : CSVDictionaryData
+		{
+			var table = Table<T>(file, null, types);
+			foreach (var field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(UnlockableConjugationForm)))
+			{
+				string name = field.Name.TrimStart('_').Replace("Desu", "").Replace("_na", "").Replace("_i", "").ToLowerInvariant().Replace("present", "nonpast");
+				string formTag = letter[name] == "z" ? "z" : letter[name][0] + dictionaryTag.ToString() + letter[name].Substring(1);
+				if (!formData.ContainsKey(formTag))
+					formData[formTag] = Asset<ConjugationFormData>(formTag, ("_tag", formTag), ("_isDictionaryForm", formTag == "z"),
+						("_fullName", GameText.FromText(name)), ("_categories", new[] { Asset<ConjugationFormCategory>(name, ("_title", GameText.FromText(name))) }));
+				var type = (ConjugableEntryType)SerializedFields.Get(table, types[field.Name.EndsWith("Desu") || field.Name.EndsWith("_na") ? 1 : 0].Field);
+				field.SetValue(table, Asset<UnlockableConjugationForm>(field.Name, ("_key", field.Name.TrimStart('_')), ("_conjugationForm", formData[formTag]),
+					("_conjugableType", type)));
+			}
+			return table;
+		}
+		ConjugableEntryType Type(string key, ConjugableDictionaryVariable dictionary) => Keyed<ConjugableEntryType>(key, ("_conjugatedDictionary", dictionary));
+		SerializedFields.Set(verbs, "_source", Conjugable<JapaneseVerbsData>("verbs.tsv", 'v', ("_verb", Type("verb", verbs)), ("_desuType", Type("desu", verbs))));
+		SerializedFields.Set(adjectives, "_source", Conjugable<JapaneseAdjectivesData>("adjectives.tsv", 'a', ("_iAdjective", Type("iAdj", adjectives)),
+			("_naAdjective", Type("naAdj", adjectives))));
+		ConjugatedEntriesDictionaryVariable Conjugated(ConjugableDictionaryVariable source) =>
+			Asset<ConjugatedEntriesDictionaryVariable>(source.name, ("_conjugableDictionaryVariable", source), ("_japaneseWordDictionary", words));
+		var (conjugatedVerbs, conjugatedAdjectives) = (Conjugated(verbs), Conjugated(adjectives));
+		var names = Table<NPCNameDictionaryData>("npc_names.tsv", null);
+		var dictionaries = Asset<JapaneseWordsDictionaries>("dictionaries", ("_wordDictionary", words), ("_conjugatedVerbs", conjugatedVerbs),
+			("_conjugatedAdjectives", conjugatedAdjectives), ("_nameDictionary", Asset<GameTextDictionaryVariable>("names", ("_source", names))));
+		var lessonSaves = Asset<LessonsSavedDataHolder>("lessons", ("_gameLessons", lessons));
+		var kanjidex = Table<KanjidexData>("kanjidex.tsv", "Meaning", ("_dictionary", wordTable));
+		var (kanjidexDictionary, radicals) = (Asset<KanjidexDictionary>("kanjidex"),
+			Asset<KanjiRadicalDictionary>("radicals", ("_source", Table<KanjiRadicalData>("kanji_radicals.tsv", "Meaning", ("_kanjidexData", kanjidex)))));
+		var wordSaves = Asset<WordsSavedDataHolder>("wordSaves", ("_kanjidex", kanjidexDictionary), ("_radicals", radicals), ("_wordDictionary", words),
+			("_kanjiReadingData", Asset<KanjiReadingDictionary>("readings", ("_source", Table<KanjiReadingData>("kanji_readings.tsv", null)))),
+			("_lessonsList", lessons), ("_lessonSavedData", lessonSaves));
+		var none = Asset<PolitnessLevel>("none", ("_showInSentences", false));
+		var sentenceTable = Table<ExempleSentencesData>("sentences.tsv", "meaning", ("_dictionary", wordTable), ("_furiganaSaveData", furigana),
+			("_npcNameDictionary", names), ("_conjugatedVerbs", conjugatedVerbs), ("_conjugatedAdjectives", conjugatedAdjectives),
+			("_formatter", Asset<VariableAndGameTextFormatterLibrary>("formatter")), ("_polite", none), ("_casual", none), ("_formal", none), ("_none", none));
+		var sentences = Asset<ExempleSentencesDictionary>("sentences", ("_source", sentenceTable), ("_wordSavedData", wordSaves), ("_wordDictionary", words),
+			("_conjugationSavedData", Asset<ConjugationSaveDataHolder>("conjugation")), ("_lessonSavedData", lessonSaves), ("_wordDictionaries", dictionaries),
+			("_gameLessons", lessons));
+
+		var scene = new GameObject("WordsData");
+		scene.SetActive(false);
+		SerializedFields.Set(scene.AddComponent<JapaneseWordsDictionaryContainerSetter>(), "_dictionaries", dictionaries);
+		foreach (var (field, value) in new (string, object)[] { ("_kanjidexData", kanjidex), ("_kanjidexDictionary", kanjidexDictionary), ("_wordDictionary", words),
+			("_sentencesDictionary", sentences), ("_conjugatedVerbsDictionary", conjugatedVerbs), ("_conjugatedAdjectivesDictionary", conjugatedAdjectives),
+			("_kanjiRadicalDictionary", radicals) })
+			SerializedFields.Set(scene.GetComponent<WordsDataInitializer>() ?? scene.AddComponent<WordsDataInitializer>(), field, value);
+		scene.SetActive(true);
+		Debug.Log($"Game data: {words.Keys.Count()} words, {sentenceTable.Size} example sentences, {kanjidexDictionary.Value.Count} kanji");
 	}
 
 	private static void FirstScene(GameDurationSavedDataHolder duration, DailyPlaySessionsSavedDataHolder sessions)
