@@ -5,22 +5,31 @@
 // the dev console and submitted, with frames run between lines.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using Achievements;
 using Analytics;
+using Badges;
+using Changelog;
 using DevConsole;
 using Dialogue;
 using ErrorSystem;
 using Inventory;
+using Main;
 using Minigames;
 using NPCGift;
+using PlayFabHelper;
 using Quests;
+using Ralvizo;
 using RPG2D;
 using SaveSystem;
 using SceneTools;
 using Secrets;
 using TMPro;
 using Tools;
+using Tools2D;
 using Tools2D.NPC;
+using Tools2D.PassengerCarrier;
 using Tools2D.Skin;
 using Tutorial;
 using UIFlow;
@@ -35,6 +44,8 @@ internal static class Program
 	private static readonly List<BasicSaveData> SaveData = new List<BasicSaveData>();
 	private static readonly List<ConsoleCommand> Commands = new List<ConsoleCommand>();
 	private static readonly List<BasicSaveData> Previews = new List<BasicSaveData>();
+	private static SaveVersioning _versioning;
+	private static SaveIntegrityChecker _integrityChecker;
 
 	private static void Main()
 	{
@@ -49,6 +60,8 @@ internal static class Program
 		QuestAssets();
 		Save<SecretsSavedDataHolder>("secrets", 0, new SerializableSecretsSavedData());
 		Save<SceneTagSaveData>("sceneTag", 0, new SerializableSceneTagSaveData());
+		GameSaveAssets();
+		SaveCareAssets();
 		FirstScene(duration, sessions);
 		DevConsolePrefab();
 		_ = ErrorManager.Instance;
@@ -221,7 +234,7 @@ internal static class Program
 		var unlockables = List<SkinCollectionDataHolder, SkinElementData>(
 			Keyed<SkinElementData>("hat_top", ("_bodyElement", hat)), Keyed<SkinElementData>("hat_straw", ("_bodyElement", hat)));
 		var available = Asset<AvailableSkinsRuntimeData>("availableSkins", ("_defaultSkins", List<SkinCollectionDataHolder, SkinElementData>()),
-			("_unlockableSkins", unlockables), ("_categories", categories));
+			("_unlockableSkins", unlockables), ("_allSkinsCollection", unlockables), ("_categories", categories));
 		var badges = Save<SkinBadgesSavedDataHolder>("skinBadges", 1, new SerializableSkinBadgesSavedData());
 		var unlocked = Save<SkinsUnlockedSavedDataHolder>("skinsUnlocked", 0, new SerializableSkinsUnlockedSavedData(),
 			("_badges", badges), ("_availableSkins", available));
@@ -246,13 +259,93 @@ internal static class Program
 		}
 	}
 
+	/// <summary>
+	/// The game's saves (081), each with the data it reads, and the saves of the other parts that the
+	/// save care mends. The words are rebuilt from the completed lessons when they load: they come
+	/// after the lessons in the list, at the same priority (their own, 0).
+	/// </summary>
+	private static void GameSaveAssets()
+	{
+		var dakuten = Keyed<SingleTopicLessonData>("dakuten");
+		var lessons = List<LessonDataList, LessonData>(dakuten);
+		var words = Asset<JapaneseWordDictionary>("words", ("_gameLessons", lessons));
+		EmptySave<BattleSavedDataHolder>("battles");
+		EmptySave<LessonsSavedDataHolder>("lessons", 0, ("_gameLessons", lessons));
+		SaveData.Add(Asset<WordsSavedDataHolder>("words", ("_lessonsList", lessons), ("_lessonSavedData", Saved<LessonsSavedDataHolder>()),
+			("_dakutenLesson", dakuten),
+			("_wordDictionary", words), ("_kanjidex", Asset<KanjidexDictionary>("kanjidex")),
+			("_kanjiReadingData", Asset<KanjiReadingDictionary>("kanjiReadings")), ("_radicals", Asset<KanjiRadicalDictionary>("radicals"))));
+		var learning = Asset<LearningWordsSaveDataHolder>("learningWords", ("_srsData", Asset<SRSData>("srs")), ("_wordDictionary", words));
+		SaveData.Add(learning);
+		EmptySave<LessonFavoriteSavedDataHolder>("lessonFavorites");
+		EmptySave<ConjugationSaveDataHolder>("conjugation", 0, ("_allConjugatedForms", List<UnlockableConjugationFormArrayData, UnlockableConjugationForm>()));
+		EmptySave<FuriganaSaveDataHolder>("furigana", 0, ("_wordLearnSaveData", learning));
+		foreach (var (type, file) in new[] { (typeof(HankoSavedDataHolder), "hanko"), (typeof(LocationSaveDataHolder), "locations"),
+			(typeof(FeatureUnlock.FeaturesSavedDataHolder), "features"), (typeof(FocusTestSavedDataHolder), "focusTests"),
+			(typeof(SmartTestSavedDataHolder), "smartTests"), (typeof(PlayerPositionSavedDataHolder), "playerPosition"),
+			(typeof(PassengerCarrierSavedDataHolder), "passengerCarrier"), (typeof(PlayFabDisplayNameSaveDataHolder), "playFabName"),
+			(typeof(PlayFabLeaderboardSaveDataHolder), "playFabScores") })
+		{
+			EmptySave(type, file);
+		}
+		var unlockedSkins = Saved<SkinsUnlockedSavedDataHolder>();
+		var topHat = new SerializableSkinSavedData { Skins = new[] { new SerializableSkinElementSavedData("hat_top", Color.white) } };
+		Save<SkinSavedDataHolder>("skin", 1, topHat, ("_availableSkins", SerializedFields.Get(unlockedSkins, "_availableSkins")),
+			("_badges", Saved<SkinBadgesSavedDataHolder>()));
+		EmptySave<BadgesSaveDataHolder>("badges", 0, ("_badges", new BadgeWithEditableValueData[] { Keyed<SimpleBadgeData>("focusTestBadge") }));
+		var changelogs = List<ChangelogDataArrayHolder, ChangelogData>(Changelog("1.00.05.00", 5), Changelog("1.00.06.00", 6));
+		EmptySave<ChangelogSavedDataHolder>("changelog", 0, ("_changelogs", changelogs));
+	}
+
+	private static ChangelogData Changelog(string version, int month) =>
+		Asset<ChangelogData>(version, ("_version", version), ("_content", GameText.FromText("Patch " + version)), ("_day", 1), ("_month", month), ("_year", 2024));
+
+	/// <summary>
+	/// The save care that SaveManager runs on a slot before it loads: the upgrade steps of each older
+	/// version, then the repairs. The running version (the player settings') is the newest step's.
+	/// Every story asset they name (quest, lesson, battle...) is keyed by its field's name, and the
+	/// lessons and conjugation forms they name join the game's lists.
+	/// </summary>
+	private static void SaveCareAssets()
+	{
+		Application.version = "1.00.06.00";
+		var forms = new[] { "naNounForm", "plainNegativeColNaAdj", "formalNegativeColNaAdj", "politeNegativeCasualColNaAdj", "deharimasenForm",
+			"dictionaryForm", "kagawaForm" }.Select(key => Keyed<UnlockableConjugationForm>(key)).ToArray();
+		ConjugationLessonData Lesson(string key, params UnlockableConjugationForm[] lessonForms) =>
+			Keyed<ConjugationLessonData>(key, ("_forms", lessonForms));
+		_versioning = Filled(Asset<SaveVersioning>("versioning",
+			("_adjectiveNaNounForm", forms[0]), ("_presentPlainNegativeColNaAdj", forms[1]), ("_presentNegativeFormalColNaAdj", forms[2]),
+			("_presentPoliteNegativeCasualColNaAdj", forms[3]), ("_deharimasenForm", forms[4]), ("_formsToUnlockFromBegining", new UnlockableConjugationForm[0]),
+			("_naAdjNegationLesson", Lesson("naAdjNeg")), ("_naAdjectiveIntroLesson", Lesson("naAdjIntro")), ("_kagawaMasterLesson", Lesson("kagawaMaster", forms[6])),
+			("_dictionaryFormConjugationValrivioLesson", Lesson("valrivioDictionaryForm", forms[5])),
+			("_changelogList", SerializedFields.Get(Saved<ChangelogSavedDataHolder>(), "_changelogs")),
+			("_focusTestBadge", ((BadgeWithEditableValueData[])SerializedFields.Get(Saved<BadgesSaveDataHolder>(), "_badges"))[0])));
+		var lessons = (LessonDataList)SerializedFields.Get(Saved<LessonsSavedDataHolder>(), "_gameLessons");
+		lessons.SetValue(lessons.Value.Concat(typeof(SaveVersioning).GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+			.Select(f => f.GetValue(_versioning)).OfType<LessonData>()).ToArray());
+		var conjugationList = (UnlockableConjugationFormArrayData)SerializedFields.Get(Saved<ConjugationSaveDataHolder>(), "_allConjugatedForms");
+		conjugationList.SetValue(forms);
+
+		var availableSkins = SerializedFields.Get(Saved<SkinsUnlockedSavedDataHolder>(), "_availableSkins");
+		_integrityChecker = Filled(Asset<SaveIntegrityChecker>("integrity", ("_versioning", _versioning), ("_lessons", lessons),
+			("_minigames", SerializedFields.Get(Commands.OfType<UnlockMinigameCommand>().Single(), "_minigames")),
+			("_wordDictionary", SerializedFields.Get(Saved<LearningWordsSaveDataHolder>(), "_wordDictionary")),
+			("_unlockableSkins", SerializedFields.Get(availableSkins, "_unlockableSkins")), ("_defaultSkins", SerializedFields.Get(availableSkins, "_defaultSkins")),
+			("_gameSceneList", Asset<GameSceneList>("scenes")), ("_minigameAndLeaderboard", Asset<MinigameAndLeaderboardMappingData>("minigameLeaderboards")),
+			("_locationsData", List<LocationDataList, LocationData>()), ("_conjugationList", conjugationList),
+			("_itemCatalog", SerializedFields.Get(Saved<InventorySaveDataHolder>(), "_catalog"))));
+	}
+
 	private static void FirstScene(GameDurationSavedDataHolder duration, DailyPlaySessionsSavedDataHolder sessions)
 	{
 		var saveDataList = ScriptableObject.CreateInstance<SaveDataList>();
 		saveDataList.SetValue(SaveData.ToArray());
 		var save = new GameObject("SaveManager");
 		save.SetActive(false);
-		SerializedFields.Set(save.AddComponent<SaveManager>(), "_saveDataList", saveDataList);
+		var manager = save.AddComponent<SaveManager>();
+		SerializedFields.Set(manager, "_saveDataList", saveDataList);
+		SerializedFields.Set(manager, "_versioning", _versioning);
+		SerializedFields.Set(manager, "_integrityChecker", _integrityChecker);
 		save.AddComponent<GameLoaderOnStart>();
 		var recorder = save.AddComponent<GameTimeRecorder>();
 		SerializedFields.Set(recorder, "_saveData", duration);
@@ -285,6 +378,50 @@ internal static class Program
 		if (defaultValue != null)
 			SerializedFields.Set(asset, "_defaultValue", defaultValue);
 		SaveData.Add(asset);
+		return asset;
+	}
+
+	/// <summary>
+	/// A JSON save whose default is its empty data, as Unity deserializes it: never null, nor are its
+	/// arrays and strings.
+	/// </summary>
+	private static T EmptySave<T>(string fileName, int loadPriority = 0, params (string Field, object Value)[] fields) where T : BasicSaveData
+		=> (T)EmptySave(typeof(T), fileName, loadPriority, fields);
+
+	private static BasicSaveData EmptySave(Type type, string fileName, int loadPriority = 0, params (string Field, object Value)[] fields)
+	{
+		var asset = (BasicSaveData)Asset(type, fileName, fields);
+		SerializedFields.Set(asset, "_saveFileName", fileName);
+		SerializedFields.Set(asset, "_loadPriority", loadPriority);
+		var empty = Activator.CreateInstance(type.GetMethod("GetDefaultValue").ReturnType);
+		foreach (var field in empty.GetType().GetFields().Where(f => f.FieldType.IsArray || f.FieldType == typeof(string)))
+			field.SetValue(empty, field.FieldType.IsArray ? Array.CreateInstance(field.FieldType.GetElementType(), 0) : "");
+		SerializedFields.Set(asset, "_defaultValue", empty);
+		SaveData.Add(asset);
+		return asset;
+	}
+
+	/// <summary>
+	/// The save loader's save of a type.
+	/// </summary>
+	private static T Saved<T>() where T : BasicSaveData => SaveData.OfType<T>().Single();
+
+	/// <summary>
+	/// The asset's asset fields still empty, set as the inspector would: a save field gets the loader's
+	/// save of its type, a scene its scene, any other asset (a lesson a single-topic lesson) one keyed
+	/// by the field's name.
+	/// </summary>
+	private static T Filled<T>(T asset) where T : ScriptableObject
+	{
+		foreach (var field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+		{
+			var type = field.FieldType == typeof(LessonData) ? typeof(SingleTopicLessonData) : field.FieldType;
+			string key = field.Name.TrimStart('_');
+			if (field.GetValue(asset) == null && typeof(ScriptableObject).IsAssignableFrom(type))
+				field.SetValue(asset, typeof(BasicSaveData).IsAssignableFrom(type) ? SaveData.Single(type.IsInstanceOfType)
+					: type == typeof(SceneReferenceHolder) ? Asset<SceneReferenceHolder>(key, ("_path", "Assets/Scenes/" + key + ".unity"), ("_tag", key))
+					: SerializedFields.Set(Asset(type, key, new (string, object)[0]), "_key", key));
+		}
 		return asset;
 	}
 
