@@ -290,7 +290,7 @@ internal static class Program
 		}
 		var unlockedSkins = Saved<SkinsUnlockedSavedDataHolder>();
 		var topHat = new SerializableSkinSavedData { Skins = new[] { new SerializableSkinElementSavedData("hat_top", Color.white) } };
-		Save<SkinSavedDataHolder>("skin", 1, topHat, ("_availableSkins", SerializedFields.Get(unlockedSkins, "_availableSkins")),
+		Save<SkinSavedDataHolder>("skin", 0, topHat, ("_availableSkins", SerializedFields.Get(unlockedSkins, "_availableSkins")),
 			("_badges", Saved<SkinBadgesSavedDataHolder>()));
 		EmptySave<BadgesSaveDataHolder>("badges", 0, ("_badges", new BadgeWithEditableValueData[] { Keyed<SimpleBadgeData>("focusTestBadge") }));
 		var changelogs = List<ChangelogDataArrayHolder, ChangelogData>(Changelog("1.00.05.00", 5), Changelog("1.00.06.00", 6));
