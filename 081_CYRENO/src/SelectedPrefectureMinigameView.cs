@@ -24,7 +24,7 @@ internal sealed class SelectedPrefectureMinigameView : TextTools.BasicText
 
     private void RefreshView(PrefectureData prefectureData)
     {
-        var totalMinigames = prefectureData.Locations
+        var totalMinigames = (prefectureData?.Locations ?? new LocationData[0])
             .SelectMany(l => l.Minigames);
 
         var total = totalMinigames.Count();

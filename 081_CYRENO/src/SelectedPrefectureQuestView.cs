@@ -27,7 +27,7 @@ internal sealed class SelectedPrefectureQuestView : TextTools.BasicText
 
     private void RefreshView(PrefectureData prefectureData)
     {
-        var totalQuests = prefectureData.Locations
+        var totalQuests = (prefectureData?.Locations ?? new LocationData[0])
             .SelectMany(l => l.Quests)
             .Where(q => q.IsOptional == _isOptionalQuests);
 

@@ -24,7 +24,7 @@ internal sealed class SelectedPrefectureRacingView : TextTools.BasicText
 
     private void RefreshView(PrefectureData prefectureData)
     {
-        var total = prefectureData.Locations
+        var total = (prefectureData?.Locations ?? new LocationData[0])
             .SelectMany(l => l.RacingPuzzles);
 
         var totalCount = total.Count();
