@@ -4,10 +4,13 @@ using UnityEngine;
 namespace SceneTools
 {
 	/// <summary>
-	/// Sends the player to a scene through the scene loader.
+	/// Sends the player to a scene through the scene loader, at the spawn point it hands on to the scene's
+	/// spawn points through the spawn point variable.
 	/// </summary>
 	public class SceneTeleporter : MonoBehaviour, ISceneLoader
 	{
+		[SerializeField] private SpawnPointVariable _spawnPointVariable;
+
 		private IScene _scene;
 		private int _spawnPoint = -1;
 
@@ -22,6 +25,8 @@ namespace SceneTools
 
 		public void LoadScene()
 		{
+			if (_spawnPointVariable != null)
+				_spawnPointVariable.Set(_spawnPoint > 0 ? _spawnPoint : SpawnPointVariable.Undefined);
 			MonoSingleton<SceneLoader>.Instance.LoadScene(_scene.ScenePath);
 		}
 	}

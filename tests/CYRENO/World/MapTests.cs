@@ -2,6 +2,8 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using InputSystemTools;
 using MVVM.Views;
+using SceneTools;
+using Tests.Popups;
 using Tests.InputSystemTools;
 using Tests.Tooltips;
 using TMPro;
@@ -111,6 +113,61 @@ namespace Tests.CYRENO.World
 			Assert.Equal((world.Osaka, world.Namba), (world.SelectedPrefecture.Value, world.SelectedLocation.Value));
 			Assert.Equal(new Vector3(-64, -32, 0), prefecturePin.transform.localPosition);
 			Assert.Equal(new[] { "0 / 0 ", null, "0 / 0 ", null, null, null, null, null, null, null }, counters.Select(Plain));
+		}
+	
+		[Fact]
+		public void TheTravelButtonsAskThenLoadThePlacesSceneAtItsSpawnPoint()
+		{
+			using var world = new WorldScene();
+			var popup = new PopupPrefab("TravelPopup");
+			var stack = ScriptableObject.CreateInstance<UIScreenStack>();
+			var map = NewScreen(stack);
+			world.CurrentLocation.SetValue(world.Asakusa);
+			world.SelectedLocation.SetValue(world.Asakusa);
+			world.SelectedPrefecture.SetValue(world.Tokyo);
+			world.Carrier.SetCarrier("ferry");
+			GameObject Travel<T>(params (string, object)[] fields) where T : Component
+			{
+				map.Open();
+				var go = world.NewObject(typeof(T).Name);
+				go.AddComponent<Button>();
+				SerializedFields.Set(go.AddComponent<SceneTeleporter>(), "_spawnPointVariable", world.SpawnPoint);
+				var button = go.AddComponent<T>();
+				foreach (var (field, value) in fields.Concat(new (string, object)[] { ("_currentLocation", world.CurrentLocation), ("_screenStack", stack),
+					("_carrierSavedData", world.Carrier), ("_confirmationPopup", popup.Blueprint), ("_confirmationText", GameText.FromText("Travel to #VALUE?")),
+					("_yes", GameText.FromText("Go")), ("_no", GameText.FromText("Stay")) }))
+					SerializedFields.Set(button, field, value);
+				PlayerLoop.RunFrames(1);
+				return go;
+			}
+			GameObject ToPrefecture() => Travel<global::CYRENO.Scripts.TravelToPrefectureButton>(("_hideIfSelectedPrefectureIsCurrentOne", true),
+				("_selectedPrefecture", world.SelectedPrefecture), ("_locationSaveData", world.Found));
+			void Confirm(GameObject button, string question)
+			{
+				button.GetComponent<Button>().onClick.Invoke();
+				PlayerLoop.RunFrames(2);
+				var shown = SaveSystemViews.SaveViewsTests.Shown(popup);
+				Assert.Equal((question, "Go", "Stay"), (PopupPrefab.Text(shown, "Description"), PopupPrefab.Label(shown, "Confirm"), PopupPrefab.Label(shown, "Cancel")));
+				PopupPrefab.Click(shown, "Confirm");
+				PlayerLoop.RunFrames(2);
+			}
+
+			// Each button hides while its selection is where the player already is.
+			var toLocation = Travel<global::CYRENO.Scripts.TravelToLocationButton>(("_hideIfSelectedIsCurrentOne", true), ("_selectedLocation", world.SelectedLocation));
+			Assert.False(toLocation.activeSelf || ToPrefecture().activeSelf);
+			world.SelectedLocation.SetValue(world.Ueno);
+			Assert.True(toLocation.activeSelf);
+
+			Confirm(toLocation, "Travel to Ueno?");
+			Assert.Equal((1, "forest", 3, ""), (world.Scenes.BuiltCount(world.Scenes.Forest.name), world.Scenes.SceneTag.SceneTag, world.SpawnPoint.Value, world.Carrier.CarrierKey));
+			Assert.False(map.IsInStack.Value);
+
+			// From Osaka, Tokyo, whose main place is found, is reached there at the prefecture's own spawn point.
+			world.CurrentLocation.SetValue(world.Namba);
+			var toPrefecture = ToPrefecture();
+			Assert.True(toPrefecture.activeSelf);
+			Confirm(toPrefecture, "Travel to Tokyo?");
+			Assert.Equal((1, "town", 5), (world.Scenes.BuiltCount(world.Scenes.Town.name), world.Scenes.SceneTag.SceneTag, world.SpawnPoint.Value));
 		}
 	}
 }
