@@ -17,6 +17,11 @@ namespace Tests.CYRENO.World
 		public void TheCurrentPlaceFollowsTheSavedSceneTagOrALocationSetterAndIsFoundOnEntering()
 		{
 			using var world = new WorldScene();
+			using var data = new GameData().Start();
+			foreach (var location in new[] { world.Asakusa, world.Ueno, world.Namba })
+				foreach (var (field, value) in new (string, object)[] { ("_wordSaveData", data.WordsSaved), ("_dictionary", data.Words), ("_furiganaSaveData", data.Furigana) })
+					SerializedFields.Set(location, field, value);
+			data.WordsSaved.UnlockWord("K01051", false);
 			var hud = world.NewObject("HUD", false);
 			Object.DontDestroyOnLoad(hud);
 			world.Add<CurrentLocationSetter>(hud, "Setter", ("_sceneSaveData", world.Scenes.SceneTag), ("_currentLocation", world.CurrentLocation),
@@ -38,9 +43,11 @@ namespace Tests.CYRENO.World
 			PlayerLoop.RunFrames(2);
 			world.Scenes.SceneTag.UpdateSceneTag("nowhere");
 
-			// The forest is Ueno's scene: Ueno, in Tokyo, is the current place and is found and saved; a tag of no place changes nothing.
+			// The forest is Ueno's scene: Ueno, in Tokyo, is the current place and is found and saved; a tag of no place changes
+			// nothing. Ueno is a district, and the word for it is known: its name ends with it.
 			Assert.Equal((world.Ueno, world.Tokyo), (world.CurrentLocation.Value, world.CurrentPrefecture.Value));
-			Assert.Equal(("Ueno", "Tokyo"), (place.text, prefecture.text));
+			Assert.StartsWith("Ueno<link=w:K01051>区", place.text);
+			Assert.Equal("Tokyo", prefecture.text);
 			Assert.Equal(new[] { "L1", "L2" }, world.Found.ReadData(world.Scenes.Save.CurrentSlot).L);
 			Assert.True(here.activeSelf);
 

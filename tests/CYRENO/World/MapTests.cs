@@ -19,10 +19,10 @@ namespace Tests.CYRENO.World
 {
 	public class MapTests
 	{
-		internal static UIScreen NewScreen(UIScreenStack stack)
+		internal static UIScreen NewScreen(UIScreenStack stack, UIScreenLayer layer = null)
 		{
 			var screen = ScriptableObject.CreateInstance<UIScreen>();
-			SerializedFields.Set(screen, "_layer", ScriptableObject.CreateInstance<UIScreenLayer>());
+			SerializedFields.Set(screen, "_layer", layer ?? ScriptableObject.CreateInstance<UIScreenLayer>());
 			return SerializedFields.Set(screen, "_stack", stack);
 		}
 
@@ -48,7 +48,8 @@ namespace Tests.CYRENO.World
 			navigator.gameObject.SetActive(true);
 			world.CurrentLocation.SetValue(world.Asakusa);
 			var stack = ScriptableObject.CreateInstance<UIScreenStack>();
-			UIScreen japan = NewScreen(stack), prefecture = NewScreen(stack);
+			var layer = ScriptableObject.CreateInstance<UIScreenLayer>();
+			UIScreen japan = NewScreen(stack, layer), prefecture = NewScreen(stack, layer);
 
 			var row = Prefabs.Create("PrefectureRow");
 			row.AddComponent<ModelContainer>();
@@ -113,6 +114,15 @@ namespace Tests.CYRENO.World
 			Assert.Equal((world.Osaka, world.Namba), (world.SelectedPrefecture.Value, world.SelectedLocation.Value));
 			Assert.Equal(new Vector3(-64, -32, 0), prefecturePin.transform.localPosition);
 			Assert.Equal(new[] { "0 / 0 ", null, "0 / 0 ", null, null, null, null, null, null, null }, counters.Select(Plain));
+
+			// Without a current place (a new game), the map opens on Japan with nothing selected.
+			map.SetActive(false);
+			world.CurrentLocation.SetValue(null);
+			map.SetActive(true);
+			PlayerLoop.RunFrames(4);
+			Assert.True(japan.IsInStack.Value && !prefecture.IsInStack.Value);
+			Assert.Equal((null, null), (world.SelectedPrefecture.Value, world.SelectedLocation.Value));
+			Assert.False(prefecturePin.gameObject.activeSelf || locationPin.gameObject.activeSelf);
 		}
 	
 		[Fact]
