@@ -80,6 +80,15 @@ namespace Tests.CYRENO.Dictionary
 			return list;
 		}
 
+		/// <summary>
+		/// A save slot on the file system of the data folder the test set, as the save manager's start gives.
+		/// </summary>
+		public static string Slot()
+		{
+			global::Tools.SaveStorage.SetCurrent(new global::Tools.FileSystemSaveStorage());
+			return "slot";
+		}
+
 		public static GameObject[] Rows(RecyclingListView list)
 			=> Enumerable.Range(0, list.RowCount).Select(i => list.GetRowItem(i).gameObject).ToArray();
 
