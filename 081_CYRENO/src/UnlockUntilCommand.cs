@@ -90,6 +90,7 @@ public class UnlockUntilCommand : ConsoleCommand
 
 		if (args[0] == ListArg)
 		{
+			Log(GetList(orderedLocalisations));
 			return 0;
 		}
 
