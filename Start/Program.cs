@@ -66,6 +66,7 @@ internal static class Program
 		GameDataTables();
 		SaveCareAssets();
 		FirstScene(duration, sessions);
+		GameUnlockCommands();
 		DevConsolePrefab();
 		_ = ErrorManager.Instance;
 		_ = AnalyticsManager.Instance;
@@ -433,6 +434,77 @@ internal static class Program
 			("_gameSceneList", Asset<GameSceneList>("scenes")), ("_minigameAndLeaderboard", Asset<MinigameAndLeaderboardMappingData>("minigameLeaderboards")),
 			("_locationsData", List<LocationDataList, LocationData>()), ("_conjugationList", conjugationList),
 			("_itemCatalog", SerializedFields.Get(Saved<InventorySaveDataHolder>(), "_catalog"))));
+	}
+
+	/// <summary>
+	/// The game's unlock commands (081) over its data and saves: unlockConjugation (the forms of the verb and
+	/// adjective tables join the save's list; the save-care forms get the type they stand for), unlockWords,
+	/// superUnlock and unlockUntil. Three places in game order, each with its scene and spawn point: Tokyo (p1g1;
+	/// battle B1, the verb dictionary form feature, the maze, the intro quest and tutorial, the first steps
+	/// achievement, hanko H1), Machida (p1g2; the optional battle B2, Kanjidex feature and herbs quest, the quiz,
+	/// hanko H2) and Kyoto (p2g1, p2g2). The scene loader takes the player to a place's scene, which holds the
+	/// player; the save loader
+	/// lives across scene loads, as the game's persistent one does.
+	/// </summary>
+	private static void GameUnlockCommands()
+	{
+		var conjugation = Saved<ConjugationSaveDataHolder>();
+		var forms = (UnlockableConjugationFormArrayData)SerializedFields.Get(conjugation, "_allConjugatedForms");
+		var words = (JapaneseWordDictionary)SerializedFields.Get(Saved<LearningWordsSaveDataHolder>(), "_wordDictionary");
+		var tables = new[] { "_verbs", "_adjectives" }.Select(f => SerializedFields.Get(SerializedFields.Get(SerializedFields.Get(words, "_source"), f), "_source"));
+		var tableForms = tables.SelectMany(t => t.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+			.Where(f => f.FieldType == typeof(UnlockableConjugationForm)).Select(f => (UnlockableConjugationForm)f.GetValue(t))).ToArray();
+		ConjugableEntryType Type(string key) => tableForms.Select(f => f.ConjugableType).First(t => t.Key == key);
+		foreach (var form in forms.Value.Where(f => f.ConjugableType == null))
+			SerializedFields.Set(form, "_conjugableType", Type(form.Key.Contains("Na") || form.Key.StartsWith("na") ? "naAdj" : form.Key.StartsWith("dehari") ? "desu" : "verb"));
+		forms.SetValue(forms.Value.Concat(tableForms).ToArray());
+		Command(typeof(ConjugationUnlockCommand), "unlockConjugation", ("_savedData", conjugation), ("_conjugationList", forms));
+
+		var lessons = (LessonDataList)SerializedFields.Get(Saved<LessonsSavedDataHolder>(), "_gameLessons");
+		var (quests, minigames) = (((QuestArrayDataHolder)SerializedFields.Get(Saved<QuestSaveDataHolder>(), "_gameQuestList")).Value,
+			((MinigameDataList)SerializedFields.Get(Commands.OfType<UnlockMinigameCommand>().Single(), "_minigames")).Value);
+		var (battles, features, hankos) = (new[] { Keyed<BattleData>("B1"), Keyed<BattleData>("B2", ("_isOptional", true)) },
+			new[] { Keyed<FeatureUnlock.FeatureData>("verbDictionaryForm"), Keyed<FeatureUnlock.FeatureData>("kanjidex", ("_isOptional", true)) },
+			new[] { Keyed<HankoData>("H1"), Keyed<HankoData>("H2") });
+		SerializedFields.Set(minigames[1], "_isOptional", true);
+		LocationData Place(string key, int spawnPoint, string[] placeLessons, params (string Field, object Value)[] content) => Keyed<LocationData>(key,
+			content.Concat(new (string, object)[] { ("_name", GameText.FromText(key)), ("_lessons", lessons.Value.Where(l => placeLessons.Contains(l.name)).ToArray()),
+				("_scene", Asset<SceneReferenceHolder>(key, ("_path", $"Assets/Scenes/{key}.unity"), ("_tag", key))),
+				("_defaultSpawnPoint", Asset<SpawnPoint>(key, ("_spawnPoint", spawnPoint))) }).ToArray());
+		var places = List<LocationDataList, LocationData>(
+			Place("Tokyo", 1, new[] { "p1g1" }, ("_battles", battles.Take(1).ToArray()), ("_features", features.Take(1).ToArray()),
+				("_minigames", minigames.Take(1).ToArray()), ("_quests", quests.Take(1).ToArray()), ("_hankos", hankos.Take(1).ToArray()),
+				("_tutorials", ((TutorialData[])SerializedFields.Get(Commands.OfType<TutorialCommand>().Single(), "_tutorialList")).Take(1).ToArray()),
+				("_notOptionalAchievements", ((AchievementDataList)SerializedFields.Get(Saved<AchievementSaveDataHolder>(), "_gameAchievements")).Value.Take(1).ToArray())),
+			Place("Machida", 2, new[] { "p1g2" }, ("_battles", battles.Skip(1).ToArray()), ("_features", features.Skip(1).ToArray()),
+				("_minigames", minigames.Skip(1).ToArray()), ("_quests", quests.Skip(1).ToArray()), ("_hankos", hankos.Skip(1).ToArray())),
+			Place("Kyoto", 3, new[] { "p2g1", "p2g2" }));
+		// A place's scene holds the player, whom the teleport command moves.
+		foreach (var place in places.Value)
+			UnityEngine.SceneManagement.SceneManager.RegisterScene(place.Key, () => _ = new GameObject("Player") { tag = "Player" });
+		var loader = MonoSingleton<SceneLoader>.Instance;
+		SerializedFields.Set(loader, "_sceneList", Asset<GameSceneList>("scenes", ("_scenes", places.Value.Select(p => p.GetMainScene()).ToArray())));
+		SerializedFields.Set(loader, "_sceneTagSaveData", Saved<SceneTagSaveData>());
+		UnityEngine.Object.DontDestroyOnLoad(SaveManager.Instance.gameObject);
+
+		// Each command gets those of these assets that it names.
+		var assets = new (string Field, object Value)[] { ("_dictionary", words), ("_wordSavedData", Saved<WordsSavedDataHolder>()),
+			("_saveWordData", Saved<WordsSavedDataHolder>()), ("_wordsDueDate", Saved<LearningWordsSaveDataHolder>()), ("_gameLessons", lessons),
+			("_lessonSavedData", Saved<LessonsSavedDataHolder>()), ("_conjugationSavedData", conjugation), ("_conjugationList", forms), ("_locations", places),
+			("_locationSavedData", Saved<LocationSaveDataHolder>()), ("_featureSavedData", Saved<FeatureUnlock.FeaturesSavedDataHolder>()),
+			("_battleSavedData", Saved<BattleSavedDataHolder>()), ("_battleSaveData", Saved<BattleSavedDataHolder>()), ("_hankoSavedData", Saved<HankoSavedDataHolder>()),
+			("_gameFeatures", List<FeatureUnlock.FeatureDataList, FeatureUnlock.FeatureData>(features)), ("_minigames", List<MinigameDataList, MinigameData>(minigames)),
+			("_savedMinigameData", Saved<MinigameSavedDataHolder>()), ("_minigameSavedData", Saved<MinigameSavedDataHolder>()),
+			("_gameBattles", List<BattleDataList, BattleData>(battles)), ("_hankoList", List<HankoDataList, HankoData>(hankos)),
+			("_unlockableSkins", SerializedFields.Get(SerializedFields.Get(Saved<SkinsUnlockedSavedDataHolder>(), "_availableSkins"), "_unlockableSkins")),
+			("_unlockedSkins", Saved<SkinsUnlockedSavedDataHolder>()), ("_gameItems", SerializedFields.Get(Saved<InventorySaveDataHolder>(), "_catalog")),
+			("_inventorySavedData", Saved<InventorySaveDataHolder>()), ("_spawnPointVariable", Asset<SpawnPointVariable>("spawnPoint")),
+			("_questSavedData", Saved<QuestSaveDataHolder>()), ("_sceneTagSavedData", Saved<SceneTagSaveData>()),
+			("_achievementsSavedData", Saved<AchievementSaveDataHolder>()), ("_tutorialSavedData", Saved<TutorialsSavedDataHolder>()) };
+		foreach (var (type, word) in new[] { (typeof(UnlockWordsCommand), "unlockWords"), (typeof(SuperUnlockCommand), "superUnlock"),
+			(typeof(UnlockUntilCommand), "unlockUntil") })
+			Command(type, word, assets.Where(a => type.GetField(a.Field, BindingFlags.Instance | BindingFlags.NonPublic) != null).ToArray());
+		Previews.AddRange(new BasicSaveData[] { conjugation, Saved<LocationSaveDataHolder>(), Saved<BattleSavedDataHolder>() });
 	}
 
 	private static void FirstScene(GameDurationSavedDataHolder duration, DailyPlaySessionsSavedDataHolder sessions)
