@@ -16,9 +16,14 @@ namespace Tests.CYRENO.Dictionary
 	{
 		public static GameObject Node(string name, GameObject parent = null, params Type[] components)
 		{
-			var go = new GameObject(name, components);
+			// The components wake once the object is under its parent.
+			var go = new GameObject(name);
+			go.SetActive(false);
 			if (parent != null)
 				go.transform.SetParent(parent.transform, false);
+			foreach (var type in components)
+				go.AddComponent(type);
+			go.SetActive(true);
 			return go;
 		}
 
