@@ -142,5 +142,144 @@ namespace Tests.CYRENO.Dictionary
 			Assert.Equal("禾田彳女子", Radicals());
 			Object.DestroyImmediate(dex);
 		}
+	
+		[Fact]
+		public void TheSelectedKanjiOpensItsDetailWithItsTextsRadicalsSimilarKanjiAndGrade()
+		{
+			using var data = new GameData().Start();
+			data.WordsSaved.UnlockWord("K00301", false);
+			data.WordsSaved.UnlockWord("K00076", false);
+			var dex = Node("Kanjidex");
+			dex.SetActive(false);
+			var list = dex.AddComponent<KanjiListDataContainer>();
+			var info = Node("KanjiInfo", dex, typeof(KanjiModelReactiveDataContainer));
+			var infoScreen = Screen(info);
+			var opener = dex.AddComponent(GameType("KanjiInfoScreenOpenerAccordingToKanjiSelection"));
+			SerializedFields.Set(SerializedFields.Set(SerializedFields.Set(opener, "_listData", list), "_screen", infoScreen), "_kanjiModelData",
+				info.GetComponent<KanjiModelReactiveDataContainer>());
+			var meaning = Add<KanjiMeaningText>(info, "Meaning");
+			var kun = Add<KanjiReadingsText>(info, "Kun", ("_type", KanjiReadingType.Kun));
+			var on = Add<KanjiReadingsText>(info, "On", ("_type", KanjiReadingType.On));
+			var strokes = Add<KanjiStrokeCountText>(info, "Strokes", ("_withPrefix", true));
+			var grade = Add<KanjiSchoolGradeText>(info, "Grade", ("_withPrefix", true));
+			var jlpt = Add<KanjiJLPTText>(info, "JLPT");
+			var words = Add<KanjiWordListText>(info, "Words", ("_wordsSaveData", data.WordsSaved));
+			var radicals = Add<TextMeshProUGUI>(info, "Radicals");
+			Add(GameType("RadicalsOfKanjiListView"), info, "RadicalList", ("_radicalDictionary", data.Radicals), ("_content", radicals.gameObject), ("_text", radicals));
+			var similar = Add<TextMeshProUGUI>(info, "Similar");
+			Add(GameType("SimilarKanjiListView"), info, "SimilarList", ("_wordsSaveData", data.WordsSaved), ("_content", similar.gameObject), ("_text", similar));
+			var gradeColor = Add<Image>(info, "GradeColor").gameObject.AddComponent<KanjiSchoolGradeColorView>();
+			var calligraphy = ScriptableObject.CreateInstance<global::JapaneseCalligraphy.CalligraphyCharactersReactiveVariable>();
+			var calligraphyScreen = Screen(Node("CalligraphyPopup"));
+			var draw = Add<OpenKanjiCalligraphyButton>(info, "Draw", ("_wordCalligraphyPopup", calligraphyScreen), ("_characterVariable", calligraphy));
+			var (kanjiPopup, shownKanji) = (Screen(Node("KanjiPopup")), ScriptableObject.CreateInstance<KanjiModelVariable>());
+			var more = Add<OpenKanjiInfoPopupButton>(info, "Info", ("_kanjiInfoPopup", kanjiPopup), ("_variable", shownKanji));
+			dex.SetActive(true);
+			PlayerLoop.RunFrames(1);
+
+			// The first known kanji is selected: its detail screen opens.
+			list.SetList(data.WordsSaved.GetAllKanjis());
+			PlayerLoop.RunFrames(1);
+			Assert.True(infoScreen.IsInStack.Value);
+			Assert.Equal(("town", "まち", false, "7 strokes", "Grade 1", "N4"), (Text(meaning), Text(kun), on.gameObject.activeSelf, Text(strokes), Text(grade), Text(jlpt)));
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(Text(words), "<link=K00(301|076)>").Count);
+			Assert.Equal("町：<link=7530>田</link>", Text(radicals));
+			Assert.Equal("<link=田>田</link>", Text(similar));
+			Assert.Equal(SchoolGradeConstants.GetColorFromSchoolGrade("1"), gradeColor.GetComponent<Image>().color);
+			Click(draw);
+			Assert.Equal("町", calligraphy.Value.Characters.Single().ToString());
+			Assert.True(calligraphyScreen.IsInStack.Value);
+			Click(more);
+			Assert.Equal((true, '町'), (kanjiPopup.IsInStack.Value, shownKanji.Value.KanjiEntry.Kanji));
+
+			// 田's similar kanji 町 is known; 東's are none, its radical 木.
+			list.Select(list.List.Value.Single(k => k.KanjiEntry.Kanji == '東'));
+			Assert.Equal(("east", false, "東：<link=6728>木</link>"), (Text(meaning), similar.gameObject.activeSelf, Text(radicals)));
+			var cards = Node("Grades", dex);
+			cards.SetActive(false);
+			var cardTexts = new[] { "Grade", "Age", "School" }.Select(n => Add<TextMeshProUGUI>(cards, n)).ToArray();
+			var selectedCard = Node("Selected", cards);
+			Add<SchoolGradeElementView>(cards, "Grade2", ("_schoolGrade", "2"), ("_gradeText", cardTexts[0]), ("_ageText", cardTexts[1]),
+				("_establishmentText", cardTexts[2]), ("_schoolGradeImage", Add<Image>(cards, "Image")), ("_selectedObject", selectedCard));
+			cards.SetActive(true);
+			PlayerLoop.RunFrames(1);
+			Assert.Equal(("2", "7-8", "Elementary school", true), (Text(cardTexts[0]), Text(cardTexts[1]), Text(cardTexts[2]), selectedCard.activeSelf));
+
+			list.Select(null);
+			Assert.False(infoScreen.IsInStack.Value);
+			Object.DestroyImmediate(dex);
+		}
+	
+		[Fact]
+		public void KanjiJoinTheCustomListAndLinksOpenKanjiAndRadicalTooltips()
+		{
+			using var data = new GameData().Start();
+			var achievement = ScriptableObject.CreateInstance<KanjiUnlockAchievementData>();
+			SerializedFields.Set(SerializedFields.Set(achievement, "_wordSavedData", data.WordsSaved), "_maxValue", 2);
+			var progress = achievement.CurrentValueProperty;
+			data.WordsSaved.UnlockWord("K00301", false);
+			PlayerLoop.RunFrames(1);
+			Assert.Equal(2, progress.Value);
+			Assert.True(achievement.CanBeUnlocked());
+
+			var root = Node("CustomKanjiList");
+			root.SetActive(false);
+			var custom = root.AddComponent<KanjiModelListDataContainer>();
+			var rows = List(root, row => Add<KanjiModelText>(row.AddComponent<KanjiModelReactiveDataContainer>().gameObject, "Kanji"), typeof(KanjiDynamicListView));
+			var shown = Node("Shown", root, typeof(KanjiModelReactiveDataContainer));
+			var add = Add<AddCurrentKanjiToListButton>(shown, "Add");
+			var remove = Add<AddCurrentKanjiToListButton>(shown, "Remove", ("_remove", true));
+			var switcher = shown.AddComponent(GameType("KanjiListAddRemoveButtonSwitcher"));
+			SerializedFields.Set(SerializedFields.Set(SerializedFields.Set(switcher, "_addButton", add), "_removeButton", remove), "_selectedObjectContent", Node("Selected", shown));
+			root.SetActive(true);
+			PlayerLoop.RunFrames(1);
+			var models = data.WordsSaved.GetAllKanjis(true);
+			foreach (var model in models)
+			{
+				shown.GetComponent<KanjiModelReactiveDataContainer>().SetValue(model);
+				Click(add);
+			}
+			// A new model of a kanji takes the place of the old one.
+			Click(add);
+			shown.GetComponent<KanjiModelReactiveDataContainer>().SetValue(data.WordsSaved.GetAllKanjis(true)[0]);
+			Click(add);
+			PlayerLoop.RunFrames(2);
+			Assert.Equal(new[] { "田", "町" }, Rows(rows).Select(r => Text(r.GetComponentInChildren<KanjiModelText>())));
+			Assert.False(add.gameObject.activeSelf);
+			Click(remove);
+			PlayerLoop.RunFrames(2);
+			Assert.Equal(new[] { "田" }, Rows(rows).Select(r => Text(r.GetComponentInChildren<KanjiModelText>())));
+			Assert.True(add.gameObject.activeSelf);
+			Object.DestroyImmediate(root);
+
+			// The kanji of a word tooltip's title, a kanji and a radical in a text.
+			var prefab = new Tests.Tooltips.TooltipPrefab("KanjiTooltip");
+			TMP_Text Linked(string text, System.Type opener, params (string, object)[] fields)
+			{
+				var linked = Add<TextMeshProUGUI>(null, "Text", ("m_text", text));
+				linked.gameObject.AddComponent<global::InputSystemTools.Views.TMPLinkSelector>();
+				var component = linked.gameObject.AddComponent(opener);
+				foreach (var (field, value) in fields.Append(("_tooltip", prefab.Blueprint)))
+					SerializedFields.Set(component, field, value);
+				return linked;
+			}
+			string Tooltip(string part) => Tests.Tooltips.TooltipPrefab.Text(Tests.Tooltips.TooltipPrefab.Find(global::Tooltips.TooltipManager.Instance.gameObject, "KanjiTooltip(Clone)"), part);
+			var title = Linked("<link=町>町</link><link=東>東</link>", typeof(KanjiTooltipOpener), ("_wordSavedData", data.WordsSaved), ("_kanjiDictionary", data.Kanjidex));
+			PlayerLoop.RunFrames(1);
+			WordBookTests.ClickLink(title, "町");
+			Assert.Equal("town", Tooltip("Text"));
+			WordBookTests.ClickLink(title, "東");
+			Assert.Equal("You don't know this word yet.", Tooltip("Text"));
+			var lesson = Linked("<link=行>行</link>", typeof(KanjiEntryInTextTooltipOpener), ("_dictionary", data.Kanjidex));
+			var radical = Linked("<link=5F73>彳</link>", GameType("KanjiRadicalInTextTooltipOpened"), ("_dictionary", data.Radicals));
+			PlayerLoop.RunFrames(1);
+			WordBookTests.ClickLink(lesson, "行");
+			Assert.Equal(("行", "go"), (Tooltip("Title"), Tooltip("Text")));
+			WordBookTests.ClickLink(radical, "5F73");
+			Assert.Equal(("彳 (ぎょうにんべん)", "step"), (Tooltip("Title"), Tooltip("Text")));
+			Object.DestroyImmediate(title.gameObject);
+			Object.DestroyImmediate(lesson.gameObject);
+			Object.DestroyImmediate(radical.gameObject);
+		}
 	}
 }

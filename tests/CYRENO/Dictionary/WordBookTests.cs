@@ -22,6 +22,17 @@ namespace Tests.CYRENO.Dictionary
 			var reading = Add<DictionaryEntryReadingTextView>(panel, "Reading");
 			var meaning = Add<DictionaryEntryMeaningTextView>(panel, "Meaning");
 			var audio = Add<DictionaryEntryWordAudioButton>(panel, "Audio");
+			var (moreInfo, current) = (Screen(Node("WordPopup")), ScriptableObject.CreateInstance<DictionaryEntryVariable>());
+			var more = Add<OpenWordMoreInfoPopupButton>(panel, "MoreInfo", ("_wordPopupScreen", moreInfo), ("_currentWord", current));
+			// The calligraphy popup (014) shows the characters of the word one by one.
+			var popup = Node("CalligraphyPopup");
+			popup.SetActive(false);
+			var (calligraphy, variable) = (Screen(popup), ScriptableObject.CreateInstance<global::JapaneseCalligraphy.CalligraphyCharactersReactiveVariable>());
+			var visible = popup.AddComponent<global::Japanese.JapaneseCharacterDataContainer>();
+			SerializedFields.Set(popup.AddComponent<global::JapaneseCalligraphy.WordCalligraphyDataContainer>(), "_visibleCharacterData", visible);
+			SerializedFields.Set(popup.AddComponent<global::JapaneseCalligraphy.WordCalligraphyDataSetterFromVariable>(), "_variable", variable);
+			popup.SetActive(true);
+			var draw = Add<OpenWordCalligraphyPopupButton>(panel, "Draw", ("_wordCalligraphyPopup", calligraphy), ("_characterVariable", variable));
 			panel.SetActive(true);
 			PlayerLoop.RunFrames(1);
 
@@ -34,6 +45,12 @@ namespace Tests.CYRENO.Dictionary
 			Click(audio);
 			PlayerLoop.RunFrames(2);
 			Assert.Equal(clip, source.clip);
+
+			Click(more);
+			Click(draw);
+			PlayerLoop.RunFrames(1);
+			Assert.Equal((true, "K00101"), (moreInfo.IsInStack.Value, current.Value.Key));
+			Assert.Equal((true, new global::Japanese.Kanji('私')), (calligraphy.IsInStack.Value, visible.Value));
 
 			// A verb shows its polite form until the dictionary form is open, and plays that form's audio.
 			entry.SetValue(data.Words.Get("K00048"));
