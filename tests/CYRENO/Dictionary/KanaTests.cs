@@ -100,5 +100,123 @@ namespace Tests.CYRENO.Dictionary
 			Assert.Contains("ピ", Pool());
 			Object.DestroyImmediate(generator);
 		}
+	
+		[Fact]
+		public void AKanaCardShowsItsKanaColourStrokesAndCompositionPlaysItsSoundAndIsSelected()
+		{
+			using var data = new GameData().Start();
+			var card = Node("Card", null, typeof(JapaneseCharacterDataContainer));
+			card.SetActive(false);
+			var kana = card.AddComponent<KanaDataContainer>();
+			var source = card.AddComponent<AudioSource>();
+			var selected = ScriptableObject.CreateInstance<KanaReactiveVariable>();
+			var view = Add<KanaView>(card, "Kana", ("_withColor", true));
+			var plain = Add<TextMeshProUGUI>(card, "Plain");
+			plain.gameObject.AddComponent<KanaTextColorApplier>();
+			var strokes = Add<KanaStrokeCountView>(card, "Strokes");
+			var select = Add<KanaSelectionButton>(card, "Select", ("_kana", selected));
+			var effect = Node("Effect", card);
+			Add<KanaSelectedEffectView>(card, "Selected", ("_kanaVariable", selected), ("_content", effect));
+			var sound = Add<TextMeshProUGUI>(card, "Sound", ("m_text", "<b>か</b>"));
+			sound.gameObject.AddComponent<UnityEngine.UI.Button>();
+			sound.gameObject.AddComponent<KanaSoundFromTextButton>();
+			var romaji = Node("Romaji", card, typeof(KanaRomajiDisplayer));
+			GameObject[] parts = { Node("Plus", card), Node("Equal", card) };
+			var (full, first, second) = (Node("Full", card, typeof(KanaDataContainer)), Node("First", card, typeof(KanaDataContainer)), Node("Second", card, typeof(KanaDataContainer)));
+			var dakuten = Add<TextMeshProUGUI>(card, "Dakuten");
+			var composition = Node("Composition", card);
+			Add<KanaCompositionView>(card, "CompositionView", ("_content", composition), ("_plus", parts[0]), ("_equal", parts[1]), ("_dakutenText", dakuten),
+				("_fullKana", full.GetComponent<KanaDataContainer>()), ("_firstKana", first.GetComponent<KanaDataContainer>()), ("_secondKana", second.GetComponent<KanaDataContainer>()));
+			card.SetActive(true);
+			PlayerLoop.RunFrames(1);
+
+			kana.SetValue(new Kana("カ"));
+			Assert.Equal(("<color=#597DCE>カ</color>", ColorConstants.Instance.KatakanaColor), (Text(view), plain.color));
+			Assert.False(effect.activeSelf);
+			Click(select);
+			Assert.Equal((new Kana("カ"), true), (selected.Value, effect.activeSelf));
+			kana.SetValue(new Kana("あ"));
+			Assert.Equal((ColorConstants.Instance.HiraganaColor, "Strokes: 3", false), (plain.color, Text(strokes), effect.activeSelf));
+			var clip = AudioClip.Create("ka", 4410, 1, 44100, false);
+			Resources.Register("Audio/Kana/ka", clip);
+			KanaAudioUtils.ClearCache();
+			Click(sound);
+			Assert.Equal(clip, source.OneShots.Last());
+			GameOptions.Instance.HideRomajiIndicationsForKana.Value = true;
+			Assert.False(romaji.activeSelf);
+			GameOptions.Instance.HideRomajiIndicationsForKana.Value = false;
+
+			// A digraph is its two kana, a voiced kana its base kana and the mark; a kanji has no composition.
+			var character = card.GetComponent<JapaneseCharacterDataContainer>();
+			character.SetValue(new Kana("きゃ"));
+			Assert.Equal((true, "き", "ゃ", false), (parts[0].activeSelf, first.GetComponent<KanaDataContainer>().Value.ToString(),
+				second.GetComponent<KanaDataContainer>().Value.ToString(), dakuten.gameObject.activeSelf));
+			character.SetValue(new Kana("ぱ"));
+			Assert.Equal(("は", "゜", false), (first.GetComponent<KanaDataContainer>().Value.ToString(), Text(dakuten), second.activeSelf));
+			character.SetValue(new Kana("ん"));
+			Assert.Equal((true, false), (composition.activeSelf, parts[1].activeSelf));
+			character.SetValue(new Kanji('町'));
+			Assert.False(composition.activeSelf);
+			Object.DestroyImmediate(card);
+		}
+
+		[Fact]
+		public void TheDebugPickerStepsThroughTheKanaOrKanjiAndTheDrawingPadsClearOnANewCharacter()
+		{
+			using var data = new GameData().Start();
+			// The last pick of the player, kept in the options.
+			LocalPrefs.Instance.SetInt("calligraphyCharacter", 2);
+			var picker = Node("Picker", null, typeof(JapaneseCharacterDataContainer), typeof(ReactiveBoolDataContainer));
+			picker.SetActive(false);
+			var toggles = new[] { "Hiragana", "Kanji", "Katakana", "ControlPoints" }.Select(n => Node(n, picker).AddComponent<UnityEngine.UI.Toggle>()).ToArray();
+			toggles[3].gameObject.AddComponent<GraphicCharacterControlPointsToggle>();
+			var dropdown = Node("Dropdown", picker).AddComponent<UnityEngine.UI.Dropdown>();
+			foreach (var (field, value) in new (string, object)[] { ("_dictionary", data.WordTable), ("_hiraganaToggle", toggles[0]), ("_kanjiToggle", toggles[1]),
+				("_katakanaToggle", toggles[2]) })
+				SerializedFields.Set(dropdown.GetComponent<GraphicsCharactersDebugDropdownView>() ?? dropdown.gameObject.AddComponent<GraphicsCharactersDebugDropdownView>(), field, value);
+			var next = Add<GraphicsCharacterDebugNavigationButton>(picker, "Next", ("_dropdown", dropdown), ("_isNext", true));
+			var previous = Add<GraphicsCharacterDebugNavigationButton>(picker, "Previous", ("_dropdown", dropdown));
+			// The drawing pads: one cleared on a new character, one when the character is hidden.
+			var pads = new[] { typeof(global::JapaneseCalligraphy.ClearLineDrawerOnCharacterSelection), typeof(global::JapaneseCalligraphy.ClearLineDrawerOnCharacterHidden) }
+				.Select(clearer =>
+				{
+					var (root, area, drawer) = Tests.UILineDrawing.UILineDrawingTests.DrawingArea();
+					root.transform.SetParent(picker.transform, false);
+					drawer.AddComponent<global::UILineDrawing.UILineDrawer>();
+					var component = drawer.AddComponent(clearer);
+					if (clearer.Name.EndsWith("Hidden"))
+						SerializedFields.Set(component, "_boolReactiveData", picker.GetComponent<ReactiveBoolDataContainer>());
+					drawer.SetActive(true);
+					return (Pool: drawer.GetComponent<global::UILineDrawing.UILineRendererPoolHandler>(), Area: area);
+				}).ToArray();
+			var drawing = Tests.JapaneseCalligraphy.CalligraphyDrawer.Fresh();
+			picker.GetComponent<ReactiveBoolDataContainer>().SetValue(true);
+			picker.SetActive(true);
+			PlayerLoop.RunFrames(1);
+			var character = picker.GetComponent<JapaneseCharacterDataContainer>();
+			int Lines(int pad) => pads[pad].Area.GetComponentsInChildren<global::UILineDrawing.UILineRenderer>().Length;
+
+			// The kanji of the table's common words (私行町好区), from the third.
+			Assert.Equal(new Kanji('町'), character.Value);
+			pads[0].Pool.Get();
+			pads[1].Pool.Get();
+			Click(next);
+			Assert.Equal((new Kanji('好'), 0, 1), (character.Value, Lines(0), Lines(1)));
+			foreach (var _ in Enumerable.Range(0, 4))
+				Click(previous);
+			Assert.Equal(new Kanji('区'), character.Value);
+			picker.GetComponent<ReactiveBoolDataContainer>().SetValue(false);
+			Assert.Equal(0, Lines(1));
+
+			// The hiragana of the chart, the mode kept for the next start.
+			toggles[0].isOn = true;
+			Click(next);
+			Assert.Equal(new Kana("か"), character.Value);
+			Assert.Equal(0, new IntOption("kanjiCalligraphyMode", 2).Value);
+			toggles[3].isOn = true;
+			Assert.True(Tests.JapaneseCalligraphy.CalligraphyDrawer.Displayer(0).ControlPointsEnabled.Value);
+			drawing.ShowControlPoints(false);
+			Object.DestroyImmediate(picker);
+		}
 	}
 }
