@@ -1,4 +1,4 @@
-using System.IO;
+using DevConsole;
 using System.Linq;
 using Tests.Tools;
 using Tools;
@@ -16,19 +16,14 @@ namespace Tests.CYRENO.Dictionary
 		public void TheTableOfTheShownVerbOrAdjectiveListsItsFormsUnderTheirCategories()
 		{
 			using var data = new GameData().Start();
-			var panel = Node("Entry");
+			var panel = Node("Entry", null, typeof(DictionaryEntryDataContainer));
 			panel.SetActive(false);
-			var entry = panel.AddComponent<DictionaryEntryDataContainer>();
-			var category = Prefabs.Create("Category");
-			category.AddComponent<ConjugationFormCategoryDataContainer>();
-			Add<ConjugationFormCategoryTitleText>(category, "Title");
-			var form = Prefabs.Create("Form");
-			form.AddComponent<ConjugatedEntryDataContainer>();
-			Add<ConjugatedEntryText>(form, "Text", ("_furiganaSaveData", data.Furigana));
-			var space = Prefabs.Create("Space");
+			var entry = panel.GetComponent<DictionaryEntryDataContainer>();
+			var (category, form, space) = (Prefabs.Create("Category"), Prefabs.Create("Form"), Prefabs.Create("Space"));
+			Add<ConjugationFormCategoryTitleText>(category, "Title").transform.parent.gameObject.AddComponent<ConjugationFormCategoryDataContainer>();
+			Add<ConjugatedEntryText>(form, "Text", ("_furiganaSaveData", data.Furigana)).transform.parent.gameObject.AddComponent<ConjugatedEntryDataContainer>();
 			space.AddComponent<LayoutElement>();
-			var table = Add<ConjugationTableDataSetter>(panel, "Table", ("_conjugationCategoryPrefab", category), ("_conjugatedFormPrefab", form),
-				("_spacePrefab", space));
+			var table = Add<ConjugationTableDataSetter>(panel, "Table", ("_conjugationCategoryPrefab", category), ("_conjugatedFormPrefab", form), ("_spacePrefab", space));
 			panel.SetActive(true);
 			PlayerLoop.RunFrames(1);
 			string[] Shown<T>() where T : Component => table.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.GetComponent<T>() != null)
@@ -59,19 +54,11 @@ namespace Tests.CYRENO.Dictionary
 			NoMessageOnScreen();
 			using var data = new GameData().Start();
 			var saved = data.ConjugationSaved;
-			SerializedFields.Set(saved, "_defaultValue", new SerializableConjugationSaveData { V = new string[0] });
-			saved.Load(Slot());
+			Fill(saved, ("_defaultValue", new SerializableConjugationSaveData { V = new string[0] })).Load(Slot());
 			var blueprint = NewBlueprint("Conjugation");
-			var feedback = Node("Feedback");
-			feedback.SetActive(false);
-			foreach (var (field, value) in new (string, object)[] { ("_microMessage", blueprint), ("_savedData", saved),
-				("_singleConjugationTextUnlocked", GameText.FromText("New form!")), ("_multipleConjugationTextUnlocked", GameText.FromText("New forms!")) })
-				SerializedFields.Set(feedback.GetComponent<ConjugationUnlockedFeedbackView>() ?? feedback.AddComponent<ConjugationUnlockedFeedbackView>(), field, value);
-			feedback.SetActive(true);
-			var te = data.Forms.Value.First(f => f.Key == "te");
-			var unlocker = Node("LessonEnd").AddComponent<ConjugationFormUnlocker>();
-			SerializedFields.Set(unlocker, "_saveData", saved);
-			SerializedFields.Set(unlocker, "_conjugationFormData", te);
+			var feedback = Add<ConjugationUnlockedFeedbackView>(null, "Feedback", ("_microMessage", blueprint), ("_savedData", saved),
+				("_singleConjugationTextUnlocked", GameText.FromText("New form!")), ("_multipleConjugationTextUnlocked", GameText.FromText("New forms!")));
+			var unlocker = Add<ConjugationFormUnlocker>(null, "LessonEnd", ("_saveData", saved), ("_conjugationFormData", data.Forms.Value.First(f => f.Key == "te")));
 			PlayerLoop.RunFrames(1);
 
 			Assert.False(unlocker.HasNoEffect());
@@ -81,32 +68,27 @@ namespace Tests.CYRENO.Dictionary
 			Assert.True(saved.IsUnlocked(data.FormsByTag["kv"], data.Verb));
 			Assert.Equal("New form!<br>(te<br>verb)", Shown(blueprint).Text);
 
-			var command = ScriptableObject.CreateInstance<ConjugationUnlockCommand>();
-			SerializedFields.Set(command, "_command", "unlockConjugation");
-			SerializedFields.Set(command, "_savedData", saved);
-			SerializedFields.Set(command, "_conjugationList", data.Forms);
 			(data.Verb.name, data.NaAdjective.name) = ("Verb", "NaAdjective");
-			var console = new global::DevConsole.DeveloperConsole(new global::DevConsole.IConsoleCommand[] { command });
-			Assert.Equal(global::DevConsole.ErrorCodes.MissingArgument, console.ProcessCommand("unlockConjugation"));
-			Assert.Equal(global::DevConsole.ErrorCodes.WrongArgument, console.ProcessCommand("unlockConjugation Te"));
+			var console = new DeveloperConsole(new IConsoleCommand[] { Asset<ConjugationUnlockCommand>(("_command", "unlockConjugation"), ("_savedData", saved),
+				("_conjugationList", data.Forms)) });
+			Assert.Equal(ErrorCodes.MissingArgument, console.ProcessCommand("unlockConjugation"));
+			Assert.Equal(ErrorCodes.WrongArgument, console.ProcessCommand("unlockConjugation Te"));
 			var logs = Logs.Capture(() => console.ProcessCommand("unlockConjugation -list"));
 			Assert.Contains("\t- te  (Verb)", logs[0]);
 			Assert.Contains("\t- noun_na  (NaAdjective)", logs[0]);
 			Assert.Equal(1, saved.Count);
-			Assert.Equal(global::DevConsole.ErrorCodes.OK, console.ProcessCommand("unlockConjugation noun_na"));
-			Assert.Equal(global::DevConsole.ErrorCodes.OK, console.ProcessCommand("unlockConjugation all"));
+			Assert.Equal(ErrorCodes.OK, console.ProcessCommand("unlockConjugation noun_na"));
+			Assert.Equal(ErrorCodes.OK, console.ProcessCommand("unlockConjugation all"));
 			Assert.Equal(data.Forms.Value.Length, saved.Count);
 			// One message for the forms of one frame, after the first one's time.
 			PlayerLoop.RunFrames(80);
 			Assert.Equal("New forms!", Shown(blueprint).Text);
 
 			// The next start reads the unlocked forms back.
-			var next = ScriptableObject.CreateInstance<ConjugationSaveDataHolder>();
-			SerializedFields.Set(next, "_saveFileName", "conjugation");
-			SerializedFields.Set(next, "_allConjugatedForms", data.Forms);
+			var next = Asset<ConjugationSaveDataHolder>(("_saveFileName", "conjugation"), ("_allConjugatedForms", data.Forms));
 			next.Load("slot");
 			Assert.Equal(data.Forms.Value.Length, next.Count);
-			Object.DestroyImmediate(feedback);
+			Object.DestroyImmediate(feedback.gameObject);
 			Object.DestroyImmediate(unlocker.gameObject);
 		}
 	}

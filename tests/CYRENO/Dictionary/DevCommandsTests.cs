@@ -1,8 +1,11 @@
 using System.Linq;
 using DevConsole;
+using Quests;
+using SaveSystem;
 using Tests.Tools;
 using UnityEngine;
 using Xunit;
+using static Tests.CYRENO.Dictionary.DictionaryScene;
 
 namespace Tests.CYRENO.Dictionary
 {
@@ -34,9 +37,7 @@ namespace Tests.CYRENO.Dictionary
 			Assert.Equal(ErrorCodes.OK, console.ProcessCommand("unlockWords all"));
 			Assert.Equal(data.Words.Keys.Count(), Discovered().Length);
 
-			var next = ScriptableObject.CreateInstance<LearningWordsSaveDataHolder>();
-			SerializedFields.Set(next, "_srsData", SerializedFields.Get(data.LearningWords, "_srsData"));
-			SerializedFields.Set(next, "_wordDictionary", data.Words);
+			var next = Asset<LearningWordsSaveDataHolder>(("_srsData", SerializedFields.Get(data.LearningWords, "_srsData")), ("_wordDictionary", data.Words));
 			next.Load(scene.Slot);
 			Assert.All(data.Words.Keys, key => Assert.NotNull(next.Get(key)));
 		}
@@ -47,7 +48,7 @@ namespace Tests.CYRENO.Dictionary
 		/// </summary>
 		private static bool[] Unlocked(UnlockScene scene, LocationData place)
 		{
-			foreach (var save in new global::SaveSystem.BasicSaveData[] { scene.Battles, scene.Features, scene.Minigames, scene.Quests, scene.Hankos, scene.Locations })
+			foreach (var save in new BasicSaveData[] { scene.Battles, scene.Features, scene.Minigames, scene.Quests, scene.Hankos, scene.Locations })
 				save.Load(scene.Slot);
 			return place.Battles.Select(b => scene.Battles.HasWonBattle(b)).Concat(place.Features.Select(scene.Features.IsFeatureUnlocked))
 				.Concat(place.Minigames.Select(m => scene.Minigames.IsGameUnlocked(m.Key))).Concat(place.Quests.Select(scene.Quests.IsQuestCompleted))
@@ -85,21 +86,17 @@ namespace Tests.CYRENO.Dictionary
 
 			// The demo's skip button: without the optional content nor the journey (L1 and L2's main content, their
 			// lessons, words and forms), then the bus quest and the full game's first scene.
-			var button = DictionaryScene.Node("SkipDemo");
-			button.SetActive(false);
-			button.AddComponent<SceneTools.SceneTeleporter>().OverrideScene(scene.Kyoto, -1);
-			var bus = ScriptableObject.CreateInstance<global::Quests.Quest>();
-			SerializedFields.Set(bus, "_key", "bus");
-			var quests = (global::Quests.QuestArrayDataHolder)SerializedFields.Get(scene.Quests, "_gameQuestList");
+			var button = Node("SkipDemo", null, typeof(SceneTools.SceneTeleporter));
+			button.GetComponent<SceneTools.SceneTeleporter>().OverrideScene(scene.Kyoto, -1);
+			var bus = Asset<Quest>(("_key", "bus"));
+			var quests = (QuestArrayDataHolder)SerializedFields.Get(scene.Quests, "_gameQuestList");
 			quests.SetValue(quests.Value.Append(bus).ToArray());
+			button.SetActive(false);
 			button.AddComponent<UnityEngine.UI.Button>();
-			var skip = button.AddComponent<SkipDemoButton>();
-			foreach (var (field, value) in new (string, object)[] { ("_command", command), ("_afterDemoLocation", scene.Places[2]),
-				("_busStationQuest", bus), ("_questSavedData", scene.Quests) })
-				SerializedFields.Set(skip, field, value);
+			Fill(button.AddComponent<SkipDemoButton>(), ("_command", command), ("_afterDemoLocation", scene.Places[2]), ("_busStationQuest", bus), ("_questSavedData", scene.Quests));
 			button.SetActive(true);
 			PlayerLoop.RunFrames(1);
-			DictionaryScene.Click(skip);
+			Click(button.GetComponent<SkipDemoButton>());
 			PlayerLoop.RunFrames(2);
 			Assert.Equal(bus, scene.Quests.GetCurrentQuest());
 			Assert.Equal(1, scene.KyotoBuilt);

@@ -1,5 +1,6 @@
 using System.Linq;
 using Japanese;
+using UILineDrawing;
 using NinjaKana;
 using TMPro;
 using Tools;
@@ -28,13 +29,13 @@ namespace Tests.CYRENO.Dictionary
 					var cell = Node("Cell" + i, row, typeof(KanaDataContainer), typeof(ReactiveBoolDataContainer));
 					var kana = Add<TextMeshProUGUI>(cell, "Kana").gameObject.AddComponent<GameColorApplier>();
 					var romaji = Add<TextMeshProUGUI>(cell, "Romaji").gameObject.AddComponent<GameColorApplier>();
-					SerializedFields.Set(SerializedFields.Set(cell.AddComponent<KanaChartElementKnownIndicatorView>(), "_kanaColor", kana), "_romanjiColor", romaji);
+					Fill(cell.AddComponent<KanaChartElementKnownIndicatorView>(), ("_kanaColor", kana), ("_romanjiColor", romaji));
 					return cell;
 				}).ToArray();
-				SerializedFields.Set(SerializedFields.Set(row.AddComponent<KanaChartRowDataSetter>(), "_kanaDataContainers",
-					cells.Select(c => c.GetComponent<KanaDataContainer>()).ToArray()), "_isKnownDataContainers", cells.Select(c => c.GetComponent<ReactiveBoolDataContainer>()).ToArray());
+				Fill(row.AddComponent<KanaChartRowDataSetter>(), ("_kanaDataContainers", cells.Select(c => c.GetComponent<KanaDataContainer>()).ToArray()),
+					("_isKnownDataContainers", cells.Select(c => c.GetComponent<ReactiveBoolDataContainer>()).ToArray()));
 			}, typeof(KanaChartListView));
-			SerializedFields.Set(list.GetComponent<KanaChartListView>(), "_wordSaveData", data.WordsSaved);
+			Fill(list.GetComponent<KanaChartListView>(), ("_wordSaveData", data.WordsSaved));
 			chart.SetActive(true);
 			PlayerLoop.RunFrames(1);
 			(string, float) Cell(int row, int column)
@@ -61,13 +62,10 @@ namespace Tests.CYRENO.Dictionary
 		public void TheNinjaKanaPoolTakesTheKnownKanaOfATypeTheCustomOnesOrAFallback()
 		{
 			using var data = new GameData().Start();
-			var pool = ScriptableObject.CreateInstance<NinjaKanaPool>();
-			var custom = ScriptableObject.CreateInstance<StringArrayReactiveVariable>();
+			var (pool, custom) = (Asset<NinjaKanaPool>(), Asset<StringArrayReactiveVariable>());
 			var generator = Node("NinjaKana");
 			generator.SetActive(false);
-			foreach (var (field, value) in new (string, object)[] { ("_wordSavedData", data.WordsSaved), ("_possibleKana", pool), ("_dictionary", data.Words),
-				("_customKanaPool", custom) })
-				SerializedFields.Set(generator.GetComponent<KanaPoolGenerator>() ?? generator.AddComponent<KanaPoolGenerator>(), field, value);
+			Fill(generator.AddComponent<KanaPoolGenerator>(), ("_wordSavedData", data.WordsSaved), ("_possibleKana", pool), ("_dictionary", data.Words), ("_customKanaPool", custom));
 			var options = NinjaKanaOptions.Instance;
 			options.KanaSelectionOption.Value = NinjaKanaOptions.KanaSelection.OnlyUnlocked;
 			options.KanaTypeOption.Value = NinjaKanaOptions.KanaType.Hiragana;
@@ -109,7 +107,7 @@ namespace Tests.CYRENO.Dictionary
 			card.SetActive(false);
 			var kana = card.AddComponent<KanaDataContainer>();
 			var source = card.AddComponent<AudioSource>();
-			var selected = ScriptableObject.CreateInstance<KanaReactiveVariable>();
+			var selected = Asset<KanaReactiveVariable>();
 			var view = Add<KanaView>(card, "Kana", ("_withColor", true));
 			var plain = Add<TextMeshProUGUI>(card, "Plain");
 			plain.gameObject.AddComponent<KanaTextColorApplier>();
@@ -171,9 +169,8 @@ namespace Tests.CYRENO.Dictionary
 			var toggles = new[] { "Hiragana", "Kanji", "Katakana", "ControlPoints" }.Select(n => Node(n, picker).AddComponent<UnityEngine.UI.Toggle>()).ToArray();
 			toggles[3].gameObject.AddComponent<GraphicCharacterControlPointsToggle>();
 			var dropdown = Node("Dropdown", picker).AddComponent<UnityEngine.UI.Dropdown>();
-			foreach (var (field, value) in new (string, object)[] { ("_dictionary", data.WordTable), ("_hiraganaToggle", toggles[0]), ("_kanjiToggle", toggles[1]),
-				("_katakanaToggle", toggles[2]) })
-				SerializedFields.Set(dropdown.GetComponent<GraphicsCharactersDebugDropdownView>() ?? dropdown.gameObject.AddComponent<GraphicsCharactersDebugDropdownView>(), field, value);
+			Fill(dropdown.gameObject.AddComponent<GraphicsCharactersDebugDropdownView>(), ("_dictionary", data.WordTable), ("_hiraganaToggle", toggles[0]),
+				("_kanjiToggle", toggles[1]), ("_katakanaToggle", toggles[2]));
 			var next = Add<GraphicsCharacterDebugNavigationButton>(picker, "Next", ("_dropdown", dropdown), ("_isNext", true));
 			var previous = Add<GraphicsCharacterDebugNavigationButton>(picker, "Previous", ("_dropdown", dropdown));
 			// The drawing pads: one cleared on a new character, one when the character is hidden.
@@ -182,19 +179,19 @@ namespace Tests.CYRENO.Dictionary
 				{
 					var (root, area, drawer) = Tests.UILineDrawing.UILineDrawingTests.DrawingArea();
 					root.transform.SetParent(picker.transform, false);
-					drawer.AddComponent<global::UILineDrawing.UILineDrawer>();
+					drawer.AddComponent<UILineDrawer>();
 					var component = drawer.AddComponent(clearer);
 					if (clearer.Name.EndsWith("Hidden"))
-						SerializedFields.Set(component, "_boolReactiveData", picker.GetComponent<ReactiveBoolDataContainer>());
+						Fill(component, ("_boolReactiveData", picker.GetComponent<ReactiveBoolDataContainer>()));
 					drawer.SetActive(true);
-					return (Pool: drawer.GetComponent<global::UILineDrawing.UILineRendererPoolHandler>(), Area: area);
+					return (Pool: drawer.GetComponent<UILineRendererPoolHandler>(), Area: area);
 				}).ToArray();
 			var drawing = Tests.JapaneseCalligraphy.CalligraphyDrawer.Fresh();
 			picker.GetComponent<ReactiveBoolDataContainer>().SetValue(true);
 			picker.SetActive(true);
 			PlayerLoop.RunFrames(1);
 			var character = picker.GetComponent<JapaneseCharacterDataContainer>();
-			int Lines(int pad) => pads[pad].Area.GetComponentsInChildren<global::UILineDrawing.UILineRenderer>().Length;
+			int Lines(int pad) => pads[pad].Area.GetComponentsInChildren<UILineRenderer>().Length;
 
 			// The kanji of the table's common words (私行町好区), from the third.
 			Assert.Equal(new Kanji('町'), character.Value);

@@ -1,4 +1,6 @@
 using System.Linq;
+using JapaneseCalligraphy;
+using Tests.Tooltips;
 using TMPro;
 using Tools;
 using Tools.Enums;
@@ -13,11 +15,6 @@ namespace Tests.CYRENO.Dictionary
 	{
 		private static string Kanji(KanjiModel[] list) => new string(list.Select(k => k.KanjiEntry.Kanji).ToArray());
 
-		/// <summary>
-		/// Toggles of the filter screen under the parent: each a Toggle with the game's filter toggle, its fields set.
-		/// </summary>
-		private static T Toggle<T>(GameObject parent, string name, params (string, object)[] fields) where T : Component => Add<T>(parent, name, fields);
-
 		[Fact]
 		public void TheKanjiListIsSearchedFilteredAndSortedAndTheSortIsKept()
 		{
@@ -30,16 +27,16 @@ namespace Tests.CYRENO.Dictionary
 			var filter = dex.AddComponent<KanjiFilterDataContainer>();
 			var list = dex.AddComponent<KanjiListDataContainer>();
 			dex.AddComponent<KanjidexExistingFilterDataContainer>();
-			SerializedFields.Set(dex.AddComponent<KanjidexListDataSetter>(), "_wordSavedData", data.WordsSaved);
-			var rows = List(dex, row => SerializedFields.Set(row.AddComponent<KanjiListRowDataSetter>(), "_dataList",
-				Enumerable.Range(0, 5).Select(i => Node("Cell" + i, row).AddComponent<KanjiModelReactiveDataContainer>()).ToArray()), typeof(KanjiListView));
+			Fill(dex.AddComponent<KanjidexListDataSetter>(), ("_wordSavedData", data.WordsSaved));
+			var rows = List(dex, row => Fill(row.AddComponent<KanjiListRowDataSetter>(), ("_dataList",
+				Enumerable.Range(0, 5).Select(i => Node("Cell" + i, row).AddComponent<KanjiModelReactiveDataContainer>()).ToArray())), typeof(KanjiListView));
 			var input = Node("Search", dex).AddComponent<TMP_InputField>().gameObject.AddComponent<KanjiListInputField>();
-			var grade1 = Toggle<KanjiSchoolGradeFilterToggle>(dex, "Grade1", ("_schoolGrade", "1"));
-			var grade5 = Toggle<KanjiSchoolGradeFilterToggle>(dex, "Grade5", ("_schoolGrade", "5"));
-			var hide = Toggle<KanjiHideNotUnlockedFilterToggle>(dex, "HideLocked");
-			var common = Toggle<KanjiFrequencyFilterToggle>(dex, "Frequent", ("_frequency", 2));
+			var grade1 = Add<KanjiSchoolGradeFilterToggle>(dex, "Grade1", ("_schoolGrade", "1"));
+			var grade5 = Add<KanjiSchoolGradeFilterToggle>(dex, "Grade5", ("_schoolGrade", "5"));
+			var hide = Add<KanjiHideNotUnlockedFilterToggle>(dex, "HideLocked");
+			var common = Add<KanjiFrequencyFilterToggle>(dex, "Frequent", ("_frequency", 2));
 			Node("Label", common.gameObject).AddComponent<TextMeshProUGUI>();
-			var byStrokes = Toggle<KanjiModelSortFilterToggle>(dex, "ByStrokes", ("_sorting", (object)KanjiModelFitler.Sorting.Stroke), ("_sortingOrder", SortingOrder.Desc));
+			var byStrokes = Add<KanjiModelSortFilterToggle>(dex, "ByStrokes", ("_sorting", KanjiModelFitler.Sorting.Stroke), ("_sortingOrder", SortingOrder.Desc));
 			dex.SetActive(true);
 			screen.Open();
 			PlayerLoop.RunFrames(2);
@@ -97,10 +94,10 @@ namespace Tests.CYRENO.Dictionary
 			dex.AddComponent<KanjiRadicalFilterDataContainer>();
 			var list = dex.AddComponent<KanjiRadicalListDataContainer>();
 			dex.AddComponent<KanjidexRadicalExistingFilterDataContainer>();
-			SerializedFields.Set(dex.AddComponent(GameType("KanjidexRadicalListDataSetter")), "_wordSavedData", data.WordsSaved);
+			Fill(dex.AddComponent(GameType("KanjidexRadicalListDataSetter")), ("_wordSavedData", data.WordsSaved));
 			var rows = List(dex, row => Add(GameType("KanjiRadicalMeaningText"), row.AddComponent<KanjiRadicalModelReactiveDataContainer>().gameObject, "Meaning"),
 				typeof(KanjiRadicalListView));
-			SerializedFields.Set(rows.GetComponent<KanjiRadicalListView>(), "_columnCount", 1);
+			Fill(rows.GetComponent<KanjiRadicalListView>(), ("_columnCount", 1));
 			var input = Node("Search", dex).AddComponent<TMP_InputField>();
 			input.gameObject.AddComponent(GameType("KanjiRadicalListInputField"));
 			var togglePrefab = Prefabs.Create("StrokeToggle");
@@ -108,13 +105,13 @@ namespace Tests.CYRENO.Dictionary
 			togglePrefab.AddComponent<ReactiveIntDataContainer>();
 			togglePrefab.AddComponent<KanjiRadicalStrokeCountFilterToggle>();
 			var strokes = Node("Strokes", dex);
-			SerializedFields.Set(SerializedFields.Set(strokes.AddComponent<PrefabBasedPoolHandler>(), "_prefab", togglePrefab), "_container", strokes);
+			Fill(strokes.AddComponent<PrefabBasedPoolHandler>(), ("_prefab", togglePrefab), ("_container", strokes));
 			strokes.AddComponent<KanjiRadicalStrokeCountFilterToggleInstantier>();
 			strokes.SetActive(false);
 			var byStrokes = Add<KanjiRadicalModelSortFilterToggle>(dex, "ByStrokesDesc", ("_sortingOrder", SortingOrder.Desc));
 			var selected = Node("Selected", dex, typeof(KanjiRadicalModelReactiveDataContainer), typeof(KanjiRadicalListSelectedElementDataSetter));
 			var kanji = Node("KanjiOfRadical", selected, typeof(KanjiListDataContainer));
-			SerializedFields.Set(kanji.AddComponent<KanjiListFromRadicalDataSetter>(), "_wordSavedData", data.WordsSaved);
+			Fill(kanji.AddComponent<KanjiListFromRadicalDataSetter>(), ("_wordSavedData", data.WordsSaved));
 			dex.SetActive(true);
 			screen.Open();
 			PlayerLoop.RunFrames(2);
@@ -154,9 +151,8 @@ namespace Tests.CYRENO.Dictionary
 			var list = dex.AddComponent<KanjiListDataContainer>();
 			var info = Node("KanjiInfo", dex, typeof(KanjiModelReactiveDataContainer));
 			var infoScreen = Screen(info);
-			var opener = dex.AddComponent(GameType("KanjiInfoScreenOpenerAccordingToKanjiSelection"));
-			SerializedFields.Set(SerializedFields.Set(SerializedFields.Set(opener, "_listData", list), "_screen", infoScreen), "_kanjiModelData",
-				info.GetComponent<KanjiModelReactiveDataContainer>());
+			Fill(dex.AddComponent(GameType("KanjiInfoScreenOpenerAccordingToKanjiSelection")), ("_listData", list), ("_screen", infoScreen),
+				("_kanjiModelData", info.GetComponent<KanjiModelReactiveDataContainer>()));
 			var meaning = Add<KanjiMeaningText>(info, "Meaning");
 			var kun = Add<KanjiReadingsText>(info, "Kun", ("_type", KanjiReadingType.Kun));
 			var on = Add<KanjiReadingsText>(info, "On", ("_type", KanjiReadingType.On));
@@ -169,10 +165,10 @@ namespace Tests.CYRENO.Dictionary
 			var similar = Add<TextMeshProUGUI>(info, "Similar");
 			Add(GameType("SimilarKanjiListView"), info, "SimilarList", ("_wordsSaveData", data.WordsSaved), ("_content", similar.gameObject), ("_text", similar));
 			var gradeColor = Add<Image>(info, "GradeColor").gameObject.AddComponent<KanjiSchoolGradeColorView>();
-			var calligraphy = ScriptableObject.CreateInstance<global::JapaneseCalligraphy.CalligraphyCharactersReactiveVariable>();
+			var calligraphy = Asset<CalligraphyCharactersReactiveVariable>();
 			var calligraphyScreen = Screen(Node("CalligraphyPopup"));
 			var draw = Add<OpenKanjiCalligraphyButton>(info, "Draw", ("_wordCalligraphyPopup", calligraphyScreen), ("_characterVariable", calligraphy));
-			var (kanjiPopup, shownKanji) = (Screen(Node("KanjiPopup")), ScriptableObject.CreateInstance<KanjiModelVariable>());
+			var (kanjiPopup, shownKanji) = (Screen(Node("KanjiPopup")), Asset<KanjiModelVariable>());
 			var more = Add<OpenKanjiInfoPopupButton>(info, "Info", ("_kanjiInfoPopup", kanjiPopup), ("_variable", shownKanji));
 			dex.SetActive(true);
 			PlayerLoop.RunFrames(1);
@@ -214,8 +210,7 @@ namespace Tests.CYRENO.Dictionary
 		public void KanjiJoinTheCustomListAndLinksOpenKanjiAndRadicalTooltips()
 		{
 			using var data = new GameData().Start();
-			var achievement = ScriptableObject.CreateInstance<KanjiUnlockAchievementData>();
-			SerializedFields.Set(SerializedFields.Set(achievement, "_wordSavedData", data.WordsSaved), "_maxValue", 2);
+			var achievement = Asset<KanjiUnlockAchievementData>(("_wordSavedData", data.WordsSaved), ("_maxValue", 2));
 			var progress = achievement.CurrentValueProperty;
 			data.WordsSaved.UnlockWord("K00301", false);
 			PlayerLoop.RunFrames(1);
@@ -229,8 +224,7 @@ namespace Tests.CYRENO.Dictionary
 			var shown = Node("Shown", root, typeof(KanjiModelReactiveDataContainer));
 			var add = Add<AddCurrentKanjiToListButton>(shown, "Add");
 			var remove = Add<AddCurrentKanjiToListButton>(shown, "Remove", ("_remove", true));
-			var switcher = shown.AddComponent(GameType("KanjiListAddRemoveButtonSwitcher"));
-			SerializedFields.Set(SerializedFields.Set(SerializedFields.Set(switcher, "_addButton", add), "_removeButton", remove), "_selectedObjectContent", Node("Selected", shown));
+			Fill(shown.AddComponent(GameType("KanjiListAddRemoveButtonSwitcher")), ("_addButton", add), ("_removeButton", remove), ("_selectedObjectContent", Node("Selected", shown)));
 			root.SetActive(true);
 			PlayerLoop.RunFrames(1);
 			var models = data.WordsSaved.GetAllKanjis(true);
@@ -253,30 +247,18 @@ namespace Tests.CYRENO.Dictionary
 			Object.DestroyImmediate(root);
 
 			// The kanji of a word tooltip's title, a kanji and a radical in a text.
-			var prefab = new Tests.Tooltips.TooltipPrefab("KanjiTooltip");
-			TMP_Text Linked(string text, System.Type opener, params (string, object)[] fields)
-			{
-				var linked = Add<TextMeshProUGUI>(null, "Text", ("m_text", text));
-				linked.gameObject.AddComponent<global::InputSystemTools.Views.TMPLinkSelector>();
-				var component = linked.gameObject.AddComponent(opener);
-				foreach (var (field, value) in fields.Append(("_tooltip", prefab.Blueprint)))
-					SerializedFields.Set(component, field, value);
-				return linked;
-			}
-			string Tooltip(string part) => Tests.Tooltips.TooltipPrefab.Text(Tests.Tooltips.TooltipPrefab.Find(global::Tooltips.TooltipManager.Instance.gameObject, "KanjiTooltip(Clone)"), part);
-			var title = Linked("<link=町>町</link><link=東>東</link>", typeof(KanjiTooltipOpener), ("_wordSavedData", data.WordsSaved), ("_kanjiDictionary", data.Kanjidex));
-			PlayerLoop.RunFrames(1);
-			WordBookTests.ClickLink(title, "町");
-			Assert.Equal("town", Tooltip("Text"));
-			WordBookTests.ClickLink(title, "東");
-			Assert.Equal("You don't know this word yet.", Tooltip("Text"));
-			var lesson = Linked("<link=行>行</link>", typeof(KanjiEntryInTextTooltipOpener), ("_dictionary", data.Kanjidex));
-			var radical = Linked("<link=5F73>彳</link>", GameType("KanjiRadicalInTextTooltipOpened"), ("_dictionary", data.Radicals));
-			PlayerLoop.RunFrames(1);
-			WordBookTests.ClickLink(lesson, "行");
-			Assert.Equal(("行", "go"), (Tooltip("Title"), Tooltip("Text")));
-			WordBookTests.ClickLink(radical, "5F73");
-			Assert.Equal(("彳 (ぎょうにんべん)", "step"), (Tooltip("Title"), Tooltip("Text")));
+			var prefab = new TooltipPrefab("KanjiTooltip");
+			var title = Linked("<link=町>町</link><link=東>東</link>", prefab, typeof(KanjiTooltipOpener), ("_wordSavedData", data.WordsSaved), ("_kanjiDictionary", data.Kanjidex));
+			ClickLink(title, "町");
+			Assert.Equal("town", Tooltip("KanjiTooltip", "Text"));
+			ClickLink(title, "東");
+			Assert.Equal("You don't know this word yet.", Tooltip("KanjiTooltip", "Text"));
+			var lesson = Linked("<link=行>行</link>", prefab, typeof(KanjiEntryInTextTooltipOpener), ("_dictionary", data.Kanjidex));
+			ClickLink(lesson, "行");
+			Assert.Equal(("行", "go"), (Tooltip("KanjiTooltip", "Title"), Tooltip("KanjiTooltip", "Text")));
+			var radical = Linked("<link=5F73>彳</link>", prefab, GameType("KanjiRadicalInTextTooltipOpened"), ("_dictionary", data.Radicals));
+			ClickLink(radical, "5F73");
+			Assert.Equal(("彳 (ぎょうにんべん)", "step"), (Tooltip("KanjiTooltip", "Title"), Tooltip("KanjiTooltip", "Text")));
 			Object.DestroyImmediate(title.gameObject);
 			Object.DestroyImmediate(lesson.gameObject);
 			Object.DestroyImmediate(radical.gameObject);

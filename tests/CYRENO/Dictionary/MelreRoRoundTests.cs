@@ -16,11 +16,9 @@ namespace Tests.CYRENO.Dictionary
 		public void ARoundDealsPairedNotesOfTheKnownWordsWithKanjiAndScoresItsMatches()
 		{
 			using var data = new GameData().Start();
-			var (pool, step, score, combo, zen) = (ScriptableObject.CreateInstance<WordPool>(), ScriptableObject.CreateInstance<IntReactiveVariable>(),
-				ScriptableObject.CreateInstance<GameScoreVariable>(), ScriptableObject.CreateInstance<GameComboVariable>(),
-				ScriptableObject.CreateInstance<ZenModeReactiveVariable>());
-			var config = ScriptableObject.CreateInstance<GameConfig>();
-			SerializedFields.Set(config, "_zenMode", zen);
+			var (pool, step, score, combo, zen) = (Asset<WordPool>(), Asset<IntReactiveVariable>(), Asset<GameScoreVariable>(), Asset<GameComboVariable>(),
+				Asset<ZenModeReactiveVariable>());
+			var config = Asset<GameConfig>(("_zenMode", zen));
 			var round = Node("MelreRo");
 			round.SetActive(false);
 			// The pool is made when the round's scene wakes.
@@ -28,19 +26,14 @@ namespace Tests.CYRENO.Dictionary
 			{
 				var generator = Node("Pool");
 				generator.SetActive(false);
-				var component = generator.AddComponent<WordPoolGenerator>();
-				foreach (var (field, value) in new (string, object)[] { ("_wordsSaveData", data.WordsSaved), ("_allWords", data.Words), ("_wordPool", pool) })
-					SerializedFields.Set(component, field, value);
+				Fill(generator.AddComponent<WordPoolGenerator>(), ("_wordsSaveData", data.WordsSaved), ("_allWords", data.Words), ("_wordPool", pool));
 				generator.SetActive(true);
 				Object.DestroyImmediate(generator);
 				return pool.Value.Select(e => e.Key).ToArray();
 			}
 			var notes = round.AddComponent<KanjiNotesDataContainer>();
-			foreach (var (field, value) in new (string, object)[] { ("_config", config), ("_wordPool", pool), ("_currentStep", step), ("_saveWords", data.WordsSaved) })
-				SerializedFields.Set(round.GetComponent<KanjiNotesGenerator>() ?? round.AddComponent<KanjiNotesGenerator>(), field, value);
-			foreach (var (field, value) in new (string, object)[] { ("_gameConfig", config), ("_score", score), ("_combo", combo), ("_wordPool", pool),
-				("_currentStep", step), ("_zenMode", zen) })
-				SerializedFields.Set(round.GetComponent<MelreRoScoreComputer>() ?? round.AddComponent<MelreRoScoreComputer>(), field, value);
+			Fill(round.AddComponent<KanjiNotesGenerator>(), ("_config", config), ("_wordPool", pool), ("_currentStep", step), ("_saveWords", data.WordsSaved));
+			Fill(round.AddComponent<MelreRoScoreComputer>(), ("_gameConfig", config), ("_score", score), ("_combo", combo), ("_wordPool", pool), ("_currentStep", step), ("_zenMode", zen));
 
 			// Nobody knows a word yet: the words of the game with kanji; then the known ones with kanji.
 			Assert.Equal(new[] { "K00101", "K00300", "K00048", "K00076", "K00301", "K00111", "K01051" }, NewPool());
@@ -77,15 +70,11 @@ namespace Tests.CYRENO.Dictionary
 		public void DroppingTheSecretWordOrAnIntruderOfItUnlocksItsSecret()
 		{
 			using var data = new GameData().Start();
-			var secret = ScriptableObject.CreateInstance<SecretData>();
-			SerializedFields.Set(secret, "_key", "suki");
-			var secrets = ScriptableObject.CreateInstance<SecretsSavedDataHolder>();
+			var (secret, secrets) = (Asset<SecretData>(("_key", "suki")), Asset<SecretsSavedDataHolder>());
 			var target = Node("Suki", null, typeof(AudioSource));
 			target.SetActive(false);
-			var handler = target.AddComponent<SukiNoteDropHandler>();
-			foreach (var (field, value) in new (string, object)[] { ("_secret", secret), ("_secretSavedData", secrets), ("_japaneseDictionary", data.Words),
-				("_particle", Node("Particles", target).AddComponent<global::UITools.UIParticlesStarter>()) })
-				SerializedFields.Set(handler, field, value);
+			var handler = Fill(target.AddComponent<SukiNoteDropHandler>(), ("_secret", secret), ("_secretSavedData", secrets), ("_japaneseDictionary", data.Words),
+				("_particle", Node("Particles", target).AddComponent<global::UITools.UIParticlesStarter>()));
 			target.SetActive(true);
 			PlayerLoop.RunFrames(1);
 			void Drop(IKanjiNote note)
