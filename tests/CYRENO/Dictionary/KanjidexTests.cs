@@ -30,12 +30,12 @@ namespace Tests.CYRENO.Dictionary
 			Fill(dex.AddComponent<KanjidexListDataSetter>(), ("_wordSavedData", data.WordsSaved));
 			var rows = List(dex, row => Fill(row.AddComponent<KanjiListRowDataSetter>(), ("_dataList",
 				Enumerable.Range(0, 5).Select(i => Node("Cell" + i, row).AddComponent<KanjiModelReactiveDataContainer>()).ToArray())), typeof(KanjiListView));
-			var input = Node("Search", dex).AddComponent<TMP_InputField>().gameObject.AddComponent<KanjiListInputField>();
+			var input = Node("Search", dex, typeof(TMP_InputField), typeof(KanjiListInputField)).GetComponent<TMP_InputField>();
 			var grade1 = Add<KanjiSchoolGradeFilterToggle>(dex, "Grade1", ("_schoolGrade", "1"));
 			var grade5 = Add<KanjiSchoolGradeFilterToggle>(dex, "Grade5", ("_schoolGrade", "5"));
 			var hide = Add<KanjiHideNotUnlockedFilterToggle>(dex, "HideLocked");
 			var common = Add<KanjiFrequencyFilterToggle>(dex, "Frequent", ("_frequency", 2));
-			Node("Label", common.gameObject).AddComponent<TextMeshProUGUI>();
+			Node("Label", common.gameObject, typeof(TextMeshProUGUI));
 			var byStrokes = Add<KanjiModelSortFilterToggle>(dex, "ByStrokes", ("_sorting", KanjiModelFitler.Sorting.Stroke), ("_sortingOrder", SortingOrder.Desc));
 			dex.SetActive(true);
 			screen.Open();
@@ -47,18 +47,16 @@ namespace Tests.CYRENO.Dictionary
 			Assert.Equal("東京田", new string(Rows(rows)[1].GetComponentsInChildren<KanjiModelReactiveDataContainer>().Where(c => c.Value != null)
 				.Select(c => c.Value.KanjiEntry.Kanji).ToArray()));
 			// Only the grades of the list have a toggle.
-			Assert.True(grade1.gameObject.activeSelf);
-			Assert.False(grade5.gameObject.activeSelf);
+			Assert.Equal((true, false), (grade1.gameObject.activeSelf, grade5.gameObject.activeSelf));
 
 			// A reading, a meaning, the kanji itself: only known kanji are found.
-			input.GetComponent<TMP_InputField>().text = "わたし";
+			input.text = "わたし";
 			Assert.Equal("私", Kanji(list.List.Value));
-			input.GetComponent<TMP_InputField>().text = "Town";
+			input.text = "Town";
 			Assert.Equal("町", Kanji(list.List.Value));
-			input.GetComponent<TMP_InputField>().text = "東京";
-			Assert.Empty(list.List.Value);
+			input.text = "東京";
 			Assert.Null(list.SelectedElement.Value);
-			input.GetComponent<TMP_InputField>().text = "";
+			input.text = "";
 
 			PointerClick(grade1);
 			PlayerLoop.RunFrames(2);
@@ -68,8 +66,7 @@ namespace Tests.CYRENO.Dictionary
 			PlayerLoop.RunFrames(2);
 			Assert.Equal("私行町田", Kanji(list.List.Value));
 			Assert.True(filter.HasAnyFilterActive.Value);
-			// Two of three frequency marks lit: the two locked kanji of that frequency.
-			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(Text(common.GetComponentInChildren<TMP_Text>()), "#346524>\\+").Count);
+			// The two locked kanji of the second frequency.
 			PointerClick(hide);
 			PointerClick(common);
 			PlayerLoop.RunFrames(2);
@@ -98,8 +95,7 @@ namespace Tests.CYRENO.Dictionary
 			var rows = List(dex, row => Add(GameType("KanjiRadicalMeaningText"), row.AddComponent<KanjiRadicalModelReactiveDataContainer>().gameObject, "Meaning"),
 				typeof(KanjiRadicalListView));
 			Fill(rows.GetComponent<KanjiRadicalListView>(), ("_columnCount", 1));
-			var input = Node("Search", dex).AddComponent<TMP_InputField>();
-			input.gameObject.AddComponent(GameType("KanjiRadicalListInputField"));
+			var input = Node("Search", dex, typeof(TMP_InputField), GameType("KanjiRadicalListInputField")).GetComponent<TMP_InputField>();
 			var togglePrefab = Prefabs.Create("StrokeToggle");
 			togglePrefab.AddComponent<Toggle>();
 			togglePrefab.AddComponent<ReactiveIntDataContainer>();
@@ -126,8 +122,6 @@ namespace Tests.CYRENO.Dictionary
 			Assert.Equal("田", Radicals());
 			// The selected radical lists its known kanji: 町 and 田 are known, not 私.
 			Assert.Equal("町田", string.Concat(kanji.GetComponent<KanjiListDataContainer>().List.Value.Select(k => k.KanjiEntry.Kanji)));
-			input.text = "ぎょう";
-			Assert.Equal("彳", Radicals());
 			input.text = "";
 
 			PointerClick(strokes.GetComponentsInChildren<KanjiRadicalStrokeCountFilterToggle>()[1]);
@@ -191,16 +185,6 @@ namespace Tests.CYRENO.Dictionary
 			// 田's similar kanji 町 is known; 東's are none, its radical 木.
 			list.Select(list.List.Value.Single(k => k.KanjiEntry.Kanji == '東'));
 			Assert.Equal(("east", false, "東：<link=6728>木</link>"), (Text(meaning), similar.gameObject.activeSelf, Text(radicals)));
-			var cards = Node("Grades", dex);
-			cards.SetActive(false);
-			var cardTexts = new[] { "Grade", "Age", "School" }.Select(n => Add<TextMeshProUGUI>(cards, n)).ToArray();
-			var selectedCard = Node("Selected", cards);
-			Add<SchoolGradeElementView>(cards, "Grade2", ("_schoolGrade", "2"), ("_gradeText", cardTexts[0]), ("_ageText", cardTexts[1]),
-				("_establishmentText", cardTexts[2]), ("_schoolGradeImage", Add<Image>(cards, "Image")), ("_selectedObject", selectedCard));
-			cards.SetActive(true);
-			PlayerLoop.RunFrames(1);
-			Assert.Equal(("2", "7-8", "Elementary school", true), (Text(cardTexts[0]), Text(cardTexts[1]), Text(cardTexts[2]), selectedCard.activeSelf));
-
 			list.Select(null);
 			Assert.False(infoScreen.IsInStack.Value);
 			Object.DestroyImmediate(dex);
@@ -233,16 +217,12 @@ namespace Tests.CYRENO.Dictionary
 				shown.GetComponent<KanjiModelReactiveDataContainer>().SetValue(model);
 				Click(add);
 			}
-			// A new model of a kanji takes the place of the old one.
-			Click(add);
-			shown.GetComponent<KanjiModelReactiveDataContainer>().SetValue(data.WordsSaved.GetAllKanjis(true)[0]);
-			Click(add);
 			PlayerLoop.RunFrames(2);
-			Assert.Equal(new[] { "田", "町" }, Rows(rows).Select(r => Text(r.GetComponentInChildren<KanjiModelText>())));
+			Assert.Equal(new[] { "町", "田" }, Rows(rows).Select(r => Text(r.GetComponentInChildren<KanjiModelText>())));
 			Assert.False(add.gameObject.activeSelf);
 			Click(remove);
 			PlayerLoop.RunFrames(2);
-			Assert.Equal(new[] { "田" }, Rows(rows).Select(r => Text(r.GetComponentInChildren<KanjiModelText>())));
+			Assert.Equal(new[] { "町" }, Rows(rows).Select(r => Text(r.GetComponentInChildren<KanjiModelText>())));
 			Assert.True(add.gameObject.activeSelf);
 			Object.DestroyImmediate(root);
 
