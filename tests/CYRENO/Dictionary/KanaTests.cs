@@ -96,6 +96,9 @@ namespace Tests.CYRENO.Dictionary
 			PlayerLoop.RunFrames(1);
 			Assert.DoesNotContain(Pool(), k => k.Length > 1 || k == "ゐ");
 			Assert.Contains("ピ", Pool());
+			// The options as they were (they are shared by the game's screens).
+			(options.KanaSelectionOption.Value, options.KanaTypeOption.Value, options.IncludeDigramsOption.Value) =
+				(NinjaKanaOptions.KanaSelection.OnlyUnlocked, NinjaKanaOptions.KanaType.All, true);
 			Object.DestroyImmediate(generator);
 		}
 	
@@ -140,6 +143,7 @@ namespace Tests.CYRENO.Dictionary
 			KanaAudioUtils.ClearCache();
 			Click(sound);
 			Assert.Equal(clip, source.OneShots.Last());
+			KanaAudioUtils.ClearCache();
 			GameOptions.Instance.HideRomajiIndicationsForKana.Value = true;
 			Assert.False(romaji.activeSelf);
 			GameOptions.Instance.HideRomajiIndicationsForKana.Value = false;
