@@ -63,6 +63,8 @@ namespace Tests.CYRENO
 		public readonly KanjiRadicalDictionary Radicals;
 		public readonly StringArrayDataHolder Patrons, SpecialPatrons, SpecialThanks;
 
+		private readonly string _language = LanguageOptions.Instance.Language.Value;
+
 		public GameObject Scene { get; private set; }
 		public WordsDataInitializer Initializer { get; private set; }
 
@@ -156,6 +158,7 @@ namespace Tests.CYRENO
 				UnityEngine.Object.DestroyImmediate(Scene);
 			JapaneseWordsDictionariesSingletonContainer.Instance.SetDictionaries(null);
 			Localization.Dispose();
+			LanguageOptions.Instance.Language.Value = _language;
 		}
 
 		/// <summary>
