@@ -26,10 +26,9 @@ public class LocalizerOrJapaneseWordTextView : BasicText
 
     private void OnEnable()
     {
-        // CombineLatest emits only after both streams have produced a value; unlocks are throttled
-        // to one refresh per frame.
+        // Unlocks are throttled to one refresh per frame.
         _disposable.Disposable = Localization.LanguageOptions.Instance.OnLanguageChanged
-            .CombineLatest(_wordSavedData.OnWordUnlocked.ThrottleFrame(0, FrameCountType.EndOfFrame), (a, b) => (a, b))
+            .Merge(_wordSavedData.OnWordUnlocked.ThrottleFrame(0, FrameCountType.EndOfFrame).AsUnitObservable())
             .Subscribe(_ => RefreshView());
 
         // Immediate refresh so the text is right before any event fires.
