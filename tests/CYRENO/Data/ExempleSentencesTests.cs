@@ -101,5 +101,20 @@ namespace Tests.CYRENO.Data
 			Object.DestroyImmediate(entry.gameObject);
 			Object.DestroyImmediate(reroll);
 		}
+	
+		[Fact]
+		public void SentencesUnlockWithTheirWordOrLesson()
+		{
+			using var data = new GameData().Start();
+			Assert.Empty(data.Sentences.GetUnlockedExempleSentences());
+			Assert.Equal(new[] { "1", "4" }, Keys(data.Sentences.GetUnlockedExempleSentences(1, 2)));
+			Assert.Equal(new[] { "1", "2", "3", "4" }, Keys(data.Sentences.GetUnlockedExempleSentences(2, 1)));
+			data.WordsSaved.UnlockWord("K00048", false);
+			data.LessonsSaved.CompleteLesson(data.WordLessons[2], false);
+			Assert.Equal(new[] { "1", "3" }, Keys(data.Sentences.GetUnlockedExempleSentences()));
+			Assert.Equal(new[] { "3" }, Keys(data.Sentences.GetExempleSentences("K00111")));
+			Assert.Null(data.Sentences.GetMainExempleSentence("K00111"));
+			Assert.Null(data.Sentences.Get("5"));
+		}
 	}
 }

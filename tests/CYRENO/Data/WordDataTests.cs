@@ -1,5 +1,6 @@
 using System.Linq;
 using Japanese;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.CYRENO.Data
@@ -15,9 +16,9 @@ namespace Tests.CYRENO.Data
 			Assert.Equal(("行きます", "行く", "いきます"), (go.Word.Word, go.DictionaryFormWord.Word, go.Reading));
 			Assert.Equal("です", data.Words.Get("K00001").Word.Word);
 			Assert.Equal(new[] { "K00135", "K00048", "K00076", "K00301" }, data.Words.GetWordsFromLesson("p1g2").Select(e => e.Key).ToArray());
-			Assert.Equal(6, data.Words.GetWordsKeysFromLessons(new[] { "p1g1", "p2g2" }).Count);
-			Assert.Equal(11, data.Words.GetUnlockableWordCount());
-			Assert.Equal(8, data.Words.GetWordsUpToPrefecture(1, 2, true).Length);
+			Assert.Equal(7, data.Words.GetWordsKeysFromLessons(new[] { "p1g1", "p2g2" }).Count);
+			Assert.Equal(12, data.Words.GetUnlockableWordCount());
+			Assert.Equal(9, data.Words.GetWordsUpToPrefecture(1, 2, true).Length);
 
 			var polite = (ConjugatedEntry)data.Dictionaries.Get("K00048bv", 'v');
 			Assert.Same(go.ConjugableEntry.GetConjugatedWord("bv"), polite);
@@ -78,6 +79,25 @@ namespace Tests.CYRENO.Data
 			// Unlocking a word unlocks the kanji of its readings.
 			data.WordsSaved.UnlockWord("K00301", false);
 			Assert.Equal(new[] { '町', '田' }, data.WordsSaved.KanjiUnlockedReactiveCollection.ToArray());
+		}
+	
+		[Fact]
+		public void WordRowsBorrowFromTheirEquivalentAndFallBackToEnglish()
+		{
+			using var data = new GameData().Start();
+			var kana = data.Words.Get("K00005");
+			Assert.Equal(("わたし", "I", "K00101", true), (kana.Word.Word, kana.Meaning, kana.AudioKey, kana.IsBasedOnEquivalentWord));
+			Assert.Equal(new[] { "1" }, data.Words.Get("K00101").KanjiReadings);
+			Assert.Equal(new[] { "6", "7" }, data.Words.Get("K00300").KanjiReadings);
+			Assert.Empty(kana.KanjiReadings);
+			Assert.True(data.Words.Get("K00001").IsGrammar && !data.Words.Get("K00101").IsGrammar);
+			Assert.Equal("Geography", data.Words.Get("K00076").Tags.Single().Key);
+			Assert.Contains("<br>The particle は is read \"wa\".", data.Words.Get("K00004").GetMeaning());
+			Assert.DoesNotContain("wa", data.Words.Get("K00004").Meaning);
+
+			global::Localization.LanguageOptions.Instance.Language.Value = "fr";
+			PlayerLoop.RunFrames(3);
+			Assert.Equal(("je", "Tokyo", "je"), (data.Words.Get("K00101").Meaning, data.Words.Get("K00300").Meaning, data.Words.Get("K00005").Meaning));
 		}
 	}
 }
