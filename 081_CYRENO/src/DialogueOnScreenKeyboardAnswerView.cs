@@ -186,7 +186,7 @@ internal sealed class DialogueOnScreenKeyboardAnswerView : MonoBehaviour
     {
         // Debug path for forcing this answer as correct; it goes through the same path as typed
         // input.
-        OnVirtualKeyboardInput("good", new[]{answer}, answer);
+        OnVirtualKeyboardInput(answer.GetGameText(), new[]{answer}, answer);
     }
 
     #endregion

@@ -23,7 +23,7 @@ namespace Tests.InputSystemTools
 
 		public void Dispose() => InputScene.Clear();
 
-		private static void RegisterPrefab(InputActionAsset actions)
+		internal static void RegisterPrefab(InputActionAsset actions)
 		{
 			var layer = ScriptableObject.CreateInstance<UIScreenLayer>();
 			var stack = ScriptableObject.CreateInstance<UIScreenStack>();
