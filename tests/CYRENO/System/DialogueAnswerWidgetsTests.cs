@@ -41,6 +41,7 @@ namespace Tests.CYRENO.System
 		public void TheKeyboardOpensOnTheLastTextATypedWordLeadsOnAWrongOneRetriesAndTheCheatAnswers()
 		{
 			using var scene = new DialogueScene();
+			new GameObject("EventSystem").AddComponent<global::UnityEngine.EventSystems.EventSystem>();
 			OnScreenKeyboardTests.RegisterPrefab(InputScene.NewActions());
 			var typed = ScriptableObject.CreateInstance<AnswerType>();
 			var go = DialogueScene.Child(scene.Root, "KeyboardAnswer");
@@ -101,6 +102,7 @@ namespace Tests.CYRENO.System
 			Assert.Same(end, scene.Finished.Value);
 			Assert.Equal(new[] { "dialogue070-wrong", "dialogue070-correct", "dialogue070-correct" }, audio.OneShots.ConvertAll(c => c.name));
 			UnityEngine.Object.Destroy(keyboard.gameObject);
+			InputScene.Clear();
 		}
 
 		[Fact]
