@@ -53,7 +53,7 @@ namespace Tests.SaveSystemViews
 			return (scene, cloud);
 		}
 
-		private static void Upload(SlowCloudSaveData cloud, bool force = false)
+		internal static void Upload(SlowCloudSaveData cloud, bool force = false)
 		{
 			cloud.UploadToTheCloud(force).Subscribe(_ => { }, _ => { });
 			PlayerLoop.RunFrames(SlowCloudSaveData.TransferFrames + 1);
@@ -62,7 +62,7 @@ namespace Tests.SaveSystemViews
 		/// <summary>
 		/// Another device uploaded twice since this one: the cloud file is two versions ahead.
 		/// </summary>
-		private static DateTime UploadFromAnotherDevice(SlowCloudSaveData cloud)
+		internal static DateTime UploadFromAnotherDevice(SlowCloudSaveData cloud)
 		{
 			var (bytes, metadata) = cloud.Files["save.gz"];
 			var uploaded = new DateTime(2031, 5, 6, 7, 8, 9);
