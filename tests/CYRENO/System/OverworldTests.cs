@@ -1,0 +1,139 @@
+using System;
+using Tests.InputSystemTools;
+using Tests.Tools;
+using Tests.Tools2DWalk;
+using Tools;
+using Tools2D.Interaction;
+using Tools2D.Walk;
+using UIFlow;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.InputSystem.LowLevel;
+using Xunit;
+
+namespace Tests.CYRENO.System
+{
+	/// <summary>
+	/// The overworld: the player walked by the move action, the direction variable or a click, stopped
+	/// by screens and by the movement disabler; walkers, signs and words, the virtual mouse, the
+	/// patrons' corridor.
+	/// </summary>
+	public class OverworldTests : IDisposable
+	{
+		private readonly TempDataFolder _folder = new TempDataFolder();
+		private readonly WalkScene _scene = new WalkScene();
+
+		public OverworldTests()
+		{
+			InputSystem.ResetDevices();
+			WalkScene.ClearLeftoverInput();
+		}
+
+		public void Dispose()
+		{
+			WalkOptions.Instance.ClickToMoveEnabled.Value = false;
+			_scene.Dispose();
+			InputSystem.ResetDevices();
+			_folder.Dispose();
+		}
+
+		private static void Hold(Key key, int frames)
+		{
+			InputState.Change(Keyboard.current[key], 1f);
+			PlayerLoop.RunFrames(frames);
+			InputState.Change(Keyboard.current[key], 0f);
+			PlayerLoop.RunFrames(1);
+		}
+
+		private (PlayerMovementController controller, UIScreenStack stack, Vector2ReactiveVariable direction) Player(bool clickToMove = false)
+		{
+			var walker = _scene.Walker("Player", Vector2.zero);
+			walker.gameObject.tag = "Player";
+			walker.gameObject.AddComponent<Interactor>();
+			if (clickToMove)
+			{
+				var camera = _scene.New("Camera", Vector2.zero);
+				camera.tag = "MainCamera";
+				camera.AddComponent<Camera>().aspect = 16f / 9f;
+				SerializedFields.Set(walker.gameObject.AddComponent<ClickToMoveController>(), "_layersForRaycast", (LayerMask)(-1));
+			}
+			var stack = ScriptableObject.CreateInstance<UIScreenStack>();
+			var direction = ScriptableObject.CreateInstance<Vector2ReactiveVariable>();
+			var controller = walker.gameObject.AddComponent<PlayerMovementController>();
+			SerializedFields.Set(controller, "_walkManager", walker);
+			SerializedFields.Set(controller, "_direction", direction);
+			SerializedFields.Set(controller, "_stack", stack);
+			SerializedFields.Set(controller, "_currentInput", ScriptableObject.CreateInstance<InputTools.ReactiveInputTypeVariable>());
+			SerializedFields.Set(controller, "_moveAction", InputScene.Ref(InputScene.NewActions(), "Player/Move"));
+			walker.gameObject.SetActive(true);
+			PlayerLoop.RunFrames(1);
+			return (controller, stack, direction);
+		}
+
+		[Fact]
+		public void ThePlayerWalksByKeysOrStickStandsStillUnderAScreenAndTheDisablerStopsItForItsTime()
+		{
+			var (player, stack, direction) = Player();
+			var body = player.transform;
+
+			// 3 units a second: 10 frames of D walk a unit to the right.
+			Hold(Key.D, 10);
+			Assert.InRange(body.position.x, 0.9f, 1.1f);
+			direction.SetValue(Vector2.up);
+			PlayerLoop.RunFrames(10);
+			direction.SetValue(Vector2.zero);
+			PlayerLoop.RunFrames(1);
+			Assert.InRange(body.position.y, 0.9f, 1.1f);
+
+			var screen = SystemTests.NewScreen(stack);
+			screen.Open();
+			Hold(Key.D, 10);
+			Assert.InRange(body.position.x, 0.9f, 1.1f);
+			screen.Close();
+
+			var disablerObject = _scene.New("Disabler", Vector2.zero, active: false);
+			var disabler = disablerObject.AddComponent<PlayerMovementDisabler>();
+			SerializedFields.Set(disabler, "_playerTag", "Player");
+			SerializedFields.Set(disabler, "_durationSec", 1f);
+			disablerObject.SetActive(true);
+			disabler.Trigger(disablerObject);
+			PlayerLoop.RunFrames(2);
+			Hold(Key.A, 10);
+			Assert.InRange(body.position.x, 0.9f, 1.1f);
+			PlayerLoop.RunFrames(30);
+			Hold(Key.A, 10);
+			Assert.InRange(body.position.x, -0.1f, 0.1f);
+		}
+
+		[Fact]
+		public void AClickWalksThePlayerThereUntilAKeyTakesOverAndNotWhileMovementIsOff()
+		{
+			WalkOptions.Instance.ClickToMoveEnabled.Value = true;
+			var (player, _, _) = Player(clickToMove: true);
+			var click = player.GetComponent<ClickToMoveController>();
+			void Click(float x, float y)
+			{
+				InputState.Change(Mouse.current.position, new Vector2(960f + x * 108f, 540f + y * 108f));
+				InputState.Change(Mouse.current.leftButton, 1f);
+				PlayerLoop.RunFrames(1);
+				InputState.Change(Mouse.current.leftButton, 0f);
+			}
+
+			Click(2f, 0f);
+			PlayerLoop.RunFrames(30);
+			Assert.InRange(player.transform.position.x, 1.95f, 2.05f);
+			Click(0f, 0f);
+			PlayerLoop.RunFrames(3);
+			Assert.True(click.IsMoving);
+			Hold(Key.W, 3);
+			Assert.False(click.IsMoving);
+
+			player.Enable(false);
+			float x = player.transform.position.x;
+			Click(-2f, 0f);
+			PlayerLoop.RunFrames(10);
+			Assert.False(click.IsMoving);
+			Assert.Equal(x, player.transform.position.x);
+		}
+	}
+}
