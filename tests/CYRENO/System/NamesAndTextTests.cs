@@ -23,8 +23,6 @@ namespace Tests.CYRENO.System
 		public void TheNameScreenOffersTheDefaultNameNeedsThreeLettersSavesTheTrimmedNameAndCloses()
 		{
 			using var save = new SaveScene();
-			var rival = SaveScene.NewSaveData<CharacterNameSavedDataHolder>("rival", 0, new SerializableCharacterNameSavedData { N = "Kenji" });
-			save.List.SetValue(new BasicSaveData[] { save.Name, rival });
 			save.Start();
 			var screen = ScriptableObject.CreateInstance<UIScreen>();
 			SerializedFields.Set(screen, "_layer", ScriptableObject.CreateInstance<UIScreenLayer>());
@@ -70,25 +68,36 @@ namespace Tests.CYRENO.System
 			screen.Open();
 			PlayerLoop.RunFrames(2);
 			Assert.Equal("Alice", field.text);
-
-			var formatter = ScriptableObject.CreateInstance<CYRENOTextFormatter>();
-			SerializedFields.Set(formatter, "_playerName", save.Name);
-			SerializedFields.Set(formatter, "_rivalName", rival);
-			SerializedFields.Set(formatter, "_wordsSavedData", ScriptableObject.CreateInstance<WordsSavedDataHolder>());
-			var text = GameText.FromText("#PLAYER meets #RIVAL, who knows #KANJI kanji. #PLAYER waves.");
-			SerializedFields.Set(text, "_formatters", new TextFormatter[] { formatter });
-			Assert.Equal("Alice meets Kenji, who knows 0 kanji. Alice waves.", text.ToString());
 		}
 
 		[Fact]
-		public void AnAudioTagBecomesALinkWhoseClickPlaysTheKanaOrTheVoicedText()
+		public void NamesAndTheKanjiCountFillTheirPlaceholdersAndAnAudioTagBecomesALinkThatPlaysItsSound()
 		{
+			using var data = new GameData().Start();
+			foreach (var key in new[] { "K00101", "K00300", "K00004" })
+				data.WordsSaved.UnlockWord(key, false);
+			CharacterNameSavedDataHolder Name(string name)
+			{
+				var holder = ScriptableObject.CreateInstance<CharacterNameSavedDataHolder>();
+				holder.Load(new SerializableCharacterNameSavedData { N = name });
+				return holder;
+			}
+			var names = ScriptableObject.CreateInstance<CYRENOTextFormatter>();
+			SerializedFields.Set(names, "_playerName", Name("Alice"));
+			SerializedFields.Set(names, "_rivalName", Name("Kenji"));
+			SerializedFields.Set(names, "_wordsSavedData", data.WordsSaved);
+			var line = GameText.FromText("#PLAYER meets #RIVAL, who knows #KANJI kanji. #PLAYER waves.");
+			SerializedFields.Set(line, "_formatters", new TextFormatter[] { names });
+			Assert.Equal("Alice meets Kenji, who knows 3 kanji. Alice waves.", line.ToString());
+
 			InputScene.Reset();
 			var eventSystem = new GameObject("EventSystem").AddComponent<EventSystem>();
 			var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster));
 			KanaAudioUtils.ClearCache();
 			var kanaA = AudioClip.Create("a", 10, 1, 44100, false);
 			Resources.Register("Audio/Kana/a", kanaA);
+			var watashi = AudioClip.Create("watashi", 10, 1, 44100, false);
+			global::UnityEngine.AddressableAssets.Addressables.Register(data.Words.Get("K00101").AudioFileAddress, watashi);
 			var voices = ScriptableObject.CreateInstance<VoicedDictionary>();
 
 			var go = VirtualKeyboardScene.Child(canvas, "Text");
@@ -97,18 +106,22 @@ namespace Tests.CYRENO.System
 			var tmp = go.AddComponent<TextMeshProUGUI>();
 			tmp.fontSize = 20;
 			go.AddComponent<TMPLinkSelector>();
-			SerializedFields.Set(go.AddComponent<AudioInTextPlayer>(), "_japaneseTexts", voices);
+			var player = go.AddComponent<AudioInTextPlayer>();
+			SerializedFields.Set(player, "_japaneseTexts", voices);
+			SerializedFields.Set(player, "_dictionary", data.Words);
 			var formatter = ScriptableObject.CreateInstance<AudioInTextFormatter>();
-			tmp.text = formatter.ProcessString("<audio=kana:a>a</audio> <audio=japaneseText:neko>neko</audio>!");
-			Assert.Equal("<link=audio:kana:a>a <sprite name=\"Speaker\" color=#000000></link> <link=audio:japaneseText:neko>neko <sprite name=\"Speaker\" color=#000000></link>!", tmp.text);
+			tmp.text = formatter.ProcessString("<audio=kana:a>a</audio> <audio=japaneseText:neko>neko</audio> <audio=w:K00101>I</audio>");
+			Assert.StartsWith("<link=audio:kana:a>a <sprite name=\"Speaker\" color=#000000></link> <link=audio:japaneseText:neko>neko", tmp.text);
 			PlayerLoop.RunFrames(1);
 
-			// Characters are 10 pixels wide from x = -200: "a", " ", the speaker, " ", "neko".
-			PointerInput.ClickAt(new Vector2(-195f, 40f));
-			PlayerLoop.RunFrames(2);
-			Assert.Equal(new[] { kanaA }, audio.OneShots);
-			PointerInput.ClickAt(new Vector2(-145f, 40f));
-			PlayerLoop.RunFrames(2);
+			// Characters are 10 pixels wide from x = -200: "a", " ", the speaker, " ", "neko", " ",
+			// the speaker, " ", "I".
+			foreach (var x in new[] { -195f, -145f, -85f })
+			{
+				PointerInput.ClickAt(new Vector2(x, 40f));
+				PlayerLoop.RunFrames(2);
+			}
+			Assert.Equal(new[] { kanaA, watashi }, audio.OneShots);
 			Assert.Equal(new[] { audio }, voices.Texts["neko"].PlayedOn);
 
 			Object.Destroy(canvas);
