@@ -1,4 +1,6 @@
 using System;
+using Dialogue;
+using Tests.Dialogue;
 using Tests.InputSystemTools;
 using Tests.Tools;
 using Tests.Tools2DWalk;
@@ -9,6 +11,7 @@ using UIFlow;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.LowLevel;
+using UniRx;
 using Xunit;
 
 namespace Tests.CYRENO.System
@@ -45,7 +48,8 @@ namespace Tests.CYRENO.System
 			PlayerLoop.RunFrames(1);
 		}
 
-		private (PlayerMovementController controller, UIScreenStack stack, Vector2ReactiveVariable direction) Player(bool clickToMove = false)
+		private (PlayerMovementController controller, UIScreenStack stack, Vector2ReactiveVariable direction) Player(bool clickToMove = false,
+			InputActionAsset actions = null, UIScreenStack stack = null)
 		{
 			var walker = _scene.Walker("Player", Vector2.zero);
 			walker.gameObject.tag = "Player";
@@ -57,14 +61,14 @@ namespace Tests.CYRENO.System
 				camera.AddComponent<Camera>().aspect = 16f / 9f;
 				SerializedFields.Set(walker.gameObject.AddComponent<ClickToMoveController>(), "_layersForRaycast", (LayerMask)(-1));
 			}
-			var stack = ScriptableObject.CreateInstance<UIScreenStack>();
+			stack ??= ScriptableObject.CreateInstance<UIScreenStack>();
 			var direction = ScriptableObject.CreateInstance<Vector2ReactiveVariable>();
 			var controller = walker.gameObject.AddComponent<PlayerMovementController>();
 			SerializedFields.Set(controller, "_walkManager", walker);
 			SerializedFields.Set(controller, "_direction", direction);
 			SerializedFields.Set(controller, "_stack", stack);
 			SerializedFields.Set(controller, "_currentInput", ScriptableObject.CreateInstance<InputTools.ReactiveInputTypeVariable>());
-			SerializedFields.Set(controller, "_moveAction", InputScene.Ref(InputScene.NewActions(), "Player/Move"));
+			SerializedFields.Set(controller, "_moveAction", InputScene.Ref(actions ?? InputScene.NewActions(), "Player/Move"));
 			walker.gameObject.SetActive(true);
 			PlayerLoop.RunFrames(1);
 			return (controller, stack, direction);
@@ -134,6 +138,73 @@ namespace Tests.CYRENO.System
 			PlayerLoop.RunFrames(10);
 			Assert.False(click.IsMoving);
 			Assert.Equal(x, player.transform.position.x);
+		}
+	
+		[Fact]
+		public void ASignAndALearntWordSpeakThroughTheDialogueWhileThePlayerWaitsAndWalkersPause()
+		{
+			using var data = new GameData().Start();
+			using var dialogue = new DialogueScene();
+			var (player, _, _) = Player(stack: dialogue.Stack);
+			var interactor = player.GetComponent<Interactor>();
+			var walker = _scene.Walker("Walker", new Vector2(10f, 0f));
+			var ai = walker.gameObject.AddComponent<RandomWalkerAI>();
+			SerializedFields.Set(ai, "_stack", dialogue.Stack);
+			SerializedFields.Set(ai, "_areaTop", 0f);
+			SerializedFields.Set(ai, "_areaDown", 0f);
+			walker.gameObject.SetActive(true);
+
+			var sign = _scene.New("Sign", new Vector2(1f, 0f), active: false);
+			sign.AddComponent<BoxCollider2D>();
+			var text = new DirectionalGameText();
+			SerializedFields.Set(text, "_key", "Shrine");
+			SerializedFields.Set(text, "_direction", DirectionalGameText.Direction.Right);
+			var signInteractable = sign.AddComponent<SignInteractable>();
+			SerializedFields.Set(signInteractable, "_interactionMessages", new[] { text });
+			sign.SetActive(true);
+			int finished = 0;
+			signInteractable.OnInteractionFinished.Subscribe(_ => finished++);
+
+			var coffee = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
+			var vocabularyList = ScriptableObject.CreateInstance<SpriteVocabularyListData>();
+			var images = ScriptableObject.CreateInstance<DictionaryEntryImagesData>();
+			SerializedFields.Set(images, "_images", new DictionaryEntryImagesData.Element[0]);
+			SerializedFields.Set(vocabularyList, "_dictionaryImages", images);
+			SerializedFields.Set(vocabularyList, "_data", new[] { new SpriteVocabularyListData.SpriteWithVocabulary { Sprite = coffee, WordKey = "K00200" } });
+			var cup = _scene.New("Cup", new Vector2(0f, 1f), active: false);
+			cup.AddComponent<SpriteRenderer>().sprite = coffee;
+			var word = cup.AddComponent<VocabularyInteractable>();
+			SerializedFields.Set(word, "_spriteVocabularyList", vocabularyList);
+			SerializedFields.Set(word, "_saveWordData", data.WordsSaved);
+			SerializedFields.Set(word, "_wordDictionary", data.Words);
+			cup.SetActive(true);
+			PlayerLoop.RunFrames(30);
+			Assert.False(cup.GetComponent<BoxCollider2D>().enabled);
+			Assert.Equal(0f, walker.transform.position.y);
+			Assert.InRange(walker.transform.position.x, 7.5f, 12.5f);
+
+			interactor.Interact(signInteractable);
+			PlayerLoop.RunFrames(1);
+			Assert.Equal("Shrine <sprite name=\"ArrowRight\" color=#FFFFFF>", dialogue.Root.GetComponent<GameTextDataContainer>().Value.ToString());
+			// Talking holds the player a second, and walkers wait while a screen is up.
+			float walkerX = walker.transform.position.x;
+			Hold(Key.D, 10);
+			Assert.Equal(0f, player.transform.position.x);
+			Assert.Equal(walkerX, walker.transform.position.x);
+			dialogue.Data.ContinueOrEndDialogue();
+			PlayerLoop.RunFrames(2);
+			Assert.Equal(1, finished);
+
+			data.WordsSaved.UnlockWord("K00200", false);
+			PlayerLoop.RunFrames(1);
+			Assert.True(cup.GetComponent<BoxCollider2D>().enabled);
+			interactor.Interact(word);
+			PlayerLoop.RunFrames(1);
+			Assert.Contains("コーヒー", dialogue.Root.GetComponent<GameTextDataContainer>().Value.ToString());
+			dialogue.Data.ContinueOrEndDialogue();
+			PlayerLoop.RunFrames(40);
+			Hold(Key.D, 10);
+			Assert.InRange(player.transform.position.x, 0.9f, 1.1f);
 		}
 	}
 }
