@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
 using Dialogue;
 using Tests.Dialogue;
+using InputSystemTools;
 using Tests.InputSystemTools;
 using Tests.Tools;
 using Tests.Tools2DWalk;
@@ -10,6 +12,7 @@ using Tools2D.Walk;
 using UIFlow;
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.Tilemaps;
 using UnityEngine.InputSystem.LowLevel;
 using UniRx;
 using Xunit;
@@ -35,6 +38,7 @@ namespace Tests.CYRENO.System
 		public void Dispose()
 		{
 			WalkOptions.Instance.ClickToMoveEnabled.Value = false;
+			Cursor.visible = true;
 			_scene.Dispose();
 			InputSystem.ResetDevices();
 			_folder.Dispose();
@@ -205,6 +209,150 @@ namespace Tests.CYRENO.System
 			PlayerLoop.RunFrames(40);
 			Hold(Key.D, 10);
 			Assert.InRange(player.transform.position.x, 0.9f, 1.1f);
+		}
+	
+		[Fact]
+		public void TheStickWakesTheVirtualMouseTenSecondsOfRestPutItAwayAndTheMouseShowsTheCursor()
+		{
+			var actions = InputScene.NewActions();
+			var gamepad = InputScene.PlugGamepad();
+			var mouse = Mouse.current;
+			var root = _scene.New("Canvas", Vector2.zero, active: false);
+			var input = root.AddComponent<UnityEngine.InputSystem.UI.VirtualMouseInput>();
+			SerializedFields.Set(input, "m_StickAction", InputScene.Ref(actions, "UI/VirtualMouseMove"));
+			SerializedFields.Set(input, "m_CursorMode", UnityEngine.InputSystem.UI.VirtualMouseInput.CursorMode.HardwareCursorIfAvailable);
+			var cursor = root.AddComponent<UnityEngine.UI.Image>();
+			var enabler = root.AddComponent<global::VirtualMouseEnabler>();
+			SerializedFields.Set(enabler, "_moveVirtualMouseAction", InputScene.Ref(actions, "UI/VirtualMouseMove"));
+			SerializedFields.Set(enabler, "_virtualMouseActions", actions);
+			SerializedFields.Set(enabler, "_cursor", cursor);
+			root.AddComponent<MouseCursorDisplayer>();
+			root.SetActive(true);
+			PlayerLoop.RunFrames(3);
+			Assert.True(enabler.IsInit.Value);
+			Assert.False(enabler.Enabled.Value);
+
+			InputScene.Push(gamepad.rightStick, Vector2.right);
+			PlayerLoop.RunFrames(1);
+			InputScene.Push(gamepad.rightStick, Vector2.zero);
+			PlayerLoop.RunFrames(10);
+			Assert.True(enabler.Enabled.Value);
+			Assert.True(cursor.enabled);
+			Assert.True(Cursor.visible);
+
+			PlayerLoop.RunFrames(10 * 30);
+			Assert.False(enabler.Enabled.Value);
+			Assert.False(cursor.enabled);
+			Assert.False(Cursor.visible);
+			InputState.Change(mouse.position, new Vector2(100f, 100f));
+			PlayerLoop.RunFrames(1);
+			Assert.True(Cursor.visible);
+		}
+
+		[Fact]
+		public void OnAGamepadSharingTheStickTheToggleSwitchesBetweenWalkingAndTheVirtualMouseAndBackUndoesIt()
+		{
+			CancelableActionStack.Instance.Clear();
+			var actions = InputScene.NewActions();
+			var (playerInput, _, inputVariable) = InputScene.NewPlayerInput(actions);
+			var gamepad = InputScene.PlugGamepad();
+			var (player, _, _) = Player(actions: actions);
+			var toggle = new InputAction("ToggleVirtualMouse");
+			var mouseMode = ScriptableObject.CreateInstance<BoolReactiveVariable>();
+			var showCursor = ScriptableObject.CreateInstance<BoolEventVariable>();
+			var shown = new global::System.Collections.Generic.List<bool>();
+			showCursor.Event.Subscribe(shown.Add);
+			var switcher = player.gameObject.AddComponent<VirtualMousePlayerControlSwitcher>();
+			foreach (var (field, value) in new (string, object)[] { ("_toggleVirtualMousePlayerControl", InputActionReference.Create(toggle)),
+				("_virtualMouseMoveAction", InputScene.Ref(actions, "UI/Navigate")), ("_playerMoveAction", InputScene.Ref(actions, "Player/Move")),
+				("_playerInput", inputVariable), ("_controlSavedData", ScriptableObject.CreateInstance<global::InputSystemTools.Binding.ControlBindingSaveDataHolder>()),
+				("_playerMoveModeDisabledVariable", mouseMode), ("_showCursorEvent", showCursor) })
+				SerializedFields.Set(switcher, field, value);
+			var move = actions.FindAction("Player/Move");
+			var mouse = actions.FindAction("UI/Navigate");
+			PlayerLoop.RunFrames(2);
+			Assert.True(move.enabled && mouse.enabled);
+
+			// The gamepad takes over: its stick drives both, so walking wins.
+			InputScene.Push(gamepad.leftStick, new Vector2(0f, 0.9f));
+			PlayerLoop.RunFrames(1);
+			InputScene.Push(gamepad.leftStick, Vector2.zero);
+			PlayerLoop.RunFrames(1);
+			Assert.True(playerInput.IsGamepadCurrentControl());
+			Assert.True(move.enabled);
+			Assert.False(mouse.enabled);
+
+			toggle.Press();
+			PlayerLoop.RunFrames(2);
+			Assert.False(move.enabled);
+			Assert.True(mouse.enabled);
+			Assert.True(mouseMode.Value);
+			Assert.True(CancelableActionStack.Instance.CancelLastAction());
+			PlayerLoop.RunFrames(1);
+			Assert.True(move.enabled);
+			Assert.False(mouse.enabled);
+			Assert.False(mouseMode.Value);
+			Assert.Equal(new[] { false, true, false }, shown.GetRange(0, 3));
+
+			// Back on the keyboard, both run together.
+			InputScene.Press(Keyboard.current[Key.W]);
+			PlayerLoop.RunFrames(2);
+			InputScene.Release(Keyboard.current[Key.W]);
+			Assert.True(move.enabled && mouse.enabled);
+			InputScene.Clear();
+		}
+	
+		[Fact]
+		public void ThePatronsCorridorHasADoorPerPatronSpecialOnesFirstShowsOnlyThoseNearThePlayerAndPavesItsPath()
+		{
+			using var data = new GameData();
+			var patrons = ScriptableObject.CreateInstance<StringArrayDataHolder>();
+			patrons.SetValue(data.Patrons.Value.Concat(new[] { "Leo", "Kai", "Jun", "Ivy" }).ToArray());
+			GameObject Door(string name)
+			{
+				var door = Prefabs.Create(name);
+				var sign = new GameObject("Sign");
+				sign.transform.SetParent(door.transform, false);
+				sign.AddComponent<SpriteRenderer>();
+				sign.AddComponent<ObjectInteractable>();
+				return door;
+			}
+			var tiles = new[] { "plot", "grass", "left", "right", "inside" }.Select(n => (TileBase)ScriptableObject.CreateInstance<Tile>()).ToArray();
+			var player = _scene.New("Player", Vector2.zero);
+			var corridor = _scene.New("Corridor", Vector2.zero, active: false);
+			var doors = _scene.New("Doors", Vector2.zero);
+			var shrine = _scene.New("Shrine", Vector2.zero);
+			Tilemap Map(string name) => _scene.New(name, Vector2.zero).AddComponent<Tilemap>();
+			var path = Map("Path");
+			var instantiator = corridor.AddComponent<PatronsTributeInstantiator>();
+			foreach (var (field, value) in new (string, object)[] { ("_patronList", patrons), ("_specialPatronList", data.SpecialPatrons),
+				("_player", player), ("_prefab", Door("Door")), ("_specialPrefab", Door("Special door")), ("_doorsContainer", doors),
+				("_topAreaContainer", shrine), ("_doorsVisibleDistance", 3f), ("_groundTilemap", Map("Ground")), ("_objectTilemap", Map("Objects")),
+				("_pathTilemap", path), ("_constructionPlot", tiles[0]), ("_grass", tiles[1]), ("_pathExteriorLeft", tiles[2]),
+				("_pathExteriorRight", tiles[3]), ("_pathInterior", tiles[4]) })
+				SerializedFields.Set(instantiator, field, value);
+			corridor.SetActive(true);
+			PlayerLoop.RunFrames(1);
+			string[] Shown() => doors.GetComponentsInChildren<ObjectInteractable>()
+				.OrderBy(d => d.transform.parent.localPosition.y)
+				.Select(d => ((GameText[])SerializedFields.Get(d, "_interactionMessages"))[0].ToString()).ToArray();
+
+			// Nine doors two units apart; the player sees three units each way.
+			Assert.Equal(new[] { "<style=SpecialPatrons>Daisuke Mori</style>", "<style=SpecialPatrons>Emma Weber</style>" }, Shown());
+			Assert.Equal(new[] { 9, 8 }, doors.GetComponentsInChildren<SpriteRenderer>().Select(r => r.sortingOrder));
+			player.transform.position = new Vector3(0f, 12f);
+			PlayerLoop.RunFrames(1);
+			Assert.Equal(new[] { "Ivy", "Jun", "Kai" }, Shown());
+			player.transform.position = new Vector3(0f, 6f);
+			PlayerLoop.RunFrames(1);
+			Assert.Equal(new[] { "Alice Martin", "Bruno Costa", "Chloé Dubois" }, Shown());
+			// Doors out of sight go back to their pool and are reused.
+			Assert.Equal(5, doors.transform.childCount);
+
+			Assert.Equal(8f, shrine.transform.localPosition.y);
+			Assert.Same(tiles[2], path.GetTile(new Vector3Int(3, 3, 0)));
+			Assert.Same(tiles[4], path.GetTile(new Vector3Int(5, 3, 0)));
+			Assert.Null(path.GetTile(new Vector3Int(3, 4, 0)));
 		}
 	}
 }
