@@ -13,6 +13,7 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.CYRENO.System.SystemScene;
 
 namespace Tests.CYRENO.System
 {
@@ -25,8 +26,7 @@ namespace Tests.CYRENO.System
 		private static DialogueNodeData Ask(AnswerType type, string text, params DialogueAnswer[] answers)
 		{
 			var node = DialogueScene.Node(text, text);
-			SerializedFields.Set(node, "_answerType", type);
-			SerializedFields.Set(node, "_answers", answers);
+			Set(node, ("_answerType", type), ("_answers", answers));
 			return node;
 		}
 
@@ -53,12 +53,8 @@ namespace Tests.CYRENO.System
 			modeType.GetField("AnswerType").SetValue(mode, typed);
 			var modes = Array.CreateInstance(modeType, 1);
 			modes.SetValue(mode, 0);
-			SerializedFields.Set(view, "_modes", modes);
-			SerializedFields.Set(view, "_dialogueTyper", scene.Typer);
-			SerializedFields.Set(view, "_audioSource", audio);
-			SerializedFields.Set(view, "_correctSound", scene.CorrectSound);
-			SerializedFields.Set(view, "_wrongSound", scene.WrongSound);
-			SerializedFields.Set(view, "_shakeAnimation", go.AddComponent<ShakingAnimator>());
+			Set(view, ("_modes", modes), ("_dialogueTyper", scene.Typer), ("_audioSource", audio), ("_correctSound", scene.CorrectSound),
+				("_wrongSound", scene.WrongSound), ("_shakeAnimation", go.AddComponent<ShakingAnimator>()));
 			var cheat = Button(go, "Cheat", DialogueScene.GameType("DialogueOnScreenKeyboardCheatButton"));
 			go.SetActive(true);
 
@@ -117,14 +113,12 @@ namespace Tests.CYRENO.System
 			var buttons = DialogueScene.Child(scene.Root, "Buttons");
 			var buttonsContent = DialogueScene.Child(buttons, "Content");
 			var displayer = buttons.AddComponent<ButtonsInDialogueDisplayer>();
-			SerializedFields.Set(displayer, "_putSentenceInOrder", blocks);
-			SerializedFields.Set(displayer, "_content", buttonsContent);
+			Set(displayer, ("_putSentenceInOrder", blocks), ("_content", buttonsContent));
 
 			var go = DialogueScene.Child(scene.Root, "Money");
 			go.SetActive(false);
 			var view = go.AddComponent<DialogueMoneySelectionAnswerView>();
-			SerializedFields.Set(view, "_dialogueTyper", scene.Typer);
-			SerializedFields.Set(view, "_answerType", paying);
+			Set(view, ("_dialogueTyper", scene.Typer), ("_answerType", paying));
 			SerializedFields.Set(go.GetComponent<MoneyToPayInDialogueDataContainer>(), "_currency", yen);
 			var total = DialogueScene.Child(go, "Total").AddComponent<TextMeshProUGUI>();
 			total.gameObject.AddComponent<MoneyToPayInDialogueTextView>();
@@ -132,8 +126,7 @@ namespace Tests.CYRENO.System
 			{
 				var coin = DialogueScene.Child(go, "Coin" + value);
 				var element = coin.AddComponent<DialogueMoneyElementDataContainer>();
-				SerializedFields.Set(element, "_value", value);
-				SerializedFields.Set(element, "_maxValue", max);
+				Set(element, ("_value", value), ("_maxValue", max));
 				var add = Button(coin, "Add", DialogueScene.GameType("AddMoneyToDialogueButton"));
 				var remove = Button(coin, "Remove", DialogueScene.GameType("AddMoneyToDialogueButton"));
 				SerializedFields.Set(remove.GetComponent(DialogueScene.GameType("AddMoneyToDialogueButton")), "_remove", true);

@@ -11,6 +11,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.CYRENO.System.SystemScene;
 
 namespace Tests.CYRENO.System
 {
@@ -24,27 +25,20 @@ namespace Tests.CYRENO.System
 		{
 			using var save = new SaveScene();
 			save.Start();
-			var screen = ScriptableObject.CreateInstance<UIScreen>();
-			SerializedFields.Set(screen, "_layer", ScriptableObject.CreateInstance<UIScreenLayer>());
-			SerializedFields.Set(screen, "_stack", ScriptableObject.CreateInstance<UIScreenStack>());
+			var screen = NewScreen(ScriptableObject.CreateInstance<UIScreenStack>());
 			var root = save.NewObject("NameScreen", false);
 			var content = DialogueScene.Child(root, "Content");
 			content.SetActive(false);
 			var displayer = root.AddComponent<UIScreenDisplayer>();
-			SerializedFields.Set(displayer, "_screen", screen);
-			SerializedFields.Set(displayer, "_content", content);
-			SerializedFields.Set(displayer, "_animators", new global::UITools.Animation.BasicReversedAnimator[0]);
+			Set(displayer, ("_screen", screen), ("_content", content), ("_animators", new global::UITools.Animation.BasicReversedAnimator[0]));
 			var fieldGo = DialogueScene.Child(content, "Field");
 			var field = fieldGo.AddComponent<TMP_InputField>();
 			var initializer = fieldGo.AddComponent<CharacterNameEditionInputInitializer>();
-			SerializedFields.Set(initializer, "_characterName", save.Name);
-			SerializedFields.Set(initializer, "_defaultName", new Optional<GameText>(GameText.FromText("Yuki")));
+			Set(initializer, ("_characterName", save.Name), ("_defaultName", new Optional<GameText>(GameText.FromText("Yuki"))));
 			var validate = DialogueScene.Child(content, "Validate").AddComponent<CharacterNameValidationButton>();
 			var minLength = ScriptableObject.CreateInstance<IntDataHolder>();
 			minLength.SetValue(3);
-			SerializedFields.Set(validate, "_savedData", save.Name);
-			SerializedFields.Set(validate, "_inputField", field);
-			SerializedFields.Set(validate, "_minCharacterNameLength", minLength);
+			Set(validate, ("_savedData", save.Name), ("_inputField", field), ("_minCharacterNameLength", minLength));
 			SerializedFields.Set(content.AddComponent<CloseScreenAfterNameEdition>(), "_saveData", save.Name);
 			var button = validate.GetComponent<Button>();
 
@@ -83,9 +77,7 @@ namespace Tests.CYRENO.System
 				return holder;
 			}
 			var names = ScriptableObject.CreateInstance<CYRENOTextFormatter>();
-			SerializedFields.Set(names, "_playerName", Name("Alice"));
-			SerializedFields.Set(names, "_rivalName", Name("Kenji"));
-			SerializedFields.Set(names, "_wordsSavedData", data.WordsSaved);
+			Set(names, ("_playerName", Name("Alice")), ("_rivalName", Name("Kenji")), ("_wordsSavedData", data.WordsSaved));
 			var line = GameText.FromText("#PLAYER meets #RIVAL, who knows #KANJI kanji. #PLAYER waves.");
 			SerializedFields.Set(line, "_formatters", new TextFormatter[] { names });
 			Assert.Equal("Alice meets Kenji, who knows 3 kanji. Alice waves.", line.ToString());
@@ -107,8 +99,7 @@ namespace Tests.CYRENO.System
 			tmp.fontSize = 20;
 			go.AddComponent<TMPLinkSelector>();
 			var player = go.AddComponent<AudioInTextPlayer>();
-			SerializedFields.Set(player, "_japaneseTexts", voices);
-			SerializedFields.Set(player, "_dictionary", data.Words);
+			Set(player, ("_japaneseTexts", voices), ("_dictionary", data.Words));
 			var formatter = ScriptableObject.CreateInstance<AudioInTextFormatter>();
 			tmp.text = formatter.ProcessString("<audio=kana:a>a</audio> <audio=japaneseText:neko>neko</audio> <audio=w:K00101>I</audio>");
 			Assert.StartsWith("<link=audio:kana:a>a <sprite name=\"Speaker\" color=#000000></link> <link=audio:japaneseText:neko>neko", tmp.text);
@@ -127,36 +118,6 @@ namespace Tests.CYRENO.System
 			Object.Destroy(canvas);
 			Object.Destroy(eventSystem.gameObject);
 			InputScene.Clear();
-		}
-
-		[Fact]
-		public void ArrowsGoBeforeATextButAfterItToTheRightAndFeedbackColoursFollowTheColourBlindOption()
-		{
-			DirectionalGameText Sign(DirectionalGameText.Direction direction)
-			{
-				var text = new DirectionalGameText();
-				SerializedFields.Set(text, "_key", "Shrine");
-				SerializedFields.Set(text, "_direction", direction);
-				return text;
-			}
-			Assert.Equal("Shrine", Sign(DirectionalGameText.Direction.None).ToString());
-			Assert.Equal("Shrine <sprite name=\"ArrowRight\" color=#FFFFFF>", Sign(DirectionalGameText.Direction.Right).ToString());
-			Assert.Equal("<sprite name=\"ArrowUp\" color=#FFFFFF> Shrine", Sign(DirectionalGameText.Direction.Top).ToString());
-			Assert.Equal("<sprite name=\"ArrowDown\" color=#FFFFFF> Shrine", Sign(DirectionalGameText.Direction.Down).ToString());
-
-			var colors = ColorConstants.Instance;
-			Assert.Equal(DB16ColorPalette.FadedRed, colors.WrongColor);
-			Assert.Equal(DB16ColorPalette.Leaf, colors.CorrectColor);
-			AccessibilityOptions.Instance.ColorBlind.Value = true;
-			try
-			{
-				Assert.Equal(DB16ColorPalette.Bronze, colors.WrongColor);
-				Assert.Equal(DB16ColorPalette.CadetBlue, colors.CorrectColor);
-			}
-			finally
-			{
-				AccessibilityOptions.Instance.ColorBlind.Value = false;
-			}
 		}
 	}
 }

@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MobileController;
+using Tools;
 using TMPro;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Dialogue.DialogueScene;
+using static Tests.CYRENO.System.SystemScene;
 
 namespace Tests.CYRENO.System
 {
@@ -53,8 +55,7 @@ namespace Tests.CYRENO.System
 				toggleObject.SetActive(false);
 				var label = Child(toggleObject, "Label").AddComponent<TextMeshProUGUI>();
 				var max = toggleObject.AddComponent(GameType("SmartTestWordMaxToggle"));
-				SerializedFields.Set(max, "_value", value);
-				SerializedFields.Set(max, "_text", label);
+				Set(max, ("_value", value), ("_text", label));
 				toggleObject.SetActive(true);
 				return toggleObject.GetComponent<Toggle>();
 			}
@@ -82,7 +83,7 @@ namespace Tests.CYRENO.System
 		}
 
 		[Fact]
-		public void TheControllerDropdownFollowsItsOptionAndTheSilentSwitchPopupStaysOffOnTheDesktop()
+		public void TheControllerDropdownFollowsItsOptionTheSilentSwitchPopupStaysOffOnTheDesktopAndColoursFollowColourBlindness()
 		{
 			int mode = VirtualControllerOption.Instance.ControllerMode.Value;
 			var go = new GameObject("Dropdown");
@@ -103,11 +104,16 @@ namespace Tests.CYRENO.System
 
 				PlayerLoop.RunFrames(1);
 				Assert.Null(mute.GetComponent<iOSMutePopupOpener>());
+				// The feedback colours follow the colour-blind option.
+				Assert.Equal((DB16ColorPalette.FadedRed, DB16ColorPalette.Leaf), (ColorConstants.Instance.WrongColor, ColorConstants.Instance.CorrectColor));
+				AccessibilityOptions.Instance.ColorBlind.Value = true;
+				Assert.Equal((DB16ColorPalette.Bronze, DB16ColorPalette.CadetBlue), (ColorConstants.Instance.WrongColor, ColorConstants.Instance.CorrectColor));
 				Assert.NotNull(mute.GetComponent<MuteSwitchDetector>());
 			}
 			finally
 			{
 				VirtualControllerOption.Instance.ControllerMode.Value = mode;
+				AccessibilityOptions.Instance.ColorBlind.Value = false;
 				UnityEngine.Object.Destroy(go);
 				UnityEngine.Object.Destroy(mute);
 			}

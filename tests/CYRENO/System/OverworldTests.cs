@@ -16,6 +16,7 @@ using UnityEngine.Tilemaps;
 using UnityEngine.InputSystem.LowLevel;
 using UniRx;
 using Xunit;
+using static Tests.CYRENO.System.SystemScene;
 
 namespace Tests.CYRENO.System
 {
@@ -68,11 +69,9 @@ namespace Tests.CYRENO.System
 			stack ??= ScriptableObject.CreateInstance<UIScreenStack>();
 			var direction = ScriptableObject.CreateInstance<Vector2ReactiveVariable>();
 			var controller = walker.gameObject.AddComponent<PlayerMovementController>();
-			SerializedFields.Set(controller, "_walkManager", walker);
-			SerializedFields.Set(controller, "_direction", direction);
-			SerializedFields.Set(controller, "_stack", stack);
-			SerializedFields.Set(controller, "_currentInput", ScriptableObject.CreateInstance<InputTools.ReactiveInputTypeVariable>());
-			SerializedFields.Set(controller, "_moveAction", InputScene.Ref(actions ?? InputScene.NewActions(), "Player/Move"));
+			Set(controller, ("_walkManager", walker), ("_direction", direction), ("_stack", stack),
+				("_currentInput", ScriptableObject.CreateInstance<InputTools.ReactiveInputTypeVariable>()),
+				("_moveAction", InputScene.Ref(actions ?? InputScene.NewActions(), "Player/Move")));
 			walker.gameObject.SetActive(true);
 			PlayerLoop.RunFrames(1);
 			return (controller, stack, direction);
@@ -93,7 +92,7 @@ namespace Tests.CYRENO.System
 			PlayerLoop.RunFrames(1);
 			Assert.InRange(body.position.y, 0.9f, 1.1f);
 
-			var screen = SystemTests.NewScreen(stack);
+			var screen = NewScreen(stack);
 			screen.Open();
 			Hold(Key.D, 10);
 			Assert.InRange(body.position.x, 0.9f, 1.1f);
@@ -101,8 +100,7 @@ namespace Tests.CYRENO.System
 
 			var disablerObject = _scene.New("Disabler", Vector2.zero, active: false);
 			var disabler = disablerObject.AddComponent<PlayerMovementDisabler>();
-			SerializedFields.Set(disabler, "_playerTag", "Player");
-			SerializedFields.Set(disabler, "_durationSec", 1f);
+			Set(disabler, ("_playerTag", "Player"), ("_durationSec", 1f));
 			disablerObject.SetActive(true);
 			disabler.Trigger(disablerObject);
 			PlayerLoop.RunFrames(2);
@@ -153,16 +151,13 @@ namespace Tests.CYRENO.System
 			var interactor = player.GetComponent<Interactor>();
 			var walker = _scene.Walker("Walker", new Vector2(10f, 0f));
 			var ai = walker.gameObject.AddComponent<RandomWalkerAI>();
-			SerializedFields.Set(ai, "_stack", dialogue.Stack);
-			SerializedFields.Set(ai, "_areaTop", 0f);
-			SerializedFields.Set(ai, "_areaDown", 0f);
+			Set(ai, ("_stack", dialogue.Stack), ("_areaTop", 0f), ("_areaDown", 0f));
 			walker.gameObject.SetActive(true);
 
 			var sign = _scene.New("Sign", new Vector2(1f, 0f), active: false);
 			sign.AddComponent<BoxCollider2D>();
 			var text = new DirectionalGameText();
-			SerializedFields.Set(text, "_key", "Shrine");
-			SerializedFields.Set(text, "_direction", DirectionalGameText.Direction.Right);
+			Set(text, ("_key", "Shrine"), ("_direction", DirectionalGameText.Direction.Right));
 			var signInteractable = sign.AddComponent<SignInteractable>();
 			SerializedFields.Set(signInteractable, "_interactionMessages", new[] { text });
 			sign.SetActive(true);
@@ -173,14 +168,12 @@ namespace Tests.CYRENO.System
 			var vocabularyList = ScriptableObject.CreateInstance<SpriteVocabularyListData>();
 			var images = ScriptableObject.CreateInstance<DictionaryEntryImagesData>();
 			SerializedFields.Set(images, "_images", new DictionaryEntryImagesData.Element[0]);
-			SerializedFields.Set(vocabularyList, "_dictionaryImages", images);
-			SerializedFields.Set(vocabularyList, "_data", new[] { new SpriteVocabularyListData.SpriteWithVocabulary { Sprite = coffee, WordKey = "K00200" } });
+			Set(vocabularyList, ("_dictionaryImages", images),
+				("_data", new[] { new SpriteVocabularyListData.SpriteWithVocabulary { Sprite = coffee, WordKey = "K00200" } }));
 			var cup = _scene.New("Cup", new Vector2(0f, 1f), active: false);
 			cup.AddComponent<SpriteRenderer>().sprite = coffee;
 			var word = cup.AddComponent<VocabularyInteractable>();
-			SerializedFields.Set(word, "_spriteVocabularyList", vocabularyList);
-			SerializedFields.Set(word, "_saveWordData", data.WordsSaved);
-			SerializedFields.Set(word, "_wordDictionary", data.Words);
+			Set(word, ("_spriteVocabularyList", vocabularyList), ("_saveWordData", data.WordsSaved), ("_wordDictionary", data.Words));
 			cup.SetActive(true);
 			PlayerLoop.RunFrames(30);
 			Assert.False(cup.GetComponent<BoxCollider2D>().enabled);
@@ -219,13 +212,12 @@ namespace Tests.CYRENO.System
 			var mouse = Mouse.current;
 			var root = _scene.New("Canvas", Vector2.zero, active: false);
 			var input = root.AddComponent<UnityEngine.InputSystem.UI.VirtualMouseInput>();
-			SerializedFields.Set(input, "m_StickAction", InputScene.Ref(actions, "UI/VirtualMouseMove"));
-			SerializedFields.Set(input, "m_CursorMode", UnityEngine.InputSystem.UI.VirtualMouseInput.CursorMode.HardwareCursorIfAvailable);
+			Set(input, ("m_StickAction", InputScene.Ref(actions, "UI/VirtualMouseMove")),
+				("m_CursorMode", UnityEngine.InputSystem.UI.VirtualMouseInput.CursorMode.HardwareCursorIfAvailable));
 			var cursor = root.AddComponent<UnityEngine.UI.Image>();
 			var enabler = root.AddComponent<global::VirtualMouseEnabler>();
-			SerializedFields.Set(enabler, "_moveVirtualMouseAction", InputScene.Ref(actions, "UI/VirtualMouseMove"));
-			SerializedFields.Set(enabler, "_virtualMouseActions", actions);
-			SerializedFields.Set(enabler, "_cursor", cursor);
+			Set(enabler, ("_moveVirtualMouseAction", InputScene.Ref(actions, "UI/VirtualMouseMove")), ("_virtualMouseActions", actions),
+				("_cursor", cursor));
 			root.AddComponent<MouseCursorDisplayer>();
 			root.SetActive(true);
 			PlayerLoop.RunFrames(3);
@@ -263,11 +255,10 @@ namespace Tests.CYRENO.System
 			var shown = new global::System.Collections.Generic.List<bool>();
 			showCursor.Event.Subscribe(shown.Add);
 			var switcher = player.gameObject.AddComponent<VirtualMousePlayerControlSwitcher>();
-			foreach (var (field, value) in new (string, object)[] { ("_toggleVirtualMousePlayerControl", InputActionReference.Create(toggle)),
+			Set(switcher, ("_toggleVirtualMousePlayerControl", InputActionReference.Create(toggle)),
 				("_virtualMouseMoveAction", InputScene.Ref(actions, "UI/Navigate")), ("_playerMoveAction", InputScene.Ref(actions, "Player/Move")),
 				("_playerInput", inputVariable), ("_controlSavedData", ScriptableObject.CreateInstance<global::InputSystemTools.Binding.ControlBindingSaveDataHolder>()),
-				("_playerMoveModeDisabledVariable", mouseMode), ("_showCursorEvent", showCursor) })
-				SerializedFields.Set(switcher, field, value);
+				("_playerMoveModeDisabledVariable", mouseMode), ("_showCursorEvent", showCursor));
 			var move = actions.FindAction("Player/Move");
 			var mouse = actions.FindAction("UI/Navigate");
 			PlayerLoop.RunFrames(2);
@@ -325,12 +316,11 @@ namespace Tests.CYRENO.System
 			Tilemap Map(string name) => _scene.New(name, Vector2.zero).AddComponent<Tilemap>();
 			var path = Map("Path");
 			var instantiator = corridor.AddComponent<PatronsTributeInstantiator>();
-			foreach (var (field, value) in new (string, object)[] { ("_patronList", patrons), ("_specialPatronList", data.SpecialPatrons),
+			Set(instantiator, ("_patronList", patrons), ("_specialPatronList", data.SpecialPatrons),
 				("_player", player), ("_prefab", Door("Door")), ("_specialPrefab", Door("Special door")), ("_doorsContainer", doors),
 				("_topAreaContainer", shrine), ("_doorsVisibleDistance", 3f), ("_groundTilemap", Map("Ground")), ("_objectTilemap", Map("Objects")),
 				("_pathTilemap", path), ("_constructionPlot", tiles[0]), ("_grass", tiles[1]), ("_pathExteriorLeft", tiles[2]),
-				("_pathExteriorRight", tiles[3]), ("_pathInterior", tiles[4]) })
-				SerializedFields.Set(instantiator, field, value);
+				("_pathExteriorRight", tiles[3]), ("_pathInterior", tiles[4]));
 			corridor.SetActive(true);
 			PlayerLoop.RunFrames(1);
 			string[] Shown() => doors.GetComponentsInChildren<ObjectInteractable>()

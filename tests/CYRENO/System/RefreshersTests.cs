@@ -5,6 +5,7 @@ using Tests.SaveSystem;
 using Tools;
 using UnityEngine;
 using Xunit;
+using static Tests.CYRENO.System.SystemScene;
 
 namespace Tests.CYRENO.System
 {
@@ -29,9 +30,7 @@ namespace Tests.CYRENO.System
 			var go = save.NewObject("Refreshers", false);
 			SerializedFields.Set(go.AddComponent(Dialogue.DialogueScene.GameType("DailyReviewRefresher")), "_learningWordsSavedData", data.LearningWords);
 			var kana = go.AddComponent<DakutenRefresherAfterLesson>();
-			SerializedFields.Set(kana, "_wordSavedData", data.WordsSaved);
-			SerializedFields.Set(kana, "_lessons", data.LessonsSaved);
-			SerializedFields.Set(kana, "_dakutenLesson", dakuten);
+			Set(kana, ("_wordSavedData", data.WordsSaved), ("_lessons", data.LessonsSaved), ("_dakutenLesson", dakuten));
 			go.SetActive(true);
 
 			// Before the save is loaded, a focus changes nothing.
@@ -66,10 +65,9 @@ namespace Tests.CYRENO.System
 			var current = ScriptableObject.CreateInstance<LanguageTestVariable>();
 			var go = new GameObject("Replay");
 			var replay = go.AddComponent<CurrentTestReplayGenerator>();
-			foreach (var (field, value) in new (string, object)[] { ("_currentTest", current), ("_wordsDueDate", data.LearningWords),
+			Set(replay, ("_currentTest", current), ("_wordsDueDate", data.LearningWords),
 				("_wordDictionary", data.Words), ("_wordSavedData", data.WordsSaved), ("_exempleSentences", data.Sentences),
-				("_dictionaries", data.Dictionaries), ("_conjugationSavedData", data.ConjugationSaved) })
-				SerializedFields.Set(replay, field, value);
+				("_dictionaries", data.Dictionaries), ("_conjugationSavedData", data.ConjugationSaved));
 
 			Assert.Null(replay.GenerateTest());
 			var words = new[] { data.Words.Get("K00101"), data.Words.Get("K00200") };

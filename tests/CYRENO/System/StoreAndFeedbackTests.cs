@@ -17,6 +17,7 @@ using Tooltips;
 using UniRx;
 using UnityEngine;
 using Xunit;
+using static Tests.CYRENO.System.SystemScene;
 
 namespace Tests.CYRENO.System
 {
@@ -39,11 +40,8 @@ namespace Tests.CYRENO.System
 			position.Load(new global::Tools2D.SerializablePlayerPositionSavedData { X = 1.5f, Y = -2f });
 			var playerId = ScriptableObject.CreateInstance<PlayerIdSavedData>();
 			playerId.Load(new SerializablePlayerIdSavedData { I = "P-7" });
-			SerializedFields.Set(setter, "_questSavedData", ScriptableObject.CreateInstance<QuestSaveDataHolder>());
-			SerializedFields.Set(setter, "_gameDuration", duration);
-			SerializedFields.Set(setter, "_playerPosition", position);
-			SerializedFields.Set(setter, "_playerId", playerId);
-			SerializedFields.Set(setter, "_currentLanguage", data.Localization.CurrentLanguage);
+			Set(setter, ("_questSavedData", ScriptableObject.CreateInstance<QuestSaveDataHolder>()), ("_gameDuration", duration),
+				("_playerPosition", position), ("_playerId", playerId), ("_currentLanguage", data.Localization.CurrentLanguage));
 			MicroMessageScene.NoMessageOnScreen();
 			var message = MicroMessageScene.NewBlueprint("FeedbackStatus");
 			SerializedFields.Set(scene.Screen.GetComponent<UserFeedbackSentStatusView>(), "_microMessage", message);
@@ -80,13 +78,11 @@ namespace Tests.CYRENO.System
 			SerializedFields.Set(app, "_steamId", "4242");
 			var go = new GameObject("Shop");
 			var displayer = go.AddComponent<PurchaseFullGamePopupDisplayer>();
-			SerializedFields.Set(displayer, "_fullGameApp", app);
-			SerializedFields.Set(displayer, "_blueprint", popup.Blueprint);
-			SerializedFields.Set(displayer, "_text", GameText.FromText("Enjoyed it? Get the full game!"));
+			Set(displayer, ("_fullGameApp", app), ("_blueprint", popup.Blueprint), ("_text", GameText.FromText("Enjoyed it? Get the full game!")));
 			int urls = Application.OpenedUrls.Count;
 			displayer.Trigger(go);
 			PlayerLoop.RunFrames(2);
-			var shown = SystemTests.Popup(popup);
+			var shown = Popup(popup);
 			Assert.Equal("Enjoyed it? Get the full game!", PopupPrefab.Text(shown, "Description"));
 			PopupPrefab.Click(shown, "Confirm");
 			Assert.Contains(("fullGameFromPopup", null), analytics.Events);
@@ -106,9 +102,8 @@ namespace Tests.CYRENO.System
 			var buttonObject = Dialogue.DialogueScene.Child(row, "TooLow");
 			buttonObject.SetActive(false);
 			var low = buttonObject.AddComponent<LeaderboardScoreTooLowInfoDisplayerButton>();
-			SerializedFields.Set(low, "_tooltip", tip.Blueprint);
-			SerializedFields.Set(low, "_text", GameText.FromText("Score #VALUE to enter the ranking."));
-			SerializedFields.Set(low, "_leaderboardSelected", leaderboard);
+			Set(low, ("_tooltip", tip.Blueprint), ("_text", GameText.FromText("Score #VALUE to enter the ranking.")),
+				("_leaderboardSelected", leaderboard));
 			var button = buttonObject.GetComponent<UnityEngine.UI.Button>();
 			TooltipModel opened = null;
 			using var tips = TooltipManager.Instance.TooltipOpenedObservable.Subscribe(m => opened = m);

@@ -25,40 +25,16 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
+using static Tests.CYRENO.System.SystemScene;
 
 namespace Tests.CYRENO.System
 {
-	/// <summary>An animator that counts the times it was asked to play.</summary>
-	internal sealed class CountingAnimator : BasicAnimator
-	{
-		public int Count;
-
-		public override float DefaultDuration => 0f;
-
-		public override Sequence Animate(TweenCallback actionAfterAnimation = null, float delay = 0, float overrideDuration = -1)
-		{
-			Count++;
-			return DOTween.Sequence();
-		}
-	}
-
 	/// <summary>
 	/// 081's system pieces: back and exit, the account deletion, the cloud conflict texts, the
 	/// displayers and animation triggers.
 	/// </summary>
 	public class SystemTests
 	{
-		internal static UIScreen NewScreen(UIScreenStack stack, UIScreenLayer layer = null)
-		{
-			var screen = ScriptableObject.CreateInstance<UIScreen>();
-			SerializedFields.Set(screen, "_layer", layer ?? ScriptableObject.CreateInstance<UIScreenLayer>());
-			SerializedFields.Set(screen, "_stack", stack);
-			return screen;
-		}
-
-		internal static GameObject Popup(PopupPrefab prefab)
-			=> PopupManager.Instance.GetComponentsInChildren<UIScreenDisplayer>(true).First(d => d.Screen == prefab.Screen).gameObject;
-
 		[Fact]
 		public void BackUndoesTheLastCancelableActionThenClosesTheLastScreenAndExitAsksFirst()
 		{
@@ -71,14 +47,9 @@ namespace Tests.CYRENO.System
 			var go = new GameObject("Back");
 			go.SetActive(false);
 			var handler = go.AddComponent<BackActionHandler>();
-			SerializedFields.Set(handler, "_stack", stack);
-			SerializedFields.Set(handler, "_backAction", InputActionReference.Create(back));
-			SerializedFields.Set(handler, "_exitGameAction", InputActionReference.Create(exit));
-			SerializedFields.Set(handler, "_exitOnlyNotified", true);
-			SerializedFields.Set(handler, "_exitGamePopup", exitPopup.Blueprint);
-			SerializedFields.Set(handler, "_description", GameText.FromText("Leave the game?"));
-			SerializedFields.Set(handler, "_yes", GameText.FromText("Yes"));
-			SerializedFields.Set(handler, "_no", GameText.FromText("No"));
+			Set(handler, ("_stack", stack), ("_backAction", InputActionReference.Create(back)),
+				("_exitGameAction", InputActionReference.Create(exit)), ("_exitOnlyNotified", true), ("_exitGamePopup", exitPopup.Blueprint),
+				("_description", GameText.FromText("Leave the game?")), ("_yes", GameText.FromText("Yes")), ("_no", GameText.FromText("No")));
 			go.SetActive(true);
 			int undone = 0, exits = 0;
 			using var exitEvents = MainEvents.Instance.ExitGame.Subscribe(_ => exits++);
@@ -121,12 +92,9 @@ namespace Tests.CYRENO.System
 			scene.Save.NewObject("UISounds").AddComponent<UIButtonSoundPlayer>();
 			var go = scene.Save.NewObject("Delete", false);
 			var button = go.AddComponent<DeletePlayerAccountButton>();
-			SerializedFields.Set(button, "_confirmationText", GameText.FromText("Delete your account?"));
-			SerializedFields.Set(button, "_confirmationPopup", confirmation.Blueprint);
-			SerializedFields.Set(button, "_playerCredentialData", scene.Credentials);
-			SerializedFields.Set(button, "_microMessage", message);
-			SerializedFields.Set(button, "_successText", GameText.FromText("Account deleted"));
-			SerializedFields.Set(button, "_errorText", GameText.FromText("Deletion failed"));
+			Set(button, ("_confirmationText", GameText.FromText("Delete your account?")), ("_confirmationPopup", confirmation.Blueprint),
+				("_playerCredentialData", scene.Credentials), ("_microMessage", message), ("_successText", GameText.FromText("Account deleted")),
+				("_errorText", GameText.FromText("Deletion failed")));
 			go.SetActive(true);
 			PlayerLoop.RunFrames(1);
 			string playerId = PlayFabManager.Instance.PlayerId;
@@ -156,8 +124,7 @@ namespace Tests.CYRENO.System
 			scene.List.SetValue(scene.List.Value.Append(cloud).Append(sceneTag).ToArray());
 			var save = scene.NewObject("Save", false);
 			var manager = save.AddComponent<SaveManager>();
-			SerializedFields.Set(manager, "_saveDataList", scene.List);
-			SerializedFields.Set(manager, "_versioning", versioning);
+			Set(manager, ("_saveDataList", scene.List), ("_versioning", versioning));
 			save.AddComponent(DialogueScene.GameType("CustomGameLoader"));
 			save.SetActive(true);
 			PlayerLoop.RunFrames(1);
@@ -166,8 +133,7 @@ namespace Tests.CYRENO.System
 			var town = ScriptableObject.CreateInstance<SceneReferenceHolder>();
 			SerializedFields.Set(town, "_tag", "Town");
 			var location = ScriptableObject.CreateInstance<LocationData>();
-			SerializedFields.Set(location, "_name", GameText.FromText("Kyoto"));
-			SerializedFields.Set(location, "_scene", town);
+			Set(location, ("_name", GameText.FromText("Kyoto")), ("_scene", town));
 			var locations = ScriptableObject.CreateInstance<LocationDataList>();
 			locations.SetValue(new[] { location });
 			var english = ScriptableObject.CreateInstance<Language>();
@@ -189,13 +155,9 @@ namespace Tests.CYRENO.System
 			{
 				var text = DialogueScene.Child(panel, local ? "Local" : "Cloud").AddComponent<TextMeshProUGUI>();
 				var info = text.gameObject.AddComponent<CloudConflictGameInfoText>();
-				SerializedFields.Set(info, "_isLocalFiles", local);
-				SerializedFields.Set(info, "_cloudSaveData", cloud);
-				SerializedFields.Set(info, "_playedTimeSavedData", scene.Duration);
-				SerializedFields.Set(info, "_sceneSavedData", sceneTag);
-				SerializedFields.Set(info, "_locations", locations);
-				SerializedFields.Set(info, "_gamePlayedTimeText", GameText.FromText("Played"));
-				SerializedFields.Set(info, "_currentLanguage", language);
+				Set(info, ("_isLocalFiles", local), ("_cloudSaveData", cloud), ("_playedTimeSavedData", scene.Duration),
+					("_sceneSavedData", sceneTag), ("_locations", locations), ("_gamePlayedTimeText", GameText.FromText("Played")),
+					("_currentLanguage", language));
 				return text;
 			}
 			var local = Side(true);
@@ -217,19 +179,15 @@ namespace Tests.CYRENO.System
 			go.SetActive(false);
 			var content = DialogueScene.Child(go, "HomeButton");
 			var homeButton = go.AddComponent<BookHomeButtonDisplayer>();
-			SerializedFields.Set(homeButton, "_content", content);
-			SerializedFields.Set(homeButton, "_homeScreen", home);
-			SerializedFields.Set(homeButton, "_lessonScreen", lesson);
+			Set(homeButton, ("_content", content), ("_homeScreen", home), ("_lessonScreen", lesson));
 			var lessonData = go.AddComponent<LessonReactiveDataContainer>();
 			var onLesson = go.AddComponent<CountingAnimator>();
 			var lessonTrigger = go.AddComponent<AnimationTriggerOnLessonChanged>();
-			SerializedFields.Set(lessonTrigger, "_animators", new BasicAnimator[] { onLesson });
-			SerializedFields.Set(lessonTrigger, "_skipLastValueOnSubscribe", true);
+			Set(lessonTrigger, ("_animators", new BasicAnimator[] { onLesson }), ("_skipLastValueOnSubscribe", true));
 			var selected = ScriptableObject.CreateInstance<LocationDataReactiveDataHolder>();
 			var onLocation = go.AddComponent<CountingAnimator>();
 			var locationTrigger = go.AddComponent<AnimationTriggerOnSelectedLocationChanged>();
-			SerializedFields.Set(locationTrigger, "_selectedLocation", selected);
-			SerializedFields.Set(locationTrigger, "_animators", new BasicAnimator[] { onLocation });
+			Set(locationTrigger, ("_selectedLocation", selected), ("_animators", new BasicAnimator[] { onLocation }));
 			var rating = DialogueScene.Child(go, "Rate us");
 			rating.AddComponent<AppRatingObjectDisplayer>();
 			go.SetActive(true);
