@@ -13,9 +13,9 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Tests.CYRENO.System.SystemScene;
+using static Tests.CYRENO.Systems.SystemScene;
 
-namespace Tests.CYRENO.System
+namespace Tests.CYRENO.Systems
 {
 	/// <summary>
 	/// 081's answer widgets under 092's dialogue screen: the typed answer on the on-screen keyboard,
@@ -97,7 +97,6 @@ namespace Tests.CYRENO.System
 			Assert.False(keyboard.Active);
 			Assert.Same(end, scene.Finished.Value);
 			Assert.Equal(new[] { "dialogue070-wrong", "dialogue070-correct", "dialogue070-correct" }, audio.OneShots.ConvertAll(c => c.name));
-			UnityEngine.Object.Destroy(keyboard.gameObject);
 			InputScene.Clear();
 		}
 

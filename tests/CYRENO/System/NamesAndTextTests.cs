@@ -11,9 +11,9 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
-using static Tests.CYRENO.System.SystemScene;
+using static Tests.CYRENO.Systems.SystemScene;
 
-namespace Tests.CYRENO.System
+namespace Tests.CYRENO.Systems
 {
 	/// <summary>
 	/// The player's name edition screen, the game's text formatters and the voiced links in texts.

@@ -9,9 +9,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Dialogue.DialogueScene;
-using static Tests.CYRENO.System.SystemScene;
+using static Tests.CYRENO.Systems.SystemScene;
 
-namespace Tests.CYRENO.System
+namespace Tests.CYRENO.Systems
 {
 	/// <summary>The options screen's toggles and dropdown, and the iOS silent-switch popup.</summary>
 	public class OptionsTests
@@ -85,7 +85,7 @@ namespace Tests.CYRENO.System
 		[Fact]
 		public void TheControllerDropdownFollowsItsOptionTheSilentSwitchPopupStaysOffOnTheDesktopAndColoursFollowColourBlindness()
 		{
-			int mode = VirtualControllerOption.Instance.ControllerMode.Value;
+			int mode = VirtualControllerOption.Instance.ControllerMode.Property.Value;
 			var go = new GameObject("Dropdown");
 			go.SetActive(false);
 			var dropdown = go.AddComponent<TMP_Dropdown>();

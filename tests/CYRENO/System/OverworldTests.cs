@@ -16,9 +16,9 @@ using UnityEngine.Tilemaps;
 using UnityEngine.InputSystem.LowLevel;
 using UniRx;
 using Xunit;
-using static Tests.CYRENO.System.SystemScene;
+using static Tests.CYRENO.Systems.SystemScene;
 
-namespace Tests.CYRENO.System
+namespace Tests.CYRENO.Systems
 {
 	/// <summary>
 	/// The overworld: the player walked by the move action, the direction variable or a click, stopped

@@ -5,9 +5,9 @@ using Tests.SaveSystem;
 using Tools;
 using UnityEngine;
 using Xunit;
-using static Tests.CYRENO.System.SystemScene;
+using static Tests.CYRENO.Systems.SystemScene;
 
-namespace Tests.CYRENO.System
+namespace Tests.CYRENO.Systems
 {
 	/// <summary>
 	/// Over the game's data tables: the daily review list refreshed when the game regains focus, the

@@ -17,9 +17,9 @@ using Tooltips;
 using UniRx;
 using UnityEngine;
 using Xunit;
-using static Tests.CYRENO.System.SystemScene;
+using static Tests.CYRENO.Systems.SystemScene;
 
-namespace Tests.CYRENO.System
+namespace Tests.CYRENO.Systems
 {
 	/// <summary>The full-game popup and the skip-demo button, the feedback form, the credits and the low-score tip.</summary>
 	public class StoreAndFeedbackTests

@@ -6,7 +6,7 @@ using UIFlow;
 using UITools.Animation;
 using UnityEngine;
 
-namespace Tests.CYRENO.System
+namespace Tests.CYRENO.Systems
 {
 	/// <summary>An animator that counts the times it was asked to play.</summary>
 	internal sealed class CountingAnimator : BasicAnimator

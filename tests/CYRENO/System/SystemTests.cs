@@ -25,9 +25,9 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
-using static Tests.CYRENO.System.SystemScene;
+using static Tests.CYRENO.Systems.SystemScene;
 
-namespace Tests.CYRENO.System
+namespace Tests.CYRENO.Systems
 {
 	/// <summary>
 	/// 081's system pieces: back and exit, the account deletion, the cloud conflict texts, the
