@@ -201,10 +201,10 @@ namespace UnityEngine
 			Behaviours.Teardown(this);
 			foreach (var child in transform.Children.ToArray())
 				child.gameObject.DestroyNow();
+			IsDestroyed = true;
 			transform.SetParent(null, true);
 			foreach (var component in Components)
 				component.IsDestroyed = true;
-			IsDestroyed = true;
 			All.Remove(this);
 		}
 	}

@@ -45,7 +45,7 @@ namespace UnityEngine
 				var parentScale = _parent == null ? Vector3.one : _parent.lossyScale;
 				localScale = new Vector3(Div(scale.x, parentScale.x), Div(scale.y, parentScale.y), Div(scale.z, parentScale.z));
 			}
-			if (wasActive != gameObject.activeInHierarchy && !gameObject.IsAsset)
+			if (wasActive != gameObject.activeInHierarchy && !gameObject.IsAsset && !gameObject.IsDestroyed)
 				Behaviours.OnHierarchyActiveChanged(gameObject, gameObject.activeInHierarchy);
 		}
 
