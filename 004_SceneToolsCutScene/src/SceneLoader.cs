@@ -25,6 +25,15 @@ namespace SceneTools
         public IObservable<string> OnSceneLoaded => _onSceneLoaded;
 
         /// <summary>
+        /// A scene opened over the current one (AdditionalSceneLoader) is announced too, the frame after.
+        /// </summary>
+        private void Awake() => SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (mode == LoadSceneMode.Additive && this != null)
+                Observable.TimerFrame(1).Subscribe(_ => _onSceneLoaded.OnNext(scene.path)).AddTo(gameObject);
+        };
+
+        /// <summary>
         /// Loads the scene in the background without showing it; LoadScene of the same path shows it.
         /// </summary>
         public void PreloadScene(string path)

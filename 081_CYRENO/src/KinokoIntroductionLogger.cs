@@ -14,14 +14,10 @@ public class KinokoIntroductionLogger : MonoBehaviour
     private void Awake()
     {
         _data = GetComponent<IntroductionDataContainer>();
-        if (_data.IsReplay)
-        {
-            return;
-        }
-
-        _data.OnStepChanged.Subscribe(OnStepChanged).AddTo(gameObject);
-        _data.OnIntroductionStarted.Subscribe(_ => LogStarted()).AddTo(gameObject);
-        _data.OnIntroductionFinished.Subscribe(_ => LogFinished()).AddTo(gameObject);
+        // A replay is only known once the introduction starts, after this Awake.
+        _data.OnStepChanged.Where(_ => !_data.IsReplay).Subscribe(OnStepChanged).AddTo(gameObject);
+        _data.OnIntroductionStarted.Where(_ => !_data.IsReplay).Subscribe(_ => LogStarted()).AddTo(gameObject);
+        _data.OnIntroductionFinished.Where(_ => !_data.IsReplay).Subscribe(_ => LogFinished()).AddTo(gameObject);
     }
 
     private void LogStarted()
