@@ -46,6 +46,8 @@ namespace Tests.CYRENO.Lessons
 		public readonly ConjugationSaveDataHolder Conjugation;
 
 		private readonly List<GameObject> _objects = new List<GameObject>();
+		/// <summary>The default colour of the answer elements.</summary>
+		private static readonly GameColor DefaultColour = ScriptableObject.CreateInstance<GameColor>();
 
 		public LessonScene()
 		{
@@ -179,6 +181,7 @@ namespace Tests.CYRENO.Lessons
 			var element = Child(parent, name);
 			element.AddComponent<Image>();
 			element.AddComponent<T>();
+			SerializedFields.Set(element.GetComponent<GameColorApplier>(), "_color", DefaultColour);
 			return element.GetComponent<Button>();
 		}
 
@@ -226,7 +229,7 @@ namespace Tests.CYRENO.Lessons
 				block.AddComponent<Image>();
 				SerializedFields.Set(block.AddComponent<AnswerByBlockElementDataContainer>(), "_isResult", isResult);
 				block.AddComponent<AnswerByBlockElementMoveButton>();
-				block.AddComponent<GameColorApplier>();
+				SerializedFields.Set(block.AddComponent<GameColorApplier>(), "_color", DefaultColour);
 				block.AddComponent(typeof(LessonManager).Assembly.GetType("AnswerByBlockElementFeedbackView"));
 				var row = scene.Child(parent, name);
 				scene.Add<AnswerByBlockButtonInstancier>(row, ("_answerButtonPrefab", block), ("_isResult", isResult));
@@ -290,6 +293,7 @@ namespace Tests.CYRENO.Lessons
 			foreach (var gameObject in _objects)
 				UnityEngine.Object.Destroy(gameObject);
 			Keyboard.Destroy();
+			GameOptions.Instance.ManualValidationForSentenceBlock.Value = false;
 			Data.Dispose();
 			SaveStorage.ResetToDefault();
 			try
