@@ -107,7 +107,6 @@ namespace Tests.CYRENO.Lessons
 			Assert.Equal(1, SceneManager.sceneCount);
 			Assert.Equal(1, towns);
 			Assert.Empty(analytics.Events);
-			UnityEngine.Object.Destroy(manager);
 			SceneManager.LoadScene("Main");
 		}
 	}

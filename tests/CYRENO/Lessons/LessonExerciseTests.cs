@@ -63,8 +63,11 @@ namespace Tests.CYRENO.Lessons
 			Assert.Equal("right", blocks.Sound.OneShots.Last().name);
 			Assert.Empty(LessonScene.Blocks.Texts(blocks.Pending));
 
-			blocks.Data.Retry();
-			PlayerLoop.RunFrames(2);
+			LessonScene.Click(blocks.ContinueButton);
+			Assert.Equal(3, completed);
+			LessonScene.Click(blocks.Retry);
+			Assert.False(blocks.Retry.gameObject.activeSelf);
+			Assert.Equal(6, LessonScene.Blocks.Texts(blocks.Pending).Length);
 			LessonScene.Click(dontKnow);
 			Assert.Equal((false, true), confirmed);
 			Assert.Equal(new[] { "私", "は", "コーヒー", "が", "好き", "です", "。" }, LessonScene.Blocks.Texts(blocks.Result));

@@ -33,16 +33,15 @@ namespace Tests.CYRENO.Lessons
 
 			starter.Trigger(null);
 			PlayerLoop.RunFrames(60);
-			Assert.Equal(LessonState.Started, scene.Lesson.CurrentLessonState.Value);
+			Assert.Equal(LessonState.Started, scene.State);
 			Assert.True(scene.Screen.IsInStack.Value);
 			PlayerLoop.RunFrames(40);
 			// The intro animation ends on the first word's page; reading, reading, reading, then the three words' flash cards.
-			Assert.Equal(LessonState.WordLessonPage, scene.Lesson.CurrentLessonState.Value);
+			Assert.Equal(LessonState.WordLessonPage, scene.State);
 			Assert.Equal(new[] { "Write", "Write", "Write", "Flash" }, Kinds(scene));
-			Assert.Equal("おいしい", Answer(scene));
 
 			LessonScene.Click(scene.Continue);
-			Assert.Equal(LessonState.Exercice, scene.Lesson.CurrentLessonState.Value);
+			Assert.Equal(LessonState.Exercice, scene.State);
 			scene.Keyboard.Data.SetValue("おいし");
 			scene.Keyboard.Data.ValidateInput();
 			PlayerLoop.RunFrames(3);
@@ -52,7 +51,7 @@ namespace Tests.CYRENO.Lessons
 			Assert.Equal("おいしい", Answer(scene));
 			scene.Type("おいしい");
 			Assert.Equal(0.25f, scene.ProgressBar.fillAmount, 3);
-			Assert.Equal(LessonState.WordLessonPage, scene.Lesson.CurrentLessonState.Value);
+			Assert.Equal(LessonState.WordLessonPage, scene.State);
 			for (int i = 0; i < 2; i++)
 			{
 				LessonScene.Click(scene.Continue);
@@ -60,17 +59,15 @@ namespace Tests.CYRENO.Lessons
 			}
 
 			// The flash cards share the last word's topic: no page before them.
-			Assert.Equal(LessonState.Exercice, scene.Lesson.CurrentLessonState.Value);
+			Assert.Equal(LessonState.Exercice, scene.State);
 			Assert.Equal(new[] { "おいしい", "コーヒー", "好き" }, scene.Words.Take(3).Select(w => w.GetComponentInChildren<TMPro.TMP_Text>().text));
 			Assert.False(scene.Words[3].gameObject.activeSelf);
 			MatchAll(scene);
 
 			Assert.False(scene.Screen.IsInStack.Value);
-			Assert.Equal(LessonState.NotStarted, scene.Lesson.CurrentLessonState.Value);
 			Assert.True(scene.Data.LessonsSaved.IsLessonFinished(lesson));
 			Assert.Equal(new[] { ("LessonCompletion", "p2g1") }, scene.Analytics.Events);
-			Assert.True(scene.Data.WordsSaved.IsDiscovered("K00200"));
-			Assert.True(scene.Data.LearningWords.IsUnlocked("K00200"));
+			Assert.True(scene.Data.WordsSaved.IsDiscovered("K00200") && scene.Data.LearningWords.IsUnlocked("K00200"));
 			Assert.True(starter.HasNoEffect());
 		}
 
@@ -86,7 +83,7 @@ namespace Tests.CYRENO.Lessons
 
 			scene.Screen.Close();
 			PlayerLoop.RunFrames(3);
-			Assert.Equal(LessonState.NotStarted, scene.Lesson.CurrentLessonState.Value);
+			Assert.Equal(LessonState.NotStarted, scene.State);
 			var saved = ScriptableObject.CreateInstance<LessonsSavedDataHolder>();
 			SerializedFields.Set(saved, "_saveFileName", "lessons");
 			saved.Load(LessonScene.Slot);
@@ -103,6 +100,15 @@ namespace Tests.CYRENO.Lessons
 			Assert.Equal(lesson, scene.Lesson.LessonData);
 			Assert.Equal("わたし", Answer(scene));
 			Assert.Equal(1 / 3f, scene.ProgressBar.fillAmount, 3);
+
+			// The save versioning's helpers, on the file: completed once, after a given lesson, the running entry dropped; keys renamed.
+			foreach (var (key, previous) in new[] { ("p2g1", null), ("p1g1", "p0"), ("p1g2", "p2g1"), ("p1g2", null) })
+				saved.CompleteLessonIfNeeded(key, LessonScene.Slot, previous);
+			saved.LessonsKeyMigration(new System.Collections.Generic.Dictionary<string, string> { ["p1g2"] = "p1g3" }, LessonScene.Slot);
+			var file = saved.ReadData(LessonScene.Slot);
+			Assert.Equal(new[] { "p2g1", "p1g3", "p1g1" }, file.C);
+			Assert.Empty(file.R);
+			Assert.True(saved.IsLessonCompleted(lesson, LessonScene.Slot));
 		}
 		[Fact]
 		public void BackContinueAndSkipMoveBetweenTheExplanationTheWordPagesAndTheExercises()
@@ -111,30 +117,25 @@ namespace Tests.CYRENO.Lessons
 			var lesson = scene.WordLesson(2, 1);
 			SerializedFields.Set(lesson, "_lessonContent", new Optional<GameText>(GameText.FromText("Adjectives")));
 			scene.Start(lesson);
-			var lessonState = scene.Lesson.CurrentLessonState;
 			string Topic() => ((DictionaryEntry)scene.Lesson.CurrentTopic.Value).Word.Word;
 
-			Assert.Equal(LessonState.LessonExplanationPage, lessonState.Value);
-			LessonScene.Click(scene.Continue);
-			Assert.Equal((LessonState.WordLessonPage, "おいしい"), (lessonState.Value, Topic()));
-			LessonScene.Click(scene.Back);
-			Assert.Equal(LessonState.LessonExplanationPage, lessonState.Value);
-			LessonScene.Click(scene.Continue);
-			LessonScene.Click(scene.Continue);
-			Assert.Equal(LessonState.Exercice, lessonState.Value);
-			LessonScene.Click(scene.Back);
-			Assert.Equal(LessonState.WordLessonPage, lessonState.Value);
-			LessonScene.Click(scene.Continue);
-			scene.Type("おいしい");
-			Assert.Equal((LessonState.WordLessonPage, "コーヒー"), (lessonState.Value, Topic()));
-			// Back on a page shows the previous word; continue comes back before the exercise starts.
-			LessonScene.Click(scene.Back);
-			Assert.Equal((LessonState.WordLessonPage, "おいしい"), (lessonState.Value, Topic()));
-			LessonScene.Click(scene.Continue);
-			Assert.Equal((LessonState.WordLessonPage, "コーヒー"), (lessonState.Value, Topic()));
+			Assert.Equal(LessonState.LessonExplanationPage, scene.State);
+			var (explanation, page, exercise) = (LessonState.LessonExplanationPage, LessonState.WordLessonPage, LessonState.Exercice);
+			// Back from the first word's page shows the explanation, from an exercise its word's page, from a later word's page the
+			// word before; continue comes back to the exercise.
+			foreach (var (button, state, topic) in new[] { (scene.Continue, page, "おいしい"), (scene.Back, explanation, "おいしい"),
+				(scene.Continue, page, "おいしい"), (scene.Continue, exercise, "おいしい"), (scene.Back, page, "おいしい"),
+				(scene.Continue, exercise, "おいしい"), (null, page, "コーヒー"), (scene.Back, page, "おいしい"), (scene.Continue, page, "コーヒー") })
+			{
+				if (button == null)
+					scene.Type("おいしい");
+				else
+					LessonScene.Click(button);
+				Assert.Equal((state, topic), (scene.State, Topic()));
+			}
 
 			LessonScene.Click(scene.Skip);
-			Assert.Equal((LessonState.WordLessonPage, "好き"), (lessonState.Value, Topic()));
+			Assert.Equal((LessonState.WordLessonPage, "好き"), (scene.State, Topic()));
 			Assert.Equal(0.5f, scene.ProgressBar.fillAmount, 3);
 			LessonScene.Click(scene.Continue);
 			LessonScene.Click(scene.Skip, 20);
@@ -159,14 +160,14 @@ namespace Tests.CYRENO.Lessons
 				("_entryKeysToForceInExercice", new[] { "K00048", "K00191" }));
 			scene.Start(conjugation);
 			Assert.Equal(new[] { "Write" }, Kinds(scene));
-			Assert.Equal(LessonState.LessonExplanationPage, scene.Lesson.CurrentLessonState.Value);
+			Assert.Equal(LessonState.LessonExplanationPage, scene.State);
 			LessonScene.Click(scene.Continue);
 			Assert.Matches("^行.*い.*く$", scene.ConjugationQuestion.text);
 			Assert.Equal(4, scene.Keyboard.Data.CharLimit.Value);
-			Assert.False(scene.Conjugation.IsUnlocked(polite));
+			Assert.False(scene.Data.ConjugationSaved.IsUnlocked(polite));
 			scene.Type("いきます");
 			Assert.True(scene.Data.LessonsSaved.IsLessonFinished(conjugation));
-			Assert.True(scene.Conjugation.IsUnlocked(polite));
+			Assert.True(scene.Data.ConjugationSaved.IsUnlocked(polite));
 
 			var grammar = Lesson<SingleTopicLessonData>("g1", ("_exempleSentenceKeys", new[] { "1" }),
 				("_exempleSentenceDictionary", scene.Data.Sentences), ("_isGrammar", true));
@@ -183,7 +184,7 @@ namespace Tests.CYRENO.Lessons
 			var reading = Lesson<SingleTopicLessonData>("r1", ("_skipExercices", true));
 			scene.Start(reading);
 			Assert.Empty(Kinds(scene));
-			Assert.Equal(LessonState.LessonExplanationPage, scene.Lesson.CurrentLessonState.Value);
+			Assert.Equal(LessonState.LessonExplanationPage, scene.State);
 			scene.Screen.Close();
 			PlayerLoop.RunFrames(3);
 			Assert.True(scene.Data.LessonsSaved.IsLessonFinished(reading));

@@ -33,17 +33,15 @@ namespace Tests.CYRENO.Lessons
 		public readonly UIScreenStack Stack = ScriptableObject.CreateInstance<UIScreenStack>();
 		public readonly UIScreen Screen;
 		public readonly GameObject Root;
-		public readonly LessonManager Manager;
 		public readonly LessonDataContainer Lesson;
 		public readonly Image ProgressBar;
 		public readonly Button Back, Continue, Skip;
 		public readonly KanaKeyboardScene Keyboard;
 		public readonly AudioSource WrongSound;
 		public readonly RectTransform Shaken;
-		public readonly TMP_Text ReadingWord, ConjugationQuestion, SentenceMeaning;
+		public readonly TMP_Text ConjugationQuestion, SentenceMeaning;
 		public readonly Button[] Words = new Button[4], Cards = new Button[4];
 		public readonly Blocks Sentence;
-		public readonly ConjugationSaveDataHolder Conjugation;
 
 		private readonly List<GameObject> _objects = new List<GameObject>();
 		/// <summary>The default colour of the answer elements.</summary>
@@ -53,7 +51,6 @@ namespace Tests.CYRENO.Lessons
 		{
 			Directory.CreateDirectory(SaveFolder);
 			SaveStorage.SetCurrent(new FileSystemSaveStorage(SaveFolder, SaveFolder));
-			Conjugation = Data.ConjugationSaved;
 			foreach (var (save, value) in new (BasicSaveData, object)[] { (Data.LessonsSaved, new SerializableLessonsSavedData()),
 				(Data.WordsSaved, null), (Data.ConjugationSaved, new SerializableConjugationSaveData { V = new string[0] }), (Data.LearningWords, null) })
 			{
@@ -70,7 +67,7 @@ namespace Tests.CYRENO.Lessons
 			Root.SetActive(false);
 			Add<ScreenFactory>(Root, ("_stack", Stack), ("_screenPrefabs", new UIScreenDisplayer[0]));
 			Lesson = Root.AddComponent<LessonDataContainer>();
-			Manager = Add<LessonManager>(Root, ("_lessonScreen", Screen));
+			Add<LessonManager>(Root, ("_lessonScreen", Screen));
 			Add<LessonExercicesGenerator>(Root, ("_dictionary", Data.Words), ("_exempleSentences", Data.Sentences),
 				("_savedWordData", Data.WordsSaved), ("_dictionaries", Data.Dictionaries));
 			Add<LessonSaver>(Root, ("_lessonSavedData", Data.LessonsSaved));
@@ -100,10 +97,7 @@ namespace Tests.CYRENO.Lessons
 			Add<TextExerciceWrongAnswerSoundHandler>(sound, ("_wrongSound", AudioClip.Create("wrong", 1, 1, 44100, false)));
 
 			var reading = Panel<WriteReadingExercicePanelView>("Reading", out var readingContent);
-			var word = Child(readingContent, "Word");
-			SerializedFields.Set(reading, "_entryData", word.AddComponent<DictionaryEntryDataContainer>());
-			ReadingWord = Child(word, "Text").AddComponent<TextMeshProUGUI>();
-			Add<WriteReadingExerciceWordTextEnabler>(word, ("_text", ReadingWord.gameObject), ("_audioButton", Child(word, "Audio")));
+			SerializedFields.Set(reading, "_entryData", Child(readingContent, "Word").AddComponent<DictionaryEntryDataContainer>());
 
 			var flashCards = Panel<FlashCardAssociationExercicePanelView>("FlashCards", out var cardsContent);
 			var handler = Child(cardsContent, "Handler");
@@ -145,6 +139,8 @@ namespace Tests.CYRENO.Lessons
 		public WordLessonData WordLesson(int prefecture, int group) => Data.WordLessons.First(l => l.Prefecture == prefecture && l.Group == group);
 
 		public Exercice Current => Lesson.CurrentExercice.Value;
+
+		public LessonState State => Lesson.CurrentLessonState.Value;
 
 		/// <summary>Starts the lesson as a lesson starter in the world does, then plays its intro animation out.</summary>
 		public void Start(LessonData lesson)
@@ -236,23 +232,19 @@ namespace Tests.CYRENO.Lessons
 				return row.transform;
 			}
 
+			private static AnswerByBlockElementDataContainer Element(Transform block) => block.GetComponent<AnswerByBlockElementDataContainer>();
+
 			/// <summary>The blocks shown in a row, in order: the text of each, "_" for an empty result slot.</summary>
 			public static string[] Texts(Transform row) => row.Cast<Transform>().Where(t => t.gameObject.activeSelf)
-				.Select(t => t.GetComponent<AnswerByBlockElementDataContainer>().Block.Value?.ToString() ?? "_").ToArray();
+				.Select(t => Element(t).Block.Value?.ToString() ?? "_").ToArray();
 
 			/// <summary>Clicks the pending block with this text.</summary>
-			public void Move(string text)
-			{
-				var block = Pending.Cast<Transform>().First(t => t.gameObject.activeSelf
-					&& t.GetComponent<AnswerByBlockElementDataContainer>().Block.Value?.ToString() == text
-					&& !t.GetComponent<AnswerByBlockElementDataContainer>().IsBlockInResult.Value);
-				Click(block.GetComponent<Button>());
-			}
+			public void Move(string text) => Click(Pending.Cast<Transform>().First(t => t.gameObject.activeSelf
+				&& Element(t).Block.Value?.ToString() == text && !Element(t).IsBlockInResult.Value).GetComponent<Button>());
 
 			/// <summary>Colour of the result blocks after an answer: R right, W wrong.</summary>
-			public string Colours() => string.Concat(Result.Cast<Transform>().Where(t => t.gameObject.activeSelf)
-				.Select(t => t.GetComponent<Image>().color == ColorConstants.Instance.CorrectColor ? 'R'
-					: t.GetComponent<Image>().color == ColorConstants.Instance.WrongColor ? 'W' : '-'));
+			public string Colours() => string.Concat(Result.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.GetComponent<Image>().color)
+				.Select(c => c == ColorConstants.Instance.CorrectColor ? 'R' : c == ColorConstants.Instance.WrongColor ? 'W' : '-'));
 		}
 
 		public GameObject NewObject(string name)
