@@ -77,7 +77,7 @@ namespace Tests.CYRENO.Lessons
 			using var scene = new LessonScene();
 			var lesson = scene.WordLesson(1, 1);
 			scene.Start(lesson);
-			Assert.Equal(new[] { "Write", "Write", "Write" }, Kinds(scene));
+			Assert.Equal(new[] { "Write", "Write", "Write", "Write", "Flash" }, Kinds(scene));
 			LessonScene.Click(scene.Continue);
 			scene.Type(Answer(scene));
 
@@ -87,10 +87,10 @@ namespace Tests.CYRENO.Lessons
 			var saved = ScriptableObject.CreateInstance<LessonsSavedDataHolder>();
 			SerializedFields.Set(saved, "_saveFileName", "lessons");
 			saved.Load(LessonScene.Slot);
-			Assert.Equal((1, 3), (saved.GetNotCompletedLesson("p1g1").NStepFinished, saved.GetNotCompletedLesson("p1g1").Total));
+			Assert.Equal((1, 5), (saved.GetNotCompletedLesson("p1g1").NStepFinished, saved.GetNotCompletedLesson("p1g1").Total));
 			Assert.True(saved.IsLessonStarted(lesson));
 			Assert.False(saved.IsLessonFinished(lesson));
-			Assert.Equal(1 / 3f, saved.GetLessonProgress(lesson), 3);
+			Assert.Equal(1 / 5f, saved.GetLessonProgress(lesson), 3);
 			Assert.Empty(scene.Analytics.Events);
 
 			Singleton<LessonManager>.Instance.StartLesson(lesson);
@@ -99,7 +99,7 @@ namespace Tests.CYRENO.Lessons
 			scene.Start(scene.WordLesson(2, 1));
 			Assert.Equal(lesson, scene.Lesson.LessonData);
 			Assert.Equal("わたし", Answer(scene));
-			Assert.Equal(1 / 3f, scene.ProgressBar.fillAmount, 3);
+			Assert.Equal(1 / 5f, scene.ProgressBar.fillAmount, 3);
 
 			// The save versioning's helpers, on the file: completed once, after a given lesson, the running entry dropped; keys renamed.
 			foreach (var (key, previous) in new[] { ("p2g1", null), ("p1g1", "p0"), ("p1g2", "p2g1"), ("p1g2", null) })
