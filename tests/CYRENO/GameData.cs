@@ -113,7 +113,8 @@ namespace Tests.CYRENO
 			RadicalTable = Table<KanjiRadicalData>("kanji_radicals.tsv", "Meaning", ("_kanjidexData", KanjidexTable));
 			Radicals = Asset<KanjiRadicalDictionary>(("_source", RadicalTable));
 			WordsSaved = Asset<WordsSavedDataHolder>(("_kanjidex", Kanjidex), ("_radicals", Radicals), ("_kanjiReadingData", KanjiReadings),
-				("_wordDictionary", Words), ("_lessonsList", Lessons), ("_lessonSavedData", LessonsSaved));
+				("_wordDictionary", Words), ("_lessonsList", Lessons), ("_lessonSavedData", LessonsSaved),
+				("_dakutenLesson", Asset<SingleTopicLessonData>(("_key", "dakuten"))));
 
 			var conjugated = new (string, object)[] { ("_furiganaSaveData", Furigana), ("_npcNameDictionary", NameTable),
 				("_conjugatedVerbs", ConjugatedVerbs), ("_conjugatedAdjectives", ConjugatedAdjectives) };
