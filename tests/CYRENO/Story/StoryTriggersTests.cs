@@ -12,12 +12,12 @@ namespace Tests.CYRENO.Story
 {
 	/// <summary>
 	/// The story's triggers and the objects they switch, each fired by the game's own event: a battle
-	/// fled or won, a lesson played, a test answered, a stamp or all the hiragana unlocked.
+	/// fled or won, a lesson played, a test answered, a stamp or a conjugation form unlocked.
 	/// </summary>
 	public class StoryTriggersTests
 	{
 		[Fact]
-		public void BattlesFiredAndWonFireTheirTriggersAndSwitchTheirObjects()
+		public void BattlesFledAndWonFireTheirTriggersAndSwitchTheirObjects()
 		{
 			using var scene = new StoryScene();
 			var saved = ScriptableObject.CreateInstance<BattleSavedDataHolder>();
@@ -58,6 +58,7 @@ namespace Tests.CYRENO.Story
 			flee.GetComponent<Button>().onClick.Invoke();
 			Assert.False(fleeContent.activeSelf);
 			battle.FinishBattle();
+			// Another battle won: not this one.
 			BattleEvents.Instance.BattleFinished(true, b);
 			PlayerLoop.RunFrames(3);
 			Assert.Equal((1, 0, 0), (failed.Count, firstWin.Count, perfect.Count));
