@@ -29,7 +29,7 @@ public class WordStatsCSVGenerationUtils
 
     private static string GenerateWordStatsCSVRow(WordToLearn wordToLearn, DictionaryEntry entry)
     {
-        WordDailyRecord lastRecord = wordToLearn.GetLastHistoryElement();
+        WordDailyRecord lastRecord = wordToLearn.IsNew() ? null : wordToLearn.GetLastHistoryElement();
         // A word with no history shows mastery 0 and an empty last review.
         float masteryLevel = lastRecord == null ? 0 : lastRecord.FloatMasteryLevel;
         int nReviews = wordToLearn.HistoryCount;
