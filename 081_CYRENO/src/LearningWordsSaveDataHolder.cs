@@ -205,7 +205,7 @@ public class LearningWordsSaveDataHolder : BasicSaveData
 			return null;
 		}
 
-		var entry = _words.OrderByDescending(w => w.Value.GetLastDueDate()).First();
+		var entry = _words.OrderBy(w => w.Value.GetLastDueDate()).First();
 		return _wordDictionary.Get(entry.Key);
 	}
 

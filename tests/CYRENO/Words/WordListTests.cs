@@ -13,18 +13,6 @@ namespace Tests.CYRENO.Words
 {
 	public class WordListTests
 	{
-		/// <summary>
-		/// The words of the two first lessons, four of them in the learning save: mastered over a month,
-		/// failed twice since its last success, reviewed once three days ago, learnt today.
-		/// </summary>
-		private static WordListScreen Learnt(WordsScene scene, LearningStatus[] statuses, WordTagData[] tags, int[] masteries)
-		{
-			scene.WriteLearningWords(Word("K00001", 40, (1, true), (3, true), (7, true), (15, true), (31, true)),
-				Word("K00004", 10, (1, true), (3, false), (5, false)), Word("K00101", 3, (1, true)), Word("K00048", 0));
-			scene.Reload(scene.Data.WordLessons[0], scene.Data.WordLessons[1]);
-			return scene.NewWordList(statuses, tags, masteries);
-		}
-
 		private static void Click(Component component)
 		{
 			PointerInput.Click(component.gameObject);
@@ -35,7 +23,7 @@ namespace Tests.CYRENO.Words
 		public void TheWordListSearchesFiltersCountsAndExportsTheStats()
 		{
 			using var scene = new WordsScene().Start();
-			var screen = Learnt(scene, new LearningStatus[0], new[] { scene.Data.Tags.Get("Geography"), scene.Data.Tags.Get("Food") }, new[] { 5, 3 });
+			var screen = scene.Learnt().NewWordList(new LearningStatus[0], new[] { scene.Data.Tags.Get("Geography"), scene.Data.Tags.Get("Food") }, new[] { 5, 3 });
 
 			// The unlocked words, the last discovered first, the first one selected.
 			Assert.Equal(new[] { "K00301", "K00076", "K00048", "K00135", "K00300", "K00004", "K00101", "K00001" }, screen.Words);
@@ -96,7 +84,7 @@ namespace Tests.CYRENO.Words
 		public void TheLearningStatusTogglesShowTheStatusesOfTheListAndFilterIt()
 		{
 			using var scene = new WordsScene().Start();
-			var screen = Learnt(scene, new[] { Difficult, NotDiscovered }, new WordTagData[0], new int[0]);
+			var screen = scene.Learnt().NewWordList(new[] { Difficult, NotDiscovered }, new WordTagData[0], new int[0]);
 
 			Assert.Equal(new[] { true, false }, screen.Statuses.Select(t => t.gameObject.activeSelf));
 			var difficult = screen.Statuses[0];

@@ -97,6 +97,18 @@ namespace Tests.CYRENO.Words
 			return library;
 		}
 
+		/// <summary>
+		/// The words of the two first lessons unlocked, four of them in the learning save: です mastered over a
+		/// month, は failed twice since its last success, 私 reviewed once three days ago, 行く learnt today.
+		/// </summary>
+		public WordsScene Learnt()
+		{
+			WriteLearningWords(Word("K00001", 40, (1, true), (3, true), (7, true), (15, true), (31, true)),
+				Word("K00004", 10, (1, true), (3, false), (5, false)), Word("K00101", 3, (1, true)), Word("K00048", 0));
+			Reload(Data.WordLessons[0], Data.WordLessons[1]);
+			return this;
+		}
+
 		/// <summary>Completes the lessons, then loads the slot again, as the next start does.</summary>
 		public void Reload(params LessonData[] completed)
 		{
