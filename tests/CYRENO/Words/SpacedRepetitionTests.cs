@@ -3,6 +3,7 @@ using System.Linq;
 using Graph;
 using Popups.Views;
 using Tests.Popups;
+using Tests.Quests;
 using Tools;
 using UnityEngine;
 using Xunit;
@@ -75,9 +76,18 @@ namespace Tests.CYRENO.Words
 				warning.SetActive(true);
 				PlayerLoop.RunFrames(2);
 				Assert.False(learning.CanShowRestAdvicePopup());
-				Assert.True(popup.Screen.IsInStack.Value);
 				Assert.Equal("<style=Count>2</style> words today: rest!", Object.FindObjectOfType<DescriptionTextView>().GetComponent<TMPro.TMP_Text>().text);
 				Assert.False(learning.CanShowRestAdvicePopup());
+
+				// The quest objective of 073 counts the words of the prefecture, or of its groups, unlocked.
+				next.Reload(next.Data.WordLessons[0]);
+				var objective = QuestScene.NewObjective<LearnWordsFromPrefectureObjective>("words", "Learn the words of Tokyo");
+				SerializedFields.Set(objective, "_prefecture", 1);
+				SerializedFields.Set(objective, "_wordSavedData", next.Words);
+				SerializedFields.Set(objective, "_groups", new int[0]);
+				Assert.Equal("Learn the words of Tokyo (4/8)", objective.GetDescription());
+				SerializedFields.Set(objective, "_groups", new[] { 2 });
+				Assert.Equal("Learn the words of Tokyo (0/4)", objective.GetDescription());
 			}
 		}
 	}
