@@ -14,32 +14,23 @@ namespace Tests.CYRENO.Words
 {
 	public class SmartTestTests
 	{
-		/// <summary>The notification back end of a phone, in place of 085's dummy one: it keeps what is scheduled.</summary>
+		/// <summary>The notification back end of a phone in place of 085's dummy one: what is scheduled, by id.</summary>
 		private sealed class Phone : INotificationManager, IDisposable
 		{
-			private sealed class Notice : INotification
-			{
-				public string Id, Text;
-			}
-
+			private sealed record Notice(string Id, string Text) : INotification;
 			public readonly Dictionary<string, (string Text, DateTime FireTime)> Scheduled = new Dictionary<string, (string, DateTime)>();
 			private readonly object _dummy = SerializedFields.Get(NotificationManager.Instance, "_plateformManager");
 
 			public Phone() => SerializedFields.Set(NotificationManager.Instance, "_plateformManager", this);
 			public void Dispose() => SerializedFields.Set(NotificationManager.Instance, "_plateformManager", _dummy);
-
 			public INotification CreateNotification(string title, string text, string smallIcon, string largeIcon, string id = null,
-				string subtitle = null, string categoryIdentifier = null, string threadIdentifier = null, string data = null)
-				=> new Notice { Id = id, Text = text };
+				string subtitle = null, string categoryIdentifier = null, string threadIdentifier = null, string data = null) => new Notice(id, text);
 			public string Schedule(INotification notification, INotificationChannel channel, DateTime fireTime)
-			{
-				Scheduled[((Notice)notification).Id] = (((Notice)notification).Text, fireTime);
-				return "";
-			}
+				=> (Scheduled[((Notice)notification).Id] = (((Notice)notification).Text, fireTime)).Text;
 			public void CancelNotification(string id) => Scheduled.Remove(id);
+			public void CancelAll() => Scheduled.Clear();
 			public void Init(INotificationChannel[] channels) { }
 			public void Reschedule(string id, INotification notification, INotificationChannel channel, DateTime fireTime) { }
-			public void CancelAll() => Scheduled.Clear();
 			public LastNotificationModel GetLastNotificationData() => null;
 			public void AskForUserPermission() { }
 			public bool HasUserConsent() => true;

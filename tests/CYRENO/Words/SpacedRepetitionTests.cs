@@ -57,12 +57,9 @@ namespace Tests.CYRENO.Words
 				Assert.Equal(new[] { "K00048", "K00004", "K00101", "K00001" }, learning.GetWordsByReviewDeadline().Select(w => w.Key).ToArray());
 
 				// The pie chart: mastered, learning, difficult, to review today, new, not discovered.
-				var library = ScriptableObject.CreateInstance<LearningStatusDataLibrary>();
-				SerializedFields.Set(library, "_data", new[] { Mastered, Learning, Difficult, ToReviewToday, New, NotDiscovered }
-					.Select(s => new LearningStatusDataLibrary.LearningStatusData { Status = s, Material = new Material() { name = s.ToString() } }).ToArray());
 				var chart = next.Object("Mastery");
 				var pie = chart.AddComponent<PieChartDataContainer>();
-				WordsScene.Add<JapaneseMasteryGeneralGraphView>(chart, ("_wordsWithDueDate", learning), ("_wordDictionary", next.Data.Words), ("_library", library));
+				WordsScene.Add<JapaneseMasteryGeneralGraphView>(chart, ("_wordsWithDueDate", learning), ("_wordDictionary", next.Data.Words), ("_library", WordsScene.Library()));
 				chart.SetActive(true);
 				Assert.Equal(new double[] { 1, 1, 0, 1, 1, 7 }, pie.Data.Value.Select(s => s.Value).ToArray());
 				Assert.Equal("Mastered", pie.Data.Value[0].Material.name);

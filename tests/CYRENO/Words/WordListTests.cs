@@ -23,15 +23,19 @@ namespace Tests.CYRENO.Words
 		public void TheWordListSearchesFiltersCountsAndExportsTheStats()
 		{
 			using var scene = new WordsScene().Start();
-			var screen = scene.Learnt().NewWordList(new LearningStatus[0], new[] { scene.Data.Tags.Get("Geography"), scene.Data.Tags.Get("Food") }, new[] { 5, 3 });
+			var screen = scene.Learnt().NewWordList(new[] { Difficult, NotDiscovered }, new[] { scene.Data.Tags.Get("Geography"), scene.Data.Tags.Get("Food") }, new[] { 5, 3 });
 
 			// The unlocked words, the last discovered first, the first one selected.
 			Assert.Equal(new[] { "K00301", "K00076", "K00048", "K00135", "K00300", "K00004", "K00101", "K00001" }, screen.Words);
 			Assert.Equal(("8 results", "K00301"), (screen.Count.text, screen.List.SelectedWord.Value.Key));
 			Assert.Equal(new[] { "町田", "町", "行きます" }, screen.Root.GetComponentsInChildren<DictionaryEntryWordTextView>().Take(3).Select(t => t.GetComponent<TMPro.TMP_Text>().text));
-			// Only the tags and mastery levels of the listed words are offered.
-			Assert.Equal(new[] { true, false }, screen.Tags.Select(t => t.gameObject.activeSelf));
-			Assert.Equal(new[] { true, false }, screen.Masteries.Select(t => t.gameObject.activeSelf));
+			// Only the learning statuses, tags and mastery levels of the listed words are offered; a status shows its label and icon.
+			foreach (var toggles in new Component[][] { screen.Statuses, screen.Tags, screen.Masteries })
+				Assert.Equal(new[] { true, false }, toggles.Select(t => t.gameObject.activeSelf));
+			var difficult = screen.Statuses[0];
+			Assert.Equal("Difficult", difficult.GetComponentInChildren<LearningStatusLabelText>().GetComponent<TMPro.TMP_Text>().text);
+			var icon = difficult.GetComponentInChildren<LearningStatusImageView>().GetComponent<Image>();
+			Assert.Equal(("Difficult", true), (icon.material.name, icon.enabled));
 
 			// Typed searches: any case, meanings and romaji.
 			foreach (var search in new[] { "GO", "iku" })
@@ -45,6 +49,9 @@ namespace Tests.CYRENO.Words
 			Click(screen.Tags[0]);
 			Assert.Equal(new[] { "K00076" }, screen.Words);
 			Click(screen.Tags[0]);
+			Click(difficult);
+			Assert.Equal(new[] { "K00004" }, screen.Words);
+			Click(difficult);
 			Click(screen.Masteries[0]);
 			Assert.Equal(new[] { "K00001" }, screen.Words);
 
@@ -78,24 +85,6 @@ namespace Tests.CYRENO.Words
 			Assert.Contains($"は;;{Day(10)};{Day(5)};0.00;True;False;3;2", rows);
 			// A word never reviewed has no last review.
 			Assert.Contains($"行きます;;{Day(0)};;0.00;False;False;0;0", rows);
-		}
-
-		[Fact]
-		public void TheLearningStatusTogglesShowTheStatusesOfTheListAndFilterIt()
-		{
-			using var scene = new WordsScene().Start();
-			var screen = scene.Learnt().NewWordList(new[] { Difficult, NotDiscovered }, new WordTagData[0], new int[0]);
-
-			Assert.Equal(new[] { true, false }, screen.Statuses.Select(t => t.gameObject.activeSelf));
-			var difficult = screen.Statuses[0];
-			Assert.Equal("Difficult", difficult.GetComponentInChildren<LearningStatusLabelText>().GetComponent<TMPro.TMP_Text>().text);
-			var icon = difficult.GetComponentInChildren<LearningStatusImageView>().GetComponent<Image>();
-			Assert.Equal(("Difficult", true), (icon.material.name, icon.enabled));
-
-			Click(difficult);
-			Assert.Equal(new[] { "K00004" }, screen.Words);
-			Click(difficult);
-			Assert.Equal(8, screen.Words.Length);
 		}
 	}
 }

@@ -5,8 +5,10 @@ using Main;
 using SaveSystem;
 using Tests.Achievements;
 using Tests.SaveSystem;
+using TMPro;
 using Tools;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Tests.CYRENO.Words
 {
@@ -131,18 +133,18 @@ namespace Tests.CYRENO.Words
 			var screen = new WordListScreen { Root = Object("Dictionary") };
 			var root = screen.Root;
 			screen.List = Add<WordListDataContainer>(root, ("_wordsDueDate", Learning));
-			screen.Filter = Add<DictionaryEntryFilterDataContainer>(root, ("_wordsDueDate", Learning));
+			Add<DictionaryEntryFilterDataContainer>(root, ("_wordsDueDate", Learning));
 			Add<DictionaryEntryExistingsFilterDataContainer>(root, ("_learntWords", Learning));
 			Add<DictionaryWordListDataSetter>(root, ("_savedWords", Words), ("_setListOnEnable", true));
-			screen.Search = Object("Search", root).AddComponent<TMPro.TMP_InputField>();
+			screen.Search = Object("Search", root).AddComponent<TMP_InputField>();
 			screen.Search.gameObject.AddComponent<WordListSearchInputFieldView>();
-			screen.Count = Object("Count", root).AddComponent<TMPro.TextMeshProUGUI>();
+			screen.Count = Object("Count", root).AddComponent<TextMeshProUGUI>();
 			screen.Count.gameObject.AddComponent<WordListResultCountView>();
 			var library = Library();
 			screen.Statuses = statuses.Select(s => Add<LearningStatusFilterToggle>(Object("Status " + s, root), ("_learningStatus", s))).ToArray();
 			foreach (var toggle in screen.Statuses)
 			{
-				Object("Label", toggle.gameObject).AddComponent<TMPro.TextMeshProUGUI>().gameObject.AddComponent<LearningStatusLabelText>();
+				Object("Label", toggle.gameObject).AddComponent<TextMeshProUGUI>().gameObject.AddComponent<LearningStatusLabelText>();
 				SerializedFields.Set(toggle.GetComponentInChildren<LearningStatusLabelText>(true), "_data", library);
 				SerializedFields.Set(Object("Icon", toggle.gameObject).AddComponent<LearningStatusImageView>(), "_library", library);
 			}
@@ -155,31 +157,31 @@ namespace Tests.CYRENO.Words
 			screen.Masteries = masteries.Select(m =>
 			{
 				var toggle = Object("Mastery " + m, root);
-				Object("Label", toggle).AddComponent<TMPro.TextMeshProUGUI>();
+				Object("Label", toggle).AddComponent<TextMeshProUGUI>();
 				return Add<MasteryFilterToggle>(toggle, ("_mastery", m));
 			}).ToArray();
 
 			var row = Prefabs.Create("Row");
 			row.AddComponent<RecyclingListViewItem>();
 			row.AddComponent<DictionaryEntryDataContainer>();
-			row.AddComponent<TMPro.TextMeshProUGUI>().gameObject.AddComponent<DictionaryEntryWordTextView>();
+			row.AddComponent<TextMeshProUGUI>().gameObject.AddComponent<DictionaryEntryWordTextView>();
 			row.AddComponent<WordSelectionButton>();
 			var list = Object("List", root);
 			list.AddComponent<WordListView>();
 			Object("Rows", list).AddComponent<RecyclingListView>().ChildObj = row.GetComponent<RecyclingListViewItem>();
-			screen.Unselect = Object("Unselect", root).AddComponent<WordListUnselectWordButton>().GetComponent<UnityEngine.UI.Button>();
+			screen.Unselect = Object("Unselect", root).AddComponent<WordListUnselectWordButton>().GetComponent<Button>();
 
-			screen.Statistics = Object("Statistics", root).AddComponent<TMPro.TMP_Dropdown>();
+			screen.Statistics = Object("Statistics", root).AddComponent<TMP_Dropdown>();
 			Add<WordLearnStatusDropdown>(screen.Statistics.gameObject, ("_library", library), ("_learningWordsSavedData", Learning),
 				("_statusVariable", ScriptableObject.CreateInstance<WordLearnStatusSelectionVariable>()));
-			screen.MasteryPoints = Object("MasteryPoints", root).AddComponent<TMPro.TextMeshProUGUI>();
+			screen.MasteryPoints = Object("MasteryPoints", root).AddComponent<TextMeshProUGUI>();
 			Add<MasteryPointsTotalCountView>(screen.MasteryPoints.gameObject, ("_wordsWithDueDate", Learning));
 			var graph = Object("Graph", root);
 			screen.Axis = graph.AddComponent<global::Graph.AxisDataContainer>();
 			screen.NoData = Object("NoData", graph);
 			Add<WordStatsGraphSetter>(graph, ("_noDataObject", screen.NoData), ("_learningData", Learning), ("_srs", SerializedFields.Get(Learning, "_srsData")));
 			screen.Export = Add<PlayerStatsExporterButton>(Object("Export", root), ("_learningWordSavedData", Learning), ("_playerNameSavedData", Save.Name),
-				("_japaneseDictionary", Data.Words)).GetComponent<UnityEngine.UI.Button>();
+				("_japaneseDictionary", Data.Words)).GetComponent<Button>();
 			root.SetActive(true);
 			PlayerLoop.RunFrames(1);
 			return screen;
@@ -198,14 +200,13 @@ namespace Tests.CYRENO.Words
 	{
 		public GameObject Root;
 		public WordListDataContainer List;
-		public DictionaryEntryFilterDataContainer Filter;
-		public TMPro.TMP_InputField Search;
-		public TMPro.TMP_Text Count, MasteryPoints;
-		public TMPro.TMP_Dropdown Statistics;
+		public TMP_InputField Search;
+		public TMP_Text Count, MasteryPoints;
+		public TMP_Dropdown Statistics;
 		public LearningStatusFilterToggle[] Statuses;
 		public DictionaryEntryTagFilterToggle[] Tags;
 		public MasteryFilterToggle[] Masteries;
-		public UnityEngine.UI.Button Unselect, Export;
+		public Button Unselect, Export;
 		public global::Graph.AxisDataContainer Axis;
 		public GameObject NoData;
 
