@@ -52,7 +52,7 @@ namespace Tests.CYRENO.Words
 			return this;
 		}
 
-		/// <summary>An inactive object of the scene, under a parent if one is given: its components wake when it is activated.</summary>
+		/// <summary>An inactive object of the scene, or a child: its components wake when it is activated.</summary>
 		public GameObject Object(string name, GameObject parent = null)
 		{
 			var gameObject = new GameObject(name, typeof(RectTransform));
@@ -75,15 +75,12 @@ namespace Tests.CYRENO.Words
 			return component;
 		}
 
-		/// <summary>
-		/// A word of the learning save as its D/d_&lt;n&gt;.data file holds it: discovered some days ago, then
-		/// reviewed on the given days after its discovery with the given results.
-		/// </summary>
+		/// <summary>A word of the learning save as its D/d_&lt;n&gt;.data file holds it, reviewed on the given days after its discovery.</summary>
 		public static SerializableWordWithDueDate Word(string key, double discoveredDaysAgo, params (double Day, bool Success)[] reviews)
 			=> new SerializableWordWithDueDate { K = key, I = DateTime.UtcNow.AddDays(-discoveredDaysAgo).ToSeconds(),
 				T = reviews.Select(r => (long)TimeSpan.FromDays(r.Day).TotalSeconds).ToArray(), S = reviews.Select(r => r.Success).ToArray() };
 
-		/// <summary>Writes the words into the learning save of the current slot, each in the file of its key.</summary>
+		/// <summary>Writes the words into the learning save of the slot, each in the file of its key.</summary>
 		public void WriteLearningWords(params SerializableWordWithDueDate[] words)
 		{
 			foreach (var file in words.GroupBy(w => int.Parse(w.K.Substring(1)) / 50))
@@ -136,16 +133,13 @@ namespace Tests.CYRENO.Words
 			Add<DictionaryEntryFilterDataContainer>(root, ("_wordsDueDate", Learning));
 			Add<DictionaryEntryExistingsFilterDataContainer>(root, ("_learntWords", Learning));
 			Add<DictionaryWordListDataSetter>(root, ("_savedWords", Words), ("_setListOnEnable", true));
-			screen.Search = Object("Search", root).AddComponent<TMP_InputField>();
-			screen.Search.gameObject.AddComponent<WordListSearchInputFieldView>();
-			screen.Count = Object("Count", root).AddComponent<TextMeshProUGUI>();
-			screen.Count.gameObject.AddComponent<WordListResultCountView>();
+			screen.Search = Object("Search", root).AddComponent<TMP_InputField>().gameObject.AddComponent<WordListSearchInputFieldView>().GetComponent<TMP_InputField>();
+			screen.Count = Text<WordListResultCountView>("Count", root);
 			var library = Library();
 			screen.Statuses = statuses.Select(s => Add<LearningStatusFilterToggle>(Object("Status " + s, root), ("_learningStatus", s))).ToArray();
 			foreach (var toggle in screen.Statuses)
 			{
-				Object("Label", toggle.gameObject).AddComponent<TextMeshProUGUI>().gameObject.AddComponent<LearningStatusLabelText>();
-				SerializedFields.Set(toggle.GetComponentInChildren<LearningStatusLabelText>(true), "_data", library);
+				SerializedFields.Set(Text<LearningStatusLabelText>("Label", toggle.gameObject).GetComponent<LearningStatusLabelText>(), "_data", library);
 				SerializedFields.Set(Object("Icon", toggle.gameObject).AddComponent<LearningStatusImageView>(), "_library", library);
 			}
 			screen.Tags = tags.Select(t =>
@@ -174,8 +168,8 @@ namespace Tests.CYRENO.Words
 			screen.Statistics = Object("Statistics", root).AddComponent<TMP_Dropdown>();
 			Add<WordLearnStatusDropdown>(screen.Statistics.gameObject, ("_library", library), ("_learningWordsSavedData", Learning),
 				("_statusVariable", ScriptableObject.CreateInstance<WordLearnStatusSelectionVariable>()));
-			screen.MasteryPoints = Object("MasteryPoints", root).AddComponent<TextMeshProUGUI>();
-			Add<MasteryPointsTotalCountView>(screen.MasteryPoints.gameObject, ("_wordsWithDueDate", Learning));
+			screen.MasteryPoints = Text<MasteryPointsTotalCountView>("MasteryPoints", root);
+			SerializedFields.Set(screen.MasteryPoints.GetComponent<MasteryPointsTotalCountView>(), "_wordsWithDueDate", Learning);
 			var graph = Object("Graph", root);
 			screen.Axis = graph.AddComponent<global::Graph.AxisDataContainer>();
 			screen.NoData = Object("NoData", graph);
@@ -186,6 +180,10 @@ namespace Tests.CYRENO.Words
 			PlayerLoop.RunFrames(1);
 			return screen;
 		}
+
+		/// <summary>A text of the scene with its view.</summary>
+		private TMP_Text Text<T>(string name, GameObject parent) where T : Component
+			=> Object(name, parent).AddComponent<TextMeshProUGUI>().gameObject.AddComponent<T>().GetComponent<TMP_Text>();
 
 		public void Dispose()
 		{
