@@ -68,14 +68,14 @@ namespace Tests.CYRENO.Words
 				Assert.Equal("Mastered", pie.Data.Value[0].Material.name);
 
 				// Two words learnt today reach the limit: the sensei's rest advice, once a day.
-				var popup = new PopupPrefab();
+				var popup = new PopupPrefab("RestAdvice");
 				var warning = next.Object("Warning");
 				Add<LearntTooMuchWarningDisplayer>(warning, ("_learningWordSavedData", learning), ("_warningPopup", popup.Blueprint),
 					("_warningDescription", GameText.FromText("#VALUE words today: rest!")), ("_quitTheGame", GameText.FromText("Quit")),
 					("_wordCountStyle", "Count"), ("_continueToPlay", GameText.FromText("Continue")), ("_exitGamePopup", popup.Blueprint));
 				warning.SetActive(true);
 				PlayerLoop.RunFrames(2);
-				Assert.Equal("<style=Count>2</style> words today: rest!", UnityEngine.Object.FindObjectOfType<DescriptionTextView>().GetComponent<TMPro.TMP_Text>().text);
+				Assert.Equal("<style=Count>2</style> words today: rest!", UnityEngine.Object.FindObjectsOfType<DescriptionTextView>().Single(d => d.GetComponentInParent<global::Popups.PopupModelContainer>().name.StartsWith("RestAdvice")).GetComponent<TMPro.TMP_Text>().text);
 				Assert.False(learning.CanShowRestAdvicePopup());
 
 				// The quest objective of 073 counts the words of the prefecture, or of its groups, unlocked.
