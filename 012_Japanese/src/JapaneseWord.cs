@@ -6,7 +6,7 @@ namespace Japanese
     /// A word and its furigana text ("食[た]べる"); the reading is the kana the furigana spells. A
     /// second furigana text, when the word has one, gives its other reading.
     /// </summary>
-    public class JapaneseWord : IExceptionInKanaPronunciation
+    public class JapaneseWord : IExceptionInKanaPronunciation, IReading
     {
         public readonly string Word;
         public readonly string Furigana;
