@@ -201,6 +201,8 @@ namespace UnityEngine
 			Behaviours.Teardown(this);
 			foreach (var child in transform.Children.ToArray())
 				child.gameObject.DestroyNow();
+			// Leaving an inactive parent must not wake what is being destroyed.
+			SetActiveSilently(false);
 			transform.SetParent(null, true);
 			foreach (var component in Components)
 				component.IsDestroyed = true;

@@ -44,7 +44,13 @@ namespace Tests.CYRENO.TestRunner
 		public FocusTestDataContainer FocusData;
 		public FocusTestType Vocabulary, Grammar, Kanji, Conjugation;
 
-		public TestScene()
+		public TestScene(bool unlockWords = true)
+		{
+			if (unlockWords)
+				UnlockWords();
+		}
+
+		public void UnlockWords()
 		{
 			foreach (var key in WordKeys)
 				Data.WordsSaved.UnlockWord(key, false);
@@ -87,7 +93,8 @@ namespace Tests.CYRENO.TestRunner
 
 		/// <summary>
 		/// The focus-test screen: its data container with the words, kanji and grammar entry the player picked,
-		/// the test-type and conjugable-type dropdowns, and the start button that generates the test into the
+		/// the test-type and conjugable-type dropdowns, the list of the type's unlocked forms (an origin and a
+		/// destination toggle a row), and the start button that generates the test into the
 		/// current-test variable. Vocabulary tests ask the given kinds, grammar ones sentence orders, kanji ones
 		/// readings, conjugation ones conjugations.
 		/// </summary>
@@ -108,6 +115,13 @@ namespace Tests.CYRENO.TestRunner
 			types.SetValue(new[] { Conjugation, Kanji, Grammar, Vocabulary });
 			Add<FocusTestTypeSelectionDropdown>(Child(Focus, "Type"), ("_focusTestTypeList", types));
 			Add<FocusTestConjugableTypeDropdown>(Child(Focus, "ConjugableType"), ("_types", new[] { Data.Verb, Data.IAdjective, Data.NaAdjective, Data.Desu }));
+			var row = Prefabs.Create("FormRow");
+			row.AddComponent<UnlockableConjugationFormDataContainer>();
+			Add<FocusTestConjugationFormSelectionToggle>(Child(row, "Origin"), ("_isOrigin", true));
+			Add<FocusTestConjugationFormSelectionToggle>(Child(row, "Destination"), ("_isOrigin", false));
+			var forms = Child(Focus, "Forms");
+			forms.AddComponent<RecyclingListView>().ChildObj = row.AddComponent<RecyclingListViewItem>();
+			Add<FocusTestConjugableFormListView>(forms, ("_conjugationSavedData", Data.ConjugationSaved), ("_noResultElement", Child(Focus, "NoForm")));
 			var start = Child(Focus, "Start");
 			Add<FocusTestGenerator>(start, ("_grammar", Grammar), ("_conjugation", Conjugation), ("_kanji", Kanji), ("_vocabulary", Vocabulary),
 				("_wordSavedData", Data.WordsSaved), ("_exempleSentences", Data.Sentences), ("_dictionaries", Data.Dictionaries), ("_conjugationSavedData", Data.ConjugationSaved));
@@ -178,6 +192,29 @@ namespace Tests.CYRENO.TestRunner
 				("_introductionText", GameText.FromText("Let's fight!")), ("_endDialogues", new[] { GameText.FromText("You won."), GameText.FromText("You lost.") }));
 			battle.name = key;
 			return battle;
+		}
+
+		/// <summary>
+		/// Starts a battle as a starter does, plays the VS intro out and starts the test, then makes the given
+		/// mistakes (moving on after each) and answers the rest rightly.
+		/// </summary>
+		public BattleDataContainer PlayBattle(BattleData battle, int mistakes)
+		{
+			Singleton<BattleManager>.Instance.StartBattle(battle);
+			PlayerLoop.RunFrames(180);
+			Click("StartContent");
+			PlayerLoop.RunFrames(1);
+			for (int i = 0; i < mistakes && Test.IsTestRunning; i++)
+			{
+				Answer(false);
+				Click("Next");
+			}
+			while (Test.IsTestRunning)
+			{
+				Answer(true);
+				PlayerLoop.RunFrames(20);
+			}
+			return Root.GetComponent<BattleDataContainer>();
 		}
 
 		/// <summary>Answers the question on screen rightly (through its own answer) or wrongly, as a click or a typed answer would.</summary>
