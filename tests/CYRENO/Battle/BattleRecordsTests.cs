@@ -22,13 +22,17 @@ namespace Tests.CYRENO.Battle
 {
 	public class BattleRecordsTests
 	{
-		private static BattleStarIconData Icon(Sprite sprite)
+		/// <summary>An instance of a serializable class of the game (some are private), its fields set.</summary>
+		private static object New(Type type, params (string Field, object Value)[] fields)
 		{
-			var icon = Activator.CreateInstance(typeof(BattleStarIconData).GetNestedType("IconPerLevel", BindingFlags.NonPublic));
-			SerializedFields.Set(icon, "Icon", sprite);
-			SerializedFields.Set(icon, "EmojiName", "star");
-			return Asset<BattleStarIconData>(("_goldIcon", icon));
+			var value = Activator.CreateInstance(type, true);
+			foreach (var (field, fieldValue) in fields)
+				SerializedFields.Set(value, field, fieldValue);
+			return value;
 		}
+
+		private static BattleStarIconData Icon(Sprite sprite) => Asset<BattleStarIconData>(("_goldIcon",
+			New(typeof(BattleStarIconData).GetNestedType("IconPerLevel", BindingFlags.NonPublic), ("Icon", sprite), ("EmojiName", "star"))));
 
 		/// <summary>A row of the records list: two records, each with its locked and unlocked content, NPC, score, stars and start button.</summary>
 		private static RecyclingListViewItem Row(Material full, Material notFull)
@@ -133,11 +137,8 @@ namespace Tests.CYRENO.Battle
 				if (byDialogue)
 				{
 					Add<TriggerAfterDialogue>(npc, ("_lastDialogueNode", Asset<ReactiveDialogueNodeDataHolder>()), ("_trigger", fight));
-					var byObjective = Activator.CreateInstance(typeof(DialogueBasedOnQuestObjectiveSelector.DialogueBasedOnObjectives));
-					SerializedFields.Set(byObjective, "Objective", quests.Objective(quests.Intro, "talk"));
-					SerializedFields.Set(byObjective, "Dialogue", challenge);
-					Add<DialogueBasedOnQuestObjectiveSelector>(npc, ("_questData", quests.Holder), ("_defaultDialogue", greeting),
-						("_dialogueBasedOnObjectives", new[] { (DialogueBasedOnQuestObjectiveSelector.DialogueBasedOnObjectives)byObjective }));
+					Add<DialogueBasedOnQuestObjectiveSelector>(npc, ("_questData", quests.Holder), ("_defaultDialogue", greeting), ("_dialogueBasedOnObjectives",
+						new[] { new DialogueBasedOnQuestObjectiveSelector.DialogueBasedOnObjectives { Objective = quests.Objective(quests.Intro, "talk"), Dialogue = challenge } }));
 					Add<BattleVisualIndicatorSpawnerDependingToDialogueAndObjective>(npc, ("_indicatorPrefab", indicator), ("_questSaveData", quests.Holder));
 				}
 				else
@@ -169,13 +170,8 @@ namespace Tests.CYRENO.Battle
 				("_defaultDialogue", before), ("_afterWinningBattleDialogue", after));
 			var kanjiType = typeof(DialogueBasedOnKanjiUnlockedSelector).GetNestedType("DialogueAndKanji", BindingFlags.NonPublic);
 			var thresholds = Array.CreateInstance(kanjiType, 2);
-			foreach (var (i, count, node) in new[] { (0, 3, many), (1, 1, few) })
-			{
-				var threshold = Activator.CreateInstance(kanjiType);
-				SerializedFields.Set(threshold, "KanjiNumber", count);
-				SerializedFields.Set(threshold, "Dialogue", node);
-				thresholds.SetValue(threshold, i);
-			}
+			thresholds.SetValue(New(kanjiType, ("KanjiNumber", 3), ("Dialogue", many)), 0);
+			thresholds.SetValue(New(kanjiType, ("KanjiNumber", 1), ("Dialogue", few)), 1);
 			var byKanji = Add<DialogueBasedOnKanjiUnlockedSelector>(selectors, ("_wordSavedData", scene.Data.WordsSaved), ("_defaultDialogue", before), ("_dialogues", thresholds));
 			var lesson = scene.Data.WordLessons[0];
 			var byLesson = Add<DialogueBasedOnLessonStatusSelector>(selectors, ("_lessonSavedData", scene.Data.LessonsSaved), ("_lessonData", lesson),

@@ -35,8 +35,8 @@ namespace Tests.CYRENO.TestRunner
 			TestQuestion[] Make(TestQuestionType kind) => JapaneseTestGenerationUtils.GenerateOneQuestionPerEntries(new FocusVocabularyTestConfig(20, null, new[] { kind }),
 				words, words, kanji, sentences, kana, data.Dictionaries, forms);
 
-			var kinds = new (TestQuestionType, Type, string, string)[]
-			{
+			// Each kind, on the entries it fits (the others fall back to the sentence order), with the answer of one entry.
+			foreach (var (kind, type, word, answer) in new (TestQuestionType, Type, string, string)[] {
 				(TestQuestionType.WordReadingMultiple, typeof(WordReadingMultipleChoiceQuestion), "東京", "とうきょう"),
 				(TestQuestionType.WordReadingAmongWordsMultiple, typeof(WordReadingAmongOtherWordsMultipleChoiceQuestion), "東京", "とうきょう"),
 				(TestQuestionType.WordFromMeaningMultiple, typeof(WordFromMeaningMultipleChoiceQuestion), "東京", "東京"),
@@ -45,51 +45,38 @@ namespace Tests.CYRENO.TestRunner
 				(TestQuestionType.WordReadingOpen, typeof(WordReadingOpenQuestion), "東京", "とうきょう"),
 				(TestQuestionType.WordReadingFromMeaningOpen, typeof(WordReadingFromMeaningOpenQuestion), "行きます", "いきます"),
 				(TestQuestionType.WordReadingFromAudioOpen, typeof(WordReadingFromAudioOpenQuestion), "コーヒー", "コーヒー"),
-				(TestQuestionType.ConjugateOpen, typeof(ConjugationOpenQuestion), null, null),
-				(TestQuestionType.PutSentenceInCorrectOrder, typeof(PutSentenceInCorrectOrderQuestion), "私", "私は東京に行きます。"),
-			};
-			foreach (var (kind, type, word, answer) in kinds)
+				(TestQuestionType.ConjugateOpen, typeof(ConjugationOpenQuestion), "行きます", null),
+				(TestQuestionType.PutSentenceInCorrectOrder, typeof(PutSentenceInCorrectOrderQuestion), "私", "私は東京に行きます。") })
 			{
 				var questions = Make(kind);
-				Assert.Contains(questions, q => q.GetType() == type);
-				Assert.All(questions, AssertAnswerable);
-				// A kind that does not fit an entry (grammar, no kanji, no conjugation) falls back to the sentence order.
 				Assert.All(questions, q => Assert.True(q.GetType() == type || q is PutSentenceInCorrectOrderQuestion));
-				if (word != null)
-					Assert.Equal(answer, questions.First(q => q.GetType() == type && q.Topic.ToString() == word).Answer.GetFirstAnswer());
+				Assert.All(questions, AssertAnswerable);
+				var question = questions.First(q => q.GetType() == type && q.Topic.ToString() == word);
+				Assert.Equal(answer ?? ((DictionaryEntry)question.Topic).ConjugableEntry.GetConjugatedWord(((ConjugationOpenQuestion)question).ConjugationFormData).Reading,
+					question.Answer.GetFirstAnswer());
 			}
-			var conjugation = Make(TestQuestionType.ConjugateOpen).OfType<ConjugationOpenQuestion>().First();
-			Assert.Contains(conjugation.Answer.GetFirstAnswer(), ((DictionaryEntry)conjugation.Topic).ConjugableEntry.ConjugatedFormsDict.Values.Select(w => w.Reading));
 
-			// Without an example sentence, from an image, from a katakana reading, a particle in its sentence.
-			var (tokyo, coffee, machida) = (data.Words.Get("K00300"), data.Words.Get("K00200"), data.Words.Get("K00301"));
+			// Without example sentence, from an image, from a katakana reading (look-alikes of one kana), from a kanji
+			// reading (町 and 田 look alike in the kanjidex), a particle in its sentence.
+			var (tokyo, coffee) = (data.Words.Get("K00300"), data.Words.Get("K00200"));
 			var direct = new TestQuestion[] { new WordReadingWithoutExempleOpenQuestion(tokyo), new WordReadingFromMeaningWithoutExempleOpenQuestion(tokyo),
 				new WordReadingWithoutExempleMultipleChoiceQuestion(4, tokyo, kana), new WordFromMeaningWithoutExempleMultipleChoiceQuestion(4, tokyo, words, kanji, data.Dictionaries),
-				new WordFromImageMultipleChoiceQuestion(4, tokyo, words, kanji) };
-			Assert.Equal(new[] { "とうきょう", "とうきょう", "とうきょう", "東京", "東京" }, direct.Select(q => q.Answer.GetFirstAnswer()));
+				new WordFromImageMultipleChoiceQuestion(4, tokyo, words, kanji),
+				new KatakanaFromReadingMultipleChoiceQuestion(4, coffee, data.Sentences.Get("2"), "コーヒカキ".ToHashSet(), data.Dictionaries),
+				new KanjiFromReadingMultipleChoiceQuestion(4, data.Words.Get("K00301"), data.Sentences.Get("4"), kanji, data.Dictionaries),
+				new ParticleInSentenceMultipleChoiceQuestion(4, data.Words.Get("K00004"), words, data.Sentences.Get("1"), data.Dictionaries) };
+			Assert.Equal(new[] { "とうきょう", "とうきょう", "とうきょう", "東京", "東京", "コーヒー", "町田", "は" }, direct.Select(q => q.Answer.GetFirstAnswer()));
 			Assert.All(direct, AssertAnswerable);
-			var katakana = new KatakanaFromReadingMultipleChoiceQuestion(4, coffee, sentences.First(s => s.Key == "2"), "コーヒカキ".ToHashSet(), data.Dictionaries);
-			AssertAnswerable(katakana);
-			Assert.Contains("こーひー", ((TextQuestionStatement)katakana.Statement).Text);
-			Assert.All(((MultipleChoiceAnswer)katakana.Answer).Choices, c => Assert.Equal(3, c.Zip("コーヒー", (a, b) => a == b).Count(same => same) + (c == "コーヒー" ? -1 : 0)));
-			// 町 and 田 look alike (the kanjidex's similar column): the wrong choices swap them.
-			var kanjiQuestion = new KanjiFromReadingMultipleChoiceQuestion(4, machida, data.Sentences.Get("4"), kanji, data.Dictionaries);
-			Assert.Equal(new[] { "町田", "町町", "田田", "田町" }.OrderBy(c => c), ((MultipleChoiceAnswer)kanjiQuestion.Answer).Choices.OrderBy(c => c));
-			Assert.Contains("まちだ", ((TextQuestionStatement)kanjiQuestion.Statement).Text);
-			var particle = new ParticleInSentenceMultipleChoiceQuestion(4, data.Words.Get("K00004"), words, sentences.First(s => s.Key == "1"), data.Dictionaries);
-			AssertAnswerable(particle);
-			Assert.Contains("に", ((MultipleChoiceAnswer)particle.Answer).Choices);
+			Assert.Contains("こーひー", ((TextQuestionStatement)direct[5].Statement).Text);
+			Assert.All(((MultipleChoiceAnswer)direct[5].Answer).Choices, c => Assert.True(c.Zip("コーヒー", (a, b) => a != b).Count(d => d) <= 1));
+			Assert.Equal(new[] { "町田", "町町", "田田", "田町" }.OrderBy(c => c), ((MultipleChoiceAnswer)direct[6].Answer).Choices.OrderBy(c => c));
+			Assert.Contains("まちだ", ((TextQuestionStatement)direct[6].Statement).Text);
+			Assert.Contains("に", ((MultipleChoiceAnswer)direct[7].Answer).Choices);
 
 			// Listening kinds are left out for the hearing impaired; conjugations need enough forms of the word's type.
 			AccessibilityOptions.Instance.HearingImpairedMode.SetValue(true);
-			try
-			{
-				Assert.All(Make(TestQuestionType.WordReadingFromAudioOpen), q => Assert.IsType<PutSentenceInCorrectOrderQuestion>(q));
-			}
-			finally
-			{
-				AccessibilityOptions.Instance.HearingImpairedMode.SetValue(false);
-			}
+			try { Assert.All(Make(TestQuestionType.WordReadingFromAudioOpen), q => Assert.IsType<PutSentenceInCorrectOrderQuestion>(q)); }
+			finally { AccessibilityOptions.Instance.HearingImpairedMode.SetValue(false); }
 			var iAdjectiveForms = forms.Where(f => f.ConjugableType == data.IAdjective).ToArray();
 			Assert.False(JapaneseTestGenerationUtils.IsElligibleForConjugationExercice(data.Words.Get("K00191"), iAdjectiveForms.Take(3).ToHashSet()));
 			Assert.True(JapaneseTestGenerationUtils.IsElligibleForConjugationExercice(data.Words.Get("K00191"), iAdjectiveForms.Take(4).ToHashSet()));
@@ -163,28 +150,22 @@ namespace Tests.CYRENO.TestRunner
 			field.AddComponent<InputFieldAutoActivatorOnTestQuestionStarted>();
 			bool option = GameOptions.Instance.AutoSelectInputFieldForTests.Value;
 			GameOptions.Instance.AutoSelectInputFieldForTests.SetValue(true);
-			try
+			field.SetActive(true);
+			GameOptions.Instance.AutoSelectInputFieldForTests.SetValue(option);
+			scene.Current.SetValue(new Quiz(0, new WordReadingWithoutExempleOpenQuestion(scene.Data.Words.Get("K00101")),
+				new WordReadingWithoutExempleOpenQuestion(scene.Data.Words.Get("K00200"))));
+			scene.Screen.Open();
+			PlayerLoop.RunFrames(3);
+			for (int i = 0; i < 2; i++)
 			{
-				field.SetActive(true);
-				scene.Current.SetValue(new Quiz(0, new WordReadingWithoutExempleOpenQuestion(scene.Data.Words.Get("K00101")),
-					new WordReadingWithoutExempleOpenQuestion(scene.Data.Words.Get("K00200"))));
-				scene.Screen.Open();
-				PlayerLoop.RunFrames(3);
-				Assert.True(input.isFocused);
+				// The field is emptied and focused for each question, in the kana of its answer.
+				Assert.True(input.isFocused && input.text == "");
 				input.text = "ko";
-				Assert.Equal(scene.Test.CurrentQuestion.Value.Answer.GetFirstAnswer()[0].IsKatakana() ? "コ" : "こ", input.text);
+				Assert.Equal(scene.Test.CurrentQuestion.Value.Answer.GetFirstAnswer().IsFullKatakana() ? "コ" : "こ", input.text);
 				scene.Answer(true);
 				input.DeactivateInputField();
 				scene.Click("Next");
 				PlayerLoop.RunFrames(2);
-				Assert.True(input.isFocused);
-				Assert.Equal("", input.text);
-				input.text = "ko";
-				Assert.Equal(scene.Test.CurrentQuestion.Value.Answer.GetFirstAnswer()[0].IsKatakana() ? "コ" : "こ", input.text);
-			}
-			finally
-			{
-				GameOptions.Instance.AutoSelectInputFieldForTests.SetValue(option);
 			}
 			// What a keyboard submits: cut to the answer's length, a last romaji n as the kana of the first character.
 			Assert.Equal(new[] { "かん", "カン", "わたし", "" }, new[] { ("かn", 0), ("カN", 0), ("わたしわ", 3), ("", 3) }

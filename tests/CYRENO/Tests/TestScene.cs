@@ -17,19 +17,14 @@ using UnityEngine.UI;
 namespace Tests.CYRENO.TestRunner
 {
 	/// <summary>
-	/// The test screens as the game's scenes hold them, over the game's data (GameData, every word of the
-	/// tables unlocked): the test views (four multiple-choice buttons with their feedback and info button,
-	/// the open answer typed on an eight-key kana keyboard, progress bar, next, don't know, stop, answer
-	/// sounds, the shaken answer panel, the answer shown after a question) either on the test screen
-	/// (TestDataContainer with its starter, due-date and result saver, summary opener and summary screen)
-	/// or in the battle screen prefab that the BattleManager object's screen factory creates (VS intro,
-	/// hearts, start, flee and retry buttons, score, the timer, generator, result saver and Back handler).
+	/// The test screens over the game's data (GameData, its words unlocked): the test views (four choice
+	/// buttons, the open answer on an eight-key kana keyboard, progress, next, don't know, stop, sounds,
+	/// shaken panel, the answer shown after a question) on the test screen (with its starter, savers and
+	/// summary), or in the battle screen prefab that the BattleManager object's screen factory creates;
+	/// the focus-test screen that generates tests.
 	/// </summary>
 	internal sealed class TestScene : IDisposable
 	{
-		public static readonly string[] WordKeys = { "K00001", "K00101", "K00004", "K00300", "K00135", "K00048", "K00076", "K00301",
-			"K00191", "K00200", "K00111", "K01051", "K00932" };
-
 		public readonly GameData Data = new GameData().Start();
 		public readonly UIScreenStack Stack = ScriptableObject.CreateInstance<UIScreenStack>();
 		public readonly UIScreenLayer Layer = ScriptableObject.CreateInstance<UIScreenLayer>();
@@ -52,7 +47,7 @@ namespace Tests.CYRENO.TestRunner
 
 		public void UnlockWords()
 		{
-			foreach (var key in WordKeys)
+			foreach (var key in "K00001 K00101 K00004 K00300 K00135 K00048 K00076 K00301 K00191 K00200 K00111 K01051 K00932".Split(' '))
 				Data.WordsSaved.UnlockWord(key, false);
 		}
 
@@ -92,11 +87,8 @@ namespace Tests.CYRENO.TestRunner
 		}
 
 		/// <summary>
-		/// The focus-test screen: its data container with the words, kanji and grammar entry the player picked,
-		/// the test-type and conjugable-type dropdowns, the list of the type's unlocked forms (an origin and a
-		/// destination toggle a row), and the start button that generates the test into the
-		/// current-test variable. Vocabulary tests ask the given kinds, grammar ones sentence orders, kanji ones
-		/// readings, conjugation ones conjugations.
+		/// The focus-test screen: the data container with the picked words, kanji and grammar entry, the type
+		/// dropdowns, the list of the type's forms (origin and destination toggles) and the start button.
 		/// </summary>
 		public TestScene WithFocusScreen(TestQuestionType vocabulary)
 		{
@@ -132,10 +124,7 @@ namespace Tests.CYRENO.TestRunner
 			return this;
 		}
 
-		/// <summary>
-		/// The battle scene object: the battle manager with its data, screen factory, test generator, timer,
-		/// auto-skipper, result saver and Back handler, and the battle screen prefab the factory creates.
-		/// </summary>
+		/// <summary>The battle manager object and the battle screen prefab (VS intro, hearts, start, flee, retry, score).</summary>
 		public BattleManager WithBattle(BattleSavedDataHolder saved)
 		{
 			Screen = NewScreen("Battle");
@@ -181,12 +170,10 @@ namespace Tests.CYRENO.TestRunner
 			return manager;
 		}
 
-		/// <summary>A battle of the given prefecture and groups against an NPC, with its test settings.</summary>
-		public static BattleData NewBattle(string key, int prefecture, int[] groups, int words = 4, int lives = 3, bool grammar = true,
-			TestQuestionType questions = TestQuestionType.WordReadingFromMeaningOpen | TestQuestionType.WordReadingFromMeaningOpenWithoutExempleSentence)
+		public static BattleData NewBattle(string key, int prefecture, int[] groups, int words = 4, bool grammar = true)
 		{
-			var config = Asset<BattleTestConfigData>(("_wordsMaxTestedNumber", words), ("_initialLifeNumber", lives), ("_wordsFromPrefecturePrc", 1f),
-				("_allowGrammar", grammar), ("_questionTypes", questions));
+			var config = Asset<BattleTestConfigData>(("_wordsMaxTestedNumber", words), ("_wordsFromPrefecturePrc", 1f), ("_allowGrammar", grammar),
+				("_questionTypes", TestQuestionType.WordReadingFromMeaningOpen | TestQuestionType.WordReadingFromMeaningOpenWithoutExempleSentence));
 			var npc = Asset<NPCData>(("_key", key), ("_npcName", GameText.FromText("Rival " + key)));
 			var battle = Asset<BattleData>(("_key", key), ("_npcData", npc), ("_prefecture", prefecture), ("_groups", groups), ("_testConfig", config),
 				("_introductionText", GameText.FromText("Let's fight!")), ("_endDialogues", new[] { GameText.FromText("You won."), GameText.FromText("You lost.") }));
@@ -194,10 +181,7 @@ namespace Tests.CYRENO.TestRunner
 			return battle;
 		}
 
-		/// <summary>
-		/// Starts a battle as a starter does, plays the VS intro out and starts the test, then makes the given
-		/// mistakes (moving on after each) and answers the rest rightly.
-		/// </summary>
+		/// <summary>Starts a battle, plays its intro out, makes the given mistakes then answers the rest rightly.</summary>
 		public BattleDataContainer PlayBattle(BattleData battle, int mistakes)
 		{
 			Singleton<BattleManager>.Instance.StartBattle(battle);
@@ -217,7 +201,7 @@ namespace Tests.CYRENO.TestRunner
 			return Root.GetComponent<BattleDataContainer>();
 		}
 
-		/// <summary>Answers the question on screen rightly (through its own answer) or wrongly, as a click or a typed answer would.</summary>
+		/// <summary>Answers the question on screen rightly or wrongly, as a click or a typed answer would.</summary>
 		public void Answer(bool right) => Test.AnswerCurrentQuestion(right ? Test.CurrentQuestion.Value.Answer.GetFirstAnswer() : "x");
 
 		private GameObject Views(GameObject root)
@@ -296,7 +280,7 @@ namespace Tests.CYRENO.TestRunner
 		public static T Add<T>(GameObject go, params (string Field, object Value)[] fields) where T : Component
 			=> (T)Add(go, typeof(T).FullName, fields);
 
-		/// <summary>A component of the game by its type name (some are internal), its serialized fields set.</summary>
+		/// <summary>A game component by its type name (some are internal), its fields set.</summary>
 		public static Component Add(GameObject go, string type, params (string Field, object Value)[] fields)
 		{
 			var component = go.AddComponent(typeof(TestDataContainer).Assembly.GetType(type, true));
@@ -323,7 +307,7 @@ namespace Tests.CYRENO.TestRunner
 		}
 	}
 
-	/// <summary>A language test of the given questions, as the game's test kinds build it.</summary>
+	/// <summary>A language test of the given questions.</summary>
 	internal sealed class Quiz : LanguageTest
 	{
 		public Quiz(int retries, params TestQuestion[] questions) : base(questions, retries) { }
