@@ -242,7 +242,7 @@ namespace Tests.CYRENO
 			return list;
 		}
 
-		private static T Asset<T>(params (string Field, object Value)[] fields) where T : ScriptableObject
+		internal static T Asset<T>(params (string Field, object Value)[] fields) where T : ScriptableObject
 		{
 			var asset = ScriptableObject.CreateInstance<T>();
 			foreach (var (field, value) in fields)

@@ -31,7 +31,7 @@ namespace Tests.CYRENO.Battle
 			return value;
 		}
 
-		private static BattleStarIconData Icon(Sprite sprite) => Asset<BattleStarIconData>(("_goldIcon",
+		private static BattleStarIconData Icon(Sprite sprite) => GameData.Asset<BattleStarIconData>(("_goldIcon",
 			New(typeof(BattleStarIconData).GetNestedType("IconPerLevel", BindingFlags.NonPublic), ("Icon", sprite), ("EmojiName", "star"))));
 
 		/// <summary>A row of the records list: two records, each with its locked and unlocked content, NPC, score, stars and start button.</summary>
@@ -64,7 +64,7 @@ namespace Tests.CYRENO.Battle
 			var saved = ScriptableObject.CreateInstance<BattleSavedDataHolder>();
 			scene.WithBattle(saved);
 			var (p2, p1g2, p1) = (NewBattle("p2", 2, new[] { 1 }), NewBattle("p1g2", 1, new[] { 1, 2 }), NewBattle("p1", 1, null));
-			var battles = Asset<BattleDataList>();
+			var battles = GameData.Asset<BattleDataList>();
 			battles.SetValue(new[] { p2, p1g2, p1 });
 			saved.SaveBattleScore("p1g2", 1500, false);
 			saved.SaveBattleScore("p2", 1000, false);
@@ -136,7 +136,7 @@ namespace Tests.CYRENO.Battle
 				Add<BattleStarter>(npc, ("_battleData", battle));
 				if (byDialogue)
 				{
-					Add<TriggerAfterDialogue>(npc, ("_lastDialogueNode", Asset<ReactiveDialogueNodeDataHolder>()), ("_trigger", fight));
+					Add<TriggerAfterDialogue>(npc, ("_lastDialogueNode", GameData.Asset<ReactiveDialogueNodeDataHolder>()), ("_trigger", fight));
 					Add<DialogueBasedOnQuestObjectiveSelector>(npc, ("_questData", quests.Holder), ("_defaultDialogue", greeting), ("_dialogueBasedOnObjectives",
 						new[] { new DialogueBasedOnQuestObjectiveSelector.DialogueBasedOnObjectives { Objective = quests.Objective(quests.Intro, "talk"), Dialogue = challenge } }));
 					Add<BattleVisualIndicatorSpawnerDependingToDialogueAndObjective>(npc, ("_indicatorPrefab", indicator), ("_questSaveData", quests.Holder));

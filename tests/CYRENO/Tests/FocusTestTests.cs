@@ -68,7 +68,7 @@ namespace Tests.CYRENO.TestRunner
 			// The test played to its end is counted, and the achievement follows the count.
 			var saved = ScriptableObject.CreateInstance<FocusTestSavedDataHolder>();
 			TestScene.Add<FocusTestCountSaver>(scene.Root, ("_focusTestSavedData", saved));
-			var achievement = TestScene.Asset<FocusTestPerformedAchievementData>(("_savedData", saved));
+			var achievement = GameData.Asset<FocusTestPerformedAchievementData>(("_savedData", saved));
 			var progress = achievement.CurrentValueProperty;
 			progress.Subscribe(_ => { });
 			scene.Screen.Open();

@@ -93,7 +93,7 @@ namespace Tests.CYRENO.TestRunner
 		public TestScene WithFocusScreen(TestQuestionType vocabulary)
 		{
 			FocusTestType Type(string name, int order, TestQuestionType allowed)
-				=> Asset<FocusTestType>(("_displayName", GameText.FromText(name)), ("_displayOrder", order), ("_allowedQuestions", allowed));
+				=> GameData.Asset<FocusTestType>(("_displayName", GameText.FromText(name)), ("_displayOrder", order), ("_allowedQuestions", allowed));
 			(Vocabulary, Grammar, Kanji, Conjugation) = (Type("Vocabulary", 0, vocabulary), Type("Grammar", 1, TestQuestionType.PutSentenceInCorrectOrder),
 				Type("Kanji", 2, TestQuestionType.WordReadingOpen), Type("Conjugation", 3, TestQuestionType.ConjugateOpen));
 			Focus = new GameObject("Focus", typeof(RectTransform));
@@ -103,7 +103,7 @@ namespace Tests.CYRENO.TestRunner
 			Focus.AddComponent<KanjiModelListDataContainer>();
 			Focus.AddComponent<DictionaryEntryListDataContainer>();
 			Add<WordListDataContainer>(Focus, ("_wordsDueDate", Data.LearningWords), ("_selectFirstWord", false));
-			var types = Asset<FocusTestTypeArrayDataHolder>();
+			var types = GameData.Asset<FocusTestTypeArrayDataHolder>();
 			types.SetValue(new[] { Conjugation, Kanji, Grammar, Vocabulary });
 			Add<FocusTestTypeSelectionDropdown>(Child(Focus, "Type"), ("_focusTestTypeList", types));
 			Add<FocusTestConjugableTypeDropdown>(Child(Focus, "ConjugableType"), ("_types", new[] { Data.Verb, Data.IAdjective, Data.NaAdjective, Data.Desu }));
@@ -172,10 +172,10 @@ namespace Tests.CYRENO.TestRunner
 
 		public static BattleData NewBattle(string key, int prefecture, int[] groups, int words = 4, bool grammar = true)
 		{
-			var config = Asset<BattleTestConfigData>(("_wordsMaxTestedNumber", words), ("_wordsFromPrefecturePrc", 1f), ("_allowGrammar", grammar),
+			var config = GameData.Asset<BattleTestConfigData>(("_wordsMaxTestedNumber", words), ("_wordsFromPrefecturePrc", 1f), ("_allowGrammar", grammar),
 				("_questionTypes", TestQuestionType.WordReadingFromMeaningOpen | TestQuestionType.WordReadingFromMeaningOpenWithoutExempleSentence));
-			var npc = Asset<NPCData>(("_key", key), ("_npcName", GameText.FromText("Rival " + key)));
-			var battle = Asset<BattleData>(("_key", key), ("_npcData", npc), ("_prefecture", prefecture), ("_groups", groups), ("_testConfig", config),
+			var npc = GameData.Asset<NPCData>(("_key", key), ("_npcName", GameText.FromText("Rival " + key)));
+			var battle = GameData.Asset<BattleData>(("_key", key), ("_npcData", npc), ("_prefecture", prefecture), ("_groups", groups), ("_testConfig", config),
 				("_introductionText", GameText.FromText("Let's fight!")), ("_endDialogues", new[] { GameText.FromText("You won."), GameText.FromText("You lost.") }));
 			battle.name = key;
 			return battle;
@@ -247,7 +247,7 @@ namespace Tests.CYRENO.TestRunner
 			Add(Child(content, "DontKnowDisplayer"), "TestDontKnowButtonDisplayer", ("_content", dontKnow));
 			Child(content, "Stop").AddComponent<StopTestButton>();
 #pragma warning disable CS0618
-			var sounds = Asset<TestSoundEffectData>(("_correctAnswer", RightSound), ("_wrongAnswer", WrongSound));
+			var sounds = GameData.Asset<TestSoundEffectData>(("_correctAnswer", RightSound), ("_wrongAnswer", WrongSound));
 #pragma warning restore CS0618
 			Add<TestAnswerSoundEffectHandler>(Child(content, "Sounds"), ("_soundEffectData", sounds));
 			return content;
@@ -287,14 +287,6 @@ namespace Tests.CYRENO.TestRunner
 			foreach (var (field, value) in fields)
 				SerializedFields.Set(component, field, value);
 			return component;
-		}
-
-		public static T Asset<T>(params (string Field, object Value)[] fields) where T : ScriptableObject
-		{
-			var asset = ScriptableObject.CreateInstance<T>();
-			foreach (var (field, value) in fields)
-				SerializedFields.Set(asset, field, value);
-			return asset;
 		}
 
 		public void Dispose()
