@@ -20,9 +20,10 @@ namespace Tests.CYRENO.Data
 			Assert.Equal("I go to Tokyo.", data.Sentences.Get("1").Meaning);
 			Assert.Equal("I went to Machida! (casual, contracted)", data.Sentences.Get("4").Meaning);
 			Assert.Equal("1", data.Sentences.GetMainExempleSentence("K00048").Key);
-			// Sentence 4 waits for its lesson; the main sentence of a word is always shown.
+			// Sentence 4 waits for its lesson; the main sentence of a word unlocked by default is always shown.
 			Assert.Equal(new[] { "1" }, Keys(data.Sentences.GetExempleSentences("K00048")));
-			Assert.Equal(new[] { "1", "4" }, Keys(data.Sentences.GetExempleSentences("K00048", false)));
+			Assert.Empty(Keys(data.Sentences.GetExempleSentences("K00301")));
+			Assert.Equal(new[] { "4" }, Keys(data.Sentences.GetExempleSentences("K00301", false)));
 			Assert.Equal(new[] { "1" }, Keys(data.Sentences.GetExempleSentences("K00048", false, data.ConjugatedVerbs.Get("K00048bv"))));
 			Assert.Null(data.Sentences.GetExempleSentences("K01051"));
 

@@ -32,13 +32,13 @@ namespace Tests.CYRENO.Data
 			Assert.DoesNotContain("$", fixedBlocks.WithoutFixedBlocks().OriginalString);
 			Assert.Matches("<link=[0-9a-f-]+>が</link>", fixedBlocks.ToDisplayString(data.Dictionaries, false));
 
-			// 町田~w:K00301~|に~w:K00135~|{0}行[い]っ*K00048*|{1}た*K00048*|`よ|！|*町~w:K00076~
+			// 町田~w:K00301~|に~w:K00135~|{0}行[い]っ|{1}た|`よ|！|*町~w:K00076~
 			var groups = data.Sentences.Get("4").Sentence;
 			var blocks = groups.GetBlocks();
 			Assert.Equal("町田に行ったよ！", groups.ToString(data.Dictionaries));
 			Assert.True(blocks.Last().IsParasite());
 			Assert.Equal(new[] { 0 }, blocks[2].GetGroupIndexes());
-			Assert.True(blocks[3].IsPartOfMultipleEntry && blocks[3].IsRelatedToWordKey("K00048") && !blocks[3].HasPresetKey());
+			Assert.True(blocks[3].IsPartOfMultipleEntry && !blocks[3].IsRelatedToWordKey("K00048") && !blocks[3].HasPresetKey());
 			Assert.True(blocks[4].IsMuteBlock());
 			Assert.Contains("<size=45%>い</size>", blocks[2].ToDisplayString(data.Dictionaries, true));
 			Assert.Equal("町", groups.FindFirstWordRelatedToEntryKey("K00076", data.Dictionaries).Word);
