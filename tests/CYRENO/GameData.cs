@@ -63,6 +63,8 @@ namespace Tests.CYRENO
 		public readonly KanjiRadicalDictionary Radicals;
 		public readonly StringArrayDataHolder Patrons, SpecialPatrons, SpecialThanks;
 
+		private readonly string _language = LanguageOptions.Instance.Language.Value;
+
 		public GameObject Scene { get; private set; }
 		public WordsDataInitializer Initializer { get; private set; }
 
@@ -113,7 +115,8 @@ namespace Tests.CYRENO
 			RadicalTable = Table<KanjiRadicalData>("kanji_radicals.tsv", "Meaning", ("_kanjidexData", KanjidexTable));
 			Radicals = Asset<KanjiRadicalDictionary>(("_source", RadicalTable));
 			WordsSaved = Asset<WordsSavedDataHolder>(("_kanjidex", Kanjidex), ("_radicals", Radicals), ("_kanjiReadingData", KanjiReadings),
-				("_wordDictionary", Words), ("_lessonsList", Lessons), ("_lessonSavedData", LessonsSaved));
+				("_wordDictionary", Words), ("_lessonsList", Lessons), ("_lessonSavedData", LessonsSaved),
+				("_dakutenLesson", Asset<SingleTopicLessonData>(("_key", "dakuten"))));
 
 			var conjugated = new (string, object)[] { ("_furiganaSaveData", Furigana), ("_npcNameDictionary", NameTable),
 				("_conjugatedVerbs", ConjugatedVerbs), ("_conjugatedAdjectives", ConjugatedAdjectives) };
@@ -156,6 +159,7 @@ namespace Tests.CYRENO
 				UnityEngine.Object.DestroyImmediate(Scene);
 			JapaneseWordsDictionariesSingletonContainer.Instance.SetDictionaries(null);
 			Localization.Dispose();
+			LanguageOptions.Instance.Language.Value = _language;
 		}
 
 		/// <summary>
@@ -242,7 +246,7 @@ namespace Tests.CYRENO
 			return list;
 		}
 
-		private static T Asset<T>(params (string Field, object Value)[] fields) where T : ScriptableObject
+		internal static T Asset<T>(params (string Field, object Value)[] fields) where T : ScriptableObject
 		{
 			var asset = ScriptableObject.CreateInstance<T>();
 			foreach (var (field, value) in fields)
