@@ -78,7 +78,9 @@ internal static class Program
 		{
 			Console.WriteLine("> " + line);
 			input.text = line;
-			input.onSubmit.Invoke(line);
+			// As the engine's input module does, an exception thrown by a command is logged and the game goes on.
+			try { input.onSubmit.Invoke(line); }
+			catch (Exception e) { Debug.LogException(e); }
 			PlayerLoop.RunFrames(FramesBetweenLines);
 		}
 		PlayerLoop.RunFrames(FramesBetweenLines);

@@ -52,7 +52,7 @@ namespace SceneTools
                 return;
             }
 
-            _sceneTagSaveData.UpdateSceneTag(tag);
+            _sceneTagSaveData.UpdateSceneTag(tag, true);
             if (path == _preloadedScenePath)
             {
                 _preloadedScenePath = null;

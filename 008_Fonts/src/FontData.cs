@@ -20,9 +20,9 @@ namespace Fonts
         /// </summary>
         public async Task<bool> Load(TMP_FontAsset mainFont, string[] osFontsPaths = null)
         {
-            // A serialized reference is normally non-null even when left empty in the inspector,
-            // so this branch can win over the OS name search.
-            if (_fontRefToLoad != null)
+            // A serialized reference is non-null even when left empty in the inspector, so only
+            // one that names an asset wins over the OS name search.
+            if (_fontRefToLoad != null && _fontRefToLoad.RuntimeKeyIsValid())
             {
                 await AddFontAsFallback(mainFont, _fontRefToLoad);
                 return true;

@@ -73,15 +73,15 @@ namespace SaveSystem
 		public abstract string ReadSaveFileContent(string saveFolder);
 		protected abstract void ClearContent();
 		/// <summary>
-		/// Folder is cleared before the content, and unload listeners run after both, so any Save
-		/// they call returns false.
+		/// Unload listeners run first, while the folder is still set, so they can save what they
+		/// hold; then the folder and the content are cleared.
 		/// </summary>
 		public void Unload()
 		{
+			_onDataUnload.OnNext(Unit.Default);
+			
 			_saveDirectory = "";
 			ClearContent();
-			
-			_onDataUnload.OnNext(Unit.Default);
 		}
 
 		/// <summary>

@@ -47,6 +47,9 @@ namespace UnityEngine.AddressableAssets
 		public string AssetGUID => m_AssetGUID;
 		public virtual object RuntimeKey => m_AssetGUID;
 
+		/// <summary>False for a reference left empty in the inspector.</summary>
+		public virtual bool RuntimeKeyIsValid() => !string.IsNullOrEmpty(m_AssetGUID);
+
 		private object _operationResult;
 		private Action _releaseOperation;
 

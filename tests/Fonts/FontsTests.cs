@@ -22,6 +22,8 @@ namespace Tests.Fonts
 			SerializedFields.Set(fontData, "_possibleNames", possibleNames);
 			SerializedFields.Set(fontData, "_fallbacks", fallbacks ?? new FontData[0]);
 			SerializedFields.Set(fontData, "_toExcludeList", toExclude ?? new string[0]);
+			// Left empty in the inspector, the serialized reference is still there.
+			SerializedFields.Set(fontData, "_fontRefToLoad", new AssetReferenceFont(""));
 			return fontData;
 		}
 

@@ -298,7 +298,7 @@ namespace Tests.Minigames
 
 			Assert.Equal(5, command.Process(new string[0]));
 			Assert.Equal(1, command.Process(new[] { "Quiz" }));
-			Assert.Equal(0, command.Process(new[] { "-list" }));
+			Assert.Contains(Logs.Capture(() => Assert.Equal(0, command.Process(new[] { "-list" }))), l => l.Contains("- maze") && l.Contains("- quiz"));
 			Assert.False(save.IsGameUnlocked("quiz"));
 			Assert.Equal(0, command.Process(new[] { "quiz" }));
 			Assert.True(save.IsGameUnlocked("quiz"));

@@ -3,6 +3,7 @@ using DevConsole;
 using Quests;
 using Quests.Extensions;
 using Tests.Analytics;
+using Tests.Tools;
 using Tools;
 using UnityEngine;
 using Xunit;
@@ -198,7 +199,8 @@ namespace Tests.Quests
 			{
 				Assert.Equal(ErrorCodes.MissingArgument, command.Process(new string[0]));
 				Assert.Equal(ErrorCodes.WrongArgument, command.Process(new[] { "nope" }));
-				Assert.Equal(ErrorCodes.OK, command.Process(new[] { "-list" }));
+				var list = string.Join("\n", Logs.Capture(() => Assert.Equal(ErrorCodes.OK, command.Process(new[] { "-list" }))));
+				Assert.Contains(command == completeObjective ? "- pick" : "- herbs", list);
 			}
 			// With nothing followed, "current" is looked up as a key.
 			Assert.Equal(ErrorCodes.WrongArgument, completeQuest.Process(new[] { "current" }));

@@ -150,6 +150,11 @@ namespace Tests.SaveSystem
 			string today = DateTime.Now.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
 			var sessions = scene.Sessions.ReadData(slot);
 			Assert.Contains(sessions.D, day => day.D == today && day.S == (long)played);
+
+			// Unloading the slot flushes the time played since the last periodic save.
+			PlayerLoop.RunFrames(30 * 2);
+			scene.Duration.Unload();
+			Assert.True(scene.Duration.ReadDuration(slot).TotalSeconds > played);
 		}
 
 		[Fact]

@@ -20,6 +20,7 @@ namespace Tests.SceneToolsCutScene
 
 			scene.Loader.LoadScene(scene.Intro.ScenePath);
 			Assert.Equal("intro", scene.SceneTag.SceneTag);
+			Assert.Equal("intro", scene.SceneTag.ReadData(scene.Save.CurrentSlot).Scene);
 			PlayerLoop.RunFrames(1);
 			Assert.Equal(scene.Intro.ScenePath, SceneManager.GetActiveScene().path);
 			Assert.Null(container.CutScene.Value);
