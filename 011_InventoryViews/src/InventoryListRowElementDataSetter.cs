@@ -18,7 +18,7 @@ namespace Inventory.Views
         bool _init = default;
         readonly SerialDisposable _disposable = new SerialDisposable();
         
-        int NElements => _items.Length;
+        public int NElements => _items.Length;
         
         void Awake()
         {

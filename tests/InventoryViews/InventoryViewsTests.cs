@@ -39,14 +39,10 @@ namespace Tests.InventoryViews
 			return saved;
 		}
 
-		[Fact]
-		public void RowShowsItsSlotsOfTheListAndAClickSelectsTheItem()
+		/// <summary>A grid row of three clickable slots, as the row prefab holds them.</summary>
+		private static Component NewRow(GameObject row, InventoryItemReactiveVariable selected, Material normal, Material highlighted, out ModelContainer[] slots)
 		{
-			var selected = ScriptableObject.CreateInstance<InventoryItemReactiveVariable>();
-			var normal = new Material();
-			var highlighted = new Material();
-			var row = new GameObject("Row");
-			var slots = Enumerable.Range(0, 3).Select(i =>
+			slots = Enumerable.Range(0, 3).Select(i =>
 			{
 				var slot = new GameObject("Slot" + i);
 				slot.transform.SetParent(row.transform, false);
@@ -59,6 +55,49 @@ namespace Tests.InventoryViews
 			SerializedFields.Set(setter, "_selectedBackgroundMaterial", highlighted);
 			SerializedFields.Set(setter, "_selectedItem", selected);
 			SerializedFields.Set(setter, "_items", slots);
+			return setter;
+		}
+
+		[Fact]
+		public void ListShowsTheHeldItemsThreeARowAndAnItemAdded()
+		{
+			var inventory = NewInventory();
+			var items = new[] { NewItem("a", "A", true), NewItem("b", "B", true), NewItem("c", "C", true) };
+			foreach (var item in items)
+				inventory.AddItem(item, 1, false);
+			var row = Prefabs.Create("Row");
+			row.AddComponent<RecyclingListViewItem>();
+			NewRow(row, ScriptableObject.CreateInstance<InventoryItemReactiveVariable>(), new Material(), new Material(), out _);
+			var screen = new GameObject("Inventory");
+			screen.SetActive(false);
+			var list = screen.AddComponent<RecyclingListView>();
+			list.ChildObj = row.GetComponent<RecyclingListViewItem>();
+			var view = screen.AddComponent(ViewType("InventoryListView"));
+			SerializedFields.Set(view, "_recyclingList", list);
+			SerializedFields.Set(view, "_inventorySavedData", inventory);
+			Sprite[] Shown() => list.GetComponentsInChildren<ModelContainer>()
+				.Select(slot => ((InventoryItemSlotViewModel)slot.ModelProperty.Value)?.Image).ToArray();
+
+			screen.SetActive(true);
+			Assert.Equal(items.Select(i => i.Sprite), Shown());
+
+			// A fourth item opens a second row.
+			var lantern = NewItem("lantern", "Lantern", true);
+			inventory.AddItem(lantern, 1, false);
+			PlayerLoop.RunFrames(1);
+			Assert.Equal(items.Select(i => i.Sprite).Append(lantern.Sprite).Append(null).Append(null), Shown());
+			UnityEngine.Object.Destroy(screen);
+			PlayerLoop.RunFrames(1);
+		}
+
+		[Fact]
+		public void RowShowsItsSlotsOfTheListAndAClickSelectsTheItem()
+		{
+			var selected = ScriptableObject.CreateInstance<InventoryItemReactiveVariable>();
+			var normal = new Material();
+			var highlighted = new Material();
+			var row = new GameObject("Row");
+			var setter = NewRow(row, selected, normal, highlighted, out var slots);
 			PlayerLoop.RunFrames(1);
 			var apple = new InventoryItem(NewItem("apple", "Apple", true), 3);
 			var sword = new InventoryItem(NewItem("sword", "Sword", false), 1);
