@@ -84,18 +84,18 @@ namespace NinjaKana
         {
             // Walking stops for good here. Only a disable and enable cycle sets up the schedule
             // again.
-            if (gameState == GameState.Defeat)
+            if (gameState == GameState.GameOver)
             {
                 _disposable.Disposable?.Dispose();
                 _walkManager.Stop();
                 _walkItterations = 0;
             }
-            else if (gameState == GameState.Pause)
+            else if (gameState == GameState.Paused)
             {
                 _paused = true;
                 _walkManager.Pause();
             }
-            else if (gameState == GameState.Event && _paused)
+            else if (gameState == GameState.Started && _paused)
             {
                 _walkManager.Resume();
                 _paused = false;

@@ -90,6 +90,21 @@ namespace Tests.NinjaKana
 				return generator;
 			}
 
+			/// A ninja spawner at the origin, its ninja (hidden, walking as the game's prefab does) shown by the spawner.
+			public Transform AddNinja(GameClock clock, int index)
+			{
+				var spawner = Child(Root, "NinjaSpawner");
+				var ninja = Child(spawner, "Ninja");
+				ninja.SetActive(false);
+				// Internal to the game; with it come the WalkManager, Rigidbody2D and direction it requires.
+				var walk = ninja.AddComponent(typeof(NinjaSpawner).Assembly.GetType("NinjaKana.NinjaWalkHandler"));
+				foreach (var (field, value) in new (string, object)[] { ("_config", Config), ("_clock", clock), ("_events", Events) })
+					SerializedFields.Set(walk, field, value);
+				Add<NinjaSpawner>(spawner, ("_events", Events), ("_index", index), ("_ninjaObject", ninja), ("_clock", clock), ("_config", Config));
+				PlayerLoop.RunFrames(1);
+				return ninja.transform;
+			}
+
 			public KunaiHandler Spawn(string kana, float x) => KunaiGenerator.InstantiateKana(kana, new Vector3(x, 0f, 0f), 0);
 
 			public ShurikenTargetDestroyer[] Shurikens => ShurikenContainer.GetComponentsInChildren<ShurikenTargetDestroyer>();
@@ -177,6 +192,39 @@ namespace Tests.NinjaKana
 			Assert.Equal(Vector2.zero, body.linearVelocity);
 
 			Object.Destroy(go);
+			scene.Destroy();
+		}
+
+		[Fact]
+		public void ASpawnedNinjaWalksLeftOnTheClockStopsOnPauseAndNotAfterGameOver()
+		{
+			var scene = new GameScene();
+			var clock = ScriptableObject.CreateInstance<GameClock>();
+			var ninja = scene.AddNinja(clock, 0);
+			Assert.True(ninja.gameObject.activeSelf);
+
+			// Every ninja starts at 100 s + 15 s (the config's second spawn time and walk delay).
+			clock.IncrementInMs(114999);
+			PlayerLoop.RunFrames(10);
+			Assert.Equal(0f, ninja.position.x);
+			clock.IncrementInMs(1);
+			PlayerLoop.RunFrames(2);
+			var x = ninja.position.x;
+			Assert.InRange(x, -1.5f, -0.1f);
+			Assert.Equal(0f, ninja.position.y);
+
+			scene.Events.PauseGame();
+			PlayerLoop.RunFrames(10);
+			Assert.Equal(x, ninja.position.x);
+			scene.Events.ResumeGame();
+			PlayerLoop.RunFrames(10);
+			// One step of 2 units (the config's step distance).
+			Assert.Equal(-2f, ninja.position.x, 1);
+
+			scene.Events.GameOver();
+			clock.IncrementInMs(15000);
+			PlayerLoop.RunFrames(10);
+			Assert.Equal(-2f, ninja.position.x, 1);
 			scene.Destroy();
 		}
 
