@@ -91,6 +91,7 @@ public class ExempleSentencesFromEntryDataSetter : MonoBehaviour, IRefreshable
 
     public void Randomize()
     {
+        if (_currentSentences.IsNullOrEmpty()) return;
         var entry = _entryData.Value;
         var sentences = SelectSentences(entry, false);
         RefreshView(sentences);
@@ -101,6 +102,7 @@ public class ExempleSentencesFromEntryDataSetter : MonoBehaviour, IRefreshable
     /// </summary>
     public void Refresh()
     {
+        if (_currentSentences.IsNullOrEmpty()) return;
         var entry = _entryData.Value;
         var sentences = SelectSentences(entry, false);
         RefreshView(sentences, true);

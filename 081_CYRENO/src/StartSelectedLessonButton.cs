@@ -12,8 +12,9 @@ public class StartSelectedLessonButton : BasicButton
 
     protected override void ClickAction()
     {
-        // May be null when the filtered list is empty, since SelectFirstLesson then selects null.
+        // Nothing to start when the filtered list is empty, since SelectFirstLesson then selects null.
         var selectedLesson = _data.SelectedLesson.Value;
+        if (selectedLesson == null) return;
         Singleton<LessonManager>.Instance.StartLesson(selectedLesson);
     }
 }

@@ -120,6 +120,9 @@ namespace Tests.CYRENO.Lessons
 			}
 			Assert.True(empty.activeSelf);
 			Assert.Equal(("0 results", ""), (count.text, title.text));
+			// Start with nothing selected starts nothing, and a later start still plays (the end of this test).
+			LessonScene.Click(start, 100);
+			Assert.Null(scene.Lesson.LessonData);
 			search.text = "";
 			PlayerLoop.RunFrames(2);
 			Assert.False(empty.activeSelf);

@@ -8,6 +8,7 @@ using Popups;
 using Quests;
 using SaveSystem;
 using Tests.Analytics;
+using Tests.Localization;
 using Tests.PlayFabHelper;
 using Tests.Popups;
 using Tests.Quests;
@@ -114,6 +115,8 @@ namespace Tests.CYRENO.SaveCare
 		[Fact]
 		public void NewGameAsksFirstAndStopsAtTheSlotCap()
 		{
+			using var localization = new LocalizationScene();
+			localization.Start();
 			using var scene = new SaveScene();
 			var prefab = new PopupPrefab("NewGamePopup");
 			var buttonObject = scene.NewObject("NewGameButton");
@@ -143,6 +146,8 @@ namespace Tests.CYRENO.SaveCare
 			Assert.True(prefab.Screen.IsInStack.Value);
 			Assert.False(IsShown(cap, "Confirm"));
 			Assert.True(IsShown(cap, "Image"));
+			// The popup names the slot limit.
+			Assert.StartsWith("All 2 save slots are used.", Text(cap, "Description"));
 			Assert.Equal(2, manager.GetSaveSlotNumber());
 		}
 

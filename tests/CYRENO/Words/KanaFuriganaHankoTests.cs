@@ -148,6 +148,12 @@ namespace Tests.CYRENO.Words
 			Assert.Equal((false, "<link=w:K00101>私</link>"), (Readings(), watashi.GetText()));
 			Assert.Contains("<space=", iku.GetText());
 			Assert.Equal(new[] { "K00101" }, furigana.ReadData(scene.Slot).K);
+			// A word with no example sentence: its toggle saves and the table is redrawn (区 has no forms: it hides).
+			var ku = scene.Data.Words.Get("K01051");
+			page.GetComponent<DictionaryEntryDataContainer>().SetValue(ku);
+			conjugations.gameObject.SetActive(true);
+			toggle.GetComponent<Toggle>().isOn = true;
+			Assert.Equal((false, false), (furigana.ShouldHaveFurigana(ku), conjugations.gameObject.activeSelf));
 			scene.Reload();
 			Assert.Equal((3, false, true), (dropdown.value, furigana.ShouldHaveFurigana(watashi), furigana.ShouldHaveFurigana(iku)));
 
