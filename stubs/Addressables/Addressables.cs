@@ -81,7 +81,5 @@ namespace UnityEngine.AddressableAssets
 	public class AssetReferenceT<TObject> : AssetReference where TObject : Object
 	{
 		public AssetReferenceT(string guid) : base(guid) { }
-
-		public AsyncOperationHandle<TObject> LoadAssetAsync() => LoadAssetAsync<TObject>();
 	}
 }

@@ -124,13 +124,6 @@ namespace DG.Tweening
 			return t;
 		}
 
-		public static T Play<T>(this T t) where T : Tween
-		{
-			if (!t.Killed && !t.Nested)
-				t.Playing = true;
-			return t;
-		}
-
 		public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1f)
 		{
 			if (t.Killed || t.Nested)

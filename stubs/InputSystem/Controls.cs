@@ -21,8 +21,6 @@ namespace UnityEngine.InputSystem
 		/// "/DeviceName/control/child", as the input system names a control.
 		public string path => parent == null ? "/" + name : parent.path + "/" + name;
 
-		internal IReadOnlyList<InputControl> children => _children;
-
 		internal abstract object ValueObject { get; }
 
 		/// How far the control is pushed: 0 at rest.

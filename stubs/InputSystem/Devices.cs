@@ -46,8 +46,6 @@ namespace UnityEngine.InputSystem
 			return control;
 		}
 
-		internal static string LayoutOf(System.Type type) => type.Name;
-
 		/// The device types a layout name covers, the layout's own type and its bases.
 		internal bool HasLayout(string layoutName)
 		{

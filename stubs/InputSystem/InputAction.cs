@@ -86,8 +86,6 @@ namespace UnityEngine.InputSystem
 			};
 		}
 
-		public InputAction() { }
-
 		public InputAction(string name = null, InputActionType type = default, string binding = null, string expectedControlType = null)
 		{
 			m_Name = name;

@@ -92,7 +92,6 @@ namespace UnityEngine.InputSystem
 
 		public ReadOnlyArray<InputActionMap> actionMaps => new ReadOnlyArray<InputActionMap>(_maps.ToArray());
 		public ReadOnlyArray<InputControlScheme> controlSchemes => new ReadOnlyArray<InputControlScheme>(_schemes.ToArray());
-		public bool enabled => _maps.Count > 0 && _maps.All(m => m.enabled);
 
 		internal IEnumerable<InputAction> AllActions => _maps.SelectMany(m => m.actions);
 

@@ -174,7 +174,6 @@ namespace UnityEngine.InputSystem
 				_targetIndex = bindingIndex;
 			}
 
-			public InputAction action => _action;
 			public InputControl selectedControl { get; private set; }
 			public bool started { get; private set; }
 			public bool completed { get; private set; }

@@ -90,16 +90,6 @@ namespace UnityEngine.InputSystem
 			return device;
 		}
 
-		/// Stand-in helper: unplugs a hardware device: it leaves the device list.
-		public static void Disconnect(InputDevice device)
-		{
-			if (!Devices.Remove(device))
-				return;
-			device.added = false;
-			device.OnRemoved();
-			onDeviceChange?.Invoke(device, InputDeviceChange.Disconnected);
-		}
-
 		/// Stand-in helper: back to the desktop player's devices (a fresh native keyboard and mouse).
 		public static void ResetDevices()
 		{

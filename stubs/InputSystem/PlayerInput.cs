@@ -23,12 +23,6 @@ namespace UnityEngine.InputSystem
 			set => m_Actions = value;
 		}
 
-		public string defaultControlScheme
-		{
-			get => m_DefaultControlScheme;
-			set => m_DefaultControlScheme = value;
-		}
-
 		public bool neverAutoSwitchControlSchemes
 		{
 			get => m_NeverAutoSwitchControlSchemes;
@@ -37,7 +31,6 @@ namespace UnityEngine.InputSystem
 
 		public string currentControlScheme { get; private set; }
 		public InputUser user { get; private set; }
-		public ReadOnlyArray<InputDevice> devices => new ReadOnlyArray<InputDevice>(_devices.ToArray());
 
 		public event Action<PlayerInput> onControlsChanged;
 

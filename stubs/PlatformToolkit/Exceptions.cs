@@ -6,22 +6,18 @@ namespace Unity.PlatformToolkit
 {
 	public class InvalidAccountException : Exception
 	{
-		public InvalidAccountException(string message = null) : base(message) { }
 	}
 
 	public class InvalidSystemException : Exception
 	{
-		public InvalidSystemException(string message = null) : base(message) { }
 	}
 
 	public class UserRefusalException : Exception
 	{
-		public UserRefusalException(string message = null) : base(message) { }
 	}
 
 	public class TemporarilyUnavailableException : Exception
 	{
-		public TemporarilyUnavailableException(string message = null) : base(message) { }
 	}
 
 	public class NotEnoughSpaceException : Exception

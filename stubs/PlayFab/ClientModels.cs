@@ -81,14 +81,12 @@ namespace PlayFab.ClientModels
 	public class ExecuteCloudScriptRequest
 	{
 		public string FunctionName;
-		public object FunctionParameter;
 		public bool? GeneratePlayStreamEvent;
 	}
 
 	public class ExecuteCloudScriptResult
 	{
 		public string FunctionName;
-		public object FunctionResult;
 	}
 
 	public class UpdateUserTitleDisplayNameRequest

@@ -25,7 +25,6 @@ namespace PlayFab.DataModels
 
 	public class GetFileMetadata
 	{
-		public string Checksum;
 		public string DownloadUrl;
 		public string FileName;
 		public DateTime LastModified;

@@ -14,7 +14,6 @@ namespace Unity.SharpZipLib.Zip
 		public string Name => _entry.Name;
 		public bool IsDirectory => _entry.IsDirectory;
 		public DateTime DateTime => _entry.DateTime;
-		public long Size => _entry.Size;
 	}
 
 	public class ZipInputStream : Stream

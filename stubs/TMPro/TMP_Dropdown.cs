@@ -18,8 +18,6 @@ namespace TMPro
 		{
 			[SerializeField] private string m_Text;
 
-			public OptionData() { }
-
 			public OptionData(string text) => m_Text = text;
 
 			public string text

@@ -27,7 +27,6 @@ namespace TMPro
 		[SerializeField] private string m_Text = string.Empty;
 		[SerializeField] private TMP_Text m_TextComponent;
 		[SerializeField] private int m_CharacterLimit;
-		[SerializeField] private bool m_ReadOnly;
 		[SerializeField] private SubmitEvent m_OnSubmit = new SubmitEvent();
 		[SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
 		[SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
@@ -64,18 +63,6 @@ namespace TMPro
 		{
 			get => m_OnSelect;
 			set => m_OnSelect = value;
-		}
-
-		public SelectionEvent onDeselect
-		{
-			get => m_OnDeselect;
-			set => m_OnDeselect = value;
-		}
-
-		public bool readOnly
-		{
-			get => m_ReadOnly;
-			set => m_ReadOnly = value;
 		}
 
 		public bool isFocused { get; private set; }

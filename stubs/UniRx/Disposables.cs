@@ -14,8 +14,6 @@ namespace UniRx
 
 		public bool IsReadOnly => false;
 
-		public bool IsDisposed => _inner.IsDisposed;
-
 		public void Add(IDisposable item) => _inner.Add(item);
 
 		public bool Remove(IDisposable item) => _inner.Remove(item);
@@ -37,8 +35,6 @@ namespace UniRx
 	{
 		private readonly System.Reactive.Disposables.SerialDisposable _inner = new System.Reactive.Disposables.SerialDisposable();
 
-		public bool IsDisposed => _inner.IsDisposed;
-
 		public IDisposable Disposable
 		{
 			get => _inner.Disposable;
@@ -46,12 +42,5 @@ namespace UniRx
 		}
 
 		public void Dispose() => _inner.Dispose();
-	}
-
-	public static class Disposable
-	{
-		public static readonly IDisposable Empty = System.Reactive.Disposables.Disposable.Empty;
-
-		public static IDisposable Create(Action disposeAction) => System.Reactive.Disposables.Disposable.Create(disposeAction);
 	}
 }

@@ -20,8 +20,6 @@ namespace UniRx
 		public static IObservable<T> CreateWithState<T, TState>(TState state, Func<TState, IObserver<T>, IDisposable> subscribe) =>
 			Rx.Create<T>(observer => subscribe(state, observer));
 
-		public static IObservable<T> Merge<T>(params IObservable<T>[] sources) => Rx.Merge(sources);
-
 		public static IObservable<long> Timer(TimeSpan dueTime, IScheduler scheduler = null) => Rx.Timer(dueTime, ToRx(scheduler));
 
 		// Emits once dueTime went by, then every period.
@@ -76,15 +74,10 @@ namespace UniRx
 		public static IObservable<TResult> CombineLatest<T1, T2, T3, T4, TResult>(this IObservable<T1> source1, IObservable<T2> source2, IObservable<T3> source3, IObservable<T4> source4, Func<T1, T2, T3, T4, TResult> selector) =>
 			Rx.CombineLatest(source1, source2, source3, source4, selector);
 
-		public static IObservable<TResult> CombineLatest<T1, T2, T3, T4, T5, TResult>(this IObservable<T1> source1, IObservable<T2> source2, IObservable<T3> source3, IObservable<T4> source4, IObservable<T5> source5, Func<T1, T2, T3, T4, T5, TResult> selector) =>
-			Rx.CombineLatest(source1, source2, source3, source4, source5, selector);
-
 		public static IObservable<TResult> CombineLatest<T1, T2, T3, T4, T5, T6, TResult>(this IObservable<T1> source1, IObservable<T2> source2, IObservable<T3> source3, IObservable<T4> source4, IObservable<T5> source5, IObservable<T6> source6, Func<T1, T2, T3, T4, T5, T6, TResult> selector) =>
 			Rx.CombineLatest(source1, source2, source3, source4, source5, source6, selector);
 
 		public static IObservable<IList<T>> CombineLatest<T>(this IEnumerable<IObservable<T>> sources) => Rx.CombineLatest(sources);
-
-		public static IObservable<IList<T>> CombineLatest<T>(params IObservable<T>[] sources) => Rx.CombineLatest(sources);
 
 		// UniRx's ContinueWith: when the source completes, continues with the stream made from its last value.
 		public static IObservable<TResult> ContinueWith<T, TResult>(this IObservable<T> source, Func<T, IObservable<TResult>> selector) =>
@@ -127,8 +120,6 @@ namespace UniRx
 					subscription.Dispose();
 				});
 			});
-
-		public static IObservable<T> AsObservable<T>(this IObservable<T> source) => Rx.AsObservable(source);
 
 		public static IObservable<Unit> AsUnitObservable<T>(this IObservable<T> source) => Rx.Select(source, _ => Unit.Default);
 

@@ -71,8 +71,6 @@ namespace UniRx
 	public interface IReactiveCollection<T> : IList<T>, IReadOnlyReactiveCollection<T>
 	{
 		new int Count { get; }
-
-		new T this[int index] { get; set; }
 	}
 
 	public class ReactiveCollection<T> : Collection<T>, IReactiveCollection<T>, IDisposable

@@ -53,23 +53,13 @@ namespace UniRx
 
 	public interface IReadOnlyReactiveDictionary<TKey, TValue> : IEnumerable<KeyValuePair<TKey, TValue>>
 	{
-		int Count { get; }
-
 		TValue this[TKey key] { get; }
 
 		bool ContainsKey(TKey key);
 
-		bool TryGetValue(TKey key, out TValue value);
-
 		IObservable<DictionaryAddEvent<TKey, TValue>> ObserveAdd();
 
-		IObservable<int> ObserveCountChanged(bool notifyCurrentCount = false);
-
-		IObservable<DictionaryRemoveEvent<TKey, TValue>> ObserveRemove();
-
 		IObservable<DictionaryReplaceEvent<TKey, TValue>> ObserveReplace();
-
-		IObservable<Unit> ObserveReset();
 	}
 
 	public class ReactiveDictionary<TKey, TValue> : IReadOnlyReactiveDictionary<TKey, TValue>, IDictionary<TKey, TValue>, IDisposable
@@ -149,14 +139,7 @@ namespace UniRx
 
 		public IObservable<DictionaryAddEvent<TKey, TValue>> ObserveAdd() => Rx.AsObservable(_add);
 
-		public IObservable<int> ObserveCountChanged(bool notifyCurrentCount = false) =>
-			notifyCurrentCount ? Rx.Defer(() => Rx.StartWith(_countChanged, Count)) : Rx.AsObservable(_countChanged);
-
-		public IObservable<DictionaryRemoveEvent<TKey, TValue>> ObserveRemove() => Rx.AsObservable(_remove);
-
 		public IObservable<DictionaryReplaceEvent<TKey, TValue>> ObserveReplace() => Rx.AsObservable(_replace);
-
-		public IObservable<Unit> ObserveReset() => Rx.AsObservable(_reset);
 
 		public void Dispose()
 		{

@@ -11,7 +11,6 @@ namespace UniRx
 {
 	public interface IScheduler
 	{
-		DateTimeOffset Now { get; }
 	}
 
 	public static class Scheduler

@@ -15,9 +15,5 @@ namespace UniRx
 		public override int GetHashCode() => 0;
 
 		public override string ToString() => "()";
-
-		public static bool operator ==(Unit first, Unit second) => true;
-
-		public static bool operator !=(Unit first, Unit second) => false;
 	}
 }

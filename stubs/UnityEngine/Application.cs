@@ -56,7 +56,6 @@ namespace UnityEngine
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 		public static string version { get; set; } = "1.0.0";
 		public static bool isEditor => false;
-		public static bool isPlaying => true;
 		/// <summary>A desktop player on a local network; set it to play a device gone offline.</summary>
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 

@@ -7,7 +7,6 @@ namespace UnityEngine
 		public float length { get; private set; }
 		public int frequency { get; private set; }
 		public int channels { get; private set; }
-		public int samples => (int)(length * frequency);
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 			=> new AudioClip { name = name, channels = channels, frequency = frequency, length = frequency > 0 ? lengthSamples / (float)frequency : 0f };
@@ -29,8 +28,6 @@ namespace UnityEngine
 		public bool loop { get => _loop; set => _loop = value; }
 		[SerializeField] private bool _mute;
 		public bool mute { get => _mute; set => _mute = value; }
-		[SerializeField] private bool _playOnAwake = true;
-		public bool playOnAwake { get => _playOnAwake; set => _playOnAwake = value; }
 
 		/// <summary>The clips given to PlayOneShot, in order.</summary>
 		public System.Collections.Generic.List<AudioClip> OneShots { get; } = new System.Collections.Generic.List<AudioClip>();
@@ -47,8 +44,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float time => _playing ? Time.unscaledTime - _startTime : 0f;
-
 		public void Play()
 		{
 			if (clip == null)
@@ -64,10 +59,6 @@ namespace UnityEngine
 			_paused = false;
 		}
 
-		public void Pause() => _paused = _playing;
-
-		public void UnPause() => _paused = false;
-
 		public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
 
 		public void PlayOneShot(AudioClip clip, float volumeScale)
@@ -80,6 +71,5 @@ namespace UnityEngine
 	public static class AudioListener
 	{
 		public static bool pause { get; set; }
-		public static float volume { get; set; } = 1f;
 	}
 }

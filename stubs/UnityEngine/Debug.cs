@@ -15,27 +15,13 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild => true;
-
 		public static void Log(object message) => Write(LogType.Log, message, null);
-		public static void Log(object message, Object context) => Write(LogType.Log, message, null);
 		public static void LogWarning(object message) => Write(LogType.Warning, message, null);
-		public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, null);
 		public static void LogError(object message) => Write(LogType.Error, message, null);
-		public static void LogError(object message, Object context) => Write(LogType.Error, message, null);
-		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-		public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
-		public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
 		public static void LogException(Exception exception) => LogException(exception, null);
 
 		public static void LogException(Exception exception, Object context)
 			=> Write(LogType.Exception, $"{exception.GetType().Name}: {exception.Message}", exception.StackTrace);
-
-		public static void Assert(bool condition)
-		{
-			if (!condition)
-				Write(LogType.Assert, "Assertion failed", null);
-		}
 
 		public static void Assert(bool condition, object message)
 		{

@@ -4,7 +4,6 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
-		public bool isStopped => !isPlaying;
 
 		/// <summary>The main module: a view on this system, so that setting its values sets the system's.</summary>
 		public MainModule main => new MainModule(this);

@@ -15,12 +15,7 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		[SerializeField] private Vector2 _velocity;
-		public Vector2 velocity { get => _velocity; set => _velocity = value; }
 		public Vector2 linearVelocity { get => _velocity; set => _velocity = value; }
-		[SerializeField] private float _angularVelocity;
-		public float angularVelocity { get => _angularVelocity; set => _angularVelocity = value; }
-		[SerializeField] private float _gravityScale = 1f;
-		public float gravityScale { get => _gravityScale; set => _gravityScale = value; }
 		[SerializeField] private RigidbodyType2D _bodyType;
 		public RigidbodyType2D bodyType { get => _bodyType; set => _bodyType = value; }
 		[SerializeField] private bool _simulated = true;
@@ -36,7 +31,6 @@ namespace UnityEngine
 		public bool isTrigger { get => _isTrigger; set => _isTrigger = value; }
 		[SerializeField] private Vector2 _offset;
 		public Vector2 offset { get => _offset; set => _offset = value; }
-		public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
 
 		internal (float x, float y) Center
 		{
@@ -135,7 +129,6 @@ namespace UnityEngine
 		}
 
 		public Collider2D collider { get; }
-		public GameObject gameObject => collider == null ? null : collider.gameObject;
 		public ContactPoint2D[] contacts { get; }
 	}
 

@@ -19,7 +19,6 @@ namespace UnityEngine
 		public Collider2D collider { get; }
 		public Vector2 point { get; }
 		public float distance { get; }
-		public Transform transform => collider == null ? null : collider.transform;
 	}
 
 	public static class Physics2D

@@ -51,12 +51,6 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static void DeleteAll()
-		{
-			_store = new Store();
-			Save();
-		}
-
 		public static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(Current));
 
 		private static void Set<T>(Dictionary<string, T> values, string key, T value)

@@ -75,8 +75,6 @@ namespace UnityEngine
 				Pixels[y * width + x] = color;
 		}
 
-		public Color[] GetPixels() => (Color[])Pixels.Clone();
-
 		public void SetPixels(Color[] colors)
 		{
 			if (colors.Length != Pixels.Length)
@@ -99,8 +97,6 @@ namespace UnityEngine
 		}
 
 		public void Apply() { }
-
-		public void Apply(bool updateMipmaps) { }
 	}
 
 	public class RenderTexture : Texture
@@ -213,18 +209,6 @@ namespace UnityEngine
 	{
 		[SerializeField] private GradientColorKey[] _colorKeys = { new GradientColorKey(new Color(1f, 1f, 1f, 1f), 0f), new GradientColorKey(new Color(1f, 1f, 1f, 1f), 1f) };
 		[SerializeField] private GradientAlphaKey[] _alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-
-		public GradientColorKey[] colorKeys
-		{
-			get => (GradientColorKey[])_colorKeys.Clone();
-			set => SetKeys(value, _alphaKeys);
-		}
-
-		public GradientAlphaKey[] alphaKeys
-		{
-			get => (GradientAlphaKey[])_alphaKeys.Clone();
-			set => SetKeys(_colorKeys, value);
-		}
 
 		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
 		{

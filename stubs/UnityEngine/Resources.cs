@@ -25,13 +25,5 @@ namespace UnityEngine
 				return asset;
 			return typeof(Component).IsAssignableFrom(type) && asset is GameObject go ? go.GetComponent(type) : null;
 		}
-
-		public static T[] LoadAll<T>(string path) where T : Object
-			=> Registry.Where(p => p.Key == path || p.Key.StartsWith(path.TrimEnd('/') + "/"))
-				.Select(p => p.Value as T).Where(a => a).ToArray();
-
-		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
-
-		public static void UnloadAsset(Object assetToUnload) { }
 	}
 }

@@ -37,7 +37,6 @@ namespace UnityEngine
 		public static int height { get; private set; } = 1080;
 		public static bool fullScreen { get; set; } = true;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static float dpi => 96f;
 
 		public static Resolution[] resolutions
 			=> Sizes.Select(s => new Resolution { width = s.w, height = s.h, refreshRateRatio = Rate }).ToArray();
@@ -52,15 +51,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum BatteryStatus
-	{
-		Unknown,
-		Charging,
-		Discharging,
-		NotCharging,
-		Full
-	}
-
 	public static class SystemInfo
 	{
 		public static float batteryLevel => -1f;
@@ -70,7 +60,6 @@ namespace UnityEngine
 
 		/// <summary>A desktop player's model: the machine's name, as Unity gives it on desktops.</summary>
 		public static string deviceModel => System.Environment.MachineName;
-		public static BatteryStatus batteryStatus => BatteryStatus.Unknown;
 
 		public static string deviceUniqueIdentifier
 		{

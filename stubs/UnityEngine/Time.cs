@@ -9,7 +9,6 @@ namespace UnityEngine
 		public static float unscaledTime { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float realtimeSinceStartup => unscaledTime;
 		public static float fixedDeltaTime { get; set; } = PlayerLoop.FrameDuration;
 		// One fixed step a frame, so the last fixed step's unscaled time is the frame's.
 		public static float fixedUnscaledTime => unscaledTime;

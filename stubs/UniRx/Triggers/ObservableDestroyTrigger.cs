@@ -13,8 +13,6 @@ namespace UniRx.Triggers
 		private IDisposable _sleepWatch;
 		private bool _calledDestroy;
 
-		public bool IsCalledOnDestroy => _calledDestroy;
-
 		private void OnDestroy() => RaiseOnDestroy();
 
 		internal void AddDisposableOnDestroy(IDisposable disposable)

@@ -52,8 +52,6 @@ namespace UnityEngine
 	public sealed class CreateAssetMenuAttribute : Attribute
 	{
 		public string menuName { get; set; }
-		public string fileName { get; set; }
-		public int order { get; set; }
 	}
 
 	/// Runs the component's messages in the editor too; the stand-in has no editor, so it marks only.
@@ -71,9 +69,6 @@ namespace UnityEngine
 
 		public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent)
 			=> m_Type1 = requiredComponent2;
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-			: this(requiredComponent, requiredComponent2) => m_Type2 = requiredComponent3;
 
 		internal static IEnumerable<Type> Of(Type type)
 			=> type.GetCustomAttributes(typeof(RequireComponent), true).Cast<RequireComponent>()

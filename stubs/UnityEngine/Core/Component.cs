@@ -35,14 +35,11 @@ namespace UnityEngine
 		public Component GetComponent(Type type) => _gameObject.GetComponent(type);
 		public bool TryGetComponent<T>(out T component) => _gameObject.TryGetComponent(out component);
 		public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
-		public void GetComponents<T>(List<T> results) => _gameObject.GetComponents(results);
 		public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>();
 		public T GetComponentInChildren<T>(bool includeInactive) => _gameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>() => _gameObject.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => _gameObject.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
-		public T GetComponentInParent<T>(bool includeInactive) => _gameObject.GetComponentInParent<T>(includeInactive);
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) => _gameObject.GetComponentsInParent<T>(includeInactive);
 
 		internal override void DestroyNow()
 		{
@@ -83,8 +80,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; } = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (!gameObject.activeInHierarchy)
@@ -95,21 +90,13 @@ namespace UnityEngine
 			return Coroutines.Start(this, routine);
 		}
 
-		public Coroutine StartCoroutine(string methodName)
-			=> StartCoroutine((IEnumerator)Messages.Find(GetType(), methodName).Invoke(this, null));
-
 		public void StopCoroutine(Coroutine routine) => Coroutines.Stop(routine);
-		public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, routine);
 		public void StopAllCoroutines() => Coroutines.StopAll(this);
-
-		public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1f);
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 			=> Coroutines.Start(this, Repeat(methodName, time, repeatRate), methodName);
 
 		public void CancelInvoke() => Coroutines.StopAllNamed(this, null);
-		public void CancelInvoke(string methodName) => Coroutines.StopAllNamed(this, methodName);
-		public bool IsInvoking(string methodName) => Coroutines.IsRunningNamed(this, methodName);
 
 		private IEnumerator Repeat(string methodName, float time, float repeatRate)
 		{
@@ -121,7 +108,5 @@ namespace UnityEngine
 					yield return new WaitForSeconds(repeatRate);
 			} while (repeatRate >= 0f);
 		}
-
-		public static void print(object message) => Debug.Log(message);
 	}
 }

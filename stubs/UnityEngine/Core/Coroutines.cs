@@ -34,21 +34,12 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
 		public object Current => null;
 		public bool MoveNext() => keepWaiting;
 		public virtual void Reset() { }
-	}
-
-	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		private readonly float _until;
-		public WaitForSecondsRealtime(float time) => _until = Time.unscaledTime + time;
-		public override bool keepWaiting => Time.unscaledTime < _until;
 	}
 
 	public sealed class WaitUntil : CustomYieldInstruction
@@ -58,23 +49,10 @@ namespace UnityEngine
 		public override bool keepWaiting => !_predicate();
 	}
 
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		private readonly System.Func<bool> _predicate;
-		public WaitWhile(System.Func<bool> predicate) => _predicate = predicate;
-		public override bool keepWaiting => _predicate();
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		public virtual bool isDone { get; internal set; } = true;
-		public virtual float progress => isDone ? 1f : 0f;
 		public bool allowSceneActivation { get; set; } = true;
-		public event System.Action<AsyncOperation> completed
-		{
-			add => value(this);
-			remove { }
-		}
 	}
 
 	internal static class Coroutines
@@ -97,12 +75,6 @@ namespace UnityEngine
 			Running.Remove(coroutine);
 		}
 
-		public static void Stop(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (var c in Running.Where(c => c.Owner == owner && c.Stack.Contains(routine)).ToArray())
-				Stop(c);
-		}
-
 		public static void StopAll(MonoBehaviour owner)
 		{
 			foreach (var c in Running.Where(c => ReferenceEquals(c.Owner, owner) && c.Name == null).ToArray())
@@ -114,9 +86,6 @@ namespace UnityEngine
 			foreach (var c in Running.Where(c => ReferenceEquals(c.Owner, owner) && c.Name != null && (name == null || c.Name == name)).ToArray())
 				Stop(c);
 		}
-
-		public static bool IsRunningNamed(MonoBehaviour owner, string name)
-			=> Running.Any(c => ReferenceEquals(c.Owner, owner) && c.Name == name);
 
 		public static void Tick(bool endOfFrame)
 		{

@@ -37,7 +37,6 @@ namespace UnityEngine
 
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
 		public Transform transform => (Transform)Components[0];
 		public GameObject gameObject => this;
 		public bool activeSelf => _activeSelf;
@@ -62,8 +61,6 @@ namespace UnityEngine
 		}
 
 		internal bool IsLive => !IsDestroyed && !IsAsset && activeInHierarchy;
-
-		public void SendMessage(string methodName) => SendMessage(methodName, null);
 
 		public void SendMessage(string methodName, object value)
 		{
@@ -134,12 +131,6 @@ namespace UnityEngine
 
 		public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
 
-		public void GetComponents<T>(List<T> results)
-		{
-			results.Clear();
-			results.AddRange(GetComponents<T>());
-		}
-
 		internal IEnumerable<object> GetComponents(Type type)
 			=> Components.Where(c => !c.IsDestroyed && type.IsInstanceOfType(c));
 
@@ -167,15 +158,6 @@ namespace UnityEngine
 			return default;
 		}
 
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			var found = new List<T>();
-			for (var t = transform; t != null; t = t.parent)
-				if (includeInactive || t.gameObject.activeInHierarchy)
-					found.AddRange(t.gameObject.GetComponents<T>());
-			return found.ToArray();
-		}
-
 		internal IEnumerable<GameObject> SelfAndDescendants()
 		{
 			yield return this;
@@ -183,11 +165,6 @@ namespace UnityEngine
 				foreach (var go in child.gameObject.SelfAndDescendants())
 					yield return go;
 		}
-
-		public static GameObject Find(string name)
-			=> All.FirstOrDefault(go => go.IsLive && go.name == name);
-
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 
 		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 

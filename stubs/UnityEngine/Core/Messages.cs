@@ -28,8 +28,6 @@ namespace UnityEngine
 			return Cache[key] = method;
 		}
 
-		public static bool Has(object target, string name) => Find(target.GetType(), name, 0) != null;
-
 		public static void Send(object target, string name, params object[] args)
 		{
 			var method = Find(target.GetType(), name, args.Length);

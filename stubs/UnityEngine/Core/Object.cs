@@ -20,10 +20,6 @@ namespace UnityEngine
 			set => _name = value;
 		}
 
-		public HideFlags hideFlags { get; set; }
-
-		public int GetInstanceID() => _id;
-
 		public override string ToString() => $"{name} ({GetType().FullName})";
 		public override int GetHashCode() => _id;
 		public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
@@ -79,21 +75,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
 			=> (T)Instantiate((Object)original, parent, instantiateInWorldSpace);
 
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-			=> Instantiate(original, position, rotation, null);
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			var copy = Instantiate(original, parent, true);
-			var t = (copy as GameObject)?.transform ?? (copy as Component)?.transform;
-			if (t != null)
-			{
-				t.position = position;
-				t.rotation = rotation;
-			}
-			return copy;
-		}
-
 		public static Object Instantiate(Object original) => Instantiate(original, null, false);
 
 		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
@@ -119,8 +100,6 @@ namespace UnityEngine
 
 		public static Object FindFirstObjectByType(Type type) => FindObjectsOfType(type).FirstOrDefault();
 
-		public static T FindAnyObjectByType<T>() where T : Object => FindObjectOfType<T>();
-
 		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
 
 		public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
@@ -140,19 +119,5 @@ namespace UnityEngine
 			found.AddRange(ScriptableObject.Live.Where(s => !IsNull(s) && type.IsInstanceOfType(s)));
 			return found.ToArray();
 		}
-	}
-
-	[Flags]
-	public enum HideFlags
-	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
-		HideAndDontSave = 61
 	}
 }

@@ -21,15 +21,6 @@ namespace UnityEngine
 			return asset;
 		}
 
-		public static ScriptableObject CreateInstance(string className)
-		{
-			foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
-				foreach (var type in assembly.GetTypes())
-					if (type.Name == className && typeof(ScriptableObject).IsAssignableFrom(type))
-						return CreateInstance(type);
-			return null;
-		}
-
 		internal override void DestroyNow()
 		{
 			if (IsDestroyed)

@@ -23,7 +23,6 @@ namespace UnityEngine
 
 		public Transform root => _parent == null ? this : _parent.root;
 		public int childCount => Children.Count;
-		public bool hasChanged { get; set; }
 
 		public void SetParent(Transform newParent) => SetParent(newParent, true);
 
@@ -91,8 +90,6 @@ namespace UnityEngine
 			set => localRotation = Quaternion.Euler(value);
 		}
 
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
 		public Vector3 forward => rotation * Vector3.forward;
 
 		public Vector3 TransformPoint(Vector3 point)
@@ -107,11 +104,6 @@ namespace UnityEngine
 			var unrotated = Quaternion.Inverse(localRotation) * (inParent - localPosition);
 			return new Vector3(Div(unrotated.x, localScale.x), Div(unrotated.y, localScale.y), Div(unrotated.z, localScale.z));
 		}
-
-		public void Translate(Vector3 translation) => localPosition += translation;
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-		public void Rotate(Vector3 eulers) => localRotation *= Quaternion.Euler(eulers);
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 
 		public void Rotate(Vector3 axis, float angle)
 		{
@@ -151,15 +143,6 @@ namespace UnityEngine
 				return;
 			_parent.Children.Remove(this);
 			_parent.Children.Insert(Mathf.Clamp(index, 0, _parent.Children.Count), this);
-		}
-
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-		public void DetachChildren()
-		{
-			foreach (var child in Children.ToArray())
-				child.SetParent(null, true);
 		}
 
 		public IEnumerator GetEnumerator() => Children.ToList().GetEnumerator();

@@ -16,19 +16,7 @@ namespace UnityEngine.EventSystems
 
 		public bool used { get; private set; }
 
-		public void Use() => used = true;
-
 		public void Reset() => used = false;
-
-		public GameObject selectedObject
-		{
-			get => _eventSystem != null ? _eventSystem.currentSelectedGameObject : null;
-			set
-			{
-				if (_eventSystem != null)
-					_eventSystem.SetSelectedGameObject(value, this);
-			}
-		}
 	}
 
 	public class PointerEventData : BaseEventData
@@ -58,7 +46,6 @@ namespace UnityEngine.EventSystems
 		public RaycastResult pointerCurrentRaycast { get; set; }
 		public RaycastResult pointerPressRaycast { get; set; }
 		public List<GameObject> hovered { get; } = new List<GameObject>();
-		public Camera enterEventCamera => pointerCurrentRaycast.module != null ? pointerCurrentRaycast.module.eventCamera : null;
 		public Camera pressEventCamera => pointerPressRaycast.module != null ? pointerPressRaycast.module.eventCamera : null;
 	}
 
@@ -66,13 +53,10 @@ namespace UnityEngine.EventSystems
 	{
 		public GameObject gameObject;
 		public BaseRaycaster module;
-		public float distance;
 		public int index;
 		public int depth;
 		public int sortingOrder;
 		public Vector3 worldPosition;
 		public Vector2 screenPosition;
-
-		public bool isValid => module != null && gameObject != null;
 	}
 }

@@ -25,8 +25,6 @@ namespace UnityEngine.EventSystems
 
 		public GameObject currentSelectedGameObject => _currentSelected;
 
-		public bool alreadySelecting => _selecting;
-
 		protected override void OnEnable()
 		{
 			base.OnEnable();

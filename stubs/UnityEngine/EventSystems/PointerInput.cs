@@ -153,14 +153,5 @@ namespace UnityEngine.EventSystems
 			Release();
 			return target;
 		}
-
-		/// Sends OnSubmit to the selected GameObject, as the Submit input does; false if nothing handled it.
-		public static bool Submit()
-		{
-			var system = EventSystem.current;
-			if (system == null || system.currentSelectedGameObject == null)
-				return false;
-			return ExecuteEvents.Execute(system.currentSelectedGameObject, new BaseEventData(system), ExecuteEvents.submitHandler);
-		}
 	}
 }

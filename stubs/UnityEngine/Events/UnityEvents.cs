@@ -7,7 +7,6 @@ namespace UnityEngine.Events
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
 	[Serializable]
 	public abstract class UnityEventBase
@@ -20,7 +19,6 @@ namespace UnityEngine.Events
 		protected void Add(Delegate call) => Listeners.Add(call);
 		protected void Remove(Delegate call) => Listeners.Remove(call);
 		public void RemoveAllListeners() => Listeners.Clear();
-		public int GetPersistentEventCount() => 0;
 
 		protected IEnumerable<T> Calls<T>() where T : Delegate
 		{
@@ -52,19 +50,6 @@ namespace UnityEngine.Events
 		{
 			foreach (var call in Calls<UnityAction<T0>>())
 				call(arg0);
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1> call) => Add(call);
-		public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-
-		public void Invoke(T0 arg0, T1 arg1)
-		{
-			foreach (var call in Calls<UnityAction<T0, T1>>())
-				call(arg0, arg1);
 		}
 	}
 }

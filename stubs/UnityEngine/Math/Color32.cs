@@ -21,7 +21,6 @@ namespace UnityEngine
 		}
 
 		public static implicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-		public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 
 		private static byte ToByte(float f) => (byte)Math.Round(Mathf.Clamp01(f) * 255f);
 

@@ -21,15 +21,6 @@ namespace UnityEngine.SceneManagement
 		public string name { get; }
 		/// <summary>The scene asset's path, as Unity gives it for a scene saved under Assets/Scenes.</summary>
 		public string path => name == null ? null : "Assets/Scenes/" + name + ".unity";
-		public int buildIndex => SceneManager.BuildIndexOf(name);
-		public bool isLoaded => name != null;
-		public bool IsValid() => name != null;
-
-		public GameObject[] GetRootGameObjects()
-		{
-			var sceneName = name;
-			return GameObject.All.Where(go => go.transform.parent == null && !go.IsAsset && go.scene.name == sceneName).ToArray();
-		}
 	}
 
 	public static class SceneManager
@@ -61,11 +52,7 @@ namespace UnityEngine.SceneManagement
 			Builders[name] = build;
 		}
 
-		internal static int BuildIndexOf(string name) => BuildScenes.IndexOf(name);
-
 		public static Scene GetActiveScene() => new Scene(ActiveSceneName);
-
-		public static void LoadScene(int sceneBuildIndex) => LoadScene(BuildScenes[sceneBuildIndex]);
 
 		public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 

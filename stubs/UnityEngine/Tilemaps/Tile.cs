@@ -24,7 +24,6 @@ namespace UnityEngine.Tilemaps
 		[SerializeField] private Sprite m_Sprite;
 		public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
 		[SerializeField] private Color m_Color = Color.white;
-		public Color color { get => m_Color; set => m_Color = value; }
 
 		public override void GetTileData(Vector3Int position, ITilemap tilemap, ref TileData tileData)
 		{

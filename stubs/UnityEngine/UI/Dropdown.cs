@@ -13,8 +13,6 @@ namespace UnityEngine.UI
 		{
 			[SerializeField] private string m_Text;
 
-			public OptionData() { }
-
 			public OptionData(string text) => m_Text = text;
 
 			public string text

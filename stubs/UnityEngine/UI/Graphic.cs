@@ -104,12 +104,5 @@ namespace UnityEngine.UI
 
 	public abstract class MaskableGraphic : Graphic
 	{
-		[SerializeField] private bool m_Maskable = true;
-
-		public bool maskable
-		{
-			get => m_Maskable;
-			set => m_Maskable = value;
-		}
 	}
 }

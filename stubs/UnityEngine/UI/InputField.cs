@@ -6,14 +6,6 @@ namespace UnityEngine.UI
 {
 	public class InputField : Selectable
 	{
-		[SerializeField] private string m_Text = "";
-
-		public string text
-		{
-			get => m_Text;
-			set => m_Text = value ?? "";
-		}
-
 		public bool isFocused => EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject;
 	}
 }

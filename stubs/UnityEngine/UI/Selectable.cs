@@ -10,7 +10,6 @@ namespace UnityEngine.UI
 		ISelectHandler, IDeselectHandler
 	{
 		[SerializeField] private bool m_Interactable = true;
-		[SerializeField] private Graphic m_TargetGraphic;
 
 		private bool _isPointerInside;
 		private bool _isPointerDown;
@@ -29,12 +28,6 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public Graphic targetGraphic
-		{
-			get => m_TargetGraphic;
-			set => m_TargetGraphic = value;
-		}
-
 		public virtual bool IsInteractable() => m_Interactable && GroupsAllowInteraction();
 
 		// CanvasGroups up the hierarchy block interaction, up to one that ignores its parents.
@@ -51,17 +44,6 @@ namespace UnityEngine.UI
 						return true;
 				}
 			return true;
-		}
-
-		protected bool IsPressed() => IsActive() && _isPointerInside && _isPointerDown;
-
-		protected bool IsHighlighted() => IsActive() && _isPointerInside && !_isPointerDown && !_hasSelection;
-
-		public virtual void Select()
-		{
-			if (EventSystem.current == null || EventSystem.current.alreadySelecting)
-				return;
-			EventSystem.current.SetSelectedGameObject(gameObject);
 		}
 
 		public virtual void OnPointerDown(PointerEventData eventData)
