@@ -95,6 +95,9 @@ namespace Graph.Views
         {
             if (!ShouldShow(data))
             {
+                _startAngle = 0f;
+                _arcAngle = 0f;
+                SetAllDirty();
                 return;
             }
 
