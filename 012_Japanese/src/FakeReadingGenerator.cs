@@ -70,7 +70,13 @@ namespace Japanese
             /*Sometimes, we do not generate enough similar fake reading just by generating it with a single kanji,
             * so while we do not have enough readings, we just generate new readings 
             * by changing one kana randomly with another on a random kanji */
-            while (fakeReadings.Count < n)
+            // Every reading the loop below can produce, so it stops once all of them are listed.
+            List<string> reachableReadings = new List<string>();
+            foreach (var segment in eachKanjiReading.Where(r => r.vocab != r.reading))
+                foreach (char oldKana in segment.reading.Distinct())
+                    foreach (char newKana in unlockedKana.Where(c => c != oldKana && !c.IsSmallKana()))
+                        AddNewFakeReadingChoice(reachableReadings, eachKanjiReading, eachKanjiReading.IndexOf(segment), segment.reading.Replace(oldKana, newKana), wordReading);
+            while (fakeReadings.Count < n && reachableReadings.Any(r => !fakeReadings.Contains(r)))
             {
                 // Segments whose reading equals their text (kana already written in the word) are
                 // never picked, so only kanji readings are altered.
@@ -83,7 +89,7 @@ namespace Japanese
                 string changedReading = reading.reading.Replace(reading.reading[indexChanged], k); 
                 // AddNewFakeReadingChoice rebuilds the whole word and skips results equal to
                 // wordReading or already listed, so the loop repeats until n distinct entries
-                // exist.
+                // exist or no reachable reading is left.
                 AddNewFakeReadingChoice(fakeReadings, eachKanjiReading, eachKanjiReading.IndexOf(reading), changedReading, wordReading);
             }
             

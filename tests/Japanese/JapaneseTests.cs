@@ -79,6 +79,11 @@ namespace Tests.Japanese
 			Assert.Equal(2, fakes.Count);
 			Assert.All(fakes, f => Assert.All(f, c => Assert.Contains(c, "かきくけこ")));
 			Assert.DoesNotContain("き", fakes);
+
+			// With too few unlocked kana for the asked count, the readings that can be made come back.
+			var few = System.Threading.Tasks.Task.Run(() => FakeReadingGenerator.GetSimilarFakeReadings("木[き]", "き", 3, new HashSet<char>("かき")));
+			Assert.True(few.Wait(5000));
+			Assert.Equal(new[] { "か" }, few.Result);
 		}
 
 		[Fact]
