@@ -267,7 +267,7 @@ namespace Japanese
             var inf = baseFurigana.Substring(0, baseFurigana.LastIndexOf(']')+1);
             var toReplace = HideFurigana(inf);
             // The annotated stem is put back into the word by replacing its plain form.
-            return new JapaneseWord(word, word.Replace(toReplace, inf));
+            return new JapaneseWord(word, string.IsNullOrEmpty(toReplace) ? word : word.Replace(toReplace, inf));
         }
     }
 }
