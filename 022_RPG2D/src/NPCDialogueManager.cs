@@ -115,9 +115,8 @@ namespace RPG2D
                 // Waits 0.35 seconds after cancelling before starting the new dialogue.
                 Observable.Timer(TimeSpan.FromSeconds(.35f))
                     .Subscribe(_ => {
-                        // This call's result is never subscribed, and the timer subscription isn't
-                        // kept in _dialogueDisposable.
-                        StartNPCDialogueObservable(dialogue, npc);
+                        // The timer subscription isn't kept in _dialogueDisposable.
+                        _dialogueDisposable.Disposable = StartNPCDialogueObservable(dialogue, npc).Subscribe();
                     });
 
                 return;

@@ -93,5 +93,27 @@ namespace Tests.RPG2D
 			Assert.Equal(new[] { false, false }, results);
 			Assert.Equal(new[] { (baker, true) }, finished);
 		}
+
+		[Fact]
+		public void AForcedNPCDialogueCancelsTheRunningOneThenRunsToItsEnd()
+		{
+			using var scene = new DialogueScene();
+			var manager = AddNPCManager(scene);
+			var baker = NewNPC("Baker");
+			var smith = NewNPC("Smith");
+			var finished = new List<(NPCData, bool)>();
+			using var finishedSub = NPCDialogueManager.OnDialogueFinished.Subscribe(f => finished.Add(f));
+			manager.StartDialogueWithNPC(DialogueScene.Node("Chat", "One", "Two"), baker);
+
+			manager.StartDialogueWithNPC(DialogueScene.Node("Other", "Three"), smith, forceOpen: true);
+			PlayerLoop.RunFrames(DialogueScene.FramesPerSecond);
+			Assert.Same(smith, manager.CurrentNPC);
+			scene.TypeFully();
+			scene.Continue.onClick.Invoke();
+			PlayerLoop.RunFrames(2);
+
+			Assert.Equal(new[] { (baker, true), (smith, false) }, finished);
+			Assert.Null(manager.CurrentNPC);
+		}
 	}
 }
