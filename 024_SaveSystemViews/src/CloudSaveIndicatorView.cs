@@ -14,12 +14,15 @@ namespace SaveSystem.Views
         [SerializeField] private Sprite _importSprite;
         [SerializeField] private BaseCloudSaveData _cloudSaveData;
 
+        private Color _visibleColor;
+
         private void Start()
         {
             // The tuple holds the downloading state first, so it is swapped here to match the
             // parameter order. No state is shown until both observables have emitted.
-            _cloudSaveData.IsDownloading.CombineLatest(_cloudSaveData.IsUploading, (i, u) => (i, u)).Subscribe(t => OnSaveStateChanged(t.Item2, t.Item1)).AddTo(gameObject);
+            _visibleColor = _image.color;
             _image.color = ColorUtils.Invisible;
+            _cloudSaveData.IsDownloading.CombineLatest(_cloudSaveData.IsUploading, (i, u) => (i, u)).Subscribe(t => OnSaveStateChanged(t.Item2, t.Item1)).AddTo(gameObject);
         }
 
         private void OnSaveStateChanged(bool isUploading, bool isDownloading)
@@ -31,6 +34,7 @@ namespace SaveSystem.Views
             {
                 // When both are active, the upload sprite is shown.
                 _image.sprite = isUploading ? _uploadSprite : _importSprite;
+                _image.color = _visibleColor;
             }
         }
     }

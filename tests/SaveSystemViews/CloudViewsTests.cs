@@ -175,6 +175,7 @@ namespace Tests.SaveSystemViews
 
 			Assert.True(content.activeSelf);
 			Assert.Same(upload, image.sprite);
+			Assert.Equal(Color.white, image.color);
 
 			PlayerLoop.RunFrames(SlowCloudSaveData.TransferFrames);
 			Assert.False(content.activeSelf);
