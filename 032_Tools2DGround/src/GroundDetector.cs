@@ -35,7 +35,7 @@ namespace Tools2D.Ground
 
             var groundData = collision.GetComponent<GroundDataContainer>();
             if (groundData != null)
-                _groundsObjects.RemoveAll(e => e == groundData.GetData());
+                _groundsObjects.Remove(groundData.GetData());
 
             // With nothing left the ground goes null, which makes the step sound stop.
             if (_groundsObjects.Count == 0)
