@@ -32,8 +32,8 @@ namespace Tutorial
         private void Start()
         {
             // A completed tutorial never starts again through its starter, so this trigger would
-            // be dead; it is removed instead of subscribing.
-            if(_saveData.IsTutorialCompleted(_tutorial))
+            // be dead; it is removed instead of subscribing when _destroyIfCompleted is set.
+            if(_destroyIfCompleted && _saveData.IsTutorialCompleted(_tutorial))
             {
                 GameObject.DestroyImmediate(gameObject);
                 return;

@@ -162,6 +162,7 @@ namespace Tests.Tutorial
 			var laterTrigger = later.AddComponent<TriggerOnTutorialStarted>();
 			SerializedFields.Set(laterTrigger, "_tutorial", tutorial);
 			SerializedFields.Set(laterTrigger, "_saveData", scene.Saved);
+			SerializedFields.Set(laterTrigger, "_destroyIfCompleted", true);
 			PlayerLoop.RunFrames(1);
 			Assert.True(later == null);
 		}
