@@ -23,6 +23,8 @@ namespace Tutorial
 
         private int _stepIndex = 0;
 
+        private IDisposable _stepDelay;
+
         // ------- Events -------
 
         public IReadOnlyReactiveProperty<TutorialData> CurrentTutorial => _currentTutorial;
@@ -39,6 +41,7 @@ namespace Tutorial
 
         public void StartTutorial(TutorialData tutorialData)
         {
+            _stepDelay?.Dispose();
             _currentTutorial.Value = tutorialData;
             _stepIndex = 0;
             // Throws on a tutorial with no steps.
@@ -55,6 +58,7 @@ namespace Tutorial
         {
             // Advancing past the last step finishes the tutorial; e.g. with 3 steps, the call
             // moving to index 3 finishes.
+            _stepDelay?.Dispose();
             _stepIndex++;
             var tuto = _currentTutorial.Value;
             if (_stepIndex < tuto.NSteps)
@@ -65,9 +69,9 @@ namespace Tutorial
                     // Clearing the step during the delay makes IsTutorialRunning false until the
                     // timer fires.
                     _currentTutorialStep.Value = null;
-                    // The lambda reads _stepIndex when the timer fires, not now, so another
-                    // advance during the delay changes which step is shown.
-                    Observable.Timer(TimeSpan.FromSeconds(step.StartDelaySec))
+                    // The lambda reads _stepIndex when the timer fires; another advance, start or
+                    // finish during the delay cancels this timer.
+                    _stepDelay = Observable.Timer(TimeSpan.FromSeconds(step.StartDelaySec))
                        .Subscribe((_) => _currentTutorialStep.Value = tuto.GetStep(_stepIndex))
                        .AddTo(this.gameObject);
                 }
@@ -87,6 +91,7 @@ namespace Tutorial
         {
             // Listeners are notified before saving and before CurrentTutorial clears, so they
             // still see the running tutorial.
+            _stepDelay?.Dispose();
             _onTutorialFinished.OnNext(tutorial);
             // The save holder ignores already-completed tutorials, so finishing twice saves once.
             _tutorialSavedData.FinishTutorial(tutorial);

@@ -78,6 +78,21 @@ namespace Tests.Tutorial
 		}
 
 		[Fact]
+		public void FinishingDuringAStepDelayKeepsTheTutorialFinished()
+		{
+			using var scene = new TutorialScene();
+			var tutorial = TutorialScene.Tutorial("skip", TutorialScene.Step("Hello"), TutorialScene.Step("Later", delaySec: 0.5f));
+			scene.Manager.StartTutorial(tutorial);
+			scene.Manager.GoToNextStep();
+
+			scene.Manager.FinishTutorial(tutorial);
+			PlayerLoop.RunFrames(30);
+
+			Assert.Null(scene.Manager.CurrentTutorialStep.Value);
+			Assert.False(scene.Manager.IsTutorialRunning);
+		}
+
+		[Fact]
 		public void FinishedTutorialIsSavedOnceAndRaisedOnce()
 		{
 			using var scene = new TutorialScene();
