@@ -22,6 +22,8 @@ namespace Tutorial.Views
                         return;
                     }
 
+                    Show(true);
+
                     // Step text is typed as given, without the typer's translators.
                     if (_text != null)
                         _text.UseTextTranslators = false;
