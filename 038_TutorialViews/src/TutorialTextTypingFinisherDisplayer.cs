@@ -17,6 +17,7 @@ namespace Tutorial.Views
         [SerializeField] private bool _showWhenOneTextTyperHasFullyTyped = true;
         
         private TextTyper _textTyper;
+        private readonly CompositeDisposable _typerSubscriptions = new CompositeDisposable();
 
         private TutorialManager TutoManager => TutorialManager.Instance;
         
@@ -25,22 +26,24 @@ namespace Tutorial.Views
             // Null notifications are ignored.
             TutoManager.OnFinisherDisplayerRequired.Where(tutorial => tutorial != null).Select(_ => _).Subscribe(ShowFinisher).AddTo(gameObject);
             TutoManager.OnFinisherDisplayerDestroyed.Where(tutorial => tutorial != null).Select(_ => _).Subscribe(DestroyFinisher).AddTo(gameObject);
+            _typerSubscriptions.AddTo(gameObject);
         
             ShowFinisher(false);
         }
 
         private void ShowFinisher(bool show)
         {
+            if (show) _typerSubscriptions.Clear();
             foreach (TextTyper typer in _textTypersToListen)
             {
                 if (typer == null) continue;
             
                 if (show)
                 {
-                    // Each call with true adds a subscription that lives until the GameObject is
-                    // destroyed.
-                    typer.OnFullTextTyped.Subscribe(_ => ShowFinisher(!_showWhenOneTextTyperHasFullyTyped || !show))
-                        .AddTo(gameObject);
+                    // Each call with true replaces the previous subscriptions; they live until the next
+                    // such call or until the GameObject is destroyed.
+                    typer.OnFullTextTyped.Subscribe(_ => ShowFinisher(_showWhenOneTextTyperHasFullyTyped || !show))
+                        .AddTo(_typerSubscriptions);
                 }
                 else
                 {
