@@ -125,8 +125,8 @@ namespace UIFlow
         public void CloseUntil(UIScreen screen)
         {
             var lastIndex = GetLastIndexOf(screen);
-            // Does nothing when the screen is absent, at index 0, or already on top.
-            if (lastIndex <= 0 || lastIndex + 1 >= _stack.Count) return;
+            // Does nothing when the screen is absent or already on top.
+            if (lastIndex < 0 || lastIndex + 1 >= _stack.Count) return;
             
             Close(_stack[lastIndex + 1]);
         }

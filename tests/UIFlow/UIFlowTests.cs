@@ -215,6 +215,26 @@ namespace Tests.UIFlow
 		}
 
 		[Fact]
+		public void CloseUntilButtonClosesTheScreensAboveTheBottomScreen()
+		{
+			var assets = new Assets();
+			var home = assets.Screen("Home");
+			var shop = assets.Screen("Shop");
+			var cart = assets.Screen("Cart");
+			var backHome = NewButton<CloseAllScreenUntilButton>("BackHome", "_screen", home);
+			PlayerLoop.RunFrames(1);
+			home.Open();
+			shop.Open();
+			cart.Open();
+
+			backHome.onClick.Invoke();
+
+			Assert.Equal(new[] { home }, assets.Stack.Stack);
+			Assert.True(home.IsVisible.Value);
+			Clean(backHome.gameObject);
+		}
+
+		[Fact]
 		public void ParentScreenClosesWhenItsLastChildCloses()
 		{
 			var assets = new Assets();
