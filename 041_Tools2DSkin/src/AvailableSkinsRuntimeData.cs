@@ -54,11 +54,13 @@ namespace Tools2D.Skin
                 defaultList.Add(bodyElement);
                 return defaultList;
             }
-            // Reads the maps without building them, so they must already be filled by an earlier
-            // call.
-            if(!fromAvailableOnly)
-                return _allSkinsDict[category];
-            return _availableSkinsDict[category];
+            // Builds the maps if needed. A category with no skin in the chosen map yields the
+            // skin alone.
+            InitIfNeeded();
+            var dict = fromAvailableOnly ? _availableSkinsDict : _allSkinsDict;
+            if (dict.TryGetValue(category, out var list))
+                return list;
+            return new List<SkinElementData> { bodyElement };
         }
 
         public SkinElementData GetSkin(string key)
@@ -103,6 +105,7 @@ namespace Tools2D.Skin
 
         public void AddUnlockableSkin(string unlockableSkinKey)
         {
+            InitIfNeeded();
             var skinElement = _unlockableSkins.Value.FirstOrDefault(s => s.Key == unlockableSkinKey);
             // An unknown key is ignored.
             if (skinElement == null)
