@@ -140,7 +140,7 @@ namespace Tools2D.Skin
 
         public CharacterSkinPart GetFirstSkinPart(BodyElementsCategory category)
         {
-            return SkinElements.Where(s => s != null)
+            return SkinElements.Where(s => s?.GetSkin() != null)
                 .FirstOrDefault(s => category.Contains(s.GetSkin().BodyElement));
         }
         

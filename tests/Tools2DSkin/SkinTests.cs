@@ -137,6 +137,21 @@ namespace Tests.Tools2DSkin
 		}
 
 		[Fact]
+		public void ASavedSkinThatAnUpdateRemovedLeavesTheSkinChangeable()
+		{
+			_assets.LoadAll();
+			_assets.PlayerSkin.ChangeSkin(_assets.Categories.GetCategory(_assets.Hat), _assets.CapHidingHair, true);
+
+			// The next version of the game no longer has the cap: its part loads with no skin.
+			var next = new SkinAssets(_assets);
+			next.All.SetValue(new[] { next.BodyA, next.HairShort, next.HairLong, next.HairGold, next.HatTop });
+			next.LoadAll();
+			next.PlayerSkin.ChangeSkin(next.Categories.GetCategory(next.Hat), next.HatTop, false);
+
+			Assert.True(next.PlayerSkin.IsWearing(next.HatTop));
+		}
+
+		[Fact]
 		public void SkinIsSavedWhenTheSceneCloses()
 		{
 			_assets.LoadAll();
