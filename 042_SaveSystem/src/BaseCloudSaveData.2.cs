@@ -80,7 +80,7 @@ namespace SaveSystem
             // last successful upload.
             int profileVersion = force && CurrentConflict != null
                 ? CurrentConflict.CloudFile.ProfileVersion
-                : _lastUploadInfo.P;
+                : (_lastUploadInfo != null ? _lastUploadInfo.P : 0);
 
             // Compressing and saving the pending upload info happen before the metadata check, so
             // the archive and _uploadInfo already exist if the check then changes the version.
