@@ -496,6 +496,13 @@ namespace PlatformToolkitHelper
                 // files are tracked through the committed-file set.
                 save.IsCommitted = true;
                 save.OnCommitted(changes);
+                // A slot removed while its commit was awaited now exists on the platform, so it is
+                // queued for deletion.
+                if (save is SlotSave removedSlot && !_slots.Contains(removedSlot) && !_savesToDelete.Contains(save.Name))
+                {
+                    _savesToDelete.Add(save.Name);
+                    ScheduleFlush();
+                }
             }
             catch
             {
