@@ -34,10 +34,11 @@ namespace InputSystemTools
             }
 
             // Falls back to a case-insensitive substring test. For example,
-            // "XInputControllerWindows" fails all four words, while "DualShock4GamepadHID" matches
+            // "XInputControllerWindows" matches "xinput", while "DualShock4GamepadHID" matches
             // "dual". A null name throws here.
             deviceLayoutName = deviceLayoutName.ToLower();
             if (deviceLayoutName.Contains("xbox") ||
+                deviceLayoutName.Contains("xinput") ||
                 deviceLayoutName.Contains("gamepad") ||
                 deviceLayoutName.Contains("dual") ||
                 deviceLayoutName.Contains("switch"))
