@@ -29,7 +29,7 @@ namespace InputSystemTools.VirtualKeyboards
                 return;
             }
 
-            var kb = Keyboard.current;
+            var kb = global::UnityEngine.InputSystem.Keyboard.current;
             if (kb == null)
             {
                 return;
