@@ -54,6 +54,11 @@ namespace MVVM.Views
             _disposable.Disposable?.Dispose();
         }
 
+        private void OnDestroy()
+        {
+            _disposable.Dispose();
+        }
+
         #endregion
 
         private void ListenToModelChanges()
