@@ -51,6 +51,11 @@ namespace MVVM.Views
       _disposable.Disposable?.Dispose();
     }
 
+    void OnDestroy()
+    {
+      _disposable.Dispose();
+    }
+
     void ListenToModelChanges()
     {
       _disposable.Disposable = this.ListenClosestModel<T>()
