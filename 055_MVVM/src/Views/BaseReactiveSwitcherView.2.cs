@@ -18,7 +18,7 @@ namespace MVVM.Views
 
         private void Start()
         {
-            // Subscribed once and not tied to the object's lifetime.
+            // Subscribed once and tied to the object's lifetime.
             this.ListenClosestModel<T>()
                 .Subscribe(model =>
                 {
@@ -30,7 +30,8 @@ namespace MVVM.Views
                     }
 
                     Display(ShouldDisplay(model));
-                });
+                })
+                .AddTo(this);
         }
 
         #endregion
