@@ -22,7 +22,8 @@ namespace MVVM.Views
             Display(false);
           else
             Display(ShouldDisplay(model));
-        });
+        })
+        .AddTo(this);
     }
 
     void Display(bool show)
