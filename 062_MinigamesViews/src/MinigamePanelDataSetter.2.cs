@@ -20,7 +20,7 @@ namespace Minigames.Views
             // scores than containers.
             foreach (var pair in _minigaveSavedData.ScoresReactiveDict)
             {                              
-                _dataContainers[count].SetValue(_gameMinigames.Get(pair.Key), propagate: false);
+                _dataContainers[count].SetValue(_gameMinigames.Get(pair.Key), propagate: true);
                 count++;
             }
             
@@ -31,8 +31,8 @@ namespace Minigames.Views
                 var dataContainer = _dataContainers[i];
                 bool enoughMinigames = i < minigameCount;
                 dataContainer.gameObject.SetActive(enoughMinigames);                
-                // propagate: false avoids pushing the change to subscribers at this point.
-                dataContainer.SetValue(null, propagate: false);                
+                // propagate: true pushes the change to subscribers at this point.
+                dataContainer.SetValue(null, propagate: true);                
             }
         }
     }
