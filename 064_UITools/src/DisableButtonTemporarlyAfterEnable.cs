@@ -15,6 +15,7 @@ namespace UITools
         [SerializeField] private float _delaySec = 0.35f;
 
         private Button _button;
+        private IDisposable _timer;
 
         private void Awake()
         {
@@ -24,8 +25,14 @@ namespace UITools
         private void OnEnable()
         {
             _button.interactable = false;
-            UniRx.Observable.Timer(TimeSpan.FromSeconds(_delaySec))
+            _timer = UniRx.Observable.Timer(TimeSpan.FromSeconds(_delaySec))
                 .Subscribe(_ => { _button.interactable = true; });
+        }
+
+        private void OnDisable()
+        {
+            _timer?.Dispose();
+            _timer = null;
         }
     }
 }
