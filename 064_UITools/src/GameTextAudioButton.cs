@@ -6,7 +6,7 @@ namespace UITools
 {
     /// <summary>
     /// Plays the GameText held by the nearest parent container through the nearest parent
-    /// AudioSource. The button is enabled only while that text has audio.
+    /// AudioSource. If interaction is prevented without audio, the button is enabled only while that text has audio.
     /// </summary>
     internal sealed class GameTextAudioButton : BasicButton
     {
@@ -34,7 +34,7 @@ namespace UITools
 
         private void OnGameTextChanged(GameText gameText)
         {
-            Enable(HasAudio(gameText));
+            Enable(!_preventInteractionIfNoAudio || HasAudio(gameText));
         }
 
         private void OnDisable()
@@ -44,7 +44,7 @@ namespace UITools
 
         private bool HasAudio(GameText gameText)
         {
-            // A missing text counts as having no audio, which disables the button.
+            // A missing text counts as having no audio.
             if (gameText == null)
                 return false;
             return gameText.HasAudio();
