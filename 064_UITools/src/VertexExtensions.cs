@@ -98,7 +98,7 @@ namespace UITools
                 var x = Mathf.Cos(angleCurrent) * radius;
                 var y = Mathf.Sin(angleCurrent) * radius;
 
-                var position = new Vector2(x, y);
+                var position = center + new Vector2(x, y);
                 // The UVs map the circle's bounding square to the range 0 to 1, with 0.5 at the
                 // middle.
                 vh.AddVert(position, color, new Vector2(x / (radius * 2) + .5f, y / (radius * 2) + .5f));
