@@ -84,6 +84,8 @@ namespace PlayFabHelper
             LeaderboardModel model = GenerateNoDataModel(leaderboard);
             _data.SetValue(model);
 
+            _dataAroundPlayerDisposable.Disposable?.Dispose();
+
             _leaderboardDisposable.Disposable = GetLeaderboardObservable(leaderboard)
                                                .Subscribe(result => OnLeaderboardResultGot(result, model, leaderboard),
                                                           exception => OnLeaderboardResultGot(null, model, leaderboard));
