@@ -53,12 +53,14 @@ namespace PlayFabHelper
                 StatisticName = key,
             };
 
-            // All requests share one success and one error subject, so a caller may receive the
-            // reply to another request made at the same time.
-            return _onGetSuccess.Take(1)
-                .Merge(_onGetError.SelectMany(error => Observable.Throw<GetLeaderboardResult>(new PlayFabCustomError(error))))
-                .Take(1)
-                .DoOnSubscribe(() => { PlayFabClientAPI.GetLeaderboard(request, OnGetSuccess, OnGetError); })
+            // Each request receives only its own reply, even when other requests run at the same time.
+            return Observable.Create<GetLeaderboardResult>(observer =>
+                {
+                    PlayFabClientAPI.GetLeaderboard(request,
+                        result => { OnGetSuccess(result); observer.OnNext(result); observer.OnCompleted(); },
+                        error => { OnGetError(error); observer.OnError(new PlayFabCustomError(error)); });
+                    return Disposable.Empty;
+                })
                 .Do(result => { _cache.CacheValue(key, maxResults, startPosition, result); })
                 .DoOnError(error => { });
         }
@@ -75,10 +77,13 @@ namespace PlayFabHelper
                 StatisticName = key
             };
 
-            return _onGetAroundSuccess.Take(1)
-                .Merge(_onGetAroundError.SelectMany(error => Observable.Throw<GetLeaderboardAroundPlayerResult>(new PlayFabCustomError(error))))
-                .Take(1)
-                .DoOnSubscribe(() => { PlayFabClientAPI.GetLeaderboardAroundPlayer(request, OnGetAroundSuccess, OnGetAroundError); })
+            return Observable.Create<GetLeaderboardAroundPlayerResult>(observer =>
+                {
+                    PlayFabClientAPI.GetLeaderboardAroundPlayer(request,
+                        result => { OnGetAroundSuccess(result); observer.OnNext(result); observer.OnCompleted(); },
+                        error => { OnGetAroundError(error); observer.OnError(new PlayFabCustomError(error)); });
+                    return Disposable.Empty;
+                })
                 .Do(result => { })
                 .DoOnError(error => { });
         }
@@ -117,10 +122,13 @@ namespace PlayFabHelper
                 }
             };
 
-            return _onUpdateSuccess.Take(1)
-                .Merge(_onUpdateError.SelectMany(error => Observable.Throw<UpdatePlayerStatisticsResult>(new PlayFabCustomError(error))))
-                .Take(1)
-                .DoOnSubscribe(() => { PlayFabClientAPI.UpdatePlayerStatistics(request, OnUpdateSuccess, OnUpdateError); })
+            return Observable.Create<UpdatePlayerStatisticsResult>(observer =>
+                {
+                    PlayFabClientAPI.UpdatePlayerStatistics(request,
+                        result => { OnUpdateSuccess(result); observer.OnNext(result); observer.OnCompleted(); },
+                        error => { OnUpdateError(error); observer.OnError(new PlayFabCustomError(error)); });
+                    return Disposable.Empty;
+                })
                 .Do(result => { })
                 .DoOnError(error => { });
         }
