@@ -7,8 +7,8 @@ namespace PlayFabHelper
 {
     /// <summary>
     /// Exposes PlayFab client leaderboard calls as observables. Each call type shares one success
-    /// subject and one error subject. Overlapping subscriptions for the same call type all receive
-    /// the first response that arrives.
+    /// subject and one error subject. Overlapping subscriptions for the same call type, other than
+    /// leaderboard pages, all receive the first response that arrives.
     /// </summary>
     internal class PlayFabLeaderboardService
     {
@@ -61,10 +61,10 @@ namespace PlayFabHelper
             // first success or error ends the stream. Errors are wrapped in PlayFabCustomError so
             // callers can read the PlayFab error code. Only successful results are cached, under
             // the same key, count and position.
-            var thrown = _onGetSuccess.Take(1).Merge(_onGetError.SelectMany<PlayFabError, GetLeaderboardResult>(error => Observable.Throw<GetLeaderboardResult>(new PlayFabCustomError(error)))).Take(1)
+            var thrown = _onGetSuccess.Where(r => r.CustomData == request).Take(1).Merge(_onGetError.Where(e => e.CustomData == request).SelectMany<PlayFabError, GetLeaderboardResult>(error => Observable.Throw<GetLeaderboardResult>(new PlayFabCustomError(error)))).Take(1)
                                       .DoOnSubscribe(() =>
                                        {
-                                           PlayFabClientAPI.GetLeaderboard(request, OnGetSuccess, OnGetError);
+                                           PlayFabClientAPI.GetLeaderboard(request, OnGetSuccess, OnGetError, request);
                                        })
                                       .Do(result => _cache.CacheValue(key, maxResults, startPosition, result))
                                       .DoOnError(error => { });

@@ -108,6 +108,7 @@ namespace PlayFab.ClientModels
 
 	public class GetLeaderboardResult
 	{
+		public object CustomData;
 		public List<PlayerLeaderboardEntry> Leaderboard;
 	}
 

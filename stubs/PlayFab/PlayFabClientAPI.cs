@@ -133,7 +133,7 @@ namespace PlayFab
 
 		public static void GetLeaderboard(GetLeaderboardRequest request, Action<GetLeaderboardResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
 		{
-			Call(resultCallback, errorCallback, true, _ =>
+			Call<GetLeaderboardResult>(r => { r.CustomData = customData; resultCallback?.Invoke(r); }, e => { e.CustomData = customData; errorCallback?.Invoke(e); }, true, _ =>
 			{
 				if (string.IsNullOrEmpty(request.StatisticName) || request.StartPosition < 0)
 					return Fail<GetLeaderboardResult>(PlayFabErrorCode.InvalidParams, "StatisticName and StartPosition are invalid");

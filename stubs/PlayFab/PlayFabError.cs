@@ -24,6 +24,7 @@ namespace PlayFab
 		public string HttpStatus;
 		public PlayFabErrorCode Error;
 		public string ErrorMessage;
+		public object CustomData;
 
 		public override string ToString() => Error + ": " + ErrorMessage;
 	}

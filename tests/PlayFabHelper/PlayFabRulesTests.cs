@@ -75,6 +75,14 @@ namespace Tests.PlayFabHelper
 			Assert.Equal(PlayFabManager.Instance.PlayerId, me.PlayFabId);
 			Assert.Equal(2, me.Position);
 			Assert.Equal(-120, me.StatValue);
+
+			// Two boards asked at once: each gets its own page.
+			GetLeaderboardResult mine = null, other = null;
+			PlayFabManager.Instance.GetLeaderboard(key, 2).Subscribe(r => mine = r);
+			PlayFabManager.Instance.GetLeaderboard("other-" + key, 2).Subscribe(r => other = r);
+			RunServerFrames();
+			Assert.Equal(2, mine.Leaderboard.Count);
+			Assert.Empty(other.Leaderboard);
 		}
 
 		[Fact]
