@@ -122,8 +122,6 @@ namespace UITools.Animation
 		{
 			var scaleDelta = TargetScalePress - 1f;
 
-			var pixelSize = 16.666666f;
-			
 			// Example: with pivot x 0.5 and width 200, -0.06 * 0.5 * 200 = -6.
 			var leftRightPading = scaleDelta * _rectTransform.pivot.x * _rectTransform.rect.width;
 			var bottomRightPading = scaleDelta * (1- _rectTransform.pivot.x) * _rectTransform.rect.width;
@@ -131,10 +129,10 @@ namespace UITools.Animation
 			var topBottomPading = scaleDelta * _rectTransform.pivot.y * _rectTransform.rect.height;
 			var bottomTopPading = scaleDelta * (1- _rectTransform.pivot.y) * _rectTransform.rect.height;
 
-			var left = leftRightPading + pixelSize * _graphic.raycastPadding.x;
-			var bottom = bottomRightPading + pixelSize * _graphic.raycastPadding.z;
-			var top = topBottomPading + pixelSize * _graphic.raycastPadding.y;
-			var right = bottomTopPading + pixelSize * _graphic.raycastPadding.w;
+			var left = leftRightPading + _graphic.raycastPadding.x;
+			var bottom = bottomRightPading + _graphic.raycastPadding.z;
+			var top = topBottomPading + _graphic.raycastPadding.y;
+			var right = bottomTopPading + _graphic.raycastPadding.w;
 			
 			return new Vector4(left, top, bottom, right);
 		}
