@@ -58,9 +58,10 @@ namespace UITools.Animation
 
 		public void Trigger(GameObject source)
 		{
+			var wasActive = gameObject.activeInHierarchy;
 			gameObject.SetActive(true);
-			// With _onEnable set, animating is left to OnEnable.
-			if (_onEnable)
+			// With _onEnable set and the object just enabled, animating is left to OnEnable.
+			if (_onEnable && !wasActive)
 				return;
 			Animate();
 		}
