@@ -17,6 +17,7 @@ namespace UITools.Animation
         [SerializeField] float _maxScale = 1.5f;
 
         RectTransform _rectTransform;
+        Tween _punchTween;
 
         void Awake()
         {
@@ -29,13 +30,14 @@ namespace UITools.Animation
         /// </summary>
         void FeebackAnimation()
         {
-            _rectTransform.DOPunchScale(_maxScale * Vector3.one, _duration, _vibrato, _elasticity);
+            _punchTween?.Complete();
+            _punchTween = _rectTransform.DOPunchScale(_maxScale * Vector3.one, _duration, _vibrato, _elasticity);
         }
 
         public void Trigger(GameObject source)
         {
-            // Each Trigger call starts its own timer, so calls within the delay give overlapping
-            // punches; destroying the object cancels any timers still waiting.
+            // Each Trigger call starts its own timer; a new punch first completes any running one,
+            // so it starts from the rest scale. Destroying the object cancels any timers still waiting.
             Observable.Timer(TimeSpan.FromSeconds(_delaySec))
                     .Subscribe(_ => FeebackAnimation())
                     .AddTo(gameObject);

@@ -1,7 +1,8 @@
 // Stand-in for DOTween's settings and control extensions (TweenSettingsExtensions, TweenExtensions):
 // settings are taken before a tween starts; a sequence's Append/Join/AppendInterval/AppendCallback build its
-// timeline; Kill(true) first completes the tween (an infinite loop: the end of its current loop); Pause stops
-// it where it is, Play resumes it, Restart puts it back to its start (and its delay) and plays it.
+// timeline; Kill(true) first completes the tween (an infinite loop: the end of its current loop); Complete sends
+// it to its end (no effect on an infinite loop); Pause stops it where it is, Play resumes it, Restart puts it
+// back to its start (and its delay) and plays it.
 // Tweens nested in a sequence are not controlled on their own, as in DOTween.
 using System;
 using DG.Tweening.Core;
@@ -115,6 +116,15 @@ namespace DG.Tweening
 					? ((float)Math.Floor(Math.Max(t.Position, 0f) / t.Duration) + 1f) * t.Duration - 1e-5f
 					: t.FullDuration);
 			DOTween.Kill(t);
+		}
+
+		public static void Complete(this Tween t)
+		{
+			if (t.Killed || t.Nested || t.Loops < 0)
+				return;
+			t.Goto(t.FullDuration);
+			if (t.AutoKill)
+				DOTween.Kill(t);
 		}
 
 		public static T Pause<T>(this T t) where T : Tween
