@@ -39,6 +39,7 @@ namespace UITools.Animation
 		{
 			// Stopping the coroutine skips its pending FadeIn.
 			StopAllCoroutines();
+			_isFading = false;
 		}
 	}
 }

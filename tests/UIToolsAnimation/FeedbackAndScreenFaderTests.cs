@@ -130,6 +130,13 @@ namespace Tests.UIToolsAnimation
 			PlayerLoop.RunFrames(1);
 			Assert.Equal(0f, group.alpha);
 
+			// A fade cancelled midway leaves the trigger ready for the next one.
+			trigger.Trigger(triggerGo);
+			PlayerLoop.RunFrames(2);
+			trigger.Cancel();
+			Assert.False(trigger.HasNoEffect());
+			fader.FadeIn(0f);
+
 			Object.Destroy(triggerGo);
 			PlayerLoop.RunFrames(1);
 		}
