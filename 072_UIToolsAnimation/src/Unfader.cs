@@ -33,7 +33,7 @@ namespace UITools.Animation
         private void Unfade()
 		{
 			_canvas.alpha = 1;
-			_canvas.DOFade(0f, _duration);
+			_canvas.DOFade(0f, _duration).SetTarget(this);
 		}
 	}
 }
