@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.InputSystem.InputActionRebindingExtensions: binding indices by group,
 // overrides (apply, remove, save as JSON, load from JSON), binding display strings, and interactive
 // rebinding: a started RebindingOperation waits for a control to be actuated (InputState.Change),
-// offers it as a potential match, then overrides the target binding with it.
+// offers it as a potential match, then overrides the target binding with it; with an OnPotentialMatch
+// callback installed it does not complete on its own: the callback calls Complete or Cancel.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -240,6 +241,12 @@ namespace UnityEngine.InputSystem
 				_onCancel?.Invoke(this);
 			}
 
+			public void Complete()
+			{
+				if (started && !completed && !canceled && selectedControl != null)
+					Complete(selectedControl);
+			}
+
 			public void Dispose() => Listen(false);
 
 			private void Listen(bool on)
@@ -275,9 +282,11 @@ namespace UnityEngine.InputSystem
 				if (!_listening || !IsCandidate(control))
 					return;
 				selectedControl = control;
-				_onPotentialMatch?.Invoke(this);
-				if (!_listening || completed || canceled)
+				if (_onPotentialMatch != null)
+				{
+					_onPotentialMatch(this);
 					return;
+				}
 				Complete(control);
 			}
 

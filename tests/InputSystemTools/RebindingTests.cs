@@ -222,6 +222,12 @@ namespace Tests.InputSystemTools
 			Assert.Null(assets.Current.CurrentAction.Value);
 			Assert.Equal("<Keyboard>/space", assets.Jump.Action.bindings[0].effectivePath);
 			Assert.Equal("Space", Text("Jump/Current"));
+
+			// A button set to only stop listening on the cancel key ends the rebind too.
+			SerializedFields.Set(_screen.transform.Find("Jump/Rebind").GetComponent<ControlSimpleRebindButton>(), "_cancelProcessOnCancelAction", false);
+			Click("Jump/Rebind");
+			Type(Key.Escape);
+			Assert.Null(assets.Current.CurrentAction.Value);
 		}
 
 		[Fact]

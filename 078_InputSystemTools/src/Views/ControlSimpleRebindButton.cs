@@ -92,11 +92,15 @@ namespace InputSystemTools.Views
 				{
 					var selectedControl = operation.selectedControl;
 					// A control of the cancel action is never bound. Depending on the flag, it
-					// either cancels the operation or only re-enables the action.
+					// either cancels the operation or only ends the binding and re-enables the action.
 					if (_cancelAction.action.controls.Any(c => c == selectedControl))
 					{
 						if (_cancelProcessOnCancelAction) operation.Cancel();
-						else ReactivateActionIfNeeded();
+						else
+						{
+							_bindingData.FinishBinding();
+							ReactivateActionIfNeeded();
+						}
 
 						operation.Dispose();
 						return;
@@ -110,6 +114,10 @@ namespace InputSystemTools.Views
 						_bindingData.NotifyConflictError(conflictingAction, selectedControl);
 						operation.Dispose();
 						PerformInteractiveBinding();
+					}
+					else
+					{
+						operation.Complete();
 					}
 				})
 				.OnComplete(operation =>
