@@ -74,6 +74,11 @@ namespace Tools2D.Walk
 
         private void OnTriggerExit2D(Collider2D collision)
         {
+            if (collision != _walkerCollider)
+            {
+                return;
+            }
+
             // Drops a pending watch so a walker that leaves without matching never fires.
             _directionDisposable.Disposable?.Dispose();
         }

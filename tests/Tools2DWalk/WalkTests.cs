@@ -132,6 +132,7 @@ namespace Tests.Tools2DWalk
 
 			zone.SendMessage("OnTriggerEnter2D", stranger);
 			zone.SendMessage("OnTriggerEnter2D", walker.GetComponent<Collider2D>());
+			zone.SendMessage("OnTriggerExit2D", stranger);
 			Assert.Equal(0, fired.Count);
 
 			walker.WalkTo(Direction2D.Up);
