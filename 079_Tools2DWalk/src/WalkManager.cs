@@ -128,9 +128,11 @@ namespace Tools2D.Walk
                 return;
             }
 
-            Vector2 direction = (_currentDestination - GetPosition()).normalized;
+            Vector2 toDestination = _currentDestination - GetPosition();
+            Vector2 direction = toDestination.normalized;
 
-            StepTo(direction, Time.fixedDeltaTime, _speedFactor, true);
+            // The last step is shortened so it lands on the destination instead of past it.
+            StepTo(direction, Mathf.Min(Time.fixedDeltaTime, toDestination.magnitude / CurrentSpeed), _speedFactor, true);
         }
 
         /// <summary>

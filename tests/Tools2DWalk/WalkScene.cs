@@ -8,9 +8,9 @@ using Object = UnityEngine.Object;
 namespace Tests.Tools2DWalk
 {
 	/// <summary>
-	/// Walkers as the scene holds them (body, facing, collider, WalkManager at 3 units a second, so a
-	/// 1/30 s step of 0.1 lands within the 0.05 arrival distance) and objects around them; trigger
-	/// messages are sent as the physics engine would.
+	/// Walkers as the scene holds them (body, facing, collider, WalkManager at 3 units a second: a
+	/// 1/30 s step of 0.1) and objects around them; trigger messages are sent as the physics engine
+	/// would.
 	/// </summary>
 	internal sealed class WalkScene : IDisposable
 	{

@@ -40,6 +40,12 @@ namespace Tests.Tools2DWalk
 			Assert.Equal(1, arrived);
 			AssertAt(new Vector2(2f, 0f), walker);
 			Assert.False(direction.IsMoving.Value);
+
+			// Four times faster, a step of 0.4 would pass the destination: the last step lands on it.
+			walker.WalkTo(new Vector2(3f, 0f), 4f).Subscribe(_ => arrived++);
+			PlayerLoop.RunFrames(10);
+			Assert.Equal(2, arrived);
+			AssertAt(new Vector2(3f, 0f), walker);
 		}
 
 		[Fact]
