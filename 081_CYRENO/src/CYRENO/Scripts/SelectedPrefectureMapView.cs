@@ -38,7 +38,7 @@ namespace CYRENO.Scripts
         {
             _disposable.Disposable = _selectedPrefecture
                 .Property
-                .Where(p => p.HasMap)
+                .Where(p => p != null && p.HasMap)
                 .Subscribe(OnPrefectureChanged);
         }
 
