@@ -29,7 +29,7 @@ namespace CYRENO.Scripts
                 new TextQuestionWithHintStatement(WordQuestionUtils.ReplaceWordWithPlaceholderInSentence(entry, exempleSentence.Sentence, dictionaries), exempleSentence.Meaning, TestDescriptions.Particle),
                 new MultipleChoiceAnswerWithJapaneseWords(
                 GetChoices(nAnswers, entry, candidates),
-                entry.Word.Reading,
+                entry.Word.Word,
                 (w) => w.Word),
                 entry)
         {
