@@ -41,6 +41,7 @@ public class ConjugationUnlockCommand : ConsoleCommand
         // unlocked alone.
         if (key == ListArg)
         {
+            Debug.Log(GetListHelp());
             return 0;
         }
 
