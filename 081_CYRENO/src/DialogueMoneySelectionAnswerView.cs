@@ -91,6 +91,9 @@ public class DialogueMoneySelectionAnswerView : MonoBehaviour
         DialogueAnswer answer = dialogue.GetAnswers().First();
         gameObject.SetActive(true);
 
-        _moneyToPayData.Init(answer);
+        if (!initAlreadyDone)
+        {
+            _moneyToPayData.Init(answer);
+        }
     }
 }
