@@ -57,6 +57,8 @@ public class DictionaryData : CSVLocalizedDictionaryData
     [SerializeField] private TextFormatter _meaningFormatter;
     [SerializeField] private FuriganaSaveDataHolder _furiganaSaveData;
 
+    private readonly HashSet<string> _equivalentsInProgress = new HashSet<string>();
+
     protected override char Separator => '\t';
 
     /// <summary>
@@ -236,19 +238,28 @@ public class DictionaryData : CSVLocalizedDictionaryData
 
     /// <summary>
     /// Returns null when the referenced key has no row. The referenced row is built through
-    /// GenerateDictionaryEntry, so if it is itself an equivalent it is resolved recursively, and a
-    /// chain that loops back never ends.
+    /// GenerateDictionaryEntry, so if it is itself an equivalent it is resolved recursively; a
+    /// chain that loops back is cut where it meets a row in progress.
     /// </summary>
     private DictionaryEntry GenerateDictionaryEntryFromEquivalent(string wordKey, string equivalentKey, string[] spltCnt)
     {
-        if(GetIndex(equivalentKey) == -1)
+        if(GetIndex(equivalentKey) == -1 || !_equivalentsInProgress.Add(wordKey))
         {
             return null;
         }
-        string content = GetContent(GetIndex(equivalentKey));
-        // If the referenced row points to an equivalent whose key is missing, this cast yields
-        // null and the reads of basedOnEntry below throw.
-        DictionaryEntry basedOnEntry = (DictionaryEntry)GenerateDictionaryEntry(equivalentKey, content);
+        DictionaryEntry basedOnEntry;
+        try
+        {
+            string content = GetContent(GetIndex(equivalentKey));
+            // If the referenced row points to an equivalent whose key is missing, or back to a row
+            // in progress, this cast yields null and the reads of basedOnEntry below throw, so the
+            // row is left out of the dictionary.
+            basedOnEntry = (DictionaryEntry)GenerateDictionaryEntry(equivalentKey, content);
+        }
+        finally
+        {
+            _equivalentsInProgress.Remove(wordKey);
+        }
 
         WordLessonData lastLesson = _gameLessons.GetLastWordLesson();
 
