@@ -25,7 +25,7 @@ public class DictionaryEntryLearningStatustIndicatorDisplayer : MonoBehaviour, I
 
         var data = _wordsDueDate.Get(dictionaryEntry.Key);
         // Shows only when every bit of _status is set.
-        var shouldShow = data.GetLearntStatus().HasFlag(_status);
+        var shouldShow = data != null && data.GetLearntStatus().HasFlag(_status);
         Show(shouldShow);
     }
 

@@ -40,6 +40,15 @@ namespace Tests.CYRENO.Words
 			var difficult = screen.Statuses[0];
 			var icon = difficult.GetComponentInChildren<LearningStatusImageView>().GetComponent<Image>();
 			Assert.Equal(("Difficult", "Difficult", true), (difficult.GetComponentInChildren<TMPro.TMP_Text>().text, icon.material.name, icon.enabled));
+			// A word's status mark: shown on です, mastered, hidden on 町, unlocked but not learnt yet.
+			var entry = scene.Object("Entry").AddComponent<DictionaryEntryDataContainer>();
+			var mark = Add<DictionaryEntryLearningStatustIndicatorDisplayer>(scene.Object("Mastered", entry.gameObject), ("_wordsDueDate", scene.Learning), ("_status", Mastered)).gameObject;
+			entry.gameObject.SetActive(true);
+			PlayerLoop.RunFrames(1);
+			entry.SetValue(scene.Data.Words.Get("K00001"));
+			Assert.True(mark.activeSelf);
+			entry.SetValue(scene.Data.Words.Get("K00076"));
+			Assert.False(mark.activeSelf);
 
 			// Typed searches: any case, meanings and romaji.
 			foreach (var search in new[] { "GO", "iku" })
