@@ -15,7 +15,7 @@ public class FocusTestPerformedAchievementData : Achievements.AchievementWithPro
             // count is read once after all of them have landed.
             return _savedData.OnFocusTestDone
                 .ThrottleFrame(0, FrameCountType.EndOfFrame).Select(_ => GetCurrentValue())
-                .ToReactiveProperty();
+                .ToReactiveProperty(GetCurrentValue());
         }
     }
 
