@@ -23,7 +23,7 @@ public class FocusTestTypeRelatedPanel : WidgetWithContent
     {
         _disposable.Disposable =
             GetComponentInParent<FocusTestDataContainer>()
-                .TestTypeProperty.Subscribe(type => Display(type == _focusTestTypes.Any(t => t == type)));
+                .TestTypeProperty.Subscribe(type => Display(_focusTestTypes.Any(t => t == type)));
     }
 
     private void Display(bool display)
