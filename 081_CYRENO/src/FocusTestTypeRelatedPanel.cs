@@ -22,7 +22,7 @@ public class FocusTestTypeRelatedPanel : WidgetWithContent
     {
         var testData = GetComponentInParent<FocusTestDataContainer>();
         _disposable.Disposable = testData.TestTypeProperty.Subscribe(type => {
-            Display((bool)type == _focusTestTypes.Any(t => t == type));
+            Display((bool)type && _focusTestTypes.Any(t => t == type));
         });
     }
 
