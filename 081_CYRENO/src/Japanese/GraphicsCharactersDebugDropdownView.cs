@@ -90,7 +90,7 @@ namespace Japanese
         {            
             ResetOptions(GetDefaultMode());
             _dropdown.value = _characterIndexOption.Value;
-            OnValueChanged(_characterIndexOption.Value);
+            OnValueChanged(_dropdown.value);
             _dropdown.onValueChanged.AddListener(OnValueChanged);
         }
 
