@@ -333,7 +333,8 @@ public static class JapaneseSentenceBlockUtils
         }
         
         // ~てから
-        if (previousWord is ConjugatedEntry)
+        if (previousWord is ConjugatedEntry prevConjugatedEntry
+            && prevConjugatedEntry.Form.Tag == ConjugatedFormTagConstants.GetTeFormTag())
         {
             if (word is DictionaryEntry d && d.Key == "K00273")
             {
