@@ -93,8 +93,8 @@ public static class JapaneseTestGenerationUtils
 
     /// <summary>
     /// Each question uses a different example sentence containing the entry until they run out;
-    /// only then, if duplicates are allowed, it falls back to a random sentence from the whole
-    /// list, which need not contain the entry.
+    /// only then, if duplicates are allowed, it falls back to reusing a random sentence that
+    /// contains the entry.
     /// </summary>
     public static TestQuestion[] GenerateUniqueEntryQuestions(IJapaneseTestConfig config, DictionaryEntry entry, int nQuestions, bool allowExempleSentencesDupplicates,
                                                             DictionaryEntry[] all,
@@ -121,7 +121,7 @@ public static class JapaneseTestGenerationUtils
             else
             {
                 // Duplicated question.
-                chosenExempleSentence = exempleSentences.PickOneRandomElement();
+                chosenExempleSentence = exempleSentences.Where(s => s.AllDictionaryEntryKeys.Contains(entry.Key)).PickOneRandomElement();
             }
 
             TestQuestion q = GenerateQuestionFromEntry(config, entry, all, kanjiPool, chosenExempleSentence, kanaPool, dictionaries, conjugationForms);
