@@ -22,7 +22,7 @@ internal sealed class KanjiListResultCountView : BasicText
     {
         // With _countOnlyUnlocked false every entry counts; when true only unlocked kanji are
         // counted.
-        var resultCount = kanjiList.Count(k => !_countOnlyUnlocked || k.IsUnlocked);
+        var resultCount = kanjiList == null ? 0 : kanjiList.Count(k => !_countOnlyUnlocked || k.IsUnlocked);
         // The localized template must contain the #VALUE token, or the count is not shown.
         SetText(_gameText.Replace("#VALUE", resultCount.ToString()));
     }

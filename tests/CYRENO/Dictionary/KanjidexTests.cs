@@ -143,6 +143,7 @@ namespace Tests.CYRENO.Dictionary
 			var dex = Node("Kanjidex");
 			dex.SetActive(false);
 			var list = dex.AddComponent<KanjiListDataContainer>();
+			var count = Add(GameType("KanjiListResultCountView"), dex, "Count", ("_gameText", GameText.FromText("#VALUE known")), ("_countOnlyUnlocked", true));
 			var info = Node("KanjiInfo", dex, typeof(KanjiModelReactiveDataContainer));
 			var infoScreen = Screen(info);
 			Fill(dex.AddComponent(GameType("KanjiInfoScreenOpenerAccordingToKanjiSelection")), ("_listData", list), ("_screen", infoScreen),
@@ -167,10 +168,10 @@ namespace Tests.CYRENO.Dictionary
 			dex.SetActive(true);
 			PlayerLoop.RunFrames(1);
 
-			// The first known kanji is selected: its detail screen opens.
+			// The first known kanji is selected: its detail screen opens. The known ones are counted.
 			list.SetList(data.WordsSaved.GetAllKanjis());
 			PlayerLoop.RunFrames(1);
-			Assert.True(infoScreen.IsInStack.Value);
+			Assert.Equal((true, "2 known"), (infoScreen.IsInStack.Value, Text(count)));
 			Assert.Equal(("town", "まち", false, "7 strokes", "Grade 1", "N4"), (Text(meaning), Text(kun), on.gameObject.activeSelf, Text(strokes), Text(grade), Text(jlpt)));
 			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(Text(words), "<link=K00(301|076)>").Count);
 			Assert.Equal("町：<link=7530>田</link>", Text(radicals));
