@@ -43,7 +43,7 @@ public class KanjiModelFitler
       (
        search.Contains(kanji.KanjiEntry.Kanji) ||
        kanji.Readings.Any(r => r.Romanji.Contains(search) || r.Reading.Contains(search)) ||
-       kanji.KanjiEntry.Meaning.ToString().Contains(search)
+       kanji.KanjiEntry.Meaning.ToString().ToLower().Contains(search)
       )
     );
 
