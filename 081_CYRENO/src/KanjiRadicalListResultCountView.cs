@@ -20,7 +20,7 @@ internal sealed class KanjiRadicalListResultCountView : BasicText
     /// </summary>
     private void RefreshView(KanjiRadicalModel[] kanjiList)
     {
-        var count = kanjiList.Count();
+        var count = kanjiList?.Count() ?? 0;
         SetText(_gameText.Replace("#VALUE", count.ToString()));
     }
 }
