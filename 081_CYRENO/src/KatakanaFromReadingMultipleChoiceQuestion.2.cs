@@ -86,17 +86,32 @@ public class KatakanaFromReadingMultipleChoiceQuestion : TestQuestion
          // Padding uses only unlocked katakana.
          HashSet<char> allowedNoise = unlockedKana.Where(k => k.IsKatakana()).ToHashSet();
 
-         // This loop has no iteration cap. It ends only when enough distinct new strings can be
-         // produced.
-         while (choices.Count < nAnswers - 1)
+         // Every string that a single substitution from the allowed noise can produce.
+         List<string> candidates = Enumerable.Range(0, wordLength)
+            .SelectMany(i => allowedNoise.Where(k => k != wordInKatakana[i]).Select(k =>
+            {
+               char[] arr = wordInKatakana.ToCharArray();
+               arr[i] = k;
+               return new string(arr);
+            }))
+            .ToList();
+
+         // This loop has no iteration cap. It ends when enough distinct new strings are produced
+         // or when no new string remains to be produced.
+         while (choices.Count < nAnswers - 1 && candidates.Any(s => !choices.Contains(s)))
          {
             int index = UnityEngine.Random.Range(0, wordLength);
             
 
             // We don't want a similar kana since we dont want 2 correct answers
-            char noise = allowedNoise
+            List<char> noiseOptions = allowedNoise
                .Where(kana => kana != wordInKatakana[ index])
-               .PickOneRandomElement();
+               .ToList();
+            if (noiseOptions.Count == 0)
+            {
+               continue;
+            }
+            char noise = noiseOptions.PickOneRandomElement();
             char[] newChoice = wordInKatakana.ToArray();
             newChoice[index] = noise;
             
