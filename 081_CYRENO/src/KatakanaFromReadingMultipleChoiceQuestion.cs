@@ -79,19 +79,23 @@ public class KatakanaFromReadingMultipleChoiceQuestion : TestQuestion, IJapanese
         if (choicesMultipleSound.Count < nAnswers - 1)
         {
             var allUnlocked = unlockedKana.Where(k => k.IsKatakana()).ToHashSet();
-            // This loop has no retry limit; it ends only once enough distinct words exist.
-            while (choicesMultipleSound.Count < nAnswers - 1)
-            {
-                int index = Random.Range(0, length);
-                // The substitute always differs from the character it replaces.
-                var kana = allUnlocked.Where(kana => kana != wordInKatakana[index]).PickOneRandomElement();
-                var clone = wordInKatakana.ToArray();
-                clone[index] = kana;
-                var newWord = new string(clone);
-                if (!choicesMultipleSound.Contains(newWord))
+            // The substitute always differs from the character it replaces.
+            var candidates = Enumerable.Range(0, length)
+                .SelectMany(i => allUnlocked.Where(kana => kana != wordInKatakana[i]).Select(kana =>
                 {
-                    choicesMultipleSound.Add(newWord);
-                }
+                    var clone = wordInKatakana.ToArray();
+                    clone[i] = kana;
+                    return new string(clone);
+                }))
+                .Where(w => !choicesMultipleSound.Contains(w))
+                .Distinct()
+                .ToList();
+            // This loop ends once enough distinct words exist or no unused variant remains.
+            while (choicesMultipleSound.Count < nAnswers - 1 && candidates.Count > 0)
+            {
+                var newWord = candidates.PickOneRandomElement();
+                candidates.Remove(newWord);
+                choicesMultipleSound.Add(newWord);
             }
         }
 
