@@ -237,7 +237,7 @@ public class LearningWordsSaveDataHolder : BasicSaveData
     public DictionaryEntry GetClosestWordToReview()
     {
         if (_words.Count == 0) return null;
-        var max = _words.OrderByDescending(w => w.Value.GetLastDueDate()).First();
+        var max = _words.OrderBy(w => w.Value.GetLastDueDate()).First();
         return _wordDictionary.Get(max.Key);
     }
 
