@@ -20,7 +20,7 @@ public sealed class LessonsCompleter : MonoBehaviour, ITriggerable
 
 	public bool HasNoEffect()
 	{
-		return _lessons.Any(lesson => _lessonSavedData.IsLessonFinished(lesson));
+		return _lessons.All(lesson => _lessonSavedData.IsLessonFinished(lesson));
 	}
 
 	public void Trigger(GameObject source)

@@ -200,8 +200,10 @@ namespace Tests.CYRENO.Lessons
 			Assert.True(scene.Data.LessonsSaved.IsLessonFinished(p1g2));
 			Assert.Equal(new[] { ("LessonCompletion", "p1g2") }, scene.Analytics.Events);
 
-			var completers = scene.Add<LessonsCompleter>(scene.NewObject("Completers"), ("_lessons", new LessonData[] { p2g1, p2g2 }),
+			var completers = scene.Add<LessonsCompleter>(scene.NewObject("Completers"), ("_lessons", new LessonData[] { p1g2, p2g1, p2g2 }),
 				("_lessonSavedData", scene.Data.LessonsSaved));
+			// p1g2 is done, the others are still to complete.
+			Assert.False(completers.HasNoEffect());
 			completers.Trigger(null);
 			PlayerLoop.RunFrames(1);
 			Assert.Equal(0, second.childCount);
