@@ -8,7 +8,7 @@ public class MissingWordReadingFromContextMultipleChoiceQuestion : TestQuestion,
 
     /// <summary>
     /// The correct answer is given as a Reading and choices are matched through
-    /// wordReadingSelector, not by spelling.
+    /// ChoiceSelector, not by spelling.
     /// </summary>
     public MissingWordReadingFromContextMultipleChoiceQuestion(int nAnswers, DictionaryEntry entry, ExempleSentence exempleSentence,
         DictionaryEntry[] candidates, 
@@ -17,7 +17,7 @@ public class MissingWordReadingFromContextMultipleChoiceQuestion : TestQuestion,
             exempleSentence.Meaning, TestDescriptions.ChooseMissingWordReadingKey(!entry.Word.IsKatakanaWord)),
         new MultipleChoiceAnswerWithJapaneseWords(
             GetChoices(nAnswers, entry, candidates, unlockedKanji, exempleSentence, dictionaries),
-            exempleSentence.ExtractWordFromSentence(entry, dictionaries).Reading, wordReadingSelector: w => w.Reading),
+            exempleSentence.ExtractWordFromSentence(entry, dictionaries).Reading, ChoiceSelector: w => w.Reading),
         entry)
     {
         _entry = entry;
