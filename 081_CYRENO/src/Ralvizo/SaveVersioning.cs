@@ -476,9 +476,11 @@ namespace Ralvizo
                 if (badgeData == null)
                     badgeData = new BadgesSavedDataSerializable();
 
-                // The badge list is replaced by a single entry holding the focus test badge with
-                // value 1. Any badges already in the list are not kept.
-                badgeData.B = new[] { new BadgeSavedDataSerializable {K = _focusTestBadge.Key, V = 1} };
+                // The focus test badge is added with value 1. Badges already in the list are kept.
+                var badges = badgeData.B == null ? new List<BadgeSavedDataSerializable>() : badgeData.B.ToList();
+                badges.RemoveAll(b => b.K == _focusTestBadge.Key);
+                badges.Add(new BadgeSavedDataSerializable {K = _focusTestBadge.Key, V = 1});
+                badgeData.B = badges.ToArray();
                 _badgeSavedData.WriteData(saveDirectory, badgeData);
             }
         }
@@ -707,6 +709,8 @@ namespace Ralvizo
                 {
                     totalUnlockedConjugations.AddRange(conjugationSaveData.V);
                 }
+                if (conjugationSaveData == null)
+                    conjugationSaveData = new SerializableConjugationSaveData();
 
                 foreach (var form in _kagawaMasterLesson.Forms)
                 {

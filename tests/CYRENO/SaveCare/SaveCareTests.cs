@@ -1,9 +1,12 @@
 using System.IO;
 using System.Linq;
+using Badges;
+using FeatureUnlock;
 using Main;
 using Minigames;
 using Quests;
 using Tools2D;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.CYRENO.SaveCare
@@ -84,6 +87,20 @@ namespace Tests.CYRENO.SaveCare
 			Assert.Equal(new[] { "naAdjNeg", "p2g5", "p2g6", "p2g7", "p2g8", "p2g9" }, lessons.ReadData(older).C);
 			Assert.Equal(new[] { "roadToKurashiki1Quest" }, quests.ReadData(older).C);
 			Assert.Contains("roadToKurashiki1Battle", battles.ReadData(older).B.Select(b => b.K));
+
+			// 1.00.00 with the Kagawa hanko, past the focus test lesson, no conjugation save yet: the master
+			// lesson's forms are its first ones, the focus test badge joins the badges already won.
+			string first = scene.NewSlot("1.00.00");
+			SerializedFields.Set(scene.Named<ConjugationLessonData>("_kagawaMasterLesson"), "_forms",
+				new[] { SerializedFields.Set(ScriptableObject.CreateInstance<UnlockableConjugationForm>(), "_key", "masterForm") });
+			scene.Shared<HankoSavedDataHolder>().WriteData(first, new SerializableHankoSaveData { H = new[] { "kagawaHanko" } });
+			lessons.WriteData(first, new SerializableLessonsSavedData { C = new[] { "focusTestBeforeLesson" } });
+			scene.Shared<FeaturesSavedDataHolder>().WriteData(first, new SerializableFeaturesSaveData { F = new string[0] });
+			var badges = scene.Shared<BadgesSaveDataHolder>();
+			badges.WriteData(first, new BadgesSavedDataSerializable { B = new[] { new BadgeSavedDataSerializable { K = "quests", V = 2 } } });
+			scene.Versioning.VersioningCheck(first);
+			Assert.Equal(new[] { "masterForm" }, scene.Shared<ConjugationSaveDataHolder>().ReadData(first).V);
+			Assert.Equal(new[] { ("quests", 2), ("focusTestBadge", 1) }, badges.ReadData(first).B.Select(b => (b.K, b.V)));
 		}
 
 		[Fact]
