@@ -53,7 +53,7 @@ public class SmartTestNotificationHandler : MonoBehaviour
         if (wordsToReviewToday == 0)
         {
             var closestDueDate = _wordSavedData.GetClosestDueDateUtc();   
-            if (closestDueDate == default || closestDueDate <= DateTime.Now)
+            if (closestDueDate == default || closestDueDate <= DateTime.UtcNow)
             {
                 ScheduleNofication(Id, nextDay, null);
                 ScheduleNofication(IdReminder, nextDayPlusOne, null);
@@ -61,7 +61,7 @@ public class SmartTestNotificationHandler : MonoBehaviour
             else
             {
                 word = _wordSavedData.GetClosestWordToReview();
-                ScheduleNofication(Id, closestDueDate, word);
+                ScheduleNofication(Id, closestDueDate.ToLocalTime(), word);
                 ScheduleNofication(IdReminder, nextDayPlusOne, word);
             }
         }
