@@ -15,7 +15,7 @@ public class SmartTestPerformedAchievementData : Achievements.AchievementWithPro
             // end of frame.
             return _savedData.OnSmartTestDone
                 .ThrottleFrame(0, FrameCountType.EndOfFrame).Select(_ => GetCurrentValue())
-                .ToReactiveProperty();
+                .ToReactiveProperty(GetCurrentValue());
         }
     }
 
