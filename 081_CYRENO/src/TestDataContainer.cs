@@ -81,15 +81,16 @@ public class TestDataContainer : MonoBehaviour, Japanese.IExceptionInKanaPronunc
             return;
         }
 
-        // NextQuestion sets the test's current question, so the call inside SetQuestion picks a
-        // different one than this probe.
-        if (curTest.NextQuestion() == null)
+        // NextQuestion sets the test's current question, so it is called once and its result
+        // reused.
+        var firstQuestion = curTest.NextQuestion();
+        if (firstQuestion == null)
         {
             FinishTest();
             return;
         }
 
-        SetQuestion(curTest.NextQuestion());
+        SetQuestion(firstQuestion);
     }
 
     public void SetQuestion(TestQuestion question)
