@@ -55,7 +55,7 @@ public class ParticleInSentenceMultipleChoiceQuestion : TestQuestion, IJapaneseW
                 WordQuestionUtils.ReplaceWordWithPlaceholderInSentence(entry, exempleSentence.Sentence, dictionaries),
                 exempleSentence.Meaning, "Test/Description/Particle"),
             new MultipleChoiceAnswerWithJapaneseWords(GetChoices(nAnswers, entry, candidates),
-                entry.Word.Reading,
+                entry.Word.Word,
                 w => w.Word
             ), entry)
     {
