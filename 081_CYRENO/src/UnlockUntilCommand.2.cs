@@ -72,10 +72,12 @@ public class UnlockUntilCommand : ConsoleCommand
 
         var locations = _locations.GetOrderedLocation();
         string levelKey = args[0];
-        // The list switch returns SUCCESS without printing anything and without unlocking
-        // anything; GetList is never called here.
+        // The list switch logs the location list and returns SUCCESS without unlocking anything.
         if (args[0] == ListArg)
+        {
+            Debug.Log(GetList(locations));
             return SUCCESS;
+        }
 
         // Keys are compared exactly, so case must match; with duplicate keys the first one in
         // order wins.
