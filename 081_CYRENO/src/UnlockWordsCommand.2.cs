@@ -102,8 +102,7 @@ public class UnlockWordsCommand : ConsoleCommand
     }
 
     /// <summary>
-    /// Only the words holder is saved here; due dates are added with save false and are never saved
-    /// in this path.
+    /// Words and due dates are added with save false, then both holders are saved once at the end.
     /// </summary>
     private void UnlockAllTheWords()
     {
@@ -116,6 +115,7 @@ public class UnlockWordsCommand : ConsoleCommand
         }
         
         _saveWordData.Save();
+        _wordsDueDate.Save();
     }
     
     private void UnlockWordsFromLesson(WordLessonData wordLesson, bool save)
