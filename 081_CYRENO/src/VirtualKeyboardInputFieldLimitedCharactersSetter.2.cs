@@ -128,9 +128,9 @@ public sealed class VirtualKeyboardInputFieldLimitedCharactersSetter : MonoBehav
         // in that mode.
         int limitChar = _inputData.CharLimit.Value == 0 ? MaxChars : _inputData.CharLimit.Value;
         int inputCount = input.Length;
-        if (_instantiatedElements.Count < limitChar)
+        for (int i = _instantiatedElements.Count; i < limitChar; i++)
         {
-            PrepareElements(limitChar);
+            InstantiateNewElement();
         }
 
         // With the placeholder hidden, blocks past the typed text are hidden and the caret is
