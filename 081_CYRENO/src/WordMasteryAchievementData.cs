@@ -15,7 +15,7 @@ public sealed class WordMasteryAchievementData : Achievements.AchievementWithPro
             // changes in one frame give one recount.
             return _wordSavedData.OnDueDateChanged
                 .ThrottleFrame(0, FrameCountType.EndOfFrame).Select(_ => GetCurrentValue())
-                .ToReactiveProperty();
+                .ToReactiveProperty(GetCurrentValue());
         }
     }
 
