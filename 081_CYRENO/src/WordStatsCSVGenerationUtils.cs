@@ -37,10 +37,9 @@ public class WordStatsCSVGenerationUtils
         int nMistakes = wordToLearn.GetReviewHistory().Count(r => !r.Success);
 
         StringBuilder row = new StringBuilder();
-        // Fields are not quoted, so a separator inside a word or definition would shift the
-        // columns.
-        row.Append(entry.Word.Word + Separator);
-        row.Append($"{entry.ShortDefinition}{Separator}");
+        // The word and definition are quoted when they hold a separator, quote or line break.
+        row.Append(QuoteField(entry.Word.Word) + Separator);
+        row.Append($"{QuoteField(entry.ShortDefinition?.ToString())}{Separator}");
         row.Append(wordToLearn.DiscoveredDate.ToInvariantShortString() + Separator);
         row.Append(lastReview + Separator);
         // Two decimals, e.g. 2.5 becomes "2.50"; the number format follows the current culture.
@@ -51,6 +50,21 @@ public class WordStatsCSVGenerationUtils
         row.Append($"{nMistakes}");
 
         return row.ToString();
+    }
+
+    private static string QuoteField(string value)
+    {
+        if (value == null)
+        {
+            return "";
+        }
+
+        if (value.Contains(Separator) || value.Contains("\"") || value.Contains("\n") || value.Contains("\r"))
+        {
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
+        }
+
+        return value;
     }
 
     private static string[] GetWordStatsCSVHeader()
