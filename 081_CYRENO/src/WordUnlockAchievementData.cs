@@ -14,7 +14,7 @@ public sealed class WordUnlockAchievementData : Achievements.AchievementWithProg
             // Several unlocks in one frame produce a single recount at end of frame.
             return _wordSavedData.OnWordUnlocked
                 .ThrottleFrame(0, FrameCountType.EndOfFrame).Select(_ => GetCurrentValue())
-                .ToReactiveProperty();
+                .ToReactiveProperty(GetCurrentValue());
         }
     }
 
