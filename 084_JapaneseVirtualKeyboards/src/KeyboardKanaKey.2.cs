@@ -30,6 +30,7 @@ namespace Japanese.VirtualKeyboards
         private bool _isLongPressToShowMultiKana;
         private int _typeSequenceIteration = 0;
         private bool _shouldDisabledOnceSequenceIsCompleted;
+        private static KeyboardKanaKey _lastTypedKanaKey;
 
         public override char Value => _isKatakana ? _katakana : _hiragana;
 
@@ -101,7 +102,8 @@ namespace Japanese.VirtualKeyboards
             // Multi-tap needs the option on and a previous tap within the window; the replaced
             // character is the one this key typed last.
             if (JapaneseOptions.Instance.AllowFlickKeyboardMultiTaping.Value
-                && Time.time - _lastTypeTime <= FastPressDelaySec)
+                && Time.time - _lastTypeTime <= FastPressDelaySec
+                && _lastTypedKanaKey == this)
             {
                 _typeSequenceIteration++;
                 // The cycle is taken from the current Value, so switching kana mode mid-sequence
@@ -114,6 +116,7 @@ namespace Japanese.VirtualKeyboards
             
             _lastTypeTime = Time.time;
             _typeSequenceIteration = 0;
+            _lastTypedKanaKey = this;
             CharPressAction();
         }
 
