@@ -48,13 +48,13 @@ namespace Tools
             var target = _target.Enabled ? _target.Value : transform;
             if (_isVertical)
             {
-                // The amplitude is an absolute local coordinate rather than an offset, and each
+                // The amplitude is an offset from the current local position, and each
                 // period is one leg of the yoyo.
-                _tween = target.DOLocalMoveY(_oscillationAmplitude, _oscillationPeriod);
+                _tween = target.DOLocalMoveY(target.localPosition.y + _oscillationAmplitude, _oscillationPeriod);
             }
             else
             {
-                _tween = target.DOLocalMoveX(_oscillationAmplitude, _oscillationPeriod);
+                _tween = target.DOLocalMoveX(target.localPosition.x + _oscillationAmplitude, _oscillationPeriod);
             }
             // -1 loops forever.
             _tween
