@@ -50,7 +50,7 @@ namespace Tools
                 return false;
 
             // Comparing clips makes a source that was reused for another sound report false.
-            return _lastSource.isPlaying && _lastSource.clip == _audioHandle.Result;
+            return _audioHandle.IsValid() && _lastSource.isPlaying && _lastSource.clip == _audioHandle.Result;
         }
 
         

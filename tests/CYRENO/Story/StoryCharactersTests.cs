@@ -49,7 +49,7 @@ namespace Tests.CYRENO.Story
 			PlayerLoop.RunFrames(1);
 			Assert.Null(speaker.Value);
 
-			// A name of the table: its furigana, its link, its voice; in a Japanese text, with the NPC style.
+			// A name of the table: its furigana, its link, its voice (a name without one is not playing, whatever its source plays); in a Japanese text, with the NPC style.
 			var sensei = scene.Data.Names.Get<NPCNameModel>("Sensei");
 			Assert.Equal("せんせい", sensei.Reading);
 			Assert.StartsWith("<link=n:Sensei>先<space=-0.97em><voffset=1em><size=45%>せん</size>", sensei.GetText());
@@ -58,6 +58,10 @@ namespace Tests.CYRENO.Story
 			var source = scene.Object().AddComponent<AudioSource>();
 			sensei.PlayAudio(source);
 			Assert.Equal(new[] { voice }, source.OneShots);
+			var kinoko = scene.Data.Names.Get<NPCNameModel>("Kinoko");
+			source.Play();
+			kinoko.PlayAudio(source);
+			Assert.False(kinoko.IsAudioBeingPlayed());
 			string text = scene.Data.JapaneseTexts.Get<JapaneseTextEntry>("Teacher").GetText();
 			Assert.Contains("<style=NPC><link=n:Kinoko>キノコ</link></style>", text);
 			Assert.Contains("<style=NPC><link=n:Sensei>先", text);
