@@ -125,7 +125,8 @@ namespace Tools
                     }
                 }
 
-                T item = new T();
+                // Boxed once so that reflective sets also persist when T is a struct.
+                object item = new T();
 
                 // Extra cells past the header are ignored. A short row leaves its trailing members
                 // at their default values.
@@ -149,7 +150,7 @@ namespace Tools
                 }
 
                 // The row is added even when some or all of its cells failed to convert.
-                result.Add(item);
+                result.Add((T)item);
             }
 
             return result;
