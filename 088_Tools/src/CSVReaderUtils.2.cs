@@ -51,8 +51,8 @@ namespace Tools
 
                 string[] splits = line.Split(separator);
 
-                // Split always returns at least one element, so this branch never skips.
-                if (splits.Length == 0)
+                // Rows too short to hold the key column are skipped.
+                if (splits.Length <= keyHeaderIndex)
                 {
                     continue;
                 }
