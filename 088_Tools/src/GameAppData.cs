@@ -96,7 +96,7 @@ namespace Tools
 				return;
 			}
 			// A platform matched by none of these checks opens nothing.
-			if (Utils.IsStandalone())
+			if (Utils.IsStandalone() || Utils.IsWebGL())
 			{
 				OpenSteamPage();
 				return;
