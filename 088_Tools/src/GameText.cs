@@ -149,7 +149,7 @@ namespace Tools
 		#endregion
 
 		public string GetText()
-			=> GetIGameText().GetText();
+			=> GetIGameText()?.GetText() ?? "";
 
 		public void PlayAudio(AudioSource audioSource)
 			=> GetIGameText()?.PlayAudio(audioSource);

@@ -32,6 +32,7 @@ namespace Tests.Tools
 
 			Assert.False(text.IsKeyExistingInDictionary());
 			Assert.Equal("UNKNOWN_KEY", (string)text);
+			Assert.Equal("", new GameText("", Dictionary(TestTextTable.Of("HELLO;Hello"))).GetText());
 		}
 
 		[Fact]
