@@ -31,7 +31,10 @@ namespace Tools
 
         private void OnEnable()
         {
-            StartInterval();
+            if (!_isMute)
+            {
+                StartInterval();
+            }
         }
 
         private void OnDestroy()
