@@ -66,8 +66,8 @@ public abstract class Option<T> : BaseOption
 
     public void SetValue(T value)
     {
-        var current = Get(Key);
-        // Skips storing and notifying when the stored value already equals the new one; a null
+        var current = Value;
+        // Skips storing and notifying when the current value already equals the new one; a null
         // current value always writes.
         if (current != null && current.Equals(value)) return;
 
@@ -90,7 +90,7 @@ public abstract class Option<T> : BaseOption
 
     public override string GetOptionValue()
     {
-        var current = Get(Key);
+        var current = Value;
         if (current == null)
         {
             if (_defaultValue != null)
