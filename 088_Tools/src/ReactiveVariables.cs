@@ -103,6 +103,7 @@ namespace Tools
         }
 
         public void Add(T element, bool unique = true) {
+            if (unique && _value.Contains(element)) return;
             _value.Add(element);
         }
 
