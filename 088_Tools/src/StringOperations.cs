@@ -114,6 +114,16 @@ namespace Tools
 				return;
 			}
 
+			// An excluded character stays where it is; only the others are permuted.
+			char current = inputString[currentPermutation.Count];
+			if (excludePredicate(current))
+			{
+				currentPermutation.Add(current);
+				Backtrack(inputString, excludePredicate, used, currentPermutation, result);
+				currentPermutation.RemoveAt(currentPermutation.Count - 1);
+				return;
+			}
+
 			for (int i = 0; i < inputString.Length; i++)
 			{
 				if (used[i] || excludePredicate(inputString[i]))

@@ -56,7 +56,7 @@ namespace Tests.CYRENO.TestRunner
 					question.Answer.GetFirstAnswer());
 			}
 
-			// Without example sentence, from an image, from a katakana reading (look-alikes of one kana), from a kanji
+			// Without example sentence, from an image, from a katakana reading (look-alikes of one kana and the word reordered), from a kanji
 			// reading (町 and 田 look alike in the kanjidex), a particle in its sentence.
 			var (tokyo, coffee) = (data.Words.Get("K00300"), data.Words.Get("K00200"));
 			var direct = new TestQuestion[] { new WordReadingWithoutExempleOpenQuestion(tokyo), new WordReadingFromMeaningWithoutExempleOpenQuestion(tokyo),
@@ -68,7 +68,9 @@ namespace Tests.CYRENO.TestRunner
 			Assert.Equal(new[] { "とうきょう", "とうきょう", "とうきょう", "東京", "東京", "コーヒー", "町田", "は" }, direct.Select(q => q.Answer.GetFirstAnswer()));
 			Assert.All(direct, AssertAnswerable);
 			Assert.Contains("こーひー", ((TextQuestionStatement)direct[5].Statement).Text);
-			Assert.All(((MultipleChoiceAnswer)direct[5].Answer).Choices, c => Assert.True(c.Zip("コーヒー", (a, b) => a != b).Count(d => d) <= 1));
+			var coffeeChoices = ((MultipleChoiceAnswer)direct[5].Answer).Choices;
+			Assert.Contains("ヒーコー", coffeeChoices);
+			Assert.All(coffeeChoices.Where(c => c != "ヒーコー"), c => Assert.True(c.Zip("コーヒー", (a, b) => a != b).Count(d => d) <= 1));
 			Assert.Equal(new[] { "町田", "町町", "田田", "田町" }.OrderBy(c => c), ((MultipleChoiceAnswer)direct[6].Answer).Choices.OrderBy(c => c));
 			Assert.Contains("まちだ", ((TextQuestionStatement)direct[6].Statement).Text);
 			Assert.Contains("に", ((MultipleChoiceAnswer)direct[7].Answer).Choices);
