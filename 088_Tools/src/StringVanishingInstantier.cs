@@ -16,7 +16,7 @@ namespace Tools
 
         protected override void OnPrefabInstantiated(GameObject obj)
         {
-            base.OnPrefabInstantiated(gameObject);
+            base.OnPrefabInstantiated(obj);
             
             // A new string is chosen for each spawned instance. The prefab must carry a
             // ReactiveStringDataContainer.
