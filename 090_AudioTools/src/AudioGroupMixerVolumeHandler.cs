@@ -22,6 +22,8 @@ namespace AudioTools
         [SerializeField]
         string _volumeParameter;
 
+        bool _muted;
+
         protected abstract IReadOnlyReactiveProperty<float> VolumeOptionProperty { get; }
 
         void Start()
@@ -43,7 +45,7 @@ namespace AudioTools
                 .AddTo(gameObject);
             VolumeOptionProperty
                 .SkipLatestValueOnSubscribe()
-                .Subscribe(volume => SetVolumeMix(ToDB(volume)))
+                .Subscribe(volume => SetVolumeMix(_muted ? MuteVolumeDb : ToDB(volume)))
                 .AddTo(gameObject);
         }
 
@@ -52,6 +54,7 @@ namespace AudioTools
         /// </summary>
         void Mute(bool mute)
         {
+            _muted = mute;
             if (mute)
             {
                 SetVolumeMix(MuteVolumeDb);
