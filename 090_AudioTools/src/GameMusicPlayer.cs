@@ -157,7 +157,12 @@ namespace AudioTools
 
         void RemoveFromStack(AssetReferenceAudio music)
         {
-            _musicStack.Remove(music);
+            int index = _musicStack.LastIndexOf(music);
+            if (index >= 0)
+            {
+                _musicStack.RemoveAt(index);
+            }
+
             music.ReleaseAsset();
         }
 
