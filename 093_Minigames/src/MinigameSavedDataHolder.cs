@@ -30,8 +30,9 @@ namespace Minigames
             
             int bestScore = GetBestScore(minigameKey);
             // Ties do not save. With higher-is-best, an unplayed best of -1 lets any score of 0 or
-            // more win; with lower-is-best it never wins until the game is marked played.
-            if (isHigherScoreBest ? score > bestScore : score < bestScore)
+            // more win; with lower-is-best, any score replaces a best of -1 (unplayed) or 0 (marked
+            // played when started, not yet scored).
+            if (isHigherScoreBest ? score > bestScore : bestScore <= 0 || score < bestScore)
             {
                 _scores[minigameKey] = score;
                 Save();

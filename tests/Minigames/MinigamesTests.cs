@@ -252,15 +252,22 @@ namespace Tests.Minigames
 			using var scene = new MinigameScene();
 			var save = scene.LoadSave();
 			save.UnlockGame(MinigameScene.NewMinigame("race", isHigherScoreBest: false));
+			save.UnlockGame(MinigameScene.NewMinigame("rally", isHigherScoreBest: false));
 
-			save.SaveScoreIfBest("race", 40, false);
-			Assert.Equal(-1, save.GetBestScore("race"));
+			save.SaveScoreIfBest("rally", 40, false);
+			Assert.Equal(40, save.GetBestScore("rally"));
 			save.MarkGameAsPlayed("race");
 			Assert.Equal(0, save.GetBestScore("race"));
 			Assert.True(save.IsBestScore("race", 0, false));
 			Assert.False(save.IsBestScore("race", 1, false));
 			save.SaveScoreIfBest("race", -3, false);
 			Assert.Equal(0, save.GetBestScore("race"));
+			// Started from the menu (marked played), then scored.
+			save.SaveScoreIfBest("race", 40, false);
+			save.SaveScoreIfBest("race", 50, false);
+			Assert.Equal(40, save.GetBestScore("race"));
+			save.SaveScoreIfBest("race", 30, false);
+			Assert.Equal(30, scene.LoadSave().GetBestScore("race"));
 		}
 
 		[Fact]
