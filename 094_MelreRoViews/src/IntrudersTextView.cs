@@ -21,12 +21,16 @@ namespace MelreRo.Views
         
         private void Start()
         {
-            // Cached for GetText and GetTextColor; the subscription below redraws whenever the
-            // found count changes.
+            // Cached for GetText and GetTextColor; the subscriptions below redraw whenever the
+            // found count or the step changes.
             _intrudersCounter = GetComponentInParent<IntrudersCounter>();
             
             GetComponentInParent<IntrudersCounter>()
                 .CurrentIntruders
+                .Subscribe(_ => RefreshView())
+                .AddTo(gameObject);
+
+            _step.Property
                 .Subscribe(_ => RefreshView())
                 .AddTo(gameObject);
         }
