@@ -102,6 +102,7 @@ namespace Tools2D.Skin.Views
         {
             if (skinElement == null)
             {
+                _skinElement = null;
                 Hide();
                 return;
             }
