@@ -107,6 +107,7 @@ namespace Tools2D.Skin.Views
         {
             if (skinElement == null)
             {
+                _skinElement = null;
                 Hide();
                 return;
             }
@@ -119,7 +120,7 @@ namespace Tools2D.Skin.Views
 
         private void RefreshView(Direction2D direction, int frame)
         {
-            // Nothing is drawn until the first non-null skin element has been applied.
+            // Nothing is drawn while no skin element is applied.
             if (_skinElement == null)
             {
                 return;
