@@ -47,7 +47,7 @@ namespace TextTools
 		private void CharacterScaleAnimation(float scale, int vertexIndex, Vector3[] verts, TMP_CharacterInfo charInfo)
 		{
 			// The midpoint of the bottom-left and top-right corners is the character's center.
-			var offset = (verts[charInfo.vertexIndex] + verts[charInfo.vertexIndex + 2]) / 2;
+			var offset = (charInfo.bottomLeft + charInfo.topRight) / 2;
 			ScaleAnimation(scale, vertexIndex, verts, offset);
 		}
 

@@ -87,8 +87,8 @@ namespace Tests.TextTools
 
 			PlayerLoop.RunFrames(2);
 
-			// Each corner moves away from the quad's centre as the previous corners left it: the
-			// bottom-left by twice its distance (18 wide: 9 to the left), the top-right then further.
+			// Each corner moves away from the quad's centre to twice its distance: the bottom-left
+			// 9 to the left (18 wide), the top-right as far up and to the right.
 			var still = StillQuad("ab cd", 3);
 			var scaled = Quad(text, 3);
 			Assert.Equal(still[0].x - 9f, scaled[0].x, 3);
