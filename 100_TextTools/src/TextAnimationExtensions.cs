@@ -81,7 +81,7 @@ namespace TextTools
             }
             else
             {
-                for (int i = index; i > 0; i--)
+                for (int i = index; i >= 0; i--)
                 {
                     var charInfo = textInfo.characterInfo[i];
                     if (charInfo.isVisible)
