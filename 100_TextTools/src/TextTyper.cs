@@ -189,9 +189,9 @@ namespace TextTools
 
         /// <summary>
         /// Visible-character count per page index, summed to offset pause positions on later pages.
-        /// Sized for ten pages.
+        /// Sized for ten pages and grown when a text has more.
         /// </summary>
-        private readonly int[] _visibleCharactersPerPage = new int[10];
+        private int[] _visibleCharactersPerPage = new int[10];
         private readonly ReactiveProperty<string> _textProperty = new ReactiveProperty<string>();
 
         IEnumerator TypeCharactersRoutine(bool skipAnimation = false, bool startFromLastPage = false, float speedMultiplier = 1f, float delaySec = 0)
@@ -226,6 +226,8 @@ namespace TextTools
             int currentVisibleCharacters = 0;
             int visibleCharCount = _text.GetVisibleCharacterCount();
             
+            if (_text.CurrentPageIndex() >= _visibleCharactersPerPage.Length)
+                Array.Resize(ref _visibleCharactersPerPage, _text.CurrentPageIndex() + 1);
             _visibleCharactersPerPage[_text.CurrentPageIndex()] = visibleCharCount;
             float delayPerChar = _deltaBewteenTwoCharactersInSec / speedMultiplier;
             float startTime = Time.unscaledTime;
@@ -327,7 +329,14 @@ namespace TextTools
                 // at 0.05 s per character gives 3.
                 if (!isPause)
                 {
-                    currentVisibleCharacters = (int)Math.Ceiling((Time.unscaledTime - startTime - spentPauseTimeContinuous) / delayPerChar);
+                    int nextVisibleCharacters = (int)Math.Ceiling((Time.unscaledTime - startTime - spentPauseTimeContinuous) / delayPerChar);
+                    // Stops at the first pending pause position so it is not skipped.
+                    foreach (int pauseIndex in pauseIndexes)
+                    {
+                        if (pauseIndex >= currentVisibleCharacters && pauseIndex < nextVisibleCharacters)
+                            nextVisibleCharacters = pauseIndex;
+                    }
+                    currentVisibleCharacters = nextVisibleCharacters;
                 }
             }
 

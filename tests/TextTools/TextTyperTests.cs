@@ -71,6 +71,19 @@ namespace Tests.TextTools
 		}
 
 		[Fact]
+		public void ATextOfMoreThanTenPagesIsTypedToItsLastPage()
+		{
+			using var folder = new TempDataFolder();
+			var (text, typer) = Typer(TextSpeedOptions.Speed.Fast);
+			// Twelve words of 15 letters: one page each.
+			typer.Type(string.Join(" ", System.Linq.Enumerable.Repeat("abcdefghijklmno", 12)), startFromLastPage: true);
+
+			Assert.True(TextScene.RunFramesUntil(() => !typer.IsTyping));
+			Assert.Equal(12, text.pageToDisplay);
+			Assert.True(typer.IsFullyTyped);
+		}
+
+		[Fact]
 		public void TypingCanBeFinishedEarly()
 		{
 			using var folder = new TempDataFolder();
