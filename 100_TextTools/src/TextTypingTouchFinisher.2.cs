@@ -35,15 +35,14 @@ namespace TextTools
 
         public void OnPointerDown(PointerEventData eventData)
         {
-            // With the flag set, a press counts only when its screen point maps onto this rect's
-            // plane.
-            if (_excludeTextArea && !IsTouchingTheTextArea(eventData))
+            // With the flag set, a press counts only when its screen point falls outside this rect.
+            if (_excludeTextArea && IsTouchingTheTextArea(eventData))
                 return;
 
             _typer.FinishTypeOrGoToNextPage();
         }
 
         bool IsTouchingTheTextArea(PointerEventData eventData) =>
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(_rectTransform, eventData.position, eventData.pressEventCamera, out _);
+            RectTransformUtility.RectangleContainsScreenPoint(_rectTransform, eventData.position, eventData.pressEventCamera);
     }
 }
