@@ -37,7 +37,7 @@ namespace TextTools
 
         public void OnPointerDown(PointerEventData eventData)
         {
-            if(_excludeTextArea && !IsTouchingTheTextArea(eventData)) return;
+            if(_excludeTextArea && IsTouchingTheTextArea(eventData)) return;
             _typer.FinishTypeOrGoToNextPage();
         }
         
@@ -45,7 +45,7 @@ namespace TextTools
         {
             var hit = RectTransformUtility.ScreenPointToLocalPointInRectangle(_rectTransform, eventData.position,
                 eventData.pressEventCamera, out var localPosition);
-            return hit;
+            return hit && _rectTransform.rect.Contains(localPosition);
         }
     }
 }

@@ -51,6 +51,8 @@ namespace UnityEngine
 		public float xMax => m_XMin + m_Width;
 		public float yMax => m_YMin + m_Height;
 
+		public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+
 		public bool Equals(Rect other) => x.Equals(other.x) && y.Equals(other.y) && width.Equals(other.width) && height.Equals(other.height);
 		public override bool Equals(object other) => other is Rect r && Equals(r);
 		public override int GetHashCode() => x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1);
