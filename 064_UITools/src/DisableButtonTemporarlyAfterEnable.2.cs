@@ -11,6 +11,7 @@ namespace UITools
         [SerializeField] float _delaySec = 0.35f;
 
         Button _button;
+        IDisposable _timer;
 
         void Awake()
         {
@@ -22,9 +23,15 @@ namespace UITools
             _button.interactable = false;
             // Each enable blocks taps for _delaySec seconds, and the timer then makes the button
             // interactable again.
-            Observable.Timer(TimeSpan.FromSeconds(_delaySec)).Subscribe(
+            _timer = Observable.Timer(TimeSpan.FromSeconds(_delaySec)).Subscribe(
                 _ => _button.interactable = true
             );
+        }
+
+        void OnDisable()
+        {
+            _timer?.Dispose();
+            _timer = null;
         }
     }
 }
