@@ -26,7 +26,7 @@ namespace MVVM.Views
 
                 Display(ShouldDisplay(
                     model)); //the sections that inherit from this class decide the logic to show this game object. ex time is or ended.
-            });
+            }).AddTo(this);
         }
 
         void Display(bool show)
