@@ -15,7 +15,8 @@ namespace MVVM.Views
     void Start()
     {
       this.ListenClosestModel<T>()
-        .Subscribe(model => Display(model != null));
+        .Subscribe(model => Display(model != null))
+        .AddTo(this);
     }
 
     void Display(bool show)
