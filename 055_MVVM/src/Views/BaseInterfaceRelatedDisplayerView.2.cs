@@ -14,7 +14,7 @@ namespace MVVM.Views
         {
             // A null model hides this game object and any other value shows it, re-evaluated on
             // each new value.
-            this.ListenClosestModel<T>().Subscribe(model => { Display(model != null); });
+            this.ListenClosestModel<T>().Subscribe(model => { Display(model != null); }).AddTo(this);
         }
 
         void Display(bool show)
