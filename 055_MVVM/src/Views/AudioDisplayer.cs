@@ -11,7 +11,8 @@ namespace MVVM.Views
     {
       // HasAudio is only called on a non-null model; otherwise the object is hidden.
       this.ListenClosestModel<IPlayableAudio>()
-        .Subscribe(model => Display(model != null && model.HasAudio()));
+        .Subscribe(model => Display(model != null && model.HasAudio()))
+        .AddTo(this);
     }
 
     void Display(bool show)
