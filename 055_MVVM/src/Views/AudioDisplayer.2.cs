@@ -15,7 +15,8 @@ namespace MVVM.Views
             // Null is tested first so HasAudio is never called on null. A null model or no audio
             // hides the object.
             this.ListenClosestModel<IPlayableAudio>()
-                .Subscribe(model => { Display(model != null && model.HasAudio()); });
+                .Subscribe(model => { Display(model != null && model.HasAudio()); })
+                .AddTo(this);
         }
 
         void Display(bool show)
