@@ -26,7 +26,8 @@ namespace MVVM.Views
             SetInteractable(false);
           else
             SetInteractable(ShouldBeInteractable(model));
-        });
+        })
+        .AddTo(this);
     }
 
     void SetInteractable(bool interactable)
