@@ -8,7 +8,7 @@ namespace Tools2D.Skin
     {
         /// <summary>
         /// Saves each part's key and color in list order. Loading looks the keys up again in the
-        /// same order. Every part needs a skin here, or reading Key throws.
+        /// same order. A part with no skin is saved with no key, and loads again with no skin.
         /// </summary>
         public static SerializableSkinSavedData ToSerializableData(this CharacterSkin characterSkin)
         {
@@ -18,7 +18,7 @@ namespace Tools2D.Skin
             {
                 var element = new SerializableSkinElementSavedData();
                 element.Color = skin.GetColor();
-                element.Key = skin.GetSkin().Key;
+                element.Key = skin.GetSkin()?.Key;
                 list.Add(element);
             }
 
