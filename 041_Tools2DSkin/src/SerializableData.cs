@@ -118,6 +118,9 @@ namespace Tools2D.Skin
         {
             foreach (var skinPart in _characterSkin.SkinElements)
             {
+                // A part with no skin (its saved key is no longer in the game) is left as it is.
+                if (skinPart.GetSkin() == null)
+                    continue;
                 // Each part gets a random available skin from its own category. An uncategorised
                 // part gets a list holding only its current skin.
                 var list = _availableSkins.GetSkinsFromSameCategory(skinPart.GetSkin(), true);
