@@ -26,7 +26,8 @@ namespace Tools
 
         void OnEnable()
         {
-            StartInterval();
+            if (!_isMute)
+                StartInterval();
         }
 
         void OnDestroy()
