@@ -85,7 +85,8 @@ namespace Tools
                 if (keyColIndex >= 0 && (keyColIndex >= values.Length || string.IsNullOrWhiteSpace(values[keyColIndex])))
                     continue;
 
-                var obj = new T();
+                // Boxed once so that reflective sets also persist when T is a struct.
+                object obj = new T();
 
                 // Short rows leave the remaining members at their defaults, and extra cells beyond
                 // the header are ignored.
@@ -106,7 +107,7 @@ namespace Tools
                     }
                 }
 
-                result.Add(obj);
+                result.Add((T)obj);
             }
 
             return result;
