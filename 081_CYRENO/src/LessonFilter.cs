@@ -209,7 +209,7 @@ public class LessonFilter
 
         private static bool IsTitleContainsSearch(GameText title, string search)
         {
-            var titleText = title.GetIGameText().GetText();
+            var titleText = title.GetText();
             
             // BBCode is stripped before matching, so markup in a title cannot match the search.
             return titleText.ToString().WithoutBBCode().ToLower().Contains(search);
