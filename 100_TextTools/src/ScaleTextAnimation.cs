@@ -35,10 +35,10 @@ namespace TextTools
 			var startChar = textInfo.GetClosestVisibleCharacter(startAnimIndex);
 			var endChar = textInfo.GetClosestVisibleCharacter(endAnimIndex, false);
 
-			var startPos = textInfo.meshInfo[startChar.materialReferenceIndex].vertices[startChar.vertexIndex];
-			// Vertex +2 is the top-right corner, so the pivot is the midpoint between the first
-			// character's bottom-left corner and the last character's top-right corner.
-			var endPos = textInfo.meshInfo[endChar.materialReferenceIndex].vertices[endChar.vertexIndex+2];
+			var startPos = startChar.bottomLeft;
+			// The pivot is the midpoint between the first character's bottom-left corner and the
+			// last character's top-right corner, read from the layout, not from the moved vertices.
+			var endPos = endChar.topRight;
 			
 			var v = ((startPos + endPos) / 2);
 			ScaleAnimation(scale, vertexIndex, verts, v);
