@@ -441,7 +441,7 @@ namespace TextTools
         bool IsTouchingTheTextArea(PointerEventData eventData)
         {
             var hit = RectTransformUtility.ScreenPointToLocalPointInRectangle(_rectTransform, eventData.position, eventData.pressEventCamera, out var localPosition);
-            return hit;
+            return hit && _rectTransform.rect.Contains(localPosition);
         }
 
         /// <summary>
