@@ -15,7 +15,7 @@ public class KanjiUnlockAchievementData : Achievements.AchievementWithProgressDa
             // per word.
             return _wordSavedData.OnWordUnlocked
                 .ThrottleFrame(0, FrameCountType.EndOfFrame).Select(_ => GetCurrentValue())
-                .ToReactiveProperty();;
+                .ToReactiveProperty(GetCurrentValue());;
         }
     }
 
