@@ -21,7 +21,7 @@ namespace Tools2D.Skin
             _savedData.OnSkinElementUnlocked
                 .ThrottleFrame(0, FrameCountType.EndOfFrame)
                 .Select(_ => GetCurrentValue())
-                .ToReactiveProperty();
+                .ToReactiveProperty(GetCurrentValue());
         
         public override int GetCurrentValue()
         {
