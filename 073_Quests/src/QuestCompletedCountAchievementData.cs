@@ -16,14 +16,14 @@ namespace Quests
         public bool IncludingMainQuests => _includingMainQuests;
 
         /// <summary>
-        /// Each read builds a new subscription. It emits only when a quest of an included kind
-        /// completes, and then carries the full recount.
+        /// Each read builds a new subscription. It starts at the current count, then emits when a
+        /// quest of an included kind completes, carrying the full recount.
         /// </summary>
         public override IReadOnlyReactiveProperty<int> CurrentValueProperty =>
             _savedData.OnQuestCompleted
                 .Where(q => (_includingOptionals && q.IsOptional) || (_includingMainQuests && !q.IsOptional))
                 .Select(_ => GetCurrentValue())
-                .ToReactiveProperty();
+                .ToReactiveProperty(GetCurrentValue());
 
         public override int GetCurrentValue()
         {
