@@ -112,13 +112,15 @@ public sealed class VirtualKeyboardInputFieldLimitedCharactersSetter : MonoBehav
 
     void OnInputValueChanged(string input, int caretPosition, bool showPlaceHolder)
     {
-        // Blocks are still drawn when there is no limit. For example, limit 0 draws 30 blocks and
-        // limit 5 draws 5.
+        // Blocks are still filled when there is no limit, though their container stays hidden. For
+        // example, limit 0 fills 30 blocks and limit 5 fills 5.
         int nMaxChars = _inputData.CharLimit.Value == 0 ? MaxChars : _inputData.CharLimit.Value;
         int nInputChars = input.Length;
 
-        if (_instantiatedElements.Count < nMaxChars)
-            PrepareElements(nMaxChars);
+        for (int i = _instantiatedElements.Count; i < nMaxChars; i++)
+        {
+            InstantiateNewElement();
+        }
 
         // With the count hidden, there are no underlines and the caret sits behind the last char
         // instead of before the next block.
