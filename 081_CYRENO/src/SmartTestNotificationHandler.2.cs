@@ -71,7 +71,7 @@ public class SmartTestNotificationHandler : MonoBehaviour
             DateTime dateTime = _wordSavedData.GetClosestDueDateUtc();
             // If no future due date exists, both notifications fire 1 and 2 days after the session
             // start with the generic message.
-            if (dateTime == default || dateTime <= DateTime.Now)
+            if (dateTime == default || dateTime <= DateTime.UtcNow)
             {
                 ScheduleNofication(Id, date1, null);
                 ScheduleNofication(IdReminder, date2, null);
@@ -79,7 +79,7 @@ public class SmartTestNotificationHandler : MonoBehaviour
             }
 
             DictionaryEntry word = _wordSavedData.GetClosestWordToReview();
-            ScheduleNofication(Id, dateTime, word);
+            ScheduleNofication(Id, dateTime.ToLocalTime(), word);
             ScheduleNofication(IdReminder, date2, word);
             return;
         }
