@@ -49,7 +49,7 @@ namespace Tools2D.Walk
                 return;
             }
 
-            // Replaces any earlier wait; Take(1) fires once and any exit cancels it.
+            // Replaces any earlier wait; Take(1) fires once and an exit of a listed walker cancels it.
             _directionDisposable.Disposable = directionContainer.DirectionProperty
                 .CombineLatest(directionContainer.IsMoving,
                     (direction, isMoving) => (direction, isMoving))
@@ -76,6 +76,11 @@ namespace Tools2D.Walk
 
         private void OnTriggerExit2D(Collider2D collision)
         {
+            if (!_walkers.Contains(collision))
+            {
+                return;
+            }
+
             _directionDisposable.Disposable?.Dispose();
         }
 
