@@ -75,7 +75,7 @@ namespace Tools2D.Walk
                 return;
             }
 
-            // Take(1) fires once per entry; the wait ends early when anything exits.
+            // Take(1) fires once per entry; the wait ends early when a collider with the tag exits.
             _directionDisposable.Disposable = directionContainer.DirectionProperty
                 .CombineLatest(directionContainer.IsMoving,
                     (direction, isMoving) => (direction, isMoving))
@@ -111,7 +111,11 @@ namespace Tools2D.Walk
 
         private void OnTriggerExit2D(Collider2D collision)
         {
-            // Any collider leaving cancels the wait, whatever its tag.
+            if (!collision.CompareTag(_tag))
+            {
+                return;
+            }
+
             _directionDisposable.Disposable?.Dispose();
         }
 
