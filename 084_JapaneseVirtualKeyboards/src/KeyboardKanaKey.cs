@@ -41,6 +41,7 @@ namespace Japanese.VirtualKeyboards
         private bool _isLongPressToShowMultiKana;
         private int _typeSequenceIteration;
         private bool _shouldDisabledOnceSequenceIsCompleted;
+        private static KeyboardKanaKey _lastTypedKanaKey;
         #endregion
 
         #region Properties
@@ -120,10 +121,11 @@ namespace Japanese.VirtualKeyboards
 
         public override void KeyAction()
         {
-            // Within the window, the last typed character is replaced rather than appended. Three
-            // quick taps on か give か, then き, then く.
+            // Within the window, the last typed character is replaced rather than appended if this
+            // key typed it. Three quick taps on か give か, then き, then く.
             if (JapaneseOptions.Instance.AllowFlickKeyboardMultiTaping.Value
-                && Time.time - _lastTypeTime <= FastPressDelaySec)
+                && Time.time - _lastTypeTime <= FastPressDelaySec
+                && _lastTypedKanaKey == this)
             {
                 _typeSequenceIteration++;
                 
@@ -138,6 +140,7 @@ namespace Japanese.VirtualKeyboards
             // Outside the window a new sequence starts at iteration 0 and types Value normally.
             _lastTypeTime = Time.time;
             _typeSequenceIteration = 0;
+            _lastTypedKanaKey = this;
             base.CharPressAction();
         }
 

@@ -71,6 +71,13 @@ namespace Tests.JapaneseVirtualKeyboards
 			KanaKeyboardScene.WaitPastMultiTapWindow();
 			KanaKeyboardScene.Tap(scene.Ka);
 			Assert.Equal("くか", scene.Data.Value);
+
+			// A quick tap on another key types its kana, which a quick tap back on か leaves in place.
+			PlayerLoop.RunFrames(5);
+			KanaKeyboardScene.Tap(scene.Ha);
+			PlayerLoop.RunFrames(5);
+			KanaKeyboardScene.Tap(scene.Ka);
+			Assert.Equal("くかはか", scene.Data.Value);
 			scene.Destroy();
 		}
 
