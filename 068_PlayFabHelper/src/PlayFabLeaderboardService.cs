@@ -7,8 +7,8 @@ namespace PlayFabHelper
 {
     /// <summary>
     /// Exposes PlayFab client leaderboard calls as observables. Each call type shares one success
-    /// subject and one error subject. Overlapping subscriptions for the same call type, other than
-    /// leaderboard pages, all receive the first response that arrives.
+    /// subject and one error subject; each request is sent with itself as custom data, so its
+    /// subscriptions receive only its own response.
     /// </summary>
     internal class PlayFabLeaderboardService
     {
@@ -83,10 +83,10 @@ namespace PlayFabHelper
                 StatisticName = key
             };
 
-            var thrown = _onGetAroundSuccess.Take(1).Merge(_onGetAroundError.SelectMany<PlayFabError, GetLeaderboardAroundPlayerResult>(error => Observable.Throw<GetLeaderboardAroundPlayerResult>(new PlayFabCustomError(error)))).Take(1)
+            var thrown = _onGetAroundSuccess.Where(r => r.CustomData == request).Take(1).Merge(_onGetAroundError.Where(e => e.CustomData == request).SelectMany<PlayFabError, GetLeaderboardAroundPlayerResult>(error => Observable.Throw<GetLeaderboardAroundPlayerResult>(new PlayFabCustomError(error)))).Take(1)
                                             .DoOnSubscribe(() =>
                                              {
-                                                 PlayFabClientAPI.GetLeaderboardAroundPlayer(request, OnGetAroundSuccess, OnGetAroundError);
+                                                 PlayFabClientAPI.GetLeaderboardAroundPlayer(request, OnGetAroundSuccess, OnGetAroundError, request);
                                              })
                                             .Do(result => { })
                                             .DoOnError(error => { });
@@ -109,11 +109,11 @@ namespace PlayFabHelper
             var request = new UpdatePlayerStatisticsRequest { Statistics = new() { new StatisticUpdate { StatisticName = leaderboard.Key, Value = leaderboard.ConvertScore(score) } } };
 
             // Same pattern as GetLeaderboard: the request is sent on subscribe, the first response
-            // ends the stream, and errors arrive as PlayFabCustomError.
-            var thrown = _onUpdateSuccess.Take(1).Merge(_onUpdateError.SelectMany<PlayFabError, UpdatePlayerStatisticsResult>(error => Observable.Throw<UpdatePlayerStatisticsResult>(new PlayFabCustomError(error)))).Take(1)
+            // to it ends the stream, and errors arrive as PlayFabCustomError.
+            var thrown = _onUpdateSuccess.Where(r => r.CustomData == request).Take(1).Merge(_onUpdateError.Where(e => e.CustomData == request).SelectMany<PlayFabError, UpdatePlayerStatisticsResult>(error => Observable.Throw<UpdatePlayerStatisticsResult>(new PlayFabCustomError(error)))).Take(1)
                                          .DoOnSubscribe(() =>
                                           {
-                                              PlayFabClientAPI.UpdatePlayerStatistics(request, OnUpdateSuccess, OnUpdateError);
+                                              PlayFabClientAPI.UpdatePlayerStatistics(request, OnUpdateSuccess, OnUpdateError, request);
                                           })
                                          .Do(result => { })
                                          .DoOnError(error => { });

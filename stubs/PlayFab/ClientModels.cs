@@ -121,6 +121,7 @@ namespace PlayFab.ClientModels
 
 	public class GetLeaderboardAroundPlayerResult
 	{
+		public object CustomData;
 		public List<PlayerLeaderboardEntry> Leaderboard;
 	}
 
@@ -145,6 +146,7 @@ namespace PlayFab.ClientModels
 
 	public class UpdatePlayerStatisticsResult
 	{
+		public object CustomData;
 	}
 
 	public enum UserDataPermission

@@ -1,5 +1,6 @@
 // Stand-in for PlayFab's PlayFabClientAPI: the client calls the game makes, each answered on the
-// next frame by the in-memory server (PlayFabServer) through its result or error callback.
+// next frame by the in-memory server (PlayFabServer) through its result or error callback; the
+// leaderboard and statistics calls hand their customData back on the result or error, as PlayFab does.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -121,7 +122,7 @@ namespace PlayFab
 
 		public static void UpdatePlayerStatistics(UpdatePlayerStatisticsRequest request, Action<UpdatePlayerStatisticsResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
 		{
-			Call(resultCallback, errorCallback, true, player =>
+			Call<UpdatePlayerStatisticsResult>(r => { r.CustomData = customData; resultCallback?.Invoke(r); }, e => { e.CustomData = customData; errorCallback?.Invoke(e); }, true, player =>
 			{
 				if (request.Statistics == null || request.Statistics.Count == 0 || request.Statistics.Any(s => string.IsNullOrEmpty(s.StatisticName)))
 					return Fail<UpdatePlayerStatisticsResult>(PlayFabErrorCode.InvalidParams, "Statistics are required");
@@ -149,7 +150,7 @@ namespace PlayFab
 		/// </summary>
 		public static void GetLeaderboardAroundPlayer(GetLeaderboardAroundPlayerRequest request, Action<GetLeaderboardAroundPlayerResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
 		{
-			Call(resultCallback, errorCallback, true, session =>
+			Call<GetLeaderboardAroundPlayerResult>(r => { r.CustomData = customData; resultCallback?.Invoke(r); }, e => { e.CustomData = customData; errorCallback?.Invoke(e); }, true, session =>
 			{
 				if (string.IsNullOrEmpty(request.StatisticName))
 					return Fail<GetLeaderboardAroundPlayerResult>(PlayFabErrorCode.InvalidParams, "StatisticName is required");
