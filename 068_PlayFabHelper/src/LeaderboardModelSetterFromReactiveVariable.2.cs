@@ -54,6 +54,8 @@ namespace PlayFabHelper
 			var noDataModel = GenerateNoDataModel(leaderboard);
 			_data.SetValue(noDataModel);
 
+			_dataAroundPlayerDisposable.Disposable?.Dispose();
+
 			_leaderboardDisposable.Disposable = GetLeaderboardObservable(leaderboard)
 			.Subscribe(result => { OnLeaderboardResultGot(result, noDataModel, leaderboard); }, exception => { OnLeaderboardResultGot(null, noDataModel, leaderboard); });
 		}
