@@ -61,9 +61,9 @@ public class KanjiFromReadingMultipleChoiceQuestion : TestQuestion, IJapaneseWor
                     similarKanjis.AddRange(availableSimilarKanjis);
                 }
 
-                var sinc = words;
+                var previousWords = words;
                 words = new List<StringBuilder>();
-                foreach (var sb in sinc)
+                foreach (var sb in previousWords)
                 {
                     foreach (var k in similarKanjis)
                     {
@@ -73,7 +73,7 @@ public class KanjiFromReadingMultipleChoiceQuestion : TestQuestion, IJapaneseWor
             }
         }
 
-        var choicesx = words.Select(sb => sb.ToString()).ToList();
+        var choices = words.Select(sb => sb.ToString()).ToList();
         
         if (readings.Count > 1)
         {
@@ -81,22 +81,22 @@ public class KanjiFromReadingMultipleChoiceQuestion : TestQuestion, IJapaneseWor
             
             // j is fixed at the starting count, so permutations appended inside the loop are not
             // permuted again.
-            for (int i = 0, j = choicesx.Count; i < j; i++)
+            for (int i = 0, j = choices.Count; i < j; i++)
             {
-                foreach (var x in choicesx[i].PermutationsWithout(removeKana))
+                foreach (var x in choices[i].PermutationsWithout(removeKana))
                 {
-                    choicesx.Add(x);
+                    choices.Add(x);
                 }
             }
         }
 
         // The correct spelling is removed here and added back exactly once at the end.
-        choicesx = choicesx.Distinct().Where(c => c != entry.Word).ToList();
+        choices = choices.Distinct().Where(c => c != entry.Word).ToList();
 
         int counter = 0;
         // Fills with random kanji swaps but stops after 50 tries, so fewer than nAnswers choices
         // can come out.
-        while (choicesx.Count < nAnswers - 1)
+        while (choices.Count < nAnswers - 1)
         {
             counter++;
             var rd = readings.Where(r => r.jap != r.read).PickOneRandomElement();
@@ -112,27 +112,27 @@ public class KanjiFromReadingMultipleChoiceQuestion : TestQuestion, IJapaneseWor
                 var newChar = kanjiPool.Select(k => k.Key).Where(k => k != oldCharacter).PickOneRandomElement();
                 // Replace swaps every occurrence of oldCharacter in the segment, not only the one
                 // at index.
-                var asd = rd.jap.Replace(oldCharacter, newChar);
+                var newSegment = rd.jap.Replace(oldCharacter, newChar);
 
-                var wordWithNewKanji = entry.Word.Replace(rd.jap, asd);
+                var wordWithNewKanji = entry.Word.Replace(rd.jap, newSegment);
                 // When the pool holds fewer kanji than nAnswers, repeated words are accepted.
-                if (!choicesx.Contains(wordWithNewKanji) || kanjiPool.Count < nAnswers)
+                if (!choices.Contains(wordWithNewKanji) || kanjiPool.Count < nAnswers)
                 {
-                    choicesx.Add(wordWithNewKanji);
+                    choices.Add(wordWithNewKanji);
                 }
             }
         }
 
         // Keeps nAnswers-1 wrong choices; adding the correct word makes nAnswers.
-        if (choicesx.Count > nAnswers - 1)
+        if (choices.Count > nAnswers - 1)
         {
-            choicesx = choicesx.PickNRandomElements(nAnswers - 1);
+            choices = choices.PickNRandomElements(nAnswers - 1);
         }
 
-        choicesx.Add(entry.Word);
+        choices.Add(entry.Word);
 
-        choicesx.Shuffle();
-        return choicesx.ToArray();
+        choices.Shuffle();
+        return choices.ToArray();
     }
 
     public override void Dispose()
