@@ -80,10 +80,10 @@ public class ConjugationSaveDataHolder : JsonBasedSaveData<SerializableConjugati
         
         foreach (var form in data.V)
         {
-            var entv = _allConjugatedForms.Value.FirstOrDefault(f => f.Key == form);
-            if (entv == null)
+            var conjugatedForm = _allConjugatedForms.Value.FirstOrDefault(f => f.Key == form);
+            if (conjugatedForm == null)
                 continue;
-            _unlocked.Add(entv);
+            _unlocked.Add(conjugatedForm);
         }
     }
 
