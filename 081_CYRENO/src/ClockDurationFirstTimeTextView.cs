@@ -34,9 +34,9 @@ internal sealed class ClockDurationFirstTimeTextView : BasicText
             return;
         }
 
-        if (puzzle is ClockDurationBasedPuzzleData pduratoon)
+        if (puzzle is ClockDurationBasedPuzzleData durationPuzzle)
         {
-            SetText(pduratoon.GetFirstClockText());
+            SetText(durationPuzzle.GetFirstClockText());
         }
     }
 
