@@ -4,11 +4,11 @@ namespace MelreRo
     {
         public static int GetNumberOfNotes(this IKanjiNote kanjiNotes)
         {
-            if (kanjiNotes is StackedKanjiNote skn)
+            if (kanjiNotes is StackedKanjiNote stackedNote)
             {
                 // Stacks count their leaves recursively, but only the first two inner notes are
                 // read.
-                return GetNumberOfNotes(skn.KanjiNotes[0]) + GetNumberOfNotes(skn.KanjiNotes[1]);
+                return GetNumberOfNotes(stackedNote.KanjiNotes[0]) + GetNumberOfNotes(stackedNote.KanjiNotes[1]);
             }
 
             return 1;
