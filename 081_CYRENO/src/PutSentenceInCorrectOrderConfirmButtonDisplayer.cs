@@ -8,23 +8,23 @@ internal sealed class PutSentenceInCorrectOrderConfirmButtonDisplayer : MonoBeha
 {
     [SerializeField] GameObject _confirmButton = default;
 
-    private readonly SerialDisposable _disposable = new SerialDisposable();
-    private readonly SerialDisposable _disposable2 = new SerialDisposable();
+    private readonly SerialDisposable _allBlocksInResultSubscription = new SerialDisposable();
+    private readonly SerialDisposable _answerConfirmedSubscription = new SerialDisposable();
 
     private void Awake()
     {
         // Tying the disposables to the object also ends subscriptions on destroy.
-        _disposable.AddTo(gameObject);
-        _disposable2.AddTo(gameObject);
+        _allBlocksInResultSubscription.AddTo(gameObject);
+        _answerConfirmedSubscription.AddTo(gameObject);
     }
 
     private void OnEnable()
     {
         var data = GetComponentInParent<AnswerByBlocksDataContainer>();
 
-        _disposable.Disposable = data.OnAllBlocksInResult.Subscribe(OnAllBlocksInResultStatusChanged);
+        _allBlocksInResultSubscription.Disposable = data.OnAllBlocksInResult.Subscribe(OnAllBlocksInResultStatusChanged);
         // Hides the button once an answer has been confirmed.
-        _disposable2.Disposable = data.OnAnswerConfirmed.Subscribe(_ => Show(false));
+        _answerConfirmedSubscription.Disposable = data.OnAnswerConfirmed.Subscribe(_ => Show(false));
     }
 
     private void OnAllBlocksInResultStatusChanged(bool allInResults)
@@ -44,7 +44,7 @@ internal sealed class PutSentenceInCorrectOrderConfirmButtonDisplayer : MonoBeha
 
     private void OnDisable()
     {
-        _disposable.Disposable?.Dispose();
-        _disposable2.Disposable?.Dispose();
+        _allBlocksInResultSubscription.Disposable?.Dispose();
+        _answerConfirmedSubscription.Disposable?.Dispose();
     }
 }
