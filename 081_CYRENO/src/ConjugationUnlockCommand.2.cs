@@ -50,11 +50,11 @@ public class ConjugationUnlockCommand : ConsoleCommand
         }
 
         // Keys are matched case-sensitively and exactly; the first match wins.
-        var model1 = _conjugationList.Value.FirstOrDefault(m => m.Key == key);
-        if (model1 == null)
+        var conjugation = _conjugationList.Value.FirstOrDefault(m => m.Key == key);
+        if (conjugation == null)
             return 1;
 
-        _savedData.Unlock(model1, true);
+        _savedData.Unlock(conjugation, true);
         return 0;
     }
 
