@@ -44,7 +44,7 @@ namespace Inventory.Views
         /// Assigning replaces and disposes any previous subscription, so re-enabling never
         /// double-subscribes.
         /// </summary>
-        void OnEnable() => _disposable.Disposable = _saveData.OnItemyAdded.Subscribe(OnItemLoot);
+        void OnEnable() => _disposable.Disposable = _saveData.OnItemAdded.Subscribe(OnItemLoot);
 
         void OnDisable() => _disposable.Disposable?.Dispose();
 

@@ -25,7 +25,7 @@ namespace Inventory.Views
         void OnEnable()
         {
             RefreshList();
-            _disposable.Disposable = _inventorySavedData.OnItemyAdded.Subscribe(_ => RefreshList());
+            _disposable.Disposable = _inventorySavedData.OnItemAdded.Subscribe(_ => RefreshList());
         }
 
         void OnDisable() => _disposable.Disposable?.Dispose();

@@ -271,7 +271,7 @@ namespace Tests.InventoryViews
 			first.List.SetValue(first.List.Value.Append(inventory).ToArray());
 			first.Start();
 			var added = new System.Collections.Generic.List<(string, int)>();
-			inventory.OnItemyAdded.Subscribe(i => added.Add((i.ItemData.Key, i.Count)));
+			inventory.OnItemAdded.Subscribe(i => added.Add((i.ItemData.Key, i.Count)));
 
 			inventory.AddItem(apple, 2, false);
 			inventory.AddItem(sword, 1, false);

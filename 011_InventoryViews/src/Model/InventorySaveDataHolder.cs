@@ -24,7 +24,7 @@ namespace Inventory
         /// <summary>
         /// The item held after each add, with its new count.
         /// </summary>
-        public IObservable<InventoryItem> OnItemyAdded => _onItemAdded;
+        public IObservable<InventoryItem> OnItemAdded => _onItemAdded;
 
         /// <summary>
         /// An item already held gets the count added to it.
