@@ -312,7 +312,7 @@ namespace InputSystemTools
             if (Singleton<UINavigator>.Instance.AnElementWasRecentlyForceAdded)
                 return;
             var parentLayer = _parentLayer.Enabled ? _parentLayer.Value : null;
-            Singleton<UINavigator>.Instance.SelectNexElement(_directionToLookForTheNextElement, this, true, parentLayer);
+            Singleton<UINavigator>.Instance.SelectNextElement(_directionToLookForTheNextElement, this, true, parentLayer);
         }
 
         private void SelectElement(BaseUINavigationTarget element)

@@ -59,7 +59,7 @@ namespace InputSystemTools
         /// </summary>
         private readonly Dictionary<UINavigationLayer, IUINavigationTarget> _lastSelectedElementsPerLayer = new Dictionary<UINavigationLayer, IUINavigationTarget>();
         /// <summary>
-        /// Never pruned, so SelectNexElement can bring back a target of a layer that was hidden and
+        /// Never pruned, so SelectNextElement can bring back a target of a layer that was hidden and
         /// shown again.
         /// </summary>
         private readonly Dictionary<UINavigationLayer, IUINavigationTarget> _lastSelectedElementPerLayerHistory = new Dictionary<UINavigationLayer, IUINavigationTarget>();
@@ -406,7 +406,7 @@ namespace InputSystemTools
         }
 
         // Utile si on cache l'element de facon non standard(ex: element desactive puis active depuis un autre Event)
-        public void SelectNexElement(Vector2 direction, IUINavigationTarget origin, bool fromNavigation, UINavigationLayer parentLayer) 
+        public void SelectNextElement(Vector2 direction, IUINavigationTarget origin, bool fromNavigation, UINavigationLayer parentLayer) 
         {
             // Tries the layer history first, then the given direction, then right, left, down and
             // up. Each try may run an override action on the origin and return null.
