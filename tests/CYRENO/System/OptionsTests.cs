@@ -18,7 +18,7 @@ namespace Tests.CYRENO.Systems
 	{
 		private static readonly string[] Toggles =
 		{
-			// Issue 9's three, then TogglesImplementationOption.cs and the notification one.
+			// The three toggles with their own files, then those of TogglesImplementationOption.cs and the notification one.
 			"AutoSelectInputFieldForTestOptionToggle", "DisableDialogueVoiceAutoPlayOptionToggle", "DontKnowButtonOptionToggle",
 			"FullKanaKeyboardForTestOptionToggle", "HideInputCharacterNumberClueOptionToggle", "HideRomajiOptionToggle",
 			"KanaKeyboardSoundOptionToggle", "LearnTooMuchWarningOptionToggle", "ManualValidationForSentenceBlocksOptionToggle",
