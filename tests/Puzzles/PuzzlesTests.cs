@@ -11,7 +11,7 @@ namespace Tests.Puzzles
 {
 	/// <summary>
 	/// What the world object of a puzzle gives its children: the puzzle it opens. The game's own holder,
-	/// PuzzleWithPopupObjectInteractable, waits for 033_Tools2DInteraction.
+	/// PuzzleWithPopupObjectInteractable, is internal to the game; PuzzleWithPopupObjectTests covers it.
 	/// </summary>
 	internal sealed class PuzzleHolder : MonoBehaviour, IPuzzle
 	{
