@@ -47,7 +47,7 @@ namespace RPG2D
         {
             if(args.IsNullOrEmpty())
             {
-                return 5;
+                return ErrorCodes.MissingArgument;
             }
 
             DialogueNodeData dialogueNodeData;
@@ -60,7 +60,7 @@ namespace RPG2D
             {
                 // The list argument returns 0 without starting a dialogue.
                 Log(GetDialogueList());
-                return 0;
+                return ErrorCodes.OK;
             }
             else
             {
@@ -70,13 +70,13 @@ namespace RPG2D
 
             if(dialogueNodeData == null)
             {
-                return 1;
+                return ErrorCodes.WrongArgument;
             }
 
             // The console screen is closed before the dialogue starts.
             _devConsoleScreen.Close();
             Singleton<NPCDialogueManager>.Instance.StartDialogueWithNPC(dialogueNodeData, _dummyNPC, false);
-            return 0;
+            return ErrorCodes.OK;
         }
 
         private DialogueNodeData GetDialogue(string dialogueName)
