@@ -32,7 +32,7 @@ namespace Tutorial
         {
             // Non-zero return values signal failure to the console; 5 means no arguments.
             if (args.IsNullOrEmpty())
-                return 5;
+                return ErrorCodes.MissingArgument;
 
             // The list flag is checked before key lookup, so a tutorial with the key "-list" can
             // never be started here.
@@ -40,7 +40,7 @@ namespace Tutorial
             {
                 case List:
                     Debug.Log(GetListLog());
-                    return 0;
+                    return ErrorCodes.OK;
             }
 
             // Only tutorials assigned in this asset's list can be started; the first match on Key
@@ -50,12 +50,12 @@ namespace Tutorial
             if (tuto == null)
             {
                 // Unknown key.
-                return 1;
+                return ErrorCodes.WrongArgument;
             }
 
             // Starts even if already completed or disabled in options, unlike TutorialStarter.
             TutorialManager.Instance.StartTutorial(tuto);
-            return 0;
+            return ErrorCodes.OK;
         }
 
         private string GetListLog()
