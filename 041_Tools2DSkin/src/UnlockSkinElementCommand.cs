@@ -36,14 +36,14 @@ namespace Tools2D.Skin
         {
             if (args.IsNullOrEmpty())
             {
-                return 5;
+                return ErrorCodes.MissingArgument;
             }
 
             var key = args[0];
             if(args[0] == ListArg)
             {
                 Log(GetList());
-                return 0;
+                return ErrorCodes.OK;
             }
 
             // Each unlock saves on its own, so this saves once per newly unlocked skin.
@@ -53,7 +53,7 @@ namespace Tools2D.Skin
                 {
                     _unlockedSkins.UnlockSkinElement(skin);
                 }
-                return 0;
+                return ErrorCodes.OK;
             }
 
             // Keys are compared exactly, so case must match.
@@ -61,9 +61,9 @@ namespace Tools2D.Skin
             if (data != null)
             {
                 _unlockedSkins.UnlockSkinElement(data);
-                return 0;
+                return ErrorCodes.OK;
             }
-            return 1;
+            return ErrorCodes.WrongArgument;
         }
 
         private string GetList()
