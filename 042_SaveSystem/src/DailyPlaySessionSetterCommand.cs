@@ -29,7 +29,7 @@ namespace SaveSystem
             var isNumber = int.TryParse(day, out _);
             if (!isNumber)
             {
-                return 1;
+                return ErrorCodes.WrongArgument;
             }
 
             // Fills every day from this date through today that has no entry yet; days already

@@ -52,7 +52,7 @@ namespace SaveSystem
                 var exists = SaveStorage.Current.SaveSlotExists(saveSlot);
                 if (!exists)
                 {
-                    return 1;
+                    return ErrorCodes.WrongArgument;
                 }
 
                 LoadSaveSlot(saveSlot);
