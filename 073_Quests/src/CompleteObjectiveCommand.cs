@@ -27,14 +27,14 @@ namespace Quests
             // 5 is returned for missing arguments; 0 means success and 1 means no match.
             if (args.IsNullOrEmpty())
             {
-                return 5;
+                return ErrorCodes.MissingArgument;
             }
             string key = args[0];
             // "-list" returns success without completing anything.
             if (args[0] == ListArgument)
             {
                 Log(GetObjectiveList());
-                return 0;
+                return ErrorCodes.OK;
             }
             // When there is no current objective, the literal word "current" stays as the key and
             // is looked up like any other key.
@@ -59,11 +59,11 @@ namespace Quests
                 if (objective != null)
                 {
                     _savedQuest.CompleteObjective(quest, objective);
-                    return 0;
+                    return ErrorCodes.OK;
                 }
             }
 
-            return 1;
+            return ErrorCodes.WrongArgument;
         }
 
         private string GetObjectiveList()

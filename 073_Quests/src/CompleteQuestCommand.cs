@@ -28,14 +28,14 @@ namespace Quests
         {
             if (args.IsNullOrEmpty())
             {
-                return 5;
+                return ErrorCodes.MissingArgument;
             }
             string key = args[0];
             // "-list" returns success without completing anything.
             if (args[0] == ListArg)
             {
                 Log(GetQuestList());
-                return 0;
+                return ErrorCodes.OK;
             }
             // "all" passes every quest in the game list to the save holder, including ones already
             // completed.
@@ -63,7 +63,7 @@ namespace Quests
                 _savedQuest.CompleteQuest(quest);
             }
 
-            return 0;
+            return ErrorCodes.OK;
         }
 
         private int CompleteQuest(string key)
@@ -72,10 +72,10 @@ namespace Quests
             Quest quest = _gameQuestList.GetQuest(key);
             if (quest == null)
             {
-                return 1;
+                return ErrorCodes.WrongArgument;
             }
             _savedQuest.CompleteQuest(quest);
-            return 0;
+            return ErrorCodes.OK;
         }
 
         private string GetQuestList()
