@@ -30,14 +30,14 @@ public class ConjugationUnlockCommand : ConsoleCommand
     {
         // A missing argument returns 5; an unknown key returns 1; success returns 0.
         if (args.IsNullOrEmpty())
-            return 5;
+            return ErrorCodes.MissingArgument;
 
         var key = args[0];
         // "-list" prints the forms and returns 0 without unlocking anything.
         if (key == ListArg)
         {
             Log(GetListHelp());
-            return 0;
+            return ErrorCodes.OK;
         }
 
         if (key == All)
@@ -46,16 +46,16 @@ public class ConjugationUnlockCommand : ConsoleCommand
             {
                 _savedData.Unlock(model, true);
             }
-            return 0;
+            return ErrorCodes.OK;
         }
 
         // Keys are matched case-sensitively and exactly; the first match wins.
         var conjugation = _conjugationList.Value.FirstOrDefault(m => m.Key == key);
         if (conjugation == null)
-            return 1;
+            return ErrorCodes.WrongArgument;
 
         _savedData.Unlock(conjugation, true);
-        return 0;
+        return ErrorCodes.OK;
     }
 
     /// <summary>

@@ -81,7 +81,7 @@ public class UnlockUntilCommand : ConsoleCommand
 	public override int Process(string[] args)
 	{
 		// Return codes are 5 for null or no arguments, 1 for an unknown key, and 0 otherwise.
-		if (args.IsNullOrEmpty()) return 5;
+		if (args.IsNullOrEmpty()) return ErrorCodes.MissingArgument;
 
 		// we order the array just to make sure we are reading it in the right order.
 		// In theory, this code has no use, as it would be ordered already ;-)
@@ -91,7 +91,7 @@ public class UnlockUntilCommand : ConsoleCommand
 		if (args[0] == ListArg)
 		{
 			Log(GetList(orderedLocalisations));
-			return 0;
+			return ErrorCodes.OK;
 		}
 
 		// Keys are compared exactly, and the first match in order wins.
@@ -99,7 +99,7 @@ public class UnlockUntilCommand : ConsoleCommand
 
 		if (correspondingLocation == null)
 		{
-			return 1;
+			return ErrorCodes.WrongArgument;
 		}
 
 		bool teleport = true;
@@ -123,7 +123,7 @@ public class UnlockUntilCommand : ConsoleCommand
 		
 		UnlockEverythingUntil(correspondingLocation, orderedLocalisations, teleport, includeOptionalUnlock);
 
-		return 0;
+		return ErrorCodes.OK;
 	}
 
 	/// <summary>

@@ -37,7 +37,7 @@ public class UnlockWordsCommand : ConsoleCommand
 	{
 		if (args == null)
 		{
-			return 5;
+			return ErrorCodes.MissingArgument;
 		}
 
 		int argsLength = args.Length;
@@ -45,14 +45,14 @@ public class UnlockWordsCommand : ConsoleCommand
 		if (argsLength < 1)
 		{
 			// Must have at least one param to unlock words
-			return 5;
+			return ErrorCodes.MissingArgument;
 		}
 
 		// If it's the special 'all' argument, give all the words of the game
 		if (args[0] == "all")
 		{
 			UnlockAllTheWords();
-			return 0;
+			return ErrorCodes.OK;
 		}
 
 		// This is checked after "all", so neither "all" nor "p" can be unlocked as a word key.
@@ -61,12 +61,12 @@ public class UnlockWordsCommand : ConsoleCommand
 			if (argsLength < 2)
 			{
 				// Must have at least two param to unlock words
-				return 5;
+				return ErrorCodes.MissingArgument;
 			}
 
 			if (!int.TryParse(args[1], out int prefIndex))
 			{
-				return 1;
+				return ErrorCodes.WrongArgument;
 			}
 
 			// A group needs both "g" and its index. "p 2 g" has only three arguments, so it
@@ -75,7 +75,7 @@ public class UnlockWordsCommand : ConsoleCommand
 			{
 				if (!int.TryParse(args[3], out int groupIndex))
 				{
-					return 1;
+					return ErrorCodes.WrongArgument;
 				}
 
 				// Both holders are saved after every single word, unlike the "all" path.
@@ -88,7 +88,7 @@ public class UnlockWordsCommand : ConsoleCommand
 					_wordsDueDate.Save();
 				}
 
-				return 0;
+				return ErrorCodes.OK;
 			}
 
 			foreach (DictionaryEntry dictionaryEntry in _dictionary.GetAllWordsFromPrefecture(prefIndex))
@@ -107,7 +107,7 @@ public class UnlockWordsCommand : ConsoleCommand
 			//If it's not a valid word, ignore it
 			if (!_dictionary.Contains(key))
 			{
-				return 1;
+				return ErrorCodes.WrongArgument;
 			}
 
 			// A single word is saved right away through the true flag.
@@ -115,7 +115,7 @@ public class UnlockWordsCommand : ConsoleCommand
 			_wordsDueDate.AddNewWord(key, true);
 		}
 
-		return 0;
+		return ErrorCodes.OK;
 	}
 
 	private void UnlockAllTheWords()
