@@ -29,7 +29,7 @@ namespace Minigames
             // Returns 5 when no argument is given.
             if (args.IsNullOrEmpty())
             {
-                return 5;
+                return ErrorCodes.MissingArgument;
             }
 
             string name = args[0];
@@ -38,7 +38,7 @@ namespace Minigames
             if (args[0] == ListArg)
             {
                 Log(GetMinigames());
-                return 0;
+                return ErrorCodes.OK;
             }
 
             // Keys are compared exactly, so case must match.
@@ -50,11 +50,11 @@ namespace Minigames
                 // this command.
                 _disposable.Disposable = AdditionalSceneLoader.Instance.LoadAdditionalScene(minigame.ScenePath, true, true).Subscribe();
 
-                return 0;
+                return ErrorCodes.OK;
             }
 
             // Returns 1 for an unknown key.
-            return 1;
+            return ErrorCodes.WrongArgument;
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace Minigames
             // Returns 5 when no argument is given.
             if (args.IsNullOrEmpty())
             {
-                return 5;
+                return ErrorCodes.MissingArgument;
             }
 
             string name = args[0];
@@ -35,7 +35,7 @@ namespace Minigames
             if (args[0] == ListArg)
             {
                 Log(GetMinigames());
-                return 0;
+                return ErrorCodes.OK;
             }
 
             MinigameData minigame = _minigames.Get(name);
@@ -45,11 +45,11 @@ namespace Minigames
                 // Unlocking an already unlocked game does nothing and saves nothing.
                 _savedMinigameData.UnlockGame(minigame);
 
-                return 0;
+                return ErrorCodes.OK;
             }
 
             // Returns 1 for an unknown key.
-            return 1;
+            return ErrorCodes.WrongArgument;
         }
 
         /// <summary>
