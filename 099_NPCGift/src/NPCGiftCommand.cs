@@ -33,7 +33,7 @@ namespace NPCGift
         {
             // Fewer than two arguments returns 5, so a lone NPC key or a bare "-list" is rejected
             // before anything is looked up.
-            if (args.IsNullOrEmpty() || args.Length <= 1) return 5;
+            if (args.IsNullOrEmpty() || args.Length <= 1) return ErrorCodes.MissingArgument;
 
             // "-list" is only recognised as the first argument. Its second argument must be
             // exactly "items" or "npc"; anything else returns 1.
@@ -41,9 +41,9 @@ namespace NPCGift
             {
                 if (args[1] == ItemsArg) Log(GetItemsList());
                 else if (args[1] == NPCArg) Log(GetNPCList());
-                else return 1;
+                else return ErrorCodes.WrongArgument;
 
-                return 0;
+                return ErrorCodes.OK;
             }
 
             // A third argument sets the count, so "npcKey itemKey 3" gives 3. A non-numeric count
@@ -61,10 +61,10 @@ namespace NPCGift
             {
                 var gift = new NPCItemGift(npc, item);
                 _saveData.GiveGift(gift, count);
-                return 0;
+                return ErrorCodes.OK;
             }
 
-            return 1;
+            return ErrorCodes.WrongArgument;
         }
 
         private string GetNPCList()
