@@ -107,7 +107,7 @@ public class SaveIntegrityChecker : BaseSaveIntegrityChecker
 
     private void QuestIntegrity(string directory)
     {
-        var data = (SerializableQuestSaveData)_questSavedData.ReadData(directory);
+        var data = _questSavedData.ReadData(directory);
         // Nothing to reconcile unless there are both completed keys C and running quests R.
         if (data == null || data.C.IsNullOrEmpty() || data.R.IsNullOrEmpty()) return;
 
@@ -138,7 +138,7 @@ public class SaveIntegrityChecker : BaseSaveIntegrityChecker
     {
         if (version == Application.version) return;
 
-        var data = (SerializableInventoryData)_inventorySavedData.ReadData(directory);
+        var data = _inventorySavedData.ReadData(directory);
         if (data == null || data.I.IsNullOrEmpty()) return;
 
         // The inventory is rewritten only when at least one item key is missing from the item
@@ -171,7 +171,7 @@ public class SaveIntegrityChecker : BaseSaveIntegrityChecker
 
     private void PlayerPositionIntegrity(string directory)
     {
-        SerializablePlayerPositionSavedData data = (SerializablePlayerPositionSavedData)_playerPositionSavedData.ReadData(directory);
+        SerializablePlayerPositionSavedData data = _playerPositionSavedData.ReadData(directory);
         // A missing position file is created with the origin and an empty scene so later position
         // checks have something to read; an existing file is left as is.
         if (data != null) return;
@@ -185,12 +185,12 @@ public class SaveIntegrityChecker : BaseSaveIntegrityChecker
 
     private void PassengerCarrierSaveIntegrity(string directory)
     {
-        SerializablePassengerCarrierSavedData data = (SerializablePassengerCarrierSavedData)_passengerCarrierSavedData.ReadData(directory);
+        SerializablePassengerCarrierSavedData data = _passengerCarrierSavedData.ReadData(directory);
         // Only a save whose carrier field C is set is considered; with no saved scene nothing can
         // be judged and the step stops.
         if (data == null || data.C.IsNullOrEmpty()) return;
 
-        SerializableSceneTagSaveData sceneData = (SerializableSceneTagSaveData)_sceneSavedData.ReadData(directory);
+        SerializableSceneTagSaveData sceneData = _sceneSavedData.ReadData(directory);
         if (sceneData == null || sceneData.Scene.IsNullOrEmpty()) return;
         // In scenes that contain a carrier, the carrier state is cleared and the position is reset
         // to the unknown marker for that scene, so the player is not left riding a carrier that
@@ -205,7 +205,7 @@ public class SaveIntegrityChecker : BaseSaveIntegrityChecker
 
     private void PlayFabLeaderboardsIntegrity(string directory)
     {
-        SerializablePlayFabLeaderboardSavedData data = (SerializablePlayFabLeaderboardSavedData)_playFabLeaderboardSavedData.ReadData(directory);
+        SerializablePlayFabLeaderboardSavedData data = _playFabLeaderboardSavedData.ReadData(directory);
         // Remembers whether any leaderboard entries existed before, so that removal of stale
         // battle or minigame entries is only attempted on real data and an empty save is not
         // written.
@@ -246,7 +246,7 @@ public class SaveIntegrityChecker : BaseSaveIntegrityChecker
             }
         }
 
-        SerializableMinigameSavedData minigameData = (SerializableMinigameSavedData)_minigamesSaved.ReadData(directory);
+        SerializableMinigameSavedData minigameData = _minigamesSaved.ReadData(directory);
         if (minigameData == null || minigameData.M.IsNullOrEmpty())
         {
             if (wasLeaderboardPresent)
@@ -299,8 +299,8 @@ public class SaveIntegrityChecker : BaseSaveIntegrityChecker
 
     private void PlayFabNameIntegrity(string directory)
     {
-        var playFabNameData = (SerializablePlayFabDisplayNameData)_playFabDisplayNameSavedData.ReadData(directory);
-        SerializableCharacterNameSavedData data = (SerializableCharacterNameSavedData)_playerNameSavedData.ReadData(directory);
+        var playFabNameData = _playFabDisplayNameSavedData.ReadData(directory);
+        SerializableCharacterNameSavedData data = _playerNameSavedData.ReadData(directory);
         if (data == null || data.N.IsNullOrEmpty()) return;
 
         // The local character name is the source of truth; a missing or different PlayFab display
@@ -314,11 +314,11 @@ public class SaveIntegrityChecker : BaseSaveIntegrityChecker
 
     private void SceneIntegrityCheck(string directory)
     {
-        SerializableSceneTagSaveData data = (SerializableSceneTagSaveData)_sceneSavedData.ReadData(directory);
+        SerializableSceneTagSaveData data = _sceneSavedData.ReadData(directory);
         // A missing, empty or unknown scene tag is replaced; a valid saved scene is never touched.
         if (data == null || string.IsNullOrEmpty(data.Scene) || !_gameSceneList.Exists(data.Scene))
         {
-            SerializableQuestSaveData questsData = (SerializableQuestSaveData)_questSavedData.ReadData(directory);
+            SerializableQuestSaveData questsData = _questSavedData.ReadData(directory);
             if (questsData == null || questsData.C.IsNullOrEmpty())
             {
                 _sceneSavedData.WriteWithDefaultValue(directory);
@@ -451,7 +451,7 @@ public class SaveIntegrityChecker : BaseSaveIntegrityChecker
 
     private void UnlockedSkinsCheck(string directory, string version)
     {
-        SerializableSkinsUnlockedSavedData data = (SerializableSkinsUnlockedSavedData)_unlockedSkinsSaved.ReadData(directory);
+        SerializableSkinsUnlockedSavedData data = _unlockedSkinsSaved.ReadData(directory);
         if (data == null || data.S.IsNullOrEmpty()) return;
 
         // Unlocked skin keys not in the unlockable collection are dropped.
@@ -465,7 +465,7 @@ public class SaveIntegrityChecker : BaseSaveIntegrityChecker
 
     private void SkinDataCheck(string directory, string version)
     {
-        SerializableSkinSavedData playerSkin = (SerializableSkinSavedData)_playerSkinSaved.ReadData(directory);
+        SerializableSkinSavedData playerSkin = _playerSkinSaved.ReadData(directory);
         if (playerSkin == null || playerSkin.Skins.IsNullOrEmpty()) return;
 
         // If any worn skin element is unknown, or unlockable but not unlocked, the whole saved
@@ -487,7 +487,7 @@ public class SaveIntegrityChecker : BaseSaveIntegrityChecker
     {
         if (version == Application.version) return;
 
-        SerializableMinigameSavedData data = (SerializableMinigameSavedData)_minigamesSaved.ReadData(directory);
+        SerializableMinigameSavedData data = _minigamesSaved.ReadData(directory);
         if (data == null || data.M.IsNullOrEmpty()) return;
 
         // Minigame entries whose key is missing from the minigame list are removed, keeping their
@@ -502,7 +502,7 @@ public class SaveIntegrityChecker : BaseSaveIntegrityChecker
 
     private SerializableSkinElementSavedData[] GetCheckedPlayerSkinData(string directory, SerializableSkinSavedData playerSkin)
     {
-        SerializableSkinsUnlockedSavedData unlockedSkins = (SerializableSkinsUnlockedSavedData)_unlockedSkinsSaved.ReadData(directory);
+        SerializableSkinsUnlockedSavedData unlockedSkins = _unlockedSkinsSaved.ReadData(directory);
 
         var playerSkins = new List<SerializableSkinElementSavedData>();
         foreach (var skin in playerSkin.Skins)
@@ -536,7 +536,7 @@ public class SaveIntegrityChecker : BaseSaveIntegrityChecker
     {
         if (version == Application.version) return;
 
-        SerializableConjugationSaveData data = (SerializableConjugationSaveData)_conjugationSavedData.ReadData(directory);
+        SerializableConjugationSaveData data = _conjugationSavedData.ReadData(directory);
         if (data == null || data.V.IsNullOrEmpty()) return;
 
         // Conjugation form keys no longer in the unlockable form list are removed.
