@@ -52,7 +52,7 @@ namespace Tooltips.Views
             MonoSingleton<TooltipManager>.Instance.Create(_tooltip)
                 .SetVerticalOffset(_verticalOffset)
                 .SetTag(TooltipTag)
-                .SetText(((Tools.Interfaces.IHasText)text).GetText())
+                .SetText(text.GetText())
                 .Show();
         }
     }
