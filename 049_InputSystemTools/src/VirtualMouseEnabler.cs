@@ -113,7 +113,7 @@ namespace InputSystemTools
 
             if (_showCursorEvent.Enabled)
             {
-                ((EventVariable<bool>)_showCursorEvent.Value).Event.Subscribe(Show).AddTo(this);
+                _showCursorEvent.Value.Event.Subscribe(Show).AddTo(this);
             }
         }
 
