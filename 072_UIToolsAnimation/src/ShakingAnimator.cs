@@ -42,7 +42,7 @@ namespace UITools.Animation
 
             // When screen shake is turned off, the sequence only waits for the delay and then runs
             // the callback.
-            if (!((Option<bool>)AccessibilityOptions.Instance.ScreenShakeDisabled).Value)
+            if (!AccessibilityOptions.Instance.ScreenShakeDisabled.Value)
             {
                 // Finishes any running tween on the target, so two shakes never stack up.
                 target.DOKill(complete: true);
