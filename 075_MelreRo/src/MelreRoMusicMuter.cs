@@ -9,6 +9,6 @@ namespace MelreRo
 	/// </summary>
 	sealed class MelreRoMusicMuter : MinigameMusicMuter
 	{
-		public override IReadOnlyReactiveProperty<bool> IsMuteProperty => ((Option<bool>)MelreRoOptions.Instance.MuteMusic).Property;
+		public override IReadOnlyReactiveProperty<bool> IsMuteProperty => MelreRoOptions.Instance.MuteMusic.Property;
 	}
 }
