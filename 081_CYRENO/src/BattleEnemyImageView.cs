@@ -27,7 +27,7 @@ public class BattleEnemyImageView : MonoBehaviour
 			where d != null
 			select d).Subscribe(delegate(BattleData battleData)
 		{
-			((ReactivePropertyDataContainer<CharacterSkin>)_skinData).SetValue(battleData.NpcData.GetSkin(), false);
+			_skinData.SetValue(battleData.NpcData.GetSkin(), false);
 		});
 	}
 

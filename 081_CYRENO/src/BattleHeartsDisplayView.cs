@@ -32,7 +32,7 @@ public class BattleHeartsDisplayView : MonoBehaviour
 			}
 		}).AddTo(base.gameObject);
 		(from answer in _testData.LastAnswer
-			where answer != (TestAnswer)null && !answer.IsCorrect
+			where answer != null && !answer.IsCorrect
 			select answer).Subscribe(delegate
 		{
 			LooseLife();

@@ -23,7 +23,7 @@ public class BattleOpenQuestionAnswerDisplayer : MonoBehaviour
 		_disposable?.Dispose();
 		_disposable = new CompositeDisposable();
 		(from lastAnswer in GetComponentInParent<TestDataContainer>().LastAnswer
-			where lastAnswer != (TestAnswer)null && lastAnswer.DisplayResult
+			where lastAnswer != null && lastAnswer.DisplayResult
 			select lastAnswer).Subscribe(delegate
 		{
 			ShowAnswer();

@@ -70,7 +70,7 @@ public class BattleScoreStarView : MonoBehaviour
 		{
 			// Stars play in turn. Star N starts after (N-1) scale durations plus the 0.6 s initial
 			// delay, so a 0.3 s duration starts star 3 at 1.2 s. Particles follow 0.2 s later.
-			float num = (float)(_index - 1) * _scaleAnimator.ShowDuration + InitAnimationDelaySec;
+			float num = (_index - 1) * _scaleAnimator.ShowDuration + InitAnimationDelaySec;
 			AnimateStar(num);
 			EmitStarSound(num);
 			EmitStartParticles(num + 0.2f);

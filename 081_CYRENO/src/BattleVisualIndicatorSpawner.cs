@@ -16,7 +16,7 @@ public abstract class BattleVisualIndicatorSpawner : MonoBehaviour
 	{
 		_battle = GetComponent<BattleStarter>().GetBattleData();
 		(from b in BattleEvents.Instance.LastBattle
-			where b != (BattleFinishedData)null && b.Battle == _battle && b.HasWon
+			where b != null && b.Battle == _battle && b.HasWon
 			select b).Subscribe(delegate
 		{
 			DestroyIndicator();

@@ -20,7 +20,7 @@ public class ButtonsInDialogueDisplayer : WidgetWithContent
 	{
 		// CombineLatest waits until both sources have emitted, and null dialogues are filtered out
 		// so RefreshView can read AnswerType.
-		Observable.CombineLatest(((ReactivePropertyDataContainer<NPCData>)GetComponentInParent<NPCReactiveDataContainer>()).Property, GetComponentInParent<DialogueDataContainer>().CurrentDialogue.Where(d => d != null),
+		Observable.CombineLatest(GetComponentInParent<NPCReactiveDataContainer>().Property, GetComponentInParent<DialogueDataContainer>().CurrentDialogue.Where(d => d != null),
 				(npc, dialogue) => (npc, dialogue))
 			.Subscribe(t => { RefreshView(t.npc, t.dialogue); })
 			.AddTo(gameObject);

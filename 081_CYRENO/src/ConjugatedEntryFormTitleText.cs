@@ -27,7 +27,7 @@ public class ConjugatedEntryFormTitleText : BasicText
             return "";
         }
 
-        var wordText = (string)conjugatedEntry.Form.TableDisplayName;
+        var wordText = conjugatedEntry.Form.TableDisplayName;
 
         // The tooltip style marks titles whose form has extra information for this type and
         // category.

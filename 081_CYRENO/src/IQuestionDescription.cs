@@ -13,6 +13,6 @@ public interface IQuestionDescription
         
         if (String.IsNullOrEmpty(DescriptionKey)) return null;
         
-        return ((IHasText)dictionary.GetText(DescriptionKey)).GetText();
+        return dictionary.GetText(DescriptionKey).GetText();
     }
 }

@@ -13,7 +13,7 @@ internal sealed class JoystickTutorialAutoCompleter : TutorialFinisher
     {
         // A non-zero controller mode means no virtual joystick, so the tutorial is finished at
         // once.
-        if (((Option<int>)MobileController.VirtualControllerOption.Instance.ControllerMode).Value != MobileController.VirtualControllerOption.VirtualJoystick)
+        if (MobileController.VirtualControllerOption.Instance.ControllerMode.Value != MobileController.VirtualControllerOption.VirtualJoystick)
         {
             FinishTutorial();
             Destroy(gameObject);

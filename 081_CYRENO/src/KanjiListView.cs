@@ -39,7 +39,7 @@ public class KanjiListView : MonoBehaviour
         else
         {
             // Rows round up so a partial last row still shows: 12 kanji in 5 columns give 3 rows.
-            _recyclingList.RowCount = Mathf.CeilToInt((float)kanjiList.Length / (float)_columnCount);
+            _recyclingList.RowCount = Mathf.CeilToInt((float)kanjiList.Length / _columnCount);
         }
     }
 

@@ -39,7 +39,7 @@ public class LearningWordsSaveDataHolder : BasicSaveData
 
 	public int Count => _words.Count;
 
-	public int TotalLearnableWords => ((DictionaryDataVariable)_wordDictionary).Keys.Count(k => IsImpactedByDueDate(k));
+	public int TotalLearnableWords => _wordDictionary.Keys.Count(k => IsImpactedByDueDate(k));
 	public IObservable<string> OnDueDateChanged => _onDueDateChanged;
 
 	public HashSet<string> GetWordLearnedKeys()

@@ -42,7 +42,7 @@ public class LocalizerOrJapaneseWordTextView : BasicText
 
     private void RefreshView()
     {
-        var text = ((IHasText) _mappingData.GetTextFromLocalizationKey(_localizationKey)).GetText();
+        var text = _mappingData.GetTextFromLocalizationKey(_localizationKey).GetText();
         SetText(_removeBBCode ? text.WithoutBBCode() : text);
     }
 }

@@ -15,7 +15,7 @@ public class OpenWordCalligraphyPopupButton : BasicButton
     }
     protected override void ClickAction()
     {
-        ((ReactiveVariable<CalligraphyCharactersWithIndex>)_characterVariable).SetValue(CalligraphyCharactersWithIndex.FromWord(_data.Value));
+        _characterVariable.SetValue(CalligraphyCharactersWithIndex.FromWord(_data.Value));
         _wordCalligraphyPopup.Open();
     }
 }

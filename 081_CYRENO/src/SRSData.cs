@@ -57,7 +57,7 @@ public class SRSData : ScriptableObject
     public float GetFloatMasteryLevel(long maxReviewDelay)
     {
         const long secondInOneDay = 3600 * 24;
-        var delay = (float)maxReviewDelay * Multiplier / secondInOneDay;
+        var delay = maxReviewDelay * Multiplier / secondInOneDay;
         var level = 1.2f + Mathf.Log(delay, 2);
         if (level < 0) level = 0;
         return level;

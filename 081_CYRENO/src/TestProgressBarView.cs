@@ -50,7 +50,7 @@ public class TestProgressBarView : ProgressBarView
     void RefreshView(int finishedQuestionCount, int total)
     {
         // A zero total gives 0 instead of dividing by zero. For example, 3 of 12 gives 0.25.
-        float progressPercentage = total == 0 ? 0f : (float)finishedQuestionCount / (float)total;
+        float progressPercentage = total == 0 ? 0f : (float)finishedQuestionCount / total;
         SetValue(progressPercentage);
     }
 }

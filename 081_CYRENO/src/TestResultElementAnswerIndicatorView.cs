@@ -12,7 +12,7 @@ public class TestResultElementAnswerIndicatorView : MonoBehaviour
 	{
 		_image = GetComponent<Image>();
 		(from e in GetComponentInParent<DictionaryEntryDataContainer>().Property
-			where e != (DictionaryEntry)null
+			where e != null
 			select e).Subscribe(RefreshView).AddTo(base.gameObject);
 	}
 

@@ -6,7 +6,7 @@ public class TestWrongAnswerShakingAnimator : ShakingAnimator
 	private void Start()
 	{
 		(from answer in GetComponentInParent<TestDataContainer>().LastAnswer
-			where answer != (TestAnswer)null && !answer.IsCorrect
+			where answer != null && !answer.IsCorrect
 			select answer).Subscribe(delegate
 		{
 			Animate();

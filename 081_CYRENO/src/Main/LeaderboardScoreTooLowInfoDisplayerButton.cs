@@ -50,7 +50,7 @@ namespace Main
         private string GetText(string minScoreText)
         {
             // Replaces the "#VALUE" placeholder in the game text with the minimum score in bold.
-            return Tools.ToolsExtensions.WithParameters((Tools.Interfaces.IGameText)_text, ("#VALUE", minScoreText.Bold()));
+            return Tools.ToolsExtensions.WithParameters(_text, ("#VALUE", minScoreText.Bold()));
         }
     }
 }
