@@ -73,7 +73,7 @@ namespace Tools
 		{
 			// While muted, only audio-only texts still play.
 			if (_muted &&
-				(text == null || !(text as GameText).OnlyAudioText))
+				(text == null || !text.OnlyAudioText))
 				return;
 			text.PlayAudio(_audioSource);
 		}
