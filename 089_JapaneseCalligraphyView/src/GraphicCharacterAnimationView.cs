@@ -95,8 +95,8 @@ namespace JapaneseCalligraphy.View
 
             if (index == 1)
             {
-                a = p1 + perpendicular * (float)_parameters.MaskWidth / 2;
-                c = p1 - perpendicular * (float)_parameters.MaskWidth / 2;
+                a = p1 + perpendicular * _parameters.MaskWidth / 2;
+                c = p1 - perpendicular * _parameters.MaskWidth / 2;
             }
             else if (index == n - 1)
             {
@@ -109,8 +109,8 @@ namespace JapaneseCalligraphy.View
                 c = prevD;
             }
 
-            b = p2 + perpendicular * (float)_parameters.MaskWidth / 2f;
-            d = p2 - perpendicular * (float)_parameters.MaskWidth / 2f;
+            b = p2 + perpendicular * _parameters.MaskWidth / 2f;
+            d = p2 - perpendicular * _parameters.MaskWidth / 2f;
         }
 
         private void ReleaseMasks()
