@@ -15,7 +15,6 @@ namespace Tools
 				return null;
 
 			Sprite spriteToSize = spriteWithColors[0].Sprite;
-			Texture2D spriteToSizeTexture = spriteToSize.texture;
 			Rect spriteToSizeCoords = spriteToSize.textureRect;
 
 			int width = (int)spriteToSizeCoords.width;
@@ -43,7 +42,6 @@ namespace Tools
 				for (int l = nbLayers - 1; l >= 0; l--)
 				{
 					Sprite sprite = spriteWithColors[l].Sprite;
-					Texture2D spriteToMergeTexture = sprite.texture;
 					Rect spriteToMergeCoords = sprite.textureRect;
 
 					int xInt = Mathf.RoundToInt(x);
