@@ -67,8 +67,7 @@ namespace Tools
 			if (isBase64)
 			{
 				byte[] jsonBytes = Encoding.UTF8.GetBytes(json);
-				string base64 = Convert.ToBase64String(jsonBytes);
-				json = base64;
+				json = Convert.ToBase64String(jsonBytes);
 			}
 			
 			File.WriteAllText(path, json, Encoding.UTF8);
