@@ -72,7 +72,7 @@ namespace Tools
 
         static string DecodeContent(string fileContent, bool isBase64, string debugName)
         {
-            string decodedContent = null;
+            string decodedContent;
             if (isBase64)
             {
                 try
