@@ -54,7 +54,7 @@ namespace SaveSystem
 		/// </summary>
 		static private int ConvertToVersionNumber(string saveVersion)
 		{
-			int versionNumber = 0;
+			int versionNumber;
 
 			if (int.TryParse(saveVersion.Replace(".", ""), out versionNumber))
 			{
