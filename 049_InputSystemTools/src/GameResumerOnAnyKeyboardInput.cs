@@ -46,7 +46,7 @@ namespace InputSystemTools
 
             if (device is Keyboard keyboard)
             {
-                float v = default(float);
+                float v;
                 foreach (var key in keyboard.allKeys)
                 {
                     // A value above zero is a press. A release reads zero and does not resume.
