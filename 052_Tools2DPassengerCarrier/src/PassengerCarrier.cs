@@ -81,7 +81,7 @@ namespace Tools2D.PassengerCarrier
 
         public PassengerBoardedInfo GetBoardedInfo(IPassenger passenger)
         {
-            PassengerBoardedInfo info = null;
+            PassengerBoardedInfo info;
             if (_passengersBoardedInfo.TryGetValue(passenger, out info))
                 return info;
 
@@ -90,7 +90,7 @@ namespace Tools2D.PassengerCarrier
 
         private void LetPassengerFree(IPassenger passenger)
         {
-            PassengerBoardedInfo info = null;
+            PassengerBoardedInfo info;
             if (!_passengersBoardedInfo.TryGetValue(passenger, out info)) return;
 
             var colliders = passenger.Object.GetComponentsInChildren<Collider2D>();
