@@ -65,7 +65,7 @@ namespace Fonts
         private string GetOSName()
         {
             string operatingSystem = SystemInfo.operatingSystem;
-            string deviceModel = "";
+            string deviceModel;
             // A device model read failure falls back to "unknown" so the event is still sent.
             try
             {
