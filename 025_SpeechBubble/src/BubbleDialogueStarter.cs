@@ -31,8 +31,7 @@ namespace SpeechBubble
             // null.
             if (_bubbleSpeaker.Enabled && _bubbleSpeaker.Value != null)
             {
-                BubbleSpeaker speaker = _bubbleSpeaker.Value;
-                return speaker;
+                return _bubbleSpeaker.Value;
             }
 
             return GetComponentInParent<IBubbleSpeaker>();
