@@ -52,8 +52,7 @@ namespace Tips
             var maxPrefecture = _wordSavedData.GetMaxPrefecture();
             var maxGroup = _wordSavedData.GetMaxGroupOfWordUnlockedFromPrefecture(currentPrefecture);
 
-            var tip = _tipsData.GetRandomTip(currentPrefecture, maxPrefecture, maxGroup);
-            return tip;
+            return _tipsData.GetRandomTip(currentPrefecture, maxPrefecture, maxGroup);
         }
     }
 }
