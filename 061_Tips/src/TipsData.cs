@@ -36,8 +36,7 @@ namespace Tips
         {
             var text = GetLocalizedContent(TipKey, contentSplit);
             // Formatting runs once at load, so the stored Tip text is already processed.
-            var formatted = _japaneseTextFormatter.ProcessString(text);
-            return formatted;
+            return _japaneseTextFormatter.ProcessString(text);
         }
     }
 }
