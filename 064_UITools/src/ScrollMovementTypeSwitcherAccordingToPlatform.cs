@@ -17,8 +17,7 @@ namespace UITools
         private ScrollRect.MovementType GetMovementType()
         {
             // Mobile gets elastic overscroll. Other platforms stop hard at the content edges.
-            var result = IsMobilePlateform(true) ? ScrollRect.MovementType.Elastic : ScrollRect.MovementType.Clamped;
-            return result;
+            return IsMobilePlateform(true) ? ScrollRect.MovementType.Elastic : ScrollRect.MovementType.Clamped;
         }
     }
 }
