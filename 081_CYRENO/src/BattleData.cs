@@ -33,8 +33,7 @@ public class BattleData : ScriptableObject
         {
             if (!_groups.IsNullOrEmpty())
             {
-                var max = Groups.Max();
-                return max;
+                return Groups.Max();
             }
             return 99;
         }
