@@ -117,8 +117,7 @@ public record DictionaryEntry(string Key,
         if (HasConjugation() && IsVerb())
         {
             var dictFormReadingUniqueKana = ConjugableEntry.GetConjugatedWord(ConjugatedFormTagConstants.GetDictionaryFormTag()).Reading.GetUniqueKanaInsideString();
-            var allUniqueKana = currReadingUniqueKana.Concat(dictFormReadingUniqueKana).Distinct().ToList();
-            return allUniqueKana;
+            return currReadingUniqueKana.Concat(dictFormReadingUniqueKana).Distinct().ToList();
         }
         return currReadingUniqueKana;
     }
