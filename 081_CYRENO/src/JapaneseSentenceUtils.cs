@@ -23,7 +23,6 @@ public static class JapaneseSentenceUtils
       // The sentence key is the key of this word in the dictionary, the 'w' indicates its a word dictionary
       // See JapaneseSentenceKeyRemap.cs for more info about word key
       // The multiple word key is there to check that the associated word is mapped in the sentence
-      string blockStr = $"{JapaneseSentence.Separator}{blockPrefix}{word}~{dictionaryTag}:{key}~{referenceWordKeyMarker}";
-      return blockStr;
+      return $"{JapaneseSentence.Separator}{blockPrefix}{word}~{dictionaryTag}:{key}~{referenceWordKeyMarker}";
    }
 }
