@@ -128,8 +128,7 @@ namespace Japanese.VirtualKeyboards
                     return originalKana;
                 }
 
-                var nextChar = kanas[position - 1];
-                return nextChar;
+                return kanas[position - 1];
             }
 
             // Keys with no table entry retype their own character on every tap.
