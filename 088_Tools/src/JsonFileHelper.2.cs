@@ -44,8 +44,7 @@ namespace Tools
 				try
 				{
 					byte[] jsonBytes = Convert.FromBase64String(jsonBase64);
-					string json = Encoding.UTF8.GetString(jsonBytes);
-					return json;
+					return Encoding.UTF8.GetString(jsonBytes);
 				}
 				catch (Exception)
 				{
