@@ -108,8 +108,7 @@ namespace Tools
 
 				// For example, in fr-FR 1234 becomes "1 234" and 1234.5 becomes "1 234,50"; the N
 				// format gives the culture's default count of decimals.
-				string formattedNumber = originalNumber == System.Math.Floor(originalNumber) ? originalNumber.ToString("N0", culture) : originalNumber.ToString("N", culture);
-				return formattedNumber;
+				return originalNumber == System.Math.Floor(originalNumber) ? originalNumber.ToString("N0", culture) : originalNumber.ToString("N", culture);
 			});
 
 			return replacedString;
