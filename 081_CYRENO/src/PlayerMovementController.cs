@@ -149,10 +149,10 @@ public class PlayerMovementController : MonoBehaviour, IControlMapper
     {
         // True when movement is enabled, the current input is the default type, no action sequence
         // blocks input and the player is not spinning.
-        return ShouldPreventMovement() && !_directionDataContainer.IsSpinning.Value;
+        return IsMovementPossible() && !_directionDataContainer.IsSpinning.Value;
     }
 
-    public bool ShouldPreventMovement()
+    public bool IsMovementPossible()
     {
         return _enabled &&
                _currentInput.Value == _defaultInput &&

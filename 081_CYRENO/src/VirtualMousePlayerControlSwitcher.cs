@@ -257,7 +257,7 @@ public class VirtualMousePlayerControlSwitcher : MonoBehaviour
 
     private bool IsPlayerMovementPossible()
     {
-        return _playerMovementController.ShouldPreventMovement() && !_playerMovementController.IsInUIContext();
+        return _playerMovementController.IsMovementPossible() && !_playerMovementController.IsInUIContext();
     }
 
     /// <summary>
