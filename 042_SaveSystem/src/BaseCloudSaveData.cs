@@ -55,7 +55,7 @@ namespace SaveSystem
 		private readonly ReactiveProperty<bool> _isDownloading = new();
 		private readonly Subject<Unit> _onConflictIgnored = new();
 		private readonly Subject<CloudConflictData> _onConflictSpotted = new();
-		private readonly Subject<(string currentDeviceVersion, string currentSaveVersion)> _onVersionCompatibilityIssue = new();
+		private readonly Subject<(string saveVersion, string appVersion)> _onVersionCompatibilityIssue = new();
 		private readonly Subject<Unit> _onConflictResolved = new();
 		private readonly Subject<Unit> _onSaveDataUploaded = new();
 		private readonly Subject<Exception> _onUploadError = new();
@@ -64,7 +64,7 @@ namespace SaveSystem
 		public IReadOnlyReactiveProperty<bool> IsUploading => _isUploading;
 		public IReadOnlyReactiveProperty<bool> IsDownloading => _isDownloading;
 		public IObservable<CloudConflictData> OnConflictSpotted => _onConflictSpotted;
-		public IObservable<(string currentDeviceVersion, string currentSaveVersion)> OnVersionCompatibilityIssue => _onVersionCompatibilityIssue;
+		public IObservable<(string saveVersion, string appVersion)> OnVersionCompatibilityIssue => _onVersionCompatibilityIssue;
 		public IObservable<Unit> OnConflictResolved => _onConflictResolved;
 		public IObservable<Unit> OnConflictIgnored => _onConflictIgnored;
 		public IObservable<Unit> OnSaveDataUploaded => _onSaveDataUploaded;
