@@ -60,15 +60,15 @@ public class KatakanaFromReadingMultipleChoiceQuestion : TestQuestion, IJapanese
         }
 
         List<string> c = new List<string>();
-        System.Func<char, bool> removeNonMacron = c => c == 'ー';
+        System.Func<char, bool> isMacron = c => c == 'ー';
         // Reordered forms go into a separate list and are appended after the loop, so the list is
         // not changed while it is iterated.
         for (int i = 0; i < choicesMultipleSound.Count; i++)
         {
-            var permus = choicesMultipleSound[i].PermutationsWithout(removeNonMacron);
-            foreach (var j in permus)
+            var permutations = choicesMultipleSound[i].PermutationsWithout(isMacron);
+            foreach (var j in permutations)
             {
-                c.AddRange(permus);
+                c.AddRange(permutations);
             }
         }
 
