@@ -158,14 +158,14 @@ namespace Japanese
             if(mode == Mode.Hiragana || mode == Mode.Katakana)
             {
                 var map = mode == Mode.Hiragana ? KanaChartConstants.HiraganaChart : KanaChartConstants.KataKanaChart;
-                int i1, i2, l1, l2;
-                i1 = map.GetUpperBound(0);
-                i2 = map.GetUpperBound(1);
-                l1 = map.GetLowerBound(0);
+                int lastRow, lastColumn, firstRow;
+                lastRow = map.GetUpperBound(0);
+                lastColumn = map.GetUpperBound(1);
+                firstRow = map.GetLowerBound(0);
 
-                for (var n = l1; n <= i1; n++)
+                for (var n = firstRow; n <= lastRow; n++)
                 {
-                    for (var m = map.GetLowerBound(1); m <= i2; m++)
+                    for (var m = map.GetLowerBound(1); m <= lastColumn; m++)
                     {
                         var str = map[n, m];
                         if (!string.IsNullOrEmpty(str)) keys.Add(str);
