@@ -66,8 +66,7 @@ namespace Tools2D.Skin
         public SkinElementData GetSkin(string key)
         {
             InitIfNeeded();
-            var skin = _allSkinsCollection.Value.FirstOrDefault(s => s.Key == key);
-            return skin;
+            return _allSkinsCollection.Value.FirstOrDefault(s => s.Key == key);
         }
 
         public void Init()
