@@ -237,8 +237,8 @@ public class LearningWordsSaveDataHolder : BasicSaveData
     public DictionaryEntry GetClosestWordToReview()
     {
         if (_words.Count == 0) return null;
-        var max = _words.OrderBy(w => w.Value.GetLastDueDate()).First();
-        return _wordDictionary.Get(max.Key);
+        var closest = _words.OrderBy(w => w.Value.GetLastDueDate()).First();
+        return _wordDictionary.Get(closest.Key);
     }
 
     /// <summary>
