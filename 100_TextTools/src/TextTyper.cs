@@ -86,7 +86,7 @@ namespace TextTools
         {
             // Uses the serialized animation unless none is set or the global option disables
             // animation; the fallback is a plain alpha on/off reveal.
-            _currentTyperAnimation = _animation != null && !TextAnimationOptions.Instance.TextAnimationDisabled.Value ? (ITextTyperAnimation)_animation : new DefaultTextTyperAnimation();
+            _currentTyperAnimation = _animation != null && !TextAnimationOptions.Instance.TextAnimationDisabled.Value ? _animation : new DefaultTextTyperAnimation();
             _currentSpeed = speedMultiplier * TextSpeedOptions.Instance.TextSpeedMultiplier;
             
             Text.SetText(text);
