@@ -29,7 +29,7 @@ namespace Tutorial.Views
         {
             // Shown only while a step with text is being typed; OnFullTextTyped hides it once
             // typing ends.
-            Show(step != null && (object)step.Text != null);
+            Show(step != null && step.Text != null);
         }
     }
 }
