@@ -8,7 +8,7 @@ namespace NinjaKana
 {
     /// <summary>
     /// Raises the music pitch from 1.0 at 60 s to 1.2 at 180 s of play and restores it outside
-    /// Event.
+    /// Started.
     /// </summary>
     public class NinjaKanaMusicSpeedModifier : MonoBehaviour
     {
@@ -32,7 +32,7 @@ namespace NinjaKana
 
         private void OnDataChanged(GameState state, float pitch)
         {
-            if (state == GameState.Event)
+            if (state == GameState.Started)
             {
                 GameMusicPlayer.Instance.SetPitch(pitch);
             }
