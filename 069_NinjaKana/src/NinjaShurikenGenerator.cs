@@ -22,8 +22,8 @@ namespace NinjaKana
 
         private void OnGameStateChanged(GameState gameState)
         {
-            // Pausing or returning to Ready releases every in-flight shuriken so none carry over.
-            if(gameState == GameState.MinigamePaused || gameState == GameState.Ready)
+            // Game over or returning to Ready releases every in-flight shuriken so none carry over.
+            if(gameState == GameState.GameOver || gameState == GameState.Ready)
             {
                 ReleaseActiveElements();
             }
