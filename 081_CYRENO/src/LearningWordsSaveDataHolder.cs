@@ -167,7 +167,7 @@ public class LearningWordsSaveDataHolder : BasicSaveData
 		else
 		{
 			AddNewWord(key, false);
-			NotifySuccess(key, isSuccess, save);
+			if (IsUnlocked(key)) NotifySuccess(key, isSuccess, save);
 		}
 	}
 

@@ -41,6 +41,9 @@ namespace Tests.CYRENO.Words
 				Assert.Equal((Learning, 1, 1), (learning.GetLearningStatus("K00101"), learning.GetMasteryLevel("K00101"), learning.Get("K00101").HistoryCount));
 				Assert.InRange(learning.GetClosestReviewDeadline().TotalHours, 23.9, 24);
 				Assert.True(File.Exists(Path.Combine(scene.Save.SlotFolder(slot), "D", "d_2.data")));
+				// A success on a name that cannot be learnt records nothing.
+				learning.NotifySuccess("Kinoko", true, true);
+				Assert.Equal((1, NotDiscovered), (learning.Count, learning.GetLearningStatus("Kinoko")));
 
 				// Mastered over a month; failed twice since its last success; learnt today.
 				scene.WriteLearningWords(Word("K00001", 40, (1, true), (3, true), (7, true), (15, true), (31, true)),
