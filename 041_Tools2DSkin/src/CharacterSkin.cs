@@ -149,12 +149,12 @@ namespace Tools2D.Skin
         /// </summary>
         public bool ShouldBeHidden(SkinElementData skinElement)
         {
-            // A part with no skin hides every element. Otherwise an element is hidden when any
-            // worn skin lists its body element as overridden.
+            // A part with no skin hides nothing. An element is hidden when any worn skin lists
+            // its body element as overridden.
             foreach (var skinPart in _skinElements)
             {
                 if (skinPart.GetSkin() == null)
-                    return true;
+                    continue;
                 var overridedElements = skinPart.GetSkin().GetOverridedElements();
                 if (overridedElements != null)
                 {

@@ -146,6 +146,7 @@ namespace Tests.Tools2DSkin
 			var next = new SkinAssets(_assets);
 			next.All.SetValue(new[] { next.BodyA, next.HairShort, next.HairLong, next.HairGold, next.HatTop });
 			next.LoadAll();
+			Assert.False(next.PlayerSkin.Skin.ShouldBeHidden(next.HairShort));
 			next.PlayerSkin.ChangeSkin(next.Categories.GetCategory(next.Hat), next.HatTop, false);
 
 			Assert.True(next.PlayerSkin.IsWearing(next.HatTop));
