@@ -106,14 +106,14 @@ public class VirtualKanaKeyboardKeysInitialiser : MonoBehaviour
         
         foreach (var kana in optionalKeysGenerated)
         {
-            keysForCurrentRun[i] = kana;
-            i++;
-
             // Stops filling once every key slot is used, so surplus optional kana are dropped.
             if (i == maxKeysNumber)
             {
                 break;
             }
+
+            keysForCurrentRun[i] = kana;
+            i++;
         }
         
         // Shuffling first is only visible for tied values; the sort below orders the filled slots

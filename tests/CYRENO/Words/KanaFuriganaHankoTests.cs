@@ -94,6 +94,10 @@ namespace Tests.CYRENO.Words
 			var typed = field.text;
 			field.text = "romaji";
 			Assert.Equal(("かな", "romaji"), (typed, field.text));
+
+			// An answer with a kana for each of the eight keys leaves no key for look-alikes: every key is one of its kana.
+			keyboard.GetComponent<VirtualKanaKeyboardKeysInitialiser>().Init("わたしのなまえは");
+			Assert.Equal("えしたなのはまわ", string.Concat(keys.Select(k => k.GetComponentInChildren<TMP_Text>().text)));
 		}
 
 		[Fact]
