@@ -16,8 +16,7 @@ namespace Fonts
         [SerializeField] private TMP_FontAsset _gameFont;
 
         /// <summary>
-        /// Static, so the flag is shared by every loader and outlives scene changes. Awake resets
-        /// it to false.
+        /// Static, so the flag is shared by every loader and outlives scene changes.
         /// </summary>
         private static readonly ReactiveProperty<bool> _fontLoaded = new ReactiveProperty<bool>();
         public static IReadOnlyReactiveProperty<bool> FontLoaded => _fontLoaded;
@@ -28,7 +27,6 @@ namespace Fonts
 
         private void Awake()
         {
-            _fontLoaded.Value = false;
             if (_loadOnAwake)
             {
                 StartCoroutine(LoadFontsCoroutine());

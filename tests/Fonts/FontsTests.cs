@@ -30,6 +30,8 @@ namespace Tests.Fonts
 		/// <summary>The boot scene's loader (with its failure logger) over the game font; Awake starts the loading.</summary>
 		private static (GameObject gameObject, OSFontsLoader loader) NewLoader(TMP_FontAsset gameFont, params FontData[] fonts)
 		{
+			// The engine starts a fresh play session with statics reset.
+			((ReactiveProperty<bool>)typeof(OSFontsLoader).GetField("_fontLoaded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Value = false;
 			var gameObject = new GameObject("Fonts");
 			gameObject.SetActive(false);
 			var loader = gameObject.AddComponent<OSFontsLoader>();
@@ -68,6 +70,12 @@ namespace Tests.Fonts
 			var fallback = Assert.Single(gameFont.fallbackFontAssetTable);
 			Assert.Contains(installed.ToLower(), fallback.sourceFontFile.path.ToLower());
 			Assert.True(File.Exists(fallback.sourceFontFile.path));
+
+			// A second scene's loader of the same game font, once the fonts are loaded: the fallback is not appended again.
+			var secondScene = Object.Instantiate(gameObject);
+			PlayerLoop.RunFrames(2);
+			Assert.Same(fallback, Assert.Single(gameFont.fallbackFontAssetTable));
+			Object.DestroyImmediate(secondScene);
 			Object.DestroyImmediate(gameObject);
 		}
 
