@@ -63,9 +63,7 @@ namespace InputSystemTools
         {
             Tools.GamePauseManager.Instance.ResumeGame();
             InputSystem.onEvent -= OnInputEvent;
-            // After this, a later pause does not re-arm the listener until the component is
-            // enabled again.
-            _diposable.Disposable?.Dispose();
+            // The pause subscription is kept, so a later pause re-arms the listener.
         }
     }
 }

@@ -34,6 +34,7 @@ namespace Tests.InputSystemTools
 		{
 			InputOptions.Instance.AlwaysUseVirtualKeyboard.Value = false;
 			VirtualMouseOptions.Instance.CursorSpeedMultiplier.Value = 1f;
+			global::Tools.GamePauseManager.Instance.ResumeGame();
 			foreach (var go in _objects)
 				Object.Destroy(go);
 			PlayerLoop.RunFrames(1);
@@ -120,6 +121,23 @@ namespace Tests.InputSystemTools
 			PlayerLoop.RunFrames(1);
 
 			Assert.Equal(0.8f, VirtualMouseOptions.Instance.CursorSpeedMultiplier.Value);
+		}
+
+		[Fact]
+		public void AnyKeyResumesTheGameAfterEveryPauseWhileEnabled()
+		{
+			var go = new GameObject("Resumer");
+			_objects.Add(go);
+			go.AddComponent(typeof(ButtonControlMapper).Assembly.GetType("InputSystemTools.GameResumerOnAnyKeyboardInput"));
+			PlayerLoop.RunFrames(1);
+
+			global::Tools.GamePauseManager.Instance.PauseGame();
+			VirtualKeyboardScene.Type(Key.Space);
+			Assert.False(global::Tools.GamePauseManager.Instance.IsPaused.Value);
+
+			global::Tools.GamePauseManager.Instance.PauseGame();
+			VirtualKeyboardScene.Type(Key.Space);
+			Assert.False(global::Tools.GamePauseManager.Instance.IsPaused.Value);
 		}
 	}
 }
