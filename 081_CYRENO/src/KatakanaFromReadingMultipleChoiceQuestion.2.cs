@@ -69,9 +69,7 @@ public class KatakanaFromReadingMultipleChoiceQuestion : TestQuestion
          List<string> ressemblingChoices = choices[i].PermutationsWithout(filter);
          foreach (string ressemblingChoice in ressemblingChoices)
          {
-            // The list is added once per element it contains, but Distinct later removes the
-            // repeats.
-            permutations.AddRange(ressemblingChoices);
+            permutations.Add(ressemblingChoice);
          }
       }
       

@@ -68,7 +68,7 @@ public class KatakanaFromReadingMultipleChoiceQuestion : TestQuestion, IJapanese
             var permutations = choicesMultipleSound[i].PermutationsWithout(isMacron);
             foreach (var j in permutations)
             {
-                c.AddRange(permutations);
+                c.Add(j);
             }
         }
 

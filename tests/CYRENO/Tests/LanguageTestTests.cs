@@ -71,6 +71,11 @@ namespace Tests.CYRENO.TestRunner
 			var coffeeChoices = ((MultipleChoiceAnswer)direct[5].Answer).Choices;
 			Assert.Contains("ヒーコー", coffeeChoices);
 			Assert.All(coffeeChoices.Where(c => c != "ヒーコー"), c => Assert.True(c.Zip("コーヒー", (a, b) => a != b).Count(d => d) <= 1));
+			// A longer word's reorderings are each taken once (720 for アイスクリーム), not once for every reordering.
+			long allocated = GC.GetAllocatedBytesForCurrentThread();
+			new KatakanaFromReadingMultipleChoiceQuestion(4, coffee with { DictionaryFormWord = new JapaneseWord("アイスクリーム", "アイスクリーム") },
+				data.Sentences.Get("2"), "コーヒカキ".ToHashSet(), data.Dictionaries);
+			Assert.InRange(GC.GetAllocatedBytesForCurrentThread() - allocated, 0, 5_000_000);
 			Assert.Equal(new[] { "町田", "町町", "田田", "田町" }.OrderBy(c => c), ((MultipleChoiceAnswer)direct[6].Answer).Choices.OrderBy(c => c));
 			Assert.Contains("まちだ", ((TextQuestionStatement)direct[6].Statement).Text);
 			Assert.Contains("に", ((MultipleChoiceAnswer)direct[7].Answer).Choices);
