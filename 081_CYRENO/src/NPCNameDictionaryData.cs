@@ -17,9 +17,9 @@ public class NPCNameDictionaryData : CSVDictionaryData
         var infoArray = content.Split(Separator);
 
         return new NPCNameModel(
-            wordKey: key,
-            word: GetStringContent(WordHeaderKey, infoArray),
-            furigana: GetStringContent(FuriganaHeaderKey, infoArray)
+            Key: key,
+            Word: GetStringContent(WordHeaderKey, infoArray),
+            Furigana: GetStringContent(FuriganaHeaderKey, infoArray)
         );
     }
 }

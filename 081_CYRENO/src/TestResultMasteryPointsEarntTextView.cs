@@ -67,7 +67,7 @@ public class TestResultMasteryPointsEarntTextView : BasicText
 				WordToLearn wordToLearn = _wordsDueDate.Get(entry.Key);
 				if (wordToLearn != null && wordToLearn.RecentlyEarntMasteryPoint())
 				{
-					int num2 = wordToLearn.GetMaxedMasteryPoints(previous: false) - wordToLearn.GetMaxedMasteryPoints(previous: true);
+					int num2 = wordToLearn.GetMaxedMasteryPoints(isPrevious: false) - wordToLearn.GetMaxedMasteryPoints(isPrevious: true);
 					num += num2;
 				}
 			}
